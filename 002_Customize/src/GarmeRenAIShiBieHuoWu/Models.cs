@@ -1,0 +1,6 @@
+namespace Customize.GarmeRenAIShiBieHuoWu
+{
+    public class Models
+    {
+    }
+}

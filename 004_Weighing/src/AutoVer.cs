@@ -1,0 +1,40 @@
+using Weighing;
+using System.Security.BLL;
+using System.Security;
+using Yd.WindowsNT;
+using Yd;
+using System.IO;
+
+namespace Weighing
+{
+    public class AutoVer : StandardVer
+    {
+
+        #region Dog Protect
+        static void __DVT(ref DogVerType type, DogVerType target)
+        {
+            object[] args = new object[2] { type, target };
+            Method method;
+            Stream stream;
+            method = Method.Get("Weighing.AutoVer", __DL);
+            stream = __DL(method._MID);
+            try
+            {
+                method.Invoke(stream, "__DV", args);
+            }
+            finally
+            {
+                type = (DogVerType)args[0];
+            }
+        }
+
+        private void __DV()
+        {
+            object[] args = new object[] { this };
+            Method method = Method.Get("Weighing.AutoVer", __DL);
+            method.Invoke(__DL(method._MID), "qi[)'Q^3mq", args);
+        }
+        #endregion
+
+    }
+}

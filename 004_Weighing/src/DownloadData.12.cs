@@ -1,0 +1,6 @@
+namespace Weighing
+{
+    public partial class DownloadData : SyraLixBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Weighing
+{
+    /// <summary>
+    /// The UploadOverload interface.
+    /// </summary>
+    public interface IUploadOverload
+    {
+        /// <summary>
+        /// The heartbeat.
+        /// </summary>
+        void Heartbeat();
+    }
+}
