@@ -1,0 +1,15 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// AccessControlEntity (表 AccessControl)
+    /// </summary>
+    [Table("AccessControl")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class AccessControlEntity : BaseEntity
+    {
+        public int ID { get; set; }
+    }
+}

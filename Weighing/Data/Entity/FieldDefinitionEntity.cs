@@ -1,0 +1,55 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// FieldDefinitionEntity (表 field_definition)
+    /// </summary>
+    [Table("field_definition")]
+    [PrimaryKey("id", AutoIncrement = true)]
+    public partial class FieldDefinitionEntity : BaseEntity
+    {
+        public int id { get; set; }
+
+        public int ID { get; set; }
+
+        public string AssociatedField { get; set; }
+
+        public string BackColor { get; set; }
+
+        public string Digits { get; set; }
+
+        public double DivisionValue { get; set; }
+
+        public string FieldName { get; set; }
+
+        public string Fieldaliasname { get; set; }
+
+        public string ForeColor { get; set; }
+
+        public string Formula { get; set; }
+
+        public string FormulaLimit { get; set; }
+
+        public bool IsBatchModify { get; set; }
+
+        public bool IsFilterPresetInfo { get; set; }
+
+        public double? MaxValue { get; set; }
+
+        public double? MinValue { get; set; }
+
+        public bool SynchronizationUpdate { get; set; }
+
+        public string defaultValue { get; set; }
+
+        public int forderid { get; set; }
+
+        public bool is_UsingFormula { get; set; }
+
+        public bool is_dispaly { get; set; }
+
+        public string pound_type { get; set; }
+    }
+}

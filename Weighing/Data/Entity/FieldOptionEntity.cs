@@ -1,0 +1,31 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// FieldOptionEntity (表 FieldOption)
+    /// </summary>
+    [Table("FieldOption")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class FieldOptionEntity : BaseEntity
+    {
+        public int ID { get; set; }
+
+        public int Id { get; set; }
+
+        public string DropDownList { get; set; }
+
+        public bool Editable { get; set; }
+
+        public string FieldName { get; set; }
+
+        public int OrderInEditor { get; set; }
+
+        public int OrderInList { get; set; }
+
+        public bool ShowInList { get; set; }
+
+        public string TableName { get; set; }
+    }
+}

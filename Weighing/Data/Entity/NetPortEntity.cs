@@ -1,0 +1,37 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// NetPortEntity (表 NetPort)
+    /// </summary>
+    [Table("NetPort")]
+    [PrimaryKey("ID", AutoIncrement = false)]
+    public partial class NetPortEntity : BaseEntity
+    {
+        public int ID { get; set; }
+
+        public int id { get; set; }
+
+        public int DeviceID { get; set; }
+
+        public bool Enble { get; set; }
+
+        public string IP { get; set; }
+
+        public int Model { get; set; }
+
+        public string Name { get; set; }
+
+        public string Port { get; set; }
+
+        public string PortName { get; set; }
+
+        public string Remark { get; set; }
+
+        public string ShowName { get; set; }
+
+        public bool isJcInCam { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// PresetInfo1Entity (表 PresetInfo1)
+    /// </summary>
+    [Table("PresetInfo1")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class PresetInfo1Entity : PresetInfoEntity
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// PresetInfo2Entity (表 PresetInfo2)
+    /// </summary>
+    [Table("PresetInfo2")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class PresetInfo2Entity : PresetInfoEntity
+    {
+    }
+}

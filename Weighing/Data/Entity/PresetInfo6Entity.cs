@@ -1,0 +1,14 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// PresetInfo6Entity (表 PresetInfo6)
+    /// </summary>
+    [Table("PresetInfo6")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class PresetInfo6Entity : PresetInfoEntity
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// QueueInfoEntity (表 QueueInfo)
+    /// </summary>
+    [Table("QueueInfo")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class QueueInfoEntity : BaseEntity
+    {
+        public int ID { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// RoleButtonEntity (表 RoleButton)
+    /// </summary>
+    [Table("RoleButton")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class RoleButtonEntity : BaseEntity
+    {
+        public int ID { get; set; }
+
+        public int ButtonId { get; set; }
+
+        public int RoleId { get; set; }
+    }
+}

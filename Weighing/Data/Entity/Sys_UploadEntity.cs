@@ -1,0 +1,25 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// Sys_UploadEntity (表 Sys_Upload)
+    /// </summary>
+    [Table("Sys_Upload")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class Sys_UploadEntity : BaseEntity
+    {
+        public int ID { get; set; }
+
+        public string F_DownloadUrl { get; set; }
+
+        public string F_FilePath { get; set; }
+
+        public string F_PicType { get; set; }
+
+        public string F_SerialNumber { get; set; }
+
+        public string F_Type { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// TWeightInfoEntity (表 TWeightInfo)
+    /// </summary>
+    [Table("TWeightInfo")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class TWeightInfoEntity : BaseEntity
+    {
+        public int ID { get; set; }
+
+        public string FSerialNumber { get; set; }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// WeightPaymentEntity (表 WeightPayment)
+    /// </summary>
+    [Table("WeightPayment")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class WeightPaymentEntity : BaseEntity
+    {
+        public int ID { get; set; }
+
+        public string Id { get; set; }
+
+        public string BusinessCrId { get; set; }
+
+        public string CarNo { get; set; }
+
+        public DateTime OperateDate { get; set; }
+
+        public int PaidStatus { get; set; }
+
+        public decimal? PayAmount { get; set; }
+
+        public decimal? PayBusinessAmount { get; set; }
+
+        public decimal? PayBusinessPrice { get; set; }
+
+        public string PaymentType { get; set; }
+
+        public string Serial_Number { get; set; }
+
+        public decimal? Weight { get; set; }
+
+        public string paySerialNumber { get; set; }
+
+        public int pay_status { get; set; }
+    }
+}

@@ -1,0 +1,165 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// car_planEntity (表 car_plan)
+    /// </summary>
+    [Table("car_plan")]
+    [PrimaryKey("KeyId", AutoIncrement = false)]
+    public partial class car_planEntity : BaseEntity
+    {
+        public string KeyId { get; set; }
+
+        public string id { get; set; }
+
+        public int? call_status { get; set; }
+
+        public string car_number { get; set; }
+
+        public int complete_status { get; set; }
+
+        public string consignee { get; set; }
+
+        public string consigner { get; set; }
+
+        public string created_person { get; set; }
+
+        public string created_time { get; set; }
+
+        public int data_source { get; set; }
+
+        public int download_pic { get; set; }
+
+        public string download_time { get; set; }
+
+        public string driver { get; set; }
+
+        public string entry_time { get; set; }
+
+        public string expire_time { get; set; }
+
+        public string icid { get; set; }
+
+        public int is_used { get; set; }
+
+        public string logistics { get; set; }
+
+        public string order_serial { get; set; }
+
+        public string phone { get; set; }
+
+        public int pick_up_type { get; set; }
+
+        public string pound_type { get; set; }
+
+        public string preload { get; set; }
+
+        public int receipt_state { get; set; }
+
+        public int refundFlag { get; set; }
+
+        public string remarks { get; set; }
+
+        public string rfid { get; set; }
+
+        public string specification { get; set; }
+
+        public string stationid { get; set; }
+
+        public string status { get; set; }
+
+        public decimal? tareWeight { get; set; }
+
+        public string update_person { get; set; }
+
+        public string update_time { get; set; }
+
+        public int useNumber { get; set; }
+
+        public int usedNumber { get; set; }
+
+        public string variety { get; set; }
+
+        public string memo1 { get; set; }
+
+        public string memo2 { get; set; }
+
+        public string memo3 { get; set; }
+
+        public string memo4 { get; set; }
+
+        public string memo5 { get; set; }
+
+        public string memo6 { get; set; }
+
+        public string memo7 { get; set; }
+
+        public string memo8 { get; set; }
+
+        public string memo9 { get; set; }
+
+        public string memo10 { get; set; }
+
+        public string memo11 { get; set; }
+
+        public string memo12 { get; set; }
+
+        public string memo13 { get; set; }
+
+        public string memo14 { get; set; }
+
+        public string memo15 { get; set; }
+
+        public string memo16 { get; set; }
+
+        public string memo17 { get; set; }
+
+        public string memo18 { get; set; }
+
+        public string memo19 { get; set; }
+
+        public string memo20 { get; set; }
+
+        public string memo21 { get; set; }
+
+        public string memo22 { get; set; }
+
+        public string memo23 { get; set; }
+
+        public string memo24 { get; set; }
+
+        public string memo25 { get; set; }
+
+        public string memo26 { get; set; }
+
+        public string memo27 { get; set; }
+
+        public string memo28 { get; set; }
+
+        public string memo29 { get; set; }
+
+        public string memo30 { get; set; }
+
+        public string memo31 { get; set; }
+
+        public string memo32 { get; set; }
+
+        public string memo33 { get; set; }
+
+        public string memo34 { get; set; }
+
+        public string memo35 { get; set; }
+
+        public string memo36 { get; set; }
+
+        public string memo37 { get; set; }
+
+        public string memo38 { get; set; }
+
+        public string memo39 { get; set; }
+
+        public string memo40 { get; set; }
+    }
+}

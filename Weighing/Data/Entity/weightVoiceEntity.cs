@@ -1,0 +1,15 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// weightVoiceEntity (表 weightVoice)
+    /// </summary>
+    [Table("weightVoice")]
+    [PrimaryKey("ID", AutoIncrement = true)]
+    public partial class weightVoiceEntity : BaseEntity
+    {
+        public int ID { get; set; }
+    }
+}

@@ -1,0 +1,221 @@
+using System;
+using Weighing.Comm;
+
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// weight_informationEntity (表 weight_information)
+    /// </summary>
+    [Table("weight_information")]
+    [PrimaryKey("serial_number", AutoIncrement = false)]
+    public partial class weight_informationEntity : BaseEntity
+    {
+        public string id { get; set; }
+
+        public string serial_number { get; set; }
+
+        public string account_timestamp { get; set; }
+
+        public decimal? actual_net_weight { get; set; }
+
+        public decimal? actual_weight { get; set; }
+
+        public string bill_number { get; set; }
+
+        public decimal? capacity { get; set; }
+
+        public string car_number { get; set; }
+
+        public string car_serial { get; set; }
+
+        public string card_id { get; set; }
+
+        public decimal? coefficient { get; set; }
+
+        public decimal? completed_quantity { get; set; }
+
+        public string consignee { get; set; }
+
+        public string consigner { get; set; }
+
+        public string data_status { get; set; }
+
+        public decimal? deduction_weight { get; set; }
+
+        public string first_time { get; set; }
+
+        public string first_weighing_time { get; set; }
+
+        public decimal? first_weight_value { get; set; }
+
+        public string fstime { get; set; }
+
+        public string gross_pound_number { get; set; }
+
+        public string gross_weighman { get; set; }
+
+        public decimal? gross_weight { get; set; }
+
+        public string gross_weight_time { get; set; }
+
+        public string icid { get; set; }
+
+        public bool is_upload { get; set; }
+
+        public bool is_upload_cloud { get; set; }
+
+        public int loadingStatus { get; set; }
+
+        public decimal? money { get; set; }
+
+        public decimal? net_weight { get; set; }
+
+        public string order_serial { get; set; }
+
+        public string pound_type { get; set; }
+
+        public decimal? price { get; set; }
+
+        public string produce_productid { get; set; }
+
+        public string produce_productname { get; set; }
+
+        public string product_name { get; set; }
+
+        public string remarks { get; set; }
+
+        public int reupload { get; set; }
+
+        public string second_weighing_time { get; set; }
+
+        public decimal? second_weight_value { get; set; }
+
+        public string specification { get; set; }
+
+        public string stationid { get; set; }
+
+        public string stationname { get; set; }
+
+        public string tare_pound_number { get; set; }
+
+        public string tare_weighman { get; set; }
+
+        public decimal? tare_weight { get; set; }
+
+        public string tare_weight_time { get; set; }
+
+        public int? times_of_prints { get; set; }
+
+        public string unit1 { get; set; }
+
+        public string unit4 { get; set; }
+
+        public string update_time { get; set; }
+
+        public string update_user { get; set; }
+
+        public int uploadKdState { get; set; }
+
+        public int uploadZcState { get; set; }
+
+        public int uploadZcState2 { get; set; }
+
+        public int upload_count { get; set; }
+
+        public string variety { get; set; }
+
+        public string vin_number { get; set; }
+
+        public decimal? weighing_charges { get; set; }
+
+        public string weighing_mode { get; set; }
+
+        public string weighing_time { get; set; }
+
+        public string weighing_type { get; set; }
+
+        public DateTime? zc_upload_time { get; set; }
+
+        public decimal? zhxs { get; set; }
+
+        public string memo1 { get; set; }
+
+        public string memo2 { get; set; }
+
+        public string memo3 { get; set; }
+
+        public string memo4 { get; set; }
+
+        public string memo5 { get; set; }
+
+        public string memo6 { get; set; }
+
+        public string memo7 { get; set; }
+
+        public string memo8 { get; set; }
+
+        public string memo9 { get; set; }
+
+        public string memo10 { get; set; }
+
+        public string memo11 { get; set; }
+
+        public string memo12 { get; set; }
+
+        public string memo13 { get; set; }
+
+        public string memo14 { get; set; }
+
+        public string memo15 { get; set; }
+
+        public string memo16 { get; set; }
+
+        public string memo17 { get; set; }
+
+        public string memo18 { get; set; }
+
+        public string memo19 { get; set; }
+
+        public string memo20 { get; set; }
+
+        public string memo21 { get; set; }
+
+        public string memo22 { get; set; }
+
+        public string memo23 { get; set; }
+
+        public string memo24 { get; set; }
+
+        public string memo25 { get; set; }
+
+        public string memo26 { get; set; }
+
+        public string memo27 { get; set; }
+
+        public string memo28 { get; set; }
+
+        public string memo29 { get; set; }
+
+        public string memo30 { get; set; }
+
+        public string memo31 { get; set; }
+
+        public string memo32 { get; set; }
+
+        public string memo33 { get; set; }
+
+        public string memo34 { get; set; }
+
+        public string memo35 { get; set; }
+
+        public string memo36 { get; set; }
+
+        public string memo37 { get; set; }
+
+        public string memo38 { get; set; }
+
+        public string memo39 { get; set; }
+
+        public string memo40 { get; set; }
+    }
+}
