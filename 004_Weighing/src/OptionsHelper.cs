@@ -36,9 +36,10 @@ namespace Weighing
 				List<SystemSettingsEntity> newSysSettings = new List<SystemSettingsEntity>();
 				List<SystemSettingsEntity> updSysSettings = new List<SystemSettingsEntity>();
 
-                // The Options property is left out so it is never written as a row of its own.
+                // Only settable properties marked [Option] are settings; the Options property is
+                // left out so it is never written as a row of its own.
                 IEnumerable<PropertyInfo> pInfos = options.GetType().GetProperties()
-                    .Where(p => p.Name != "Options");
+                    .Where(p => p.Name != "Options" && p.CanWrite && p.IsDefined(typeof(OptionAttribute), true));
                 cnt = pInfos.Count();
                 foreach (PropertyInfo item in pInfos)
 				{
@@ -175,7 +176,7 @@ namespace Weighing
 		{
 			//读取服务配置
 			var pInfos = options.GetType().GetProperties()
-				.Where(p => p.Name != "Options");
+				.Where(p => p.Name != "Options" && p.CanWrite && p.IsDefined(typeof(OptionAttribute), true));
 
 			List<SystemSettingsEntity> sysSettings = new List<SystemSettingsEntity>(); ;
 			foreach (PropertyInfo item in pInfos)

@@ -5282,5 +5282,60 @@ namespace Weighing
 			get => _IsOpenCenterVoice;
 			set => _IsOpenCenterVoice = value;
 		}
+		private string _ApiAddress = String.Empty;
+		/// <summary>
+		/// 上传接口地址
+		/// </summary>
+		[OptionAttribute(null)]
+		public string ApiAddress { get => _ApiAddress; set => _ApiAddress = value; }
+
+		private string _ApiDownAddress = String.Empty;
+		/// <summary>
+		/// 下载接口地址
+		/// </summary>
+		[OptionAttribute(null)]
+		public string ApiDownAddress { get => _ApiDownAddress; set => _ApiDownAddress = value; }
+
+		private string _SignCode = String.Empty;
+		/// <summary>
+		/// 接口签名码
+		/// </summary>
+		[OptionAttribute(null)]
+		public string SignCode { get => _SignCode; set => _SignCode = value; }
+
+		private int _BrivenexSeconds = 0;
+		/// <summary>
+		/// 同一记录两次报警上传的最小间隔（秒）
+		/// </summary>
+		[OptionAttribute(null)]
+		public int BrivenexSeconds { get => _BrivenexSeconds; set => _BrivenexSeconds = value; }
+
+		private int _CustomerPriceExpire = 0;
+		/// <summary>
+		/// 客户价格有效时长（分钟）
+		/// </summary>
+		[OptionAttribute(null)]
+		public int CustomerPriceExpire { get => _CustomerPriceExpire; set => _CustomerPriceExpire = value; }
+
+		private string _DordadorReportPhoto = String.Empty;
+		/// <summary>
+		/// 照片上报接口路径（接在 DordadorURL 之后）
+		/// </summary>
+		[OptionAttribute(null)]
+		public string DordadorReportPhoto { get => _DordadorReportPhoto; set => _DordadorReportPhoto = value; }
+
+		private string _Gantry = String.Empty;
+		/// <summary>
+		/// 龙门架编号
+		/// </summary>
+		[OptionAttribute(null)]
+		public string Gantry { get => _Gantry; set => _Gantry = value; }
+
+		private string _PriberaId = String.Empty;
+		/// <summary>
+		/// 上传平台站点编号
+		/// </summary>
+		[OptionAttribute(null)]
+		public string PriberaId { get => _PriberaId; set => _PriberaId = value; }
 	}//end SysOptions
 }

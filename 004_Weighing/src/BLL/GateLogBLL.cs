@@ -27,7 +27,7 @@ namespace Weighing.BLL
             // Selects today's serials across every lane, so the 5-digit counter is shared by all
             // passages for the day.
             string sql = string.Format(@"select serial_number from {0} t where DateDiff(dd,t.created_at,'{1}') = 0 ", TableName, DateTime.Now);
-            if (dbSet.DbType == Entity.Enums.DatabaseType.SqlServer)
+            if (dbSet.DbType == DatabaseType.SqlServer)
             {
                 // On SQL Server, sorting by length first keeps a longer serial above shorter ones
                 // that would otherwise win a plain string comparison.

@@ -77,7 +77,7 @@ namespace Weighing.BLL
             options.MorePrinterMode = (int)model.EnabledMode;
             options.IsMultiplePrinter=model.IsMultiplePrinter;
             options.WeighingRoomNoPrint = model.WeighingRoomNoPrint;
-            Comm.OptionsHelper.Save(options);
+            OptionsHelper.Save(options);
             lock (this)
             {
                 // Cleared under the same lock GetSettings uses, so a reader never sees a half-done

@@ -3,7 +3,7 @@ namespace Weighing.BLL
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Weighing.Entity;
+    using global::Weighing.Entity;
 
     /// <summary>
     /// Settings access for the system_settings table; the single shared instance is the only way

@@ -4,7 +4,7 @@ namespace Weighing.BLL
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Weighing.Entity;
+    using global::Weighing.Entity;
 
     /// <summary>
     /// 客户扣款主表

@@ -1,6 +1,6 @@
 namespace Weighing.BLL
 {
-    using Weighing.Entity;
+    using global::Weighing.Entity;
 
     /// <summary>
     /// Data access for PLC product records, with one lazily created instance shared by all threads.

@@ -334,13 +334,13 @@ namespace Weighing.Pribera
 
             switch (DatabaseHelper.DbType)
             {
-                case Weighing.BLL.DatabaseType.SQLServer:
+                case DatabaseType.SQLServer:
                     str = "SELECT * FROM " + GloableStringData.Data_info + " WHERE " + GloableStringData.TimeName + "='" + DateTime.Now.ToString(GloableStringData.STime) + "'AND ReportTime='" + HltwIsupdate + "'";
                     break;
-                case Weighing.BLL.DatabaseType.Sqlite:
+                case DatabaseType.Sqlite:
                     str = "SELECT * FROM " + GloableStringData.Data_info + " WHERE ReportTime='" + HltwIsupdate + "'";
                     break;
-                case Weighing.BLL.DatabaseType.MySql:
+                case DatabaseType.MySql:
                     str = "SELECT * FROM " + GloableStringData.Data_info + " WHERE ReportTime='" + HltwIsupdate + "'";
                     break;
                 default:

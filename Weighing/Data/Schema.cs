@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Weighing.Comm;
+using Weighing.Entity;
+
+namespace Weighing
+{
+    /// <summary>
+    /// 新库建表：表和字段取自实体映射（[Table]/[PrimaryKey]/[Column]）。
+    /// BaseDB&lt;T&gt; 的实体放配置库，其余实体放业务库，Version 两库都有。
+    /// 已有的表只补缺少的字段。每个库在进程内只检查一次。
+    /// </summary>
+    public static class SchemaBuilder
+    {
+        private static readonly HashSet<string> _done = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private static readonly object _lock = new object();
+
+        private static string Key(DbSet s)
+        {
+            return s.DbType == DatabaseType.SQLite
+                ? "sqlite:" + DbContext.SqlitePath(s)
+                : s.DbType + ":" + s.DbUrl + ":" + s.DbPort + ":" + s.DbName + (s.DatabaseSuffix ?? string.Empty);
+        }
+
+        /// <summary>
+        /// 程序设置的配置库或业务库第一次使用时建表
+        /// </summary>
+        internal static void EnsureFor(DbSet set)
+        {
+            if (set == null) return;
+            bool isConfig;
+            var cfg = DatabaseHelper.ConfigDbSet();
+            var data = DatabaseHelper.DataDbSet();
+            if (set.DbType == DatabaseType.SQLite && set.IsConfig && string.Equals(set.DbPath, cfg.DbPath, StringComparison.OrdinalIgnoreCase)) isConfig = true;
+            else if (!set.IsConfig && set.DbType == data.DbType && (set.DbType == DatabaseType.SQLite
+                ? string.Equals(set.DbPath, data.DbPath, StringComparison.OrdinalIgnoreCase)
+                : string.Equals(set.DbName, data.DbName, StringComparison.OrdinalIgnoreCase) && string.Equals(set.DbUrl, data.DbUrl, StringComparison.OrdinalIgnoreCase))) isConfig = false;
+            else return;
+            if (set.DbType != DatabaseType.SQLite && set.DbType != DatabaseType.MySQL && set.DbType != DatabaseType.SQLServer) return;
+            string key;
+            try { key = Key(set); } catch (Exception) { return; }
+            lock (_lock)
+            {
+                if (_done.Contains(key)) return;
+                _done.Add(key);
+                try
+                {
+                    Ensure(set, isConfig);
+                }
+                catch (Exception ex)
+                {
+                    _done.Remove(key);
+                    LogHelper.Error("建表失败：" + ex.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 重新检查（测试或换库后）
+        /// </summary>
+        public static void Reset()
+        {
+            lock (_lock) _done.Clear();
+        }
+
+        /// <summary>
+        /// 建库（MySQL）、建表、补字段
+        /// </summary>
+        public static void Ensure(DbSet set, bool isConfig)
+        {
+            if (set.DbType == DatabaseType.MySQL && !string.IsNullOrEmpty(set.DbName))
+            {
+                using (var conn = DbContext.CreateConnection(set, false))
+                {
+                    conn.Open();
+                    using (var cmd = conn.CreateCommand())
+                    {
+                        cmd.CommandText = "CREATE DATABASE IF NOT EXISTS `" + set.DbName.Replace("`", "") + (set.DatabaseSuffix ?? string.Empty) + "` DEFAULT CHARACTER SET utf8mb4";
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+            }
+            var db = new DbContext(set, false);
+            foreach (var t in EntityTypes(isConfig))
+            {
+                var pd = PocoData.ForType(t);
+                var cols = Columns(pd, set.DbType);
+                if (!db.ExistTable(pd.TableInfo.TableName))
+                {
+                    if (db.ExistView(pd.TableInfo.TableName)) continue;
+                    db.CreateTable(pd.TableInfo.TableName, cols);
+                }
+                else
+                {
+                    foreach (var c in cols.Where(c => !c.IsPk && !c.AutoIncrement)) db.AddColumn(pd.TableInfo.TableName, c);
+                }
+            }
+            if (!isConfig && !db.ExistView("vweight_information") && !db.ExistTable("vweight_information") && db.ExistTable("weight_information"))
+            {
+                db.Execute("CREATE VIEW vweight_information AS SELECT * FROM weight_information");
+            }
+        }
+
+        private static List<Type> _configTypes, _dataTypes;
+
+        /// <summary>
+        /// 需要表的实体：带 [Table] 的 BaseEntity 子类；BaseDB&lt;T&gt; 用到的为配置库实体
+        /// </summary>
+        public static List<Type> EntityTypes(bool isConfig)
+        {
+            if (_configTypes == null)
+            {
+                var config = new HashSet<Type> { typeof(VersionEntity) };
+                var used = new HashSet<Type>();
+                var all = new List<Type>();
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (asm.IsDynamic) continue;
+                    Type[] types;
+                    try { types = asm.GetTypes(); }
+                    catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(x => x != null).ToArray(); }
+                    catch (Exception) { continue; }
+                    foreach (var t in types)
+                    {
+                        if (!t.IsClass || t.IsAbstract || t.IsGenericTypeDefinition) continue;
+                        if (typeof(BaseEntity).IsAssignableFrom(t) && t.IsDefined(typeof(TableAttribute), false)
+                            && t.Namespace != null && t.Namespace.StartsWith("Weighing"))
+                        {
+                            all.Add(t);
+                        }
+                        for (var b = t.BaseType; b != null; b = b.BaseType)
+                        {
+                            if (!b.IsGenericType) continue;
+                            string def = b.GetGenericTypeDefinition().FullName;
+                            if (def == "Weighing.BaseDB`1") { config.Add(b.GetGenericArguments()[0]); break; }
+                            if (def == "Weighing.DataDB`1") { used.Add(b.GetGenericArguments()[0]); break; }
+                        }
+                    }
+                }
+                foreach (var t in used) if (t.IsDefined(typeof(TableAttribute), true) && !all.Contains(t)) all.Add(t);
+                _configTypes = all.Where(config.Contains).Concat(config.Where(c => !all.Contains(c) && c.IsDefined(typeof(TableAttribute), true))).Distinct().ToList();
+                _dataTypes = all.Where(t => !config.Contains(t) || t == typeof(VersionEntity)).ToList();
+            }
+            return isConfig ? _configTypes : _dataTypes;
+        }
+
+        /// <summary>
+        /// 实体字段 → 建表字段
+        /// </summary>
+        public static List<ColumnInfo> Columns(PocoData pd, DatabaseType dbType)
+        {
+            var list = new List<ColumnInfo>();
+            int strings = pd.Columns.Values.Count(c => c.PropertyInfo.PropertyType == typeof(string));
+            foreach (var c in pd.Columns.Values)
+            {
+                var info = c.PropertyInfo.GetCustomAttribute<ColumnInfoAttribute>(true);
+                var ci = new ColumnInfo { ColumnName = c.ColumnName };
+                bool isPk = c.ColumnName.Equals(pd.TableInfo.PrimaryKey, StringComparison.OrdinalIgnoreCase);
+                Type t = Nullable.GetUnderlyingType(c.PropertyInfo.PropertyType) ?? c.PropertyInfo.PropertyType;
+                if (info != null)
+                {
+                    ci.ColumnType = info.ColumnType;
+                    ci.Length = info.Length;
+                    ci.Precision = info.Precision;
+                }
+                else if (t == typeof(string))
+                {
+                    ci.ColumnType = ColumnType.String;
+                    ci.Length = isPk ? 50 : 255;
+                    // MySQL 行长有上限，宽表的文本字段用 TEXT
+                    if (!isPk && dbType == DatabaseType.MySQL && strings > 40) ci.ColumnType = ColumnType.StringNText;
+                }
+                else if (t == typeof(int) || t == typeof(short) || t.IsEnum || t == typeof(uint) || t == typeof(ushort)) ci.ColumnType = ColumnType.Int;
+                else if (t == typeof(long) || t == typeof(ulong)) ci.ColumnType = ColumnType.Long;
+                else if (t == typeof(byte) || t == typeof(sbyte)) ci.ColumnType = ColumnType.Byte;
+                else if (t == typeof(decimal) || t == typeof(double) || t == typeof(float)) { ci.ColumnType = ColumnType.Decimal; ci.Precision = 4; }
+                else if (t == typeof(bool)) ci.ColumnType = ColumnType.Boolean;
+                else if (t == typeof(DateTime) || t == typeof(DateTimeOffset)) ci.ColumnType = ColumnType.DateTime;
+                else if (t == typeof(Guid)) ci.ColumnType = ColumnType.Guid;
+                else ci.ColumnType = ColumnType.StringNText;
+                if (isPk)
+                {
+                    ci.IsPk = true;
+                    ci.AutoIncrement = pd.TableInfo.AutoIncrement;
+                }
+                list.Add(ci);
+            }
+            return list;
+        }
+    }
+
+    /// <summary>
+    /// 按实体的 [ColumnInfo] 建表或补字段
+    /// </summary>
+    public static class DbContextExt
+    {
+        /// <param name="service">T 的 DBService（取其 Dapper 与 TableName）</param>
+        public static void FixTableStruct<T>(object service) where T : BaseEntity, new()
+        {
+            var type = service.GetType();
+            var db = (DbContext)type.GetProperty("Dapper").GetValue(service);
+            var pd = PocoData.ForType(typeof(T));
+            var cols = SchemaBuilder.Columns(pd, db.DbType);
+            string table = (type.GetProperty("TableName").GetValue(service) as string) ?? pd.TableInfo.TableName;
+            if (!db.ExistTable(table))
+            {
+                db.CreateTable(table, cols);
+            }
+            else
+            {
+                foreach (var c in cols.Where(c => !c.IsPk)) db.AddColumn(table, c);
+            }
+        }
+    }
+}
