@@ -1278,6 +1278,10 @@ namespace Weighing
         /// <param name="model"></param>
         /// <param name="strMonth"></param>
         /// <returns></returns>
+        public List<string> GetRecordList(BackupModel model, string strMonth)
+        {
+            return DoBackup(model, strMonth);
+        }
         [ExecutionPoint]
         List<string> DoBackup(BackupModel model, string strMonth)
         {
