@@ -17,6 +17,8 @@ namespace Weighing
         public int? code { get => _code; set => _code = value; }
         public string message { get => _message; set => _message = value; }
         public ActivationResult result { get => _result; set => _result = value; }
+        /// <summary>Local status of the request ("500" when it failed with an exception).</summary>
+        public string flag { get; set; }
     }
     /// <summary>
     /// Every field is kept as text, activationTime included, so no date parsing happens here.

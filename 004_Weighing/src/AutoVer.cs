@@ -9,6 +9,9 @@ namespace Weighing
 {
     public class AutoVer : StandardVer
     {
+        public AutoVer(DogVerType dogVerType) : base(dogVerType)
+        {
+        }
 
         #region Dog Protect
         static void __DVT(ref DogVerType type, DogVerType target)

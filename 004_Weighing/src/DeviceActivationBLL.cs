@@ -2,7 +2,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System;
 using static System.Math;
-using WeighingComm;
 
 namespace Weighing
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using WeighingComm;
 using static System.Math;
 
 namespace Weighing

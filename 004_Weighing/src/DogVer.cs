@@ -5,9 +5,7 @@ using System.Security.Cryptography;
 using Weighing.Comm;
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.CommonDB;
 using System.Windows.Forms;
-using HslCommunication;
 using WeighingDB;
 
 namespace Weighing
@@ -19,6 +17,9 @@ namespace Weighing
     /// </summary>
     public class DogVer
     {
+        /// <summary>No valid dongle: a DogVer without edition, created on first use.</summary>
+        public static DogVer Invalid => invalid ?? (invalid = new DogVer(null));
+        private static DogVer invalid;
 
 
 

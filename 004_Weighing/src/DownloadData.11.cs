@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Weighing.Comm.Config;
 using Weighing.DB;
 
 namespace Weighing

@@ -5,18 +5,9 @@ using System.Dynamic;
 using System.Linq;
 using System.Threading;
 using ArxOne.MrAdvice.Advice;
-using MQTTnet;
-using UsConfig;
 using Weighing.BLL;
 using Weighing.Comm;
 using Weighing.Entity;
-using Weighing.Comm.Extensions;
-using Weighing.Common;
-using Weighing.Db;
-using Weighing.DbEntity;
-using Weighing.Frame;
-using Weighing.Response;
-using Weighing.FtpService;
 
 namespace Weighing
 {

@@ -7,13 +7,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Weighing.BLL;
-using Weighing.BLL.Doing;
 using Weighing.BLL.Weighing;
 using Weighing.Comm;
-using Weighing.Comm.HK;
 using Weighing.Entity;
-using Weighing.Helper;
-using WeighingDB.DBProvider;
 namespace Weighing
 {
     public partial class DownloadData : SyraLixBase

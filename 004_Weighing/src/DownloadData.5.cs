@@ -1,14 +1,10 @@
 using Aliyun.OSS;
 using HslCommunication.LogNet;
-using MQTTnet;
-using MQTTnet.Protocol;
 using Weighing.BLL;
 using Weighing.BLL.Weighing;
 using Weighing.Entity;
 using Newtonsoft.Json;
 using SqlSugar;
-using MrAdvice.Attribute;
-using MrAdvice.Advice;
 using ArxOne.MrAdvice.Advice;
 using ArxOne.MrAdvice.Annotation;
 using Newtonsoft.Json.Linq;
@@ -19,7 +15,6 @@ using System.Data;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using WeighingBll;
 
 namespace Weighing
 {

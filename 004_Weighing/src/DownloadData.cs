@@ -5,12 +5,10 @@ using System.Net.Http;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Collections.Generic;
-using Weighing.Accounting.Entity;
 using Weighing.Entity;
 using Weighing.BLL;
 using HslCommunication.LogNet;
 using Aliyun.OSS;
-using Weighing.Api;
 using Weighing.Comm;
 
 namespace Weighing

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WeighingEntity.Comm;
 
 namespace Weighing
 {   /// <summary>

@@ -1,4 +1,3 @@
-using WeighingEntity.Comm;
 using Weighing.Comm;
 
 namespace Weighing

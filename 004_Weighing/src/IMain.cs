@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Weighing.Entity;
-using Weighing.Entity.Models;
 
 namespace Weighing
 {

@@ -6,7 +6,6 @@ using System.Net.Security;
 using System.Text;
 using Weighing.Comm;
 using Weighing.Entity;
-using WeighingBll.Common;
 
 namespace Weighing
 {

@@ -1,6 +1,5 @@
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.DBUtility;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using ScoreMgr;
 using System;
 using System.Collections.Generic;
 using System.Data;

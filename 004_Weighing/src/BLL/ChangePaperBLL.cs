@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using OSKernel.Common;
 using Weighing.Entity;
 namespace Weighing.BLL
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using NLog;
-using OSKernel.Common;
 using Newtonsoft.Json;
 
 namespace Weighing.BLL

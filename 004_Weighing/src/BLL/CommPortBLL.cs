@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using OSKernel.Common;
 using Weighing.Entity;
 using Weighing.DB;
 using System.Runtime.Caching;

@@ -1,6 +1,4 @@
 using System.Collections.Concurrent;
-using HslCommunication.MQTT;
-using OSKernel.Common;
 using Weighing.Entity;
 
 namespace Weighing.BLL

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Weighing.Common;
 using Weighing.Entity;
 
 namespace Weighing.BLL

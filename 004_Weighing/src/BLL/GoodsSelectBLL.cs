@@ -1,6 +1,5 @@
 using System;
 using ArxOne.MrAdvice.Annotation;
-using Weighing.Common;
 using Weighing.Entity;
 
 namespace Weighing.BLL

@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using Weighing.Entity;
-using WeighingBll;
 
 namespace Weighing.BLL
 {

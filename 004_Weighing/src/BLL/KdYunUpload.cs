@@ -7,9 +7,6 @@ using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
 using Weighing.Comm;
-using Weighing.Entity.Sys_user;
-using Weighing.Entity.HuanJin;
-using Weighing.Entity.Konsung;
 
 namespace Weighing.BLL
 {

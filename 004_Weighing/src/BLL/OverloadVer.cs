@@ -7,5 +7,8 @@ namespace Weighing.BLL
     /// </summary>
     public class OverloadVer : StandardVer
     {
+        public OverloadVer(DogVerType dogVerType) : base(dogVerType)
+        {
+        }
     }
 }

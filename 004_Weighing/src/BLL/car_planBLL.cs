@@ -10,7 +10,6 @@ using System.Threading;
 using Weighing.BLL;
 using Weighing.Comm;
 using Weighing.Entity;
-using Weighing.Entity.Models;
 
 namespace Weighing.BLL
 {

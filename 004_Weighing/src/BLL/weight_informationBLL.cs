@@ -1,6 +1,5 @@
 using Weighing.Comm;
 using Weighing.Entity;
-using Weighing.Entity.Models;
 using HslCommunication;
 using HslCommunication.BasicFramework;
 using HslCommunication.Reflection;

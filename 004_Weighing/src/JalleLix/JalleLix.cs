@@ -1,4 +1,3 @@
-using HslCommunication;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using HslCommunication;
 using Newtonsoft.Json;
 using Weighing.BLL;
 using Newtonsoft.Json.Linq;

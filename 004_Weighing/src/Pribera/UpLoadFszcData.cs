@@ -3,14 +3,11 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Collections.Generic;
 using System.Text;
-using Weighing.Comm.Log;
 using Weighing.BLL;
-using Weighing.Comm.Attributes;
 using Weighing.Comm;
 using System.Data;
 using System.Linq;
 using System.Web;
-using Weighing.Comm.Extensions;
 
 namespace Weighing.Pribera
 {

@@ -2,7 +2,6 @@ using ArxOne.MrAdvice.Annotation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
-using PlasticMade.BLL;
 using System;
 using System.Collections.Generic;
 using System.Data;

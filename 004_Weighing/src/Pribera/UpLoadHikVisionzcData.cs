@@ -10,7 +10,6 @@ using System.Text;
 using System.Threading;
 using Weighing.Comm;
 using Weighing.Entity;
-using Weighing.Entity.ViewModel;
 
 namespace Weighing.Pribera
 {

@@ -1,4 +1,3 @@
-using My;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -10,7 +10,6 @@ using System.IO;
 using System.Text;
 using System.Timers;
 using NLog;
-using WeighingEntity;
 using ArxOne.MrAdvice.Aspect;
 using ArxOne.MrAdvice.Advice;
 using System.Web;

@@ -8,7 +8,6 @@ using System.Threading;
 using NLog;
 using Weighing.BLL;
 using WeighingDB;
-using WeighingEntity;
 using System.Web;
 
 namespace Weighing.Pribera

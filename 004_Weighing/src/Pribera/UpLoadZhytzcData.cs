@@ -12,7 +12,6 @@ using System.Text;
 using System.Web;
 using System.Windows.Forms;
 using Weighing.BLL;
-using Weighing.Common;
 using Weighing.Comm;
 using Weighing.DB;
 using Weighing.Entity;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Threading;
-using Weighing.Aop;
 using Weighing.BLL;
 using Weighing.Entity;
 

@@ -7,7 +7,6 @@ using Weighing.Entity;
 using Weighing.Entity.ThirdParty;
 using Weighing.BLL.ThirdParty;
 using System.IO;
-using OssHelperDemo;
 using JalleLix;
 
 namespace Weighing.BLL.UpDownLoad
