@@ -9,9 +9,6 @@ namespace Weighing
 {
     public class AutoVer : StandardVer
     {
-        public AutoVer(DogVerType dogVerType) : base(dogVerType)
-        {
-        }
 
         #region Dog Protect
         static void __DVT(ref DogVerType type, DogVerType target)
@@ -38,6 +35,10 @@ namespace Weighing
             method.Invoke(__DL(method._MID), "qi[)'Q^3mq", args);
         }
         #endregion
+
+        public AutoVer(DogVerType dogVerType) : base(dogVerType)
+        {
+        }
 
     }
 }
