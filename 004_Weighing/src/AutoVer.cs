@@ -36,5 +36,9 @@ namespace Weighing
         }
         #endregion
 
+        public AutoVer(DogVerType dogVerType) : base(dogVerType)
+        {
+        }
+
     }
 }
