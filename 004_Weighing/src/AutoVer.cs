@@ -1,4 +1,5 @@
 using Weighing;
+using Weighing.BLL;
 using System.Security.BLL;
 using System.Security;
 using Yd.WindowsNT;
@@ -11,6 +12,9 @@ namespace Weighing
     {
 
         #region Dog Protect
+        // Loader of the protected method bodies that the protector adds to each protected class (stand-in: stubs/Licence/Yd.cs).
+        static Stream __DL(int id) => MethodLoader.Load(id);
+
         static void __DVT(ref DogVerType type, DogVerType target)
         {
             object[] args = new object[2] { type, target };
