@@ -33,7 +33,7 @@ namespace Weighing
                 var iniFile = new IniFile(GlobalVar.IniPath);
                 SetIgnoreCase(iniFile.Read("Config", "IgnoreCase", false));
                 if (IgnoreCase) _interfaces = new ConcurrentDictionary<string, ApiInfo>(StringComparer.OrdinalIgnoreCase);
-                if (!Authorization.SetAuthorizationCode("YOUR_HSL_AUTHORIZATION_CODE"))
+                if (!HslCommunication.Authorization.SetAuthorizationCode("YOUR_HSL_AUTHORIZATION_CODE"))
                 {
                     LogHelper.Trace("License授权码已过期");
                 }
