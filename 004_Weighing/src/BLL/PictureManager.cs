@@ -7,15 +7,15 @@ namespace Weighing.BLL
     public static class PictureManager
     {
         /// <summary>
-        /// Maps a serial starting with yyyyMMdd to "yyyy\yyyyMM\yyyyMMdd", e.g. "20240105001" gives
-        /// "2024\202401\20240105". Shorter or null serials give an empty string.
+        /// Maps a serial starting with yyyyMMdd to "yyyy/yyyyMM/yyyyMMdd", e.g. "20240105001" gives
+        /// "2024/202401/20240105". Shorter or null serials give an empty string.
         /// </summary>
         public static string DateSerialToDirString(string sn)
         {
             var dir = string.Empty;
             if (sn?.Length > 7)
             {
-                dir = sn.Substring(0, 4) + "\\" + sn.Substring(0, 6) + "\\" + sn.Substring(0, 8);
+                dir = sn.Substring(0, 4) + "/" + sn.Substring(0, 6) + "/" + sn.Substring(0, 8);
             }
             return dir;
         }
@@ -34,7 +34,7 @@ namespace Weighing.BLL
             if (!string.IsNullOrWhiteSpace(serialNumber) && serialNumber.Length > 8)
             {
                 var dir = DateSerialToDirString(serialNumber);
-                string fullPath = Path.GetFullPath(dirBase + "\\" + dir);
+                string fullPath = Path.GetFullPath(dirBase + "/" + dir);
                 var names1 = FileHelper.GetFiles(fullPath, serialNumber + "_*.jpg", SearchOption.TopDirectoryOnly);
                 var names2 = FileHelper.GetFiles(fullPath, serialNumber + "_*.png", SearchOption.TopDirectoryOnly);
                 // Union removes duplicate paths between the jpg and png lists.
@@ -55,8 +55,8 @@ namespace Weighing.BLL
             {
                 try
                 {
-                    string dir2 = serial.Substring(0, 4) + "\\" + serial.Substring(0, 6) + "\\" + serial.Substring(0, 8);
-                    string bigPath = Path.GetFullPath(dir + "\\" + dir2);
+                    string dir2 = serial.Substring(0, 4) + "/" + serial.Substring(0, 6) + "/" + serial.Substring(0, 8);
+                    string bigPath = Path.GetFullPath(dir + "/" + dir2);
 
                     // Unlike the picture lookup, a missing directory throws here and is caught,
                     // leaving an empty list.

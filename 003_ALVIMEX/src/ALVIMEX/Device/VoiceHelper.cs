@@ -11,7 +11,7 @@ namespace ALVIMEX.Device
     {
         private VoiceHelper() { }
 
-        public static VoiceHelper Instance => BLL.Instance<VoiceHelper>.Create();
+        public static VoiceHelper Instance => Weighing.BLL.Instance<VoiceHelper>.Create();
 
 
         private SysOptions opt = SysOptions.Instance;
