@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.Ports;
 using System.Net;
 using System.Net.Sockets;
@@ -8,7 +9,7 @@ using System.Threading;
 namespace Weighing
 {
     /// <summary>
-    /// 端口类型。Auto：按 COMOrIP 判断（COMx 或 /dev/... 为串口，其余为 TCP）。
+    /// 端口类型。Auto：按 COMOrIP 判断（COMx 或以 / 开头的设备路径，如 /dev/ttyS0、socat 的 pty，为串口；其余为 TCP）。
     /// </summary>
     public enum KDPortType
     {
@@ -28,6 +29,7 @@ namespace Weighing
         private readonly object _sync = new object();
         private volatile bool _running;
         private SerialPort _serialPort;
+        private Stream _serialStream;
         private TcpClient _client;
         private TcpListener _listener;
         private readonly List<TcpClient> _accepted = new List<TcpClient>();
@@ -55,7 +57,7 @@ namespace Weighing
             {
                 lock (_sync)
                 {
-                    if (_serialPort != null) return _serialPort.IsOpen;
+                    if (_serialStream != null) return true;
                     if (_client != null) return _client.Connected;
                     return _accepted.Count > 0;
                 }
@@ -68,7 +70,7 @@ namespace Weighing
             {
                 if (_portType != KDPortType.Auto) return _portType;
                 var name = COMOrIP ?? string.Empty;
-                return name.StartsWith("COM", StringComparison.OrdinalIgnoreCase) || name.StartsWith("/dev/")
+                return name.StartsWith("COM", StringComparison.OrdinalIgnoreCase) || name.StartsWith("/")
                     ? KDPortType.Serial : KDPortType.Tcp;
             }
         }
@@ -97,11 +99,13 @@ namespace Weighing
             lock (_sync)
             {
                 try { _serialPort?.Close(); } catch { }
+                try { _serialStream?.Close(); } catch { }
                 try { _client?.Close(); } catch { }
                 try { _listener?.Stop(); } catch { }
                 foreach (var c in _accepted) { try { c.Close(); } catch { } }
                 _accepted.Clear();
                 _serialPort = null;
+                _serialStream = null;
                 _client = null;
                 _listener = null;
             }
@@ -122,9 +126,10 @@ namespace Weighing
             {
                 lock (_sync)
                 {
-                    if (_serialPort != null && _serialPort.IsOpen)
+                    if (_serialStream != null)
                     {
-                        _serialPort.Write(data, 0, data.Length);
+                        _serialStream.Write(data, 0, data.Length);
+                        _serialStream.Flush();
                         return true;
                     }
                     if (_client != null && _client.Connected)
@@ -182,7 +187,25 @@ namespace Weighing
             new Thread(start) { IsBackground = true }.Start();
         }
 
-        // Mono's SerialPort raises no DataReceived event, so the port is read on a thread.
+        // Mono's SerialPort raises no DataReceived event, so the port is read on a thread. Mono cannot
+        // open a pseudo-terminal as a SerialPort (the DTR/RTS ioctl fails), so a pty (e.g. one end
+        // of a socat pair) is opened as a plain file; socat sets it raw.
+        private Stream OpenSerial(out SerialPort port)
+        {
+            port = null;
+            try
+            {
+                port = new SerialPort(COMOrIP, BaudOrPort > 0 ? BaudOrPort : 9600) { ReadTimeout = 500 };
+                port.Open();
+                return port.BaseStream;
+            }
+            catch (IOException) when (File.Exists(COMOrIP))
+            {
+                port = null;
+                return new FileStream(COMOrIP, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+            }
+        }
+
         private void SerialLoop()
         {
             var buffer = new byte[4096];
@@ -190,14 +213,18 @@ namespace Weighing
             {
                 try
                 {
-                    var sp = new SerialPort(COMOrIP, BaudOrPort > 0 ? BaudOrPort : 9600) { ReadTimeout = 500 };
-                    sp.Open();
-                    lock (_sync) _serialPort = sp;
-                    while (_running && sp.IsOpen)
+                    var stream = OpenSerial(out var sp);
+                    lock (_sync)
+                    {
+                        _serialPort = sp;
+                        _serialStream = stream;
+                    }
+                    while (_running)
                     {
                         int n;
-                        try { n = sp.Read(buffer, 0, buffer.Length); }
+                        try { n = stream.Read(buffer, 0, buffer.Length); }
                         catch (TimeoutException) { continue; }
+                        if (n <= 0) break;
                         Deliver(buffer, n);
                     }
                 }
@@ -207,7 +234,9 @@ namespace Weighing
                 }
                 lock (_sync)
                 {
+                    try { _serialStream?.Close(); } catch { }
                     try { _serialPort?.Close(); } catch { }
+                    _serialStream = null;
                     _serialPort = null;
                 }
                 if (_running) Thread.Sleep(3000);

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -46,7 +45,7 @@ namespace Stubs.Devices
         private readonly object _sync = new object();
         private readonly List<Stream> _peers = new List<Stream>();
         private TcpListener _listener;
-        private SerialPort _serial;
+        private FileStream _serial;
         private volatile bool _running;
 
         public DeviceStandIn(DeviceProtocol protocol)
@@ -84,13 +83,16 @@ namespace Stubs.Devices
             return Port;
         }
 
-        /// <summary>Serves the protocol on a serial line (e.g. one end of `socat pty,link=A pty,link=B`).</summary>
-        public void StartSerial(string portName, int baud = 9600)
+        /// <summary>
+        /// Serves the protocol on one end of a socat pseudo-terminal pair
+        /// (`socat pty,raw,echo=0,link=A pty,raw,echo=0,link=B`); the host opens the other end.
+        /// The pty is opened as a file: Mono's SerialPort cannot open a pseudo-terminal.
+        /// </summary>
+        public void StartSerial(string ptyPath)
         {
-            _serial = new SerialPort(portName, baud) { ReadTimeout = 500 };
-            _serial.Open();
+            _serial = new FileStream(ptyPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
             _running = true;
-            var stream = _serial.BaseStream;
+            var stream = _serial;
             lock (_sync) _peers.Add(stream);
             Spawn(() => Serve(stream, null));
         }

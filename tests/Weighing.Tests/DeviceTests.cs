@@ -44,25 +44,48 @@ namespace Weighing.Tests
             {
                 var led = new KD8000LED { IP = "127.0.0.1", Port = standIn.Start() };
                 Assert.True(led.DisplayLines(new[] { "请上磅", "", "净重 12.3吨" }));
-                var texts = Take(standIn, 4);
+                // one connection per line and every frame twice (once per address loop), in any order
+                var texts = Take(standIn, 8).GroupBy(t => t.Line).Select(g => g.First()).OrderBy(t => t.Line).ToList();
                 Assert.Equal(new[] { "请上磅", " ", "净重 12.3吨", " " }, texts.Select(t => t.Text));
                 Assert.Equal(new[] { 1, 2, 3, 4 }, texts.Select(t => t.Line));
             }
         }
 
-        [Fact]
-        public void MHReaderCardNumberRaisesBothEvents()
+        /// <summary>A socat pseudo-terminal pair: the host opens A, the stand-in B.</summary>
+        private sealed class PtyPair : IDisposable
         {
-            using (var standIn = new DeviceStandIn(DeviceProtocol.MHReader) { CardId = "00C0FFEE" })
-            using (var reader = new MHReader(false) { DeviceID = "UHFReader1", COMOrIP = "127.0.0.1" })
+            private readonly System.Diagnostics.Process _socat;
+            public readonly string A, B;
+            public PtyPair()
             {
-                reader.BaudOrPort = standIn.Start();
+                var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pty" + Guid.NewGuid().ToString("N"));
+                System.IO.Directory.CreateDirectory(dir);
+                A = System.IO.Path.Combine(dir, "A");
+                B = System.IO.Path.Combine(dir, "B");
+                _socat = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("socat",
+                    $"pty,raw,echo=0,link={A} pty,raw,echo=0,link={B}") { UseShellExecute = false });
+                for (int i = 0; i < 100 && !(System.IO.File.Exists(A) && System.IO.File.Exists(B)); i++) Thread.Sleep(50);
+            }
+            public void Dispose()
+            {
+                try { _socat.Kill(); } catch { }
+            }
+        }
+
+        [Fact]
+        public void MHReaderOnSerialLineRaisesCardNumber()
+        {
+            using (var pty = new PtyPair())
+            using (var standIn = new DeviceStandIn(DeviceProtocol.MHReader) { CardId = "00C0FFEE" })
+            using (var reader = new MHReader(false) { DeviceID = "UHFReader1", COMOrIP = pty.A, BaudOrPort = 9600 })
+            {
+                standIn.StartSerial(pty.B);
                 string byArgs = null, byString = null;
                 var got = new ManualResetEventSlim();
                 reader.CardIDReceived += (s, e) => byArgs = e.CardID;
                 reader.Received += (s, id) => { byString = id; got.Set(); };
                 reader.Run();
-                Assert.True(standIn.WaitForPeer(5000));
+                for (int i = 0; i < 100 && !reader.Connected; i++) Thread.Sleep(50);
                 reader.ReadCard();
                 Assert.True(got.Wait(5000));
                 Assert.Equal("00C0FFEE", byArgs);
