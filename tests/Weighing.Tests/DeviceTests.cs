@@ -44,8 +44,8 @@ namespace Weighing.Tests
             {
                 var led = new KD8000LED { IP = "127.0.0.1", Port = standIn.Start() };
                 Assert.True(led.DisplayLines(new[] { "请上磅", "", "净重 12.3吨" }));
-                // one connection per line and every frame twice (once per address loop), in any order
-                var texts = Take(standIn, 8).GroupBy(t => t.Line).Select(g => g.First()).OrderBy(t => t.Line).ToList();
+                // one connection per line, so the frames may arrive in any order
+                var texts = Take(standIn, 4).OrderBy(t => t.Line).ToList();
                 Assert.Equal(new[] { "请上磅", " ", "净重 12.3吨", " " }, texts.Select(t => t.Text));
                 Assert.Equal(new[] { 1, 2, 3, 4 }, texts.Select(t => t.Line));
             }
