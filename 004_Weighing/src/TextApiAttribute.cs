@@ -37,6 +37,15 @@ namespace Weighing
         }
 
         /// <summary>
+        /// 接口名称取方法名
+        /// </summary>
+        public TextApiAttribute() { }
+
+        public TextApiAttribute(string command, string method, bool binOutput) : this(command, method) { BinOutput = binOutput; }
+
+        public bool BinOutput { get; set; }
+
+        /// <summary>
         /// 接口名称（对应于文本协议的InstructionType字段）
         /// </summary>
         public string ApiName
