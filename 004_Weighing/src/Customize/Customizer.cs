@@ -27,6 +27,10 @@ namespace Customize
         public string SmallLed { get; set; }
         public bool OpenGate { get; set; }
         public int LedDelay { get; set; }
+        public string LEDMessage { get => Led; set => Led = value; }
+        public string VoiceMessage { get => Voice; set => Voice = value; }
+        public string NotifyMessage { get => Notify; set => Notify = value; }
+        public string SmallLedMessage { get => SmallLed; set => SmallLed = value; }
     }
 
     /// <summary>
@@ -552,7 +556,7 @@ namespace Customize
         /// </summary>
         public int Direction { get; set; }
         public bool IsFirst { get; set; }
-
+        public bool IsFirstWeight { get => IsFirst; set => IsFirst = value; }
     }
 }
 namespace JalleLix
