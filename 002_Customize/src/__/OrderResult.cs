@@ -11,6 +11,7 @@ public class OrderResult : Result
     public DGOrder? Data { get; set; }
 }
 
+#if DGORDER_ORDER_NUM // second DGOrder (order_num, image_1..15) of another API version; DGOrder.cs is the one used
 /// <summary>
 /// 接口返回的订单信息
 /// </summary>
@@ -123,3 +124,4 @@ public class DGOrder
         set;
     }
 }
+#endif
