@@ -118,9 +118,9 @@ namespace Customize
             try
             {
                 // If the file is missing or fails to load, an empty list is returned, never null.
-                if (File.Exists("Plugins\\Customize.dll"))
+                if (File.Exists("Plugins/Customize.dll"))
                 {
-                    var asm = Assembly.LoadFrom("Plugins\\Customize.dll");
+                    var asm = Assembly.LoadFrom("Plugins/Customize.dll");
                     foreach (var t in asm.GetTypes())
                     {
                         // The attribute is not inherited here (false), so only types that declare
@@ -155,9 +155,9 @@ namespace Customize
                 {
                     // The path is relative to the current working directory, not to the
                     // executable's folder. A missing file returns null.
-                    if (File.Exists("Plugins\\Customize.dll"))
+                    if (File.Exists("Plugins/Customize.dll"))
                     {
-                        var types = Assembly.LoadFrom("Plugins\\Customize.dll").GetTypes();
+                        var types = Assembly.LoadFrom("Plugins/Customize.dll").GetTypes();
                         for (int i = 0; i < types.Length; i++)
                         {
                             Type t = types[i];
