@@ -47,7 +47,7 @@ namespace Customize.QuaroVo
         private void btnSavePCConfig_Click(object sender, EventArgs e)
         {
             plugin.TimerInterval = txtTimerInterval.Text.ToInt32();
-            txtApiUrl.Text = plugin.ApiDomain;
+            plugin.ApiDomain = txtApiUrl.Text;
             plugin.ApiAdd = txtApiAdd.Text;
             plugin.ApiSearch = txtApiSearch.Text;
             // Save reports success as a count above zero. The form closes only on success, so the
