@@ -46,7 +46,7 @@ namespace Customize.QuavaVan
         public string sPaImage { get; set; }//全景图片
         public string sSVImage { get; set; }//车尾图片
         public string sV1Video { get; set; }//视频
-        public object videoStartTime { get; set; }//视频开始时间（称重时间）
+        public string videoStartTime { get; set; }//视频开始时间（称重时间）
         public string videoEndTime { get; set; }//视频结束时间
     }
 
