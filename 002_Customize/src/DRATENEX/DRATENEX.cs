@@ -4,7 +4,6 @@ using System;
 using System.Windows.Forms;
 using Weighing;
 using Weighing.BLL;
-using Weighing.DAL;
 using Weighing.Entity;
 
 namespace Customize.DRATENEX

@@ -1,5 +1,4 @@
 using Weighing;
-using Weighing.WebAPI;
 using Weighing.BLL;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Weighing;
-using Weighing.UI;
 
 namespace Customize.GardaNix
 {

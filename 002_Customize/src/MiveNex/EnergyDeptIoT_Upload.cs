@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Weighing;
 using Weighing.BLL;
-using Weighing.ConstDatas;
 using Weighing.Entity;
 using System.Collections.Concurrent;
 using FluentFTP;

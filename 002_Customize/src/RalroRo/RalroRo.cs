@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using Weighing;
-using Weighing.Api;
 using Weighing.BLL;
-using Weighing.DAL;
 using Weighing.Entity;
 
 namespace Customize.RalroRo

@@ -3,10 +3,8 @@ using System.Net.WebSockets;
 using System.Windows.Forms;
 using Weighing;
 using Weighing.Entity;
-using Weighing.Serial;
 using ALVIMEX.Device;
 using Weighing.BLL;
-using Weighing.Controls;
 
 namespace Customize.WeightStableAPI
 {

@@ -5,7 +5,6 @@ using Weighing;
 using Weighing.Comm;
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.Forms;
 using System.Security.Policy;
 using System.Web;
 

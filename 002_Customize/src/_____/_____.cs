@@ -7,7 +7,6 @@ using Weighing;
 using Weighing.Comm;
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.Forms;
 namespace Customize.美的小地磅
 {
     /// <summary>

@@ -4,7 +4,6 @@ using Weighing;
 using Weighing.Comm;
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.Forms;
 
 namespace Customize.纤维磅秤项目
 {
