@@ -1,4 +1,3 @@
-using KDIndicator;
 using RabbitMQ.Client;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Weighing;
 using Weighing.BLL;
 using Weighing.Entity;
-using KDForm.CrudOption;
 using Newtonsoft.Json;
 
 namespace Customize.GarmeRenAIShiBieHuoWu

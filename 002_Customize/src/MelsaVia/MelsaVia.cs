@@ -1,4 +1,3 @@
-using KD.Controls;
 using ALVIMEX.Device;
 using Newtonsoft.Json;
 using System;
