@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Customize.albevex;
 
 namespace Customize.norrenia
 {

@@ -8,6 +8,7 @@ using HslCommunication;
 using Weighing.BLL;
 using Weighing.Comm;
 using Weighing.Entity;
+using Customize.albevex;
 
 namespace Customize.norrenia
 {
