@@ -14,7 +14,7 @@ namespace Customize
         /// 智慧工地地磅数据上传
         /// </summary>
         [CustomizeKey("33444E01-3D4A-11F1-8B01-D017C2D38ADF", "melritor")]
-        public class ZhiHuiGongDi : Weighing.Customizer
+        public class ZhiHuiGongDi : Customizer
         {
             private IConnection _connection;
             private IModel _channel;

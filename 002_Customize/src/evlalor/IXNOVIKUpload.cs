@@ -17,8 +17,9 @@ namespace Customize.evlalor
     /// through CustomizeKey, so changing it separates new upload states from ones already recorded.
     /// </summary>
     [CustomizeKeyAttribute("1504ec6c-824b-4c8a-a2ea-c5e85a2fe96b", "惠誉建材治超上传")]
-    public class IXNOVIKUpload : Weighing.Customizer
+    public class IXNOVIKUpload : Customizer
     {
+        private string CustomizeKey => ((CustomizeKeyAttribute)Attribute.GetCustomAttribute(GetType(), typeof(CustomizeKeyAttribute)))?.Key;
         #region 配置项
 
         /// <summary>

@@ -10,10 +10,11 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Customize.SYTARIX;
 namespace Customize.renmerix {
 	//renmerix
 	[Weighing.Customize.CustomizeKey("79F64B2D-371D-4BB6-B003-1C6943EAF321", "renmerix")]
-	public class SmartRoad : Weighing.Customize.Customizer {
+	public class SmartRoad : Customizer {
 		public static readonly SmartRoad Instance = new SmartRoad();
 		weight_informationBLL wib = weight_informationBLL.Instance;
 
