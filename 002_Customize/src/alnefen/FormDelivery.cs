@@ -1,4 +1,3 @@
-using KD.Controls;
 using Weighing;
 using Weighing.BLL;
 using System;

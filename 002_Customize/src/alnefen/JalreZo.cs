@@ -1,12 +1,8 @@
-using KD.Controls;
 using Alvimex.AWS;
-using Kd.MiniExcel;
 using Weighing;
 using Weighing.BLL;
 using Weighing.Comm;
 using Weighing.Entity;
-using Weighing.WebApi;
-using Weighing.WebApp;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +10,6 @@ using System.Windows.Forms;
 using System.Web;
 using System.Net.Http;
 using System.IO;
-using Weighing.Model;
 using System.Data;
 using ALVIMEX.Device;
 

@@ -6,7 +6,6 @@ using System.IO;
 using Weighing;
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.Entity.UI;
 using Customize.Comm;
 
 namespace Customize.belbetix

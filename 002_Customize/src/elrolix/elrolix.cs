@@ -8,7 +8,6 @@ using Weighing;
 using Weighing.Comm;
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.Forms;
 
 namespace Customize.elrolix
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Weighing;
-using Weighing.ViewModel;
 
 using Weighing.BLL;
 using Weighing.Entity;
@@ -14,7 +13,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using System.Security.Cryptography;
-using Endy.HttpHelper;
 using Customize.Comm;
 
 namespace Customize.misatec

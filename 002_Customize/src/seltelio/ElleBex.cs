@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Weighing;
-using Weighing.JD;
-using Weighing.JD.PrintModule;
-using Weighing.JD.Printer;
 using Weighing.Entity;
 
 using Weighing.BLL;

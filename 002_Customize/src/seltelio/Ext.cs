@@ -1,6 +1,5 @@
 using System;
 using Weighing;
-using Weighing.JD;
 using Weighing.Entity;
 using Weighing.BLL;
 

@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using Weighing;
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.JD.PrintModule;
-using Weighing.JD;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace Customize.welvovio

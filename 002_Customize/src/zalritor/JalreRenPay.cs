@@ -1,14 +1,10 @@
 using Weighing;
 using Weighing.BLL;
 using Weighing.Entity;
-using Weighing.Reboot.Androids;
 using System;
 using Weighing.Comm;
-using Weighing.DAL;
 using System.Linq;
 using System.Windows.Forms;
-using Weighing.Reboot.Entity;
-using Weighing.Reboot.Common;
 
 namespace Customize.zalritor
 {
