@@ -18,7 +18,7 @@ namespace Weighing
         /// Keys are case-insensitive, so "Form1.btnOk" and "form1.BTNOK" share one entry.
         /// </summary>
         private readonly Dictionary<string, string> 多语言 = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        private string multang_LangDir = @"Languages\SysLang\";
+        private string multang_LangDir = @"Languages/SysLang/";
 
         public string LangDir { get => multang_LangDir; set => multang_LangDir = value; }
 
@@ -47,7 +47,7 @@ namespace Weighing
         /// <summary>
         /// 自定义语言
         /// </summary>
-        public string CustLangFile => @"Languages\CustomLang\" + this.LangCode + ".resx";
+        public string CustLangFile => @"Languages/CustomLang/" + this.LangCode + ".resx";
 
         /// <summary>
         /// 私有构造方法
@@ -201,7 +201,7 @@ namespace Weighing
         {
             if (newDic != null && newDic.Count() > 0)
             {
-                var tarFile = @"Languages\SysLang\" + this.multang_LangCode + ".resx";
+                var tarFile = @"Languages/SysLang/" + this.multang_LangCode + ".resx";
                 var dic = LoadUpdateResxDic(tarFile);
                 foreach (var item in newDic)
                 {
@@ -334,7 +334,7 @@ namespace Weighing
         {
             // The path is relative to the current working directory. A missing folder throws
             // DirectoryNotFoundException, which also reaches the constructor.
-            var files = Directory.GetFiles(@"Languages\SysLang\", "*.resx");
+            var files = Directory.GetFiles(@"Languages/SysLang/", "*.resx");
             string loadFile = files.FirstOrDefault(p => p.EndsWith(LangCode + ".resx"));
             // Without a matching file the current texts stay loaded unchanged, and custom texts
             // are not reloaded.

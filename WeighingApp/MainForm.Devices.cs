@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO.Ports;
+using System.Linq;
+using ALVIMEX.Device;
+using ALVIMEX.Devices;
+using Weighing.BLL;
+using Weighing.Entity;
+
+namespace Weighing
+{
+    /// <summary>Weighbridge readings and the fan-out to LED, voice, gates, lights, PLC, card reader and cameras.</summary>
+    public partial class MainForm
+    {
+        /// <summary>One meter reader and one stability state per weighbridge (Meter1…Meter4).</summary>
+        readonly HostDevices hostDevices = new HostDevices();
+        readonly MeterReader[] meters = new MeterReader[4];
+        readonly StableDetector[] bridges = Enumerable.Range(0, 4).Select(i => new StableDetector()).ToArray();
+        string unit = "kg";
+
+        /// <summary>Opens the meters the comm_port rows Meter1…Meter4 name (enabled ones), each parsed as its meter_list row describes.</summary>
+        void OpenDevices()
+        {
+            var opt = SysOptions.Instance;
+            float.TryParse(opt.GoUpcondition, out var up);
+            float.TryParse(opt.GoDowncondition, out var down);
+            foreach (var b in bridges)
+            {
+                b.StableSeconds = Math.Max(0, opt.StableTime);
+                b.StableMinTimes = Math.Max(1, opt.StableMinTimes);
+                b.GoUpWeight = up > 0 ? up : 50;
+                b.GoDownWeight = down > 0 ? down : 50;
+            }
+            bridges[0].Stable += (s, w) => OnWeightStable(0, w);
+            bridges[0].GoneDown += (s, e) => OnGoneDown(0);
+
+            List<CommPortEntity> ports;
+            try
+            {
+                ports = CommPortBLL.Instance.GetList().ToList();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error(ex);
+                return;
+            }
+            for (int i = 0; i < meters.Length; i++)
+            {
+                var id = ((CommPortDeviceID)(i + 1)).ToString();
+                var row = ports.FirstOrDefault(p => p.DeviceID == id);
+                if (row == null || !row.Enble)
+                {
+                    continue;
+                }
+                try
+                {
+                    var m = MeterListBLL.Instance.Get(x => x.Model == row.Model) ?? MeterListBLL.Instance.GetList().FirstOrDefault();
+                    var reader = m != null
+                        ? new MeterReader(m.frame, m.start, m.end, m.@decimal, m.dataorder, m.LeftStart, m.LeftCount, m.HexEnable)
+                        : new MeterReader(row.frame, row.start, row.end, null, null, null, null, row.HexEnable);
+                    int index = i;
+                    reader.WeightChanged += (s, e) => OnMeterWeight(index, e);
+                    reader.Open(row.ComName, row.ComBaudrate.ToInt32(), row.ComDatabits.ToInt32(), ToParity(row.ComParity), ToStopBits(row.ComStopbits));
+                    meters[i] = reader;
+                    LogHelper.Com($"{id} 打开 {row.ComName} {row.ComBaudrate} 仪表 {m?.Model}");
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.Error($"{id} 串口 {row.ComName} 打开失败:{ex.Message}");
+                    ShowMsg($"{id} 串口 {row.ComName} 打开失败");
+                }
+            }
+        }
+
+        static Parity ToParity(string s)
+        {
+            if (Enum.TryParse<Parity>(s, true, out var p)) return p;
+            switch ((s ?? string.Empty).Trim().ToUpperInvariant())
+            {
+                case "O": case "奇": return Parity.Odd;
+                case "E": case "偶": return Parity.Even;
+                default: return Parity.None;
+            }
+        }
+
+        static StopBits ToStopBits(string s)
+        {
+            switch ((s ?? string.Empty).Trim())
+            {
+                case "2": return StopBits.Two;
+                case "1.5": return StopBits.OnePointFive;
+                default: return StopBits.One;
+            }
+        }
+
+        void CloseDevices()
+        {
+            foreach (var m in meters)
+            {
+                m?.Dispose();
+            }
+        }
+
+        /// <summary>One reading from weighbridge index (the meter reader's event; tests call it with their readings).</summary>
+        public void OnMeterWeight(int index, MeterWeightChangedArgs e)
+        {
+            if (!string.IsNullOrWhiteSpace(e.Unit))
+            {
+                unit = e.Unit;
+            }
+            bridges[index].Add((float)e.Weight, DateTime.Now);
+        }
+
+        public double BridgeWeight => bridges[0].CurrentWeight;
+
+        public string BridgeUnit => unit;
+
+        public float? GetCurrentWeight(int index = 0) => index >= 0 && index < bridges.Length ? bridges[index].CurrentWeight : (float?)null;
+
+        public float? GetStableWeight(int index = 0) => index >= 0 && index < bridges.Length ? bridges[index].StableWeight : null;
+
+        public StableWeightInfo GetStableWeightInfo(int index = 0) => index >= 0 && index < bridges.Length ? bridges[index].Info : new StableWeightInfo();
+
+        #region LED, voice
+
+        public bool LedDisplay(string text1, string text2 = "", string text3 = "", string text4 = "", int delay = 0)
+        {
+            LedDisplay(new[] { text1, text2, text3, text4 }, delay);
+            return true;
+        }
+
+        public void LedDisplay(IEnumerable<string> list, int delay = 0)
+        {
+            LedDisplayLines2(list, LEDColor.红色, ILedShowColorType);
+        }
+
+        public void LedDisplayLines(IEnumerable<string> lines, LEDColor color)
+        {
+            LedDisplayLines2(lines, color, ILedShowColorType);
+        }
+
+        public void LedDisplayLines2(IEnumerable<string> lines, LEDColor color, LedShowColorType ledShowColorType)
+        {
+            var text = string.Join("|", lines ?? new string[0]);
+            LogHelper.Trace($"LED[{color}]:{text}");
+            hostDevices.ShowLed(lines, color, ledShowColorType);
+        }
+
+        public void LedSpeak(string msg)
+        {
+            LedDisplay(msg);
+            Speak(msg);
+        }
+
+        public void Speak(string msg)
+        {
+            if (string.IsNullOrWhiteSpace(msg))
+            {
+                return;
+            }
+            LogHelper.Trace("语音:" + msg);
+            try
+            {
+                VoiceHelper.Instance.Speak(msg);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error("语音:" + ex.Message);
+            }
+        }
+
+        #endregion
+
+        #region Gates, lights, PLC, card reader, cameras
+
+        public DeviceDeltaPlcIn PlcSignalIn { get; set; }
+        public DeviceDeltaPlcOut PlcSignalOut { get; set; }
+        public RFIDReader CardWriter => hostDevices.CardWriter;
+
+        public void OpenGate(bool openGate1, bool openGate2)
+        {
+            LogHelper.Trace($"开闸 1:{openGate1} 2:{openGate2}");
+            hostDevices.OpenGate(openGate1, openGate2);
+        }
+
+        public void ControlProcessGate(int step, int dir)
+        {
+            LogHelper.Trace($"流程道闸 步骤:{step} 方向:{dir}");
+            OpenGate(dir == 0, dir == 1);
+        }
+
+        public void TurnGreenLight(bool turnLight1Green, bool turnLigth2Green)
+        {
+            LogHelper.Trace($"红绿灯 1:{(turnLight1Green ? "绿" : "红")} 2:{(turnLigth2Green ? "绿" : "红")}");
+            hostDevices.TurnGreenLight(turnLight1Green, turnLigth2Green);
+        }
+
+        public void TriggerIdCardReading(bool isIdCard)
+        {
+            LogHelper.Trace("触发读卡 身份证:" + isIdCard);
+            hostDevices.ReadCard(isIdCard);
+        }
+
+        public void SnapByUsbCamera(string suffix)
+        {
+            LogHelper.Trace("USB摄像头抓拍:" + suffix);
+            hostDevices.Snap(0, suffix);
+        }
+
+        public void GetPicture(string carNumber, string sn, bool isGross, bool first, string tempTicks)
+        {
+            LogHelper.Trace($"抓拍 {carNumber} {sn} 毛重:{isGross} 首次:{first}");
+            hostDevices.Snap(0, sn + "_" + (isGross ? "gross" : "tare") + (string.IsNullOrEmpty(tempTicks) ? string.Empty : "_" + tempTicks));
+        }
+
+        public byte[] CaptureByWeighbridge(int weighbridgeNum, string serialNumber, string carNumber)
+        {
+            LogHelper.Trace($"磅{weighbridgeNum}抓拍 {serialNumber} {carNumber}");
+            return hostDevices.Snap(weighbridgeNum, serialNumber);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,414 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Customize;
+using Weighing.BLL;
+using Weighing.Entity;
+
+namespace Weighing
+{
+    /// <summary>
+    /// The weighing flow: plate, card or QR code in; first or second weigh decided by weight_information
+    /// (an unfinished record of the plate means second weigh); the plug-in hooks at their steps; save; print.
+    /// </summary>
+    public partial class MainForm
+    {
+        public const string FieldCarNumber = "car_number";
+        const string StatusUnfinished = "unfinished";
+        const string StatusComplete = "complete";
+
+        /// <summary>Serial number of the record saved last in this cycle.</summary>
+        public string LastSerialNumber { get; private set; }
+
+        #region Inputs
+
+        /// <summary>A plate typed or received (camera, API): BeforeTheProcess, AfterNewPlate.</summary>
+        public void OnPlateTyped(string plate)
+        {
+            if (string.IsNullOrWhiteSpace(plate) || customizer == null)
+            {
+                return;
+            }
+            var pi = new PlateInfo { CarNumber = plate.Trim() };
+            var r = customizer.BeforeTheProcess(pi);
+            Tell(r);
+            if (r?.Cancel == true)
+            {
+                return;
+            }
+            ApplyPlate(r);
+            r = customizer.AfterNewPlate(pi);
+            Tell(r);
+            ApplyPlate(r);
+        }
+
+        /// <summary>A card read: AfterCardReceived may give the plate; else the unfinished record of the card does.</summary>
+        public void OnCardReceived(string cardId)
+        {
+            var r = customizer?.AfterCardReceived(cardId);
+            Tell(r);
+            if (r?.Cancel == true)
+            {
+                return;
+            }
+            if (!string.IsNullOrWhiteSpace(r?.CarPlate))
+            {
+                ApplyPlate(r);
+                return;
+            }
+            var open = weight_informationBLL.Instance.GetIncompletedOrderByCardId(cardId);
+            if (open != null)
+            {
+                SetFieldText(FieldCarNumber, open.car_number);
+            }
+        }
+
+        /// <summary>A QR code scanned: OnQRCodeReceived.</summary>
+        public void OnQRCodeReceived(string code)
+        {
+            Tell(customizer?.OnQRCodeReceived(code));
+        }
+
+        void ApplyPlate(CustomizePlateResponse r)
+        {
+            if (!string.IsNullOrWhiteSpace(r?.CarPlate))
+            {
+                CorrectPlate(r.CarPlate);
+            }
+        }
+
+        void OnWeightStable(int index, float weight)
+        {
+            Ui(() =>
+            {
+                customizer?.AfterWeightStable(weight, customizer.CurrentCarInfo);
+                if (IsAutoWeighing && Step == 0 && weight >= bridges[index].GoUpWeight && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)))
+                {
+                    Wighing();
+                }
+            });
+        }
+
+        void OnGoneDown(int index)
+        {
+            Ui(() =>
+            {
+                if (Step > 0)
+                {
+                    if (!string.IsNullOrEmpty(LastSerialNumber))
+                    {
+                        Tell(customizer?.BeforeLeaving(LastSerialNumber));
+                    }
+                    Reset();
+                }
+            });
+        }
+
+        #endregion
+
+        /// <summary>Weighs the truck in the plate field with the stable weight.</summary>
+        public bool Wighing() => Weigh(false);
+
+        /// <summary>Saves with the weight shown, stable or not (the operator's save button).</summary>
+        public void ManualSaving()
+        {
+            SaveClickCounter++;
+            Weigh(true);
+        }
+
+        /// <summary>The weighing step; true when a record was saved.</summary>
+        bool Weigh(bool manual)
+        {
+            try
+            {
+                return WeighCore(manual);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error(ex);
+                ShowMsg("称重失败:" + ex.Message);
+                return false;
+            }
+        }
+
+        bool WeighCore(bool manual)
+        {
+            var opt = SysOptions.Instance;
+            var plate = GetFieldText(FieldCarNumber)?.Trim();
+            if (string.IsNullOrWhiteSpace(plate))
+            {
+                ShowMsg(MultiLanguage.Instance.Trans("请输入车号"));
+                return false;
+            }
+            float? reading = (manual || !opt.StableToSave) ? GetCurrentWeight(0) : GetStableWeight(0);
+            if (reading == null)
+            {
+                ShowMsg(MultiLanguage.Instance.Trans("重量不稳定"));
+                return false;
+            }
+            decimal weight = (decimal)reading.Value;
+            if (!manual && reading.Value < bridges[0].GoUpWeight)
+            {
+                ShowMsg(MultiLanguage.Instance.Trans("磅上无车"));
+                return false;
+            }
+
+            var open = weight_informationBLL.Instance.GetIncompletedOrderByCarNumber(plate);
+            bool isFirst = open == null;
+
+            if (Itrafficlightopen1 && customizer != null)
+            {
+                var red = customizer.ExcludeRedSignal(plate);
+                Tell(red);
+                if (red?.Cancel == true)
+                {
+                    return false;
+                }
+            }
+            if (customizer != null)
+            {
+                var r = customizer.BeforeWeighing(new WeighEventArgs { CarNumber = plate, Direction = isFirst ? 0 : 1, IsFirst = isFirst });
+                Tell(r);
+                if (r?.Cancel == true)
+                {
+                    return false;
+                }
+            }
+            if (isFirst && opt.IsCarPlan && !MatchCarPlan(plate))
+            {
+                return false;
+            }
+
+            var now = DateTime.Now.ToString(Consts.DateTimeFormat);
+            var dic = GetFieldValues();
+            dic[FieldCarNumber] = plate;
+            string sn;
+            if (isFirst)
+            {
+                sn = weight_informationBLL.Instance.GenSerialNumber(dic);
+                dic["id"] = Guid.NewGuid().ToString();
+                dic["serial_number"] = sn;
+                dic["gross_weight"] = weight;
+                dic["gross_weight_time"] = now;
+                dic["first_weighing_time"] = now;
+                dic["gross_weighman"] = UserLoginManager.UserName;
+                dic["data_status"] = StatusUnfinished;
+                dic["create_time"] = now;
+                if (poundType != PoundTypes.None)
+                {
+                    dic["pound_type"] = poundType.ToString();
+                }
+            }
+            else
+            {
+                sn = open.serial_number;
+                decimal first = Convert.ToDecimal((object)open.gross_weight ?? 0m);
+                decimal gross = Math.Max(first, weight), tare = Math.Min(first, weight);
+                dic["gross_weight"] = gross;
+                dic["tare_weight"] = tare;
+                dic["net_weight"] = gross - tare;
+                dic["tare_weight_time"] = now;
+                dic["tare_weighman"] = UserLoginManager.UserName;
+                dic["data_status"] = StatusComplete;
+                WeightInfoHelper.CalculateFormula(dic);
+            }
+            dic["weighing_time"] = now;
+            dic["update_time"] = now;
+            dic["update_user"] = UserLoginManager.UserName;
+
+            if (customizer != null)
+            {
+                var r = customizer.BeforeSaving(new DataSaveArgs { Dic = dic, SN = sn, IsFirst = isFirst, IsManual = manual });
+                Tell(r);
+                if (r?.Cancel == true)
+                {
+                    return false;
+                }
+            }
+
+            Save(dic, sn, isFirst);
+            LastSerialNumber = sn;
+            Step = isFirst ? 1 : 2;
+            GetPicture(plate, sn, !isFirst || weight >= 0, isFirst, DateTime.Now.Ticks.ToString());
+            customizer?.AfterWeighing((double)weight);
+            ShowMsg(string.Format(MultiLanguage.Instance.Trans(isFirst ? "{0} 一次称重 {1}{2} 已保存" : "{0} 二次称重 {1}{2} 已保存，净重 {3}{2}"),
+                plate, weight, BridgeUnit, dic.TryGetValue("net_weight", out var net) ? net : null));
+
+            var saved = customizer?.AfterSaved(sn);
+            Tell(saved);
+            if (saved?.OpenGate == true || (customizer?.IsOpenGateAfterSaved(sn) ?? true))
+            {
+                OpenGate(true, true);
+            }
+            if (saved?.TurnGreenLight == true)
+            {
+                TurnGreenLight(true, true);
+            }
+            if (saved?.PrintReport == true)
+            {
+                Print(sn);
+            }
+            RefreshGridData();
+            return true;
+        }
+
+        /// <summary>Writes the record: a new row at the first weigh, the second weigh's columns into it at the second.</summary>
+        void Save(Dictionary<string, object> dic, string sn, bool isFirst)
+        {
+            var columns = new HashSet<string>(weight_informationBLL.Instance.GetFields("weight_information"), StringComparer.OrdinalIgnoreCase);
+            var row = dic.Where(kv => columns.Contains(kv.Key) && kv.Value != null && !(kv.Value is string s && s.Length == 0 && kv.Key != "remarks"))
+                .ToDictionary(kv => kv.Key, kv => kv.Value);
+            if (isFirst)
+            {
+                weight_informationBLL.Instance.SaveDict(row);
+            }
+            else
+            {
+                foreach (var kv in row.Where(kv => kv.Key != "serial_number" && kv.Key != "id"))
+                {
+                    weight_informationBLL.Instance.UpdateField(sn, kv.Key, kv.Value);
+                }
+            }
+            LogHelper.Trace($"保存称重 {sn} 首次:{isFirst} " + string.Join(",", row.Select(kv => kv.Key + "=" + kv.Value)));
+        }
+
+        /// <summary>Matches the plate against the car plans (CheckCarPlanHandler, BeforeCarPlanMatch) and fills the fields from the plan.</summary>
+        bool MatchCarPlan(string plate)
+        {
+            if (customizer != null)
+            {
+                var r = customizer.CheckCarPlanHandler(plate);
+                Tell(r);
+                if (r != null)
+                {
+                    return !r.Cancel;
+                }
+            }
+            var plans = car_planBLL.Instance.MathPlanCarNo(plate, out int errLong);
+            if (plans == null || plans.Rows.Count == 0)
+            {
+                ShowMsg(string.Format(MultiLanguage.Instance.Trans("{0} 没有车辆计划"), plate));
+                return SysOptions.Instance.AllowNoOrderWeigh;
+            }
+            var plan = plans.Rows[0];
+            customizer?.BeforeCarPlanMatch(plan);
+            foreach (DataColumn c in plans.Columns)
+            {
+                if (FieldExists(c.ColumnName) && string.IsNullOrEmpty(GetFieldText(c.ColumnName)))
+                {
+                    SetFieldText(c.ColumnName, plan[c]);
+                }
+            }
+            return true;
+        }
+
+        /// <summary>Back to waiting for the next truck.</summary>
+        public void Reset()
+        {
+            Ui2(() =>
+            {
+                Step = 0;
+                LastSerialNumber = null;
+                SaveClickCounter = 0;
+                if (!SysOptions.Instance.KeepFieldTextAfterSaved)
+                {
+                    ClearFields();
+                }
+                customizer?.Reset();
+            });
+        }
+
+        /// <summary>Shows a hook's answer: LED, voice, notification.</summary>
+        void Tell(CustomizeResponse r)
+        {
+            if (r == null)
+            {
+                return;
+            }
+            if (!string.IsNullOrWhiteSpace(r.Led))
+            {
+                LedDisplay(r.Led.Split('|'), r.LedDelay);
+            }
+            if (!string.IsNullOrWhiteSpace(r.Voice))
+            {
+                Speak(r.Voice);
+            }
+            if (!string.IsNullOrWhiteSpace(r.Notify))
+            {
+                ShowMsg(r.Notify);
+            }
+        }
+
+        string SelectedSerial()
+        {
+            var row = grid.CurrentRow?.DataBoundItem as weight_informationEntity;
+            return row?.serial_number;
+        }
+
+        void PrintSelected()
+        {
+            var sn = SelectedSerial() ?? LastSerialNumber;
+            if (!string.IsNullOrEmpty(sn))
+            {
+                Print(sn);
+            }
+        }
+
+        /// <summary>Prints the ticket of a record (BeforePrint hook; paper counter).</summary>
+        public void Print(string sn)
+        {
+            try
+            {
+                var before = customizer?.BeforePrint(sn);
+                var table = weight_informationBLL.Instance.GetWeightInfo(sn);
+                if (table == null || table.Rows.Count == 0)
+                {
+                    return;
+                }
+                var fields = fieldBoxes.Keys.Concat(new[] { "serial_number", "gross_weight", "tare_weight", "net_weight", "weighing_time" }).Distinct(StringComparer.OrdinalIgnoreCase)
+                    .Where(f => table.Columns.Contains(f)).Select(f => new KeyValuePair<string, string>(FieldCaption(f), table.Rows[0][f]?.ToString())).ToList();
+                var title = string.IsNullOrWhiteSpace(SysOptions.Instance.MainFormTitle) ? "称重单" : SysOptions.Instance.MainFormTitle;
+                if (TicketPrinter.Print(title, fields, this))
+                {
+                    weight_informationBLL.Instance.IncreasePrintTimes(sn);
+                    ChangePaperBLL.Instance.CurrentPaperCnt++;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error(ex);
+                ShowMsg("打印失败:" + ex.Message);
+            }
+        }
+
+        void EditSelected()
+        {
+            var sn = SelectedSerial();
+            if (string.IsNullOrEmpty(sn))
+            {
+                return;
+            }
+            using (var f = new DataEditForm(sn, fieldBoxes.Keys.ToList(), FieldCaption))
+            {
+                customizer?.DataEditFormLoaded(f);
+                if (f.ShowDialog(this) == DialogResult.OK)
+                {
+                    customizer?.AfterEdited(sn);
+                    RefreshGridData();
+                }
+            }
+        }
+
+        /// <summary>Hands the selected record to the plug-in's manual upload (option CustomizeUpLoadByHandEnable).</summary>
+        void UploadSelected()
+        {
+            var sn = SelectedSerial();
+            if (!string.IsNullOrEmpty(sn) && customizer != null && customizer.CustomizeUpLoadByHandEnable)
+            {
+                Tell(customizer.UploadByHand(sn));
+            }
+        }
+    }
+}

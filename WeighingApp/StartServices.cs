@@ -1,0 +1,39 @@
+using System;
+using Weighing.BLL;
+
+namespace Weighing
+{
+    /// <summary>The services the code offers, each started when its option says so.</summary>
+    public partial class MainForm
+    {
+        void StartServices()
+        {
+            var opt = SysOptions.Instance;
+            Run("ApiHelper", () => ApiHelper.Instance.Start());
+            if (opt.MqttEnable)
+            {
+                Run("MqttBuilder", () => MqttBuilder.Instance.Start());
+            }
+            Run("Maintenance", Maintenance.RunStartingTask);
+            Run("ChangePaperBLL", () => ChangePaperBLL.Instance.PaperAlarm += (s, e) => ShowMsg(string.Format(MultiLanguage.Instance.Trans("打印纸剩余 {0} 张"), e.RemainPapers)));
+        }
+
+        void StopServices()
+        {
+            Run("ApiHelper", () => ApiHelper.Instance.Stop());
+        }
+
+        static void Run(string name, Action start)
+        {
+            try
+            {
+                start();
+                LogHelper.Trace(name + " started");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error(name + " start failed: " + ex.Message);
+            }
+        }
+    }
+}
