@@ -46,21 +46,25 @@ namespace Weighing
             }
             for (int i = 0; i < meters.Length; i++)
             {
-                var id = ((CommPortDeviceID)(i + 1)).ToString();
-                var row = ports.FirstOrDefault(p => p.DeviceID == id);
+                var deviceId = (CommPortDeviceID)(i + 1);
+                var id = deviceId.ToString();
+                var row = ports.FirstOrDefault(p => Convert.ToString(p.DeviceID) == id || Convert.ToString(p.DeviceID) == ((int)deviceId).ToString());
                 if (row == null || !row.Enble)
                 {
                     continue;
                 }
                 try
                 {
-                    var m = MeterListBLL.Instance.Get(x => x.Model == row.Model) ?? MeterListBLL.Instance.GetList().FirstOrDefault();
+                    // The comm_port row's Model names the meter_list row (by id or by model name).
+                    var model = Convert.ToString(row.Model);
+                    var meterRows = MeterListBLL.Instance.GetList().ToList();
+                    var m = meterRows.FirstOrDefault(x => Convert.ToString(x.Id) == model || x.Model == model);
                     var reader = m != null
-                        ? new MeterReader(m.frame, m.start, m.end, m.@decimal, m.dataorder, m.LeftStart, m.LeftCount, m.HexEnable)
+                        ? new MeterReader(m.frame, m.start, m.end, Convert.ToString(m.@decimal), Convert.ToString(m.dataorder), Convert.ToString(m.LeftStart), Convert.ToString(m.LeftCount), m.HexEnable)
                         : new MeterReader(row.frame, row.start, row.end, null, null, null, null, row.HexEnable);
                     int index = i;
                     reader.WeightChanged += (s, e) => OnMeterWeight(index, e);
-                    reader.Open(row.ComName, row.ComBaudrate.ToInt32(), row.ComDatabits.ToInt32(), ToParity(row.ComParity), ToStopBits(row.ComStopbits));
+                    reader.Open(row.ComName, Convert.ToInt32(row.ComBaudrate), Convert.ToInt32(row.ComDatabits), ToParity(row.ComParity), ToStopBits(row.ComStopbits));
                     meters[i] = reader;
                     LogHelper.Com($"{id} 打开 {row.ComName} {row.ComBaudrate} 仪表 {m?.Model}");
                 }

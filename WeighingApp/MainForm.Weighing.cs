@@ -31,7 +31,7 @@ namespace Weighing
             {
                 return;
             }
-            var pi = new PlateInfo { CarNumber = plate.Trim() };
+            var pi = new PlateInfo { Plate = plate.Trim() };
             var r = customizer.BeforeTheProcess(pi);
             Tell(r);
             if (r?.Cancel == true)
@@ -210,6 +210,7 @@ namespace Weighing
                 dic["tare_weight"] = tare;
                 dic["net_weight"] = gross - tare;
                 dic["tare_weight_time"] = now;
+                dic["second_weighing_time"] = now;
                 dic["tare_weighman"] = UserLoginManager.UserName;
                 dic["data_status"] = StatusComplete;
                 WeightInfoHelper.CalculateFormula(dic);

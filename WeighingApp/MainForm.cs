@@ -225,7 +225,7 @@ namespace Weighing
                 {
                     var today = DateTime.Today;
                     var list = weight_informationBLL.Instance.GetWeighingList(today.ToString(Consts.DateTimeFormat), today.AddDays(1).AddSeconds(-1).ToString(Consts.DateTimeFormat))
-                        .OrderByDescending(r => r.create_time).ToList();
+                        .OrderByDescending(r => r.serial_number).ToList();
                     grid.DataSource = list;
                     var shown = ShowFieldsViewBLL.Instance.GetShowFields(poundType);
                     if (shown != null && shown.Length > 0)

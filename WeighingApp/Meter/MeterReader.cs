@@ -12,7 +12,7 @@ namespace Weighing
     /// Reads a weighing indicator on a serial port and raises <see cref="WeightChanged"/> for every frame.
     /// The frame is described as a meter_list row describes it: start and end marks (hex bytes when
     /// HexEnable, otherwise text), frame length, where the weight sits in the frame (LeftStart/LeftCount,
-    /// first number of each list), the number of decimals and the data order ("A" as sent, otherwise reversed,
+    /// first number of each list), the number of decimals and the data order ("A" or 0 as sent, otherwise reversed,
     /// as indicators do that send the digits backwards).
     /// </summary>
     public class MeterReader : IDisposable
@@ -37,7 +37,8 @@ namespace Weighing
             weightOffset = Math.Max(0, FirstNumber(leftStart));
             weightCount = FirstNumber(leftCount);
             decimals = Math.Max(0, FirstNumber(@decimal));
-            reversed = !string.IsNullOrWhiteSpace(dataOrder) && !dataOrder.Trim().Equals("A", StringComparison.OrdinalIgnoreCase);
+            var order = (dataOrder ?? string.Empty).Trim();
+            reversed = order.Length > 0 && order != "0" && !order.Equals("A", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>Raised for every parsed frame (on the reader thread).</summary>
