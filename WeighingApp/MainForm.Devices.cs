@@ -33,6 +33,7 @@ namespace Weighing
             }
             bridges[0].Stable += (s, w) => OnWeightStable(0, w);
             bridges[0].GoneDown += (s, e) => OnGoneDown(0);
+            hostDevices.Open();
 
             List<CommPortEntity> ports;
             try
@@ -135,7 +136,7 @@ namespace Weighing
 
         public void LedDisplay(IEnumerable<string> list, int delay = 0)
         {
-            LedDisplayLines2(list, LEDColor.红色, ILedShowColorType);
+            LedDisplayLines2(list, LEDColor.Red, ILedShowColorType);
         }
 
         public void LedDisplayLines(IEnumerable<string> lines, LEDColor color)
