@@ -103,8 +103,8 @@ namespace Weighing
         public static void LocalDBBackup()
         {
             bool isSqlite = DatabaseHelper.DbType == DatabaseType.Sqlite;
-            string dbBase = "D:/WeighingRecordSys";
-            var backDir = "D:/DBBak";
+            string dbBase = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WeighingRecordSys");
+            var backDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBBak");
             string dbPath = dbBase + ".db"; //主数据库的路径
             string dbBackPath = dbBase + "_BAK.db"; //备份数据库的路径
             try

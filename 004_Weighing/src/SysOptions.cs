@@ -3850,6 +3850,13 @@ namespace Weighing
 		[OptionAttribute("PaymentApiSN")]
 		public string PaymentApiSN { get => _PaymentApiSN; set => _PaymentApiSN = value; }
 
+		private string _PaymentApiRoot = "http://api.test.wosaipay.com/";
+		/// <summary>
+		/// Root URL of the payment gateway (WoSaiPayUtil); ends with '/'.
+		/// </summary>
+		[OptionAttribute("PaymentApiRoot")]
+		public string PaymentApiRoot { get => _PaymentApiRoot; set => _PaymentApiRoot = value; }
+
 
 		private string _Sessionid = string.Empty;
 		/// <summary>

@@ -48,5 +48,19 @@ namespace Weighing.Tests
                 await scheduler.Shutdown(true);
             }
         }
+    
+        [Fact]
+        public void RunCmdRunsTheCommandInTheShellAndLogWritesUnderTheProgramFolder()
+        {
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "runcmd-" + Guid.NewGuid().ToString("N"));
+            ExecuteHelper.RunCmd("echo ok > " + file);
+            Assert.Equal("ok", System.IO.File.ReadAllText(file).Trim());
+            System.IO.File.Delete(file);
+
+            var dir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log");
+            System.IO.Directory.CreateDirectory(dir);
+            LogHelper.Write("services-test", "line");
+            Assert.EndsWith("line", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "services-test.txt")).Trim());
+        }
     }
 }

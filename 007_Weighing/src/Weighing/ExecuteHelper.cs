@@ -22,7 +22,7 @@ namespace Weighing
                 bool output = false, error = false;
                 var startInfo = new ProcessStartInfo()
                 {
-                    FileName = "cmd.exe",
+                    FileName = Environment.OSVersion.Platform == PlatformID.Unix ? "/bin/sh" : "cmd.exe",
                     UseShellExecute = false,
                     RedirectStandardInput = true,
                     RedirectStandardOutput = true,

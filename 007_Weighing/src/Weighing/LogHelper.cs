@@ -18,7 +18,7 @@ namespace Weighing
         /// <summary>
         /// 路径文件夹名称
         /// </summary>
-        private static string logPathName = AppDomain.CurrentDomain.BaseDirectory + "\\log\\";
+        private static string logPathName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log") + Path.DirectorySeparatorChar;
 
         /// <summary>
         /// 是否开启调试日志,默认不开启

@@ -14,14 +14,14 @@ namespace Weighing.BLL.Payment
         private static string endpoint = "123456";
         private static string key = "123456";
         private static string AccessId = "9f3e52d061774767b872ceb7a241e4a5";
-        private static string root = "http://api.test.wosaipay.com/";
-        private static string activateUrl = root + "api/Activate";
-        private static string checkInUrl = root + "api/CheckIn";
-        private static string payUrl = root + "api/Pay";
-        private static string refundUrl = root + "api/Refund";
-        private static string queryUrl = root + "api/Query";
-        private static string cancelUrl = root + "api/Cancel";
-        private static string precreateUrl = root + "api/Precreate";
+        private static string root => SysOptions.Instance.PaymentApiRoot;
+        private static string activateUrl => root + "api/Activate";
+        private static string checkInUrl => root + "api/CheckIn";
+        private static string payUrl => root + "api/Pay";
+        private static string refundUrl => root + "api/Refund";
+        private static string queryUrl => root + "api/Query";
+        private static string cancelUrl => root + "api/Cancel";
+        private static string precreateUrl => root + "api/Precreate";
 
         /// <summary>
         /// 激活返回：code、device_id、client_sn、
