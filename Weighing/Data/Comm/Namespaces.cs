@@ -43,3 +43,8 @@ namespace Weighing.DbEntity
 {
     internal static class DataLayerNamespaceDbEntity { }
 }
+
+namespace MiroTix.SqlSugar
+{
+    internal static class DataLayerNamespaceMiroTixSqlSugar { }
+}

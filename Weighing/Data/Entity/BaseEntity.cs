@@ -31,6 +31,17 @@ namespace Weighing.Entity
     {
         public string id { get; set; }
 
+        /// <summary>
+        /// 数据状态
+        /// </summary>
+        public int data_status { get; set; }
+
+        public DateTime? created_time { get; set; }
+
+        public DateTime? updated_time { get; set; }
+
+        public DateTime? expired_time { get; set; }
+
         public override void Create()
         {
             if (string.IsNullOrEmpty(id))

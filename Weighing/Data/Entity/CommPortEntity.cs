@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -12,9 +13,9 @@ namespace Weighing.Entity
     {
         public int ID { get; set; }
 
-        public int ComBaudrate { get; set; }
+        public string ComBaudrate { get; set; }
 
-        public int ComDatabits { get; set; }
+        public string ComDatabits { get; set; }
 
         public string ComName { get; set; }
 
@@ -24,7 +25,7 @@ namespace Weighing.Entity
 
         public bool CuttingSignal { get; set; }
 
-        public int DeviceID { get; set; }
+        public string DeviceID { get; set; }
 
         public bool Enble { get; set; }
 
@@ -34,7 +35,7 @@ namespace Weighing.Entity
 
         public decimal? Lessthan { get; set; }
 
-        public int Model { get; set; }
+        public string Model { get; set; }
 
         public decimal? Morethan { get; set; }
 

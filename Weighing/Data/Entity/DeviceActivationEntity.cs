@@ -1,15 +1,18 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
-namespace Weighing.Entity
+namespace Weighing
 {
     /// <summary>
     /// DeviceActivationEntity (表 DeviceActivation)
     /// </summary>
     [Table("DeviceActivation")]
-    [PrimaryKey("ID", AutoIncrement = true)]
+    [PrimaryKey("Id", AutoIncrement = true)]
     public partial class DeviceActivationEntity : BaseEntity
     {
-        public int ID { get; set; }
+        public int Id { get; set; }
+
+        public string Name { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,11 +8,9 @@ namespace Weighing.Entity
     /// FieldDefinitionEntity (表 field_definition)
     /// </summary>
     [Table("field_definition")]
-    [PrimaryKey("id", AutoIncrement = true)]
+    [PrimaryKey("ID", AutoIncrement = true)]
     public partial class FieldDefinitionEntity : BaseEntity
     {
-        public int id { get; set; }
-
         public int ID { get; set; }
 
         public string AssociatedField { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,11 +8,9 @@ namespace Weighing.Entity
     /// FieldOptionEntity (表 FieldOption)
     /// </summary>
     [Table("FieldOption")]
-    [PrimaryKey("ID", AutoIncrement = true)]
+    [PrimaryKey("Id", AutoIncrement = true)]
     public partial class FieldOptionEntity : BaseEntity
     {
-        public int ID { get; set; }
-
         public int Id { get; set; }
 
         public string DropDownList { get; set; }
@@ -27,5 +26,9 @@ namespace Weighing.Entity
         public bool ShowInList { get; set; }
 
         public string TableName { get; set; }
+
+        public bool IsShowInList { get; set; }
+
+        public int EditableOrder { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,15 +8,19 @@ namespace Weighing.Entity
     /// FunctionButtonEntity (表 FunctionButton_Manage)
     /// </summary>
     [Table("FunctionButton_Manage")]
-    [PrimaryKey("ID", AutoIncrement = true)]
+    [PrimaryKey("Id", AutoIncrement = true)]
     public partial class FunctionButtonEntity : BaseEntity
     {
-        public int ID { get; set; }
+        public int Id { get; set; }
 
         public string ButtonName { get; set; }
 
         public string FunctionClassName { get; set; }
 
         public bool IsSystem { get; set; }
+
+        public string Updator { get; set; }
+
+        public DateTime? UpdateTime { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,11 +8,9 @@ namespace Weighing.Entity
     /// GateLogEntity (表 GateLog)
     /// </summary>
     [Table("GateLog")]
-    [PrimaryKey("ID", AutoIncrement = true)]
+    [PrimaryKey("Id", AutoIncrement = true)]
     public partial class GateLogEntity : BaseEntity
     {
-        public int ID { get; set; }
-
         public int Id { get; set; }
 
         public string serial_number { get; set; }

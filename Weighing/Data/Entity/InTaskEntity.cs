@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,11 +8,9 @@ namespace Weighing.Entity
     /// InTaskEntity (表 InTask)
     /// </summary>
     [Table("InTask")]
-    [PrimaryKey("ID", AutoIncrement = true)]
+    [PrimaryKey("id", AutoIncrement = false)]
     public partial class InTaskEntity : BaseEntity
     {
-        public int ID { get; set; }
-
         public string id { get; set; }
 
         public DateTime createDate { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,18 +8,16 @@ namespace Weighing.Entity
     /// MeterListEntity (表 MeterList)
     /// </summary>
     [Table("MeterList")]
-    [PrimaryKey("ID", AutoIncrement = true)]
+    [PrimaryKey("Id", AutoIncrement = true)]
     public partial class MeterListEntity : BaseEntity
     {
-        public int ID { get; set; }
-
         public int Id { get; set; }
 
         public bool HexEnable { get; set; }
 
-        public int LeftCount { get; set; }
+        public string LeftCount { get; set; }
 
-        public int LeftStart { get; set; }
+        public string LeftStart { get; set; }
 
         public string Model { get; set; }
 
@@ -26,9 +25,9 @@ namespace Weighing.Entity
 
         public string SerialNumber { get; set; }
 
-        public int dataorder { get; set; }
+        public string dataorder { get; set; }
 
-        public int @decimal { get; set; }
+        public string @decimal { get; set; }
 
         public string end { get; set; }
 

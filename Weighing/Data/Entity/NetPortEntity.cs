@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,20 +8,18 @@ namespace Weighing.Entity
     /// NetPortEntity (表 NetPort)
     /// </summary>
     [Table("NetPort")]
-    [PrimaryKey("ID", AutoIncrement = false)]
+    [PrimaryKey("id", AutoIncrement = false)]
     public partial class NetPortEntity : BaseEntity
     {
-        public int ID { get; set; }
-
         public int id { get; set; }
 
-        public int DeviceID { get; set; }
+        public string DeviceID { get; set; }
 
         public bool Enble { get; set; }
 
         public string IP { get; set; }
 
-        public int Model { get; set; }
+        public string Model { get; set; }
 
         public string Name { get; set; }
 

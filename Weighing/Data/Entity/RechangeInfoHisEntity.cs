@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -37,5 +38,7 @@ namespace Weighing.Entity
         public int RechargeStatus { get; set; }
 
         public int RechargeType { get; set; }
+
+        public int F_UploadStatus { get; set; }
     }
 }

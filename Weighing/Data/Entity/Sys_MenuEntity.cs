@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -18,7 +19,7 @@ namespace Weighing.Entity
 
         public string F_MenuName { get; set; }
 
-        public int F_MenuType { get; set; }
+        public string F_MenuType { get; set; }
 
         public string F_ParentId { get; set; }
 

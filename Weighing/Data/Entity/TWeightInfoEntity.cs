@@ -1,7 +1,8 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
-namespace Weighing.Entity
+namespace Weighing.Entity.ThirdParty
 {
     /// <summary>
     /// TWeightInfoEntity (表 TWeightInfo)

@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,10 +8,10 @@ namespace Weighing.Entity
     /// UsersEntity (表 Users)
     /// </summary>
     [Table("Users")]
-    [PrimaryKey("UserID", AutoIncrement = true)]
+    [PrimaryKey("UserID", AutoIncrement = false)]
     public partial class UsersEntity : BaseEntity
     {
-        public int UserID { get; set; }
+        public string UserID { get; set; }
 
         public string Password { get; set; }
 

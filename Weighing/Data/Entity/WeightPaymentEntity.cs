@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -7,11 +8,9 @@ namespace Weighing.Entity
     /// WeightPaymentEntity (表 WeightPayment)
     /// </summary>
     [Table("WeightPayment")]
-    [PrimaryKey("ID", AutoIncrement = true)]
+    [PrimaryKey("Id", AutoIncrement = false)]
     public partial class WeightPaymentEntity : BaseEntity
     {
-        public int ID { get; set; }
-
         public string Id { get; set; }
 
         public string BusinessCrId { get; set; }
@@ -37,5 +36,7 @@ namespace Weighing.Entity
         public string paySerialNumber { get; set; }
 
         public int pay_status { get; set; }
+
+        public decimal? perpayment { get; set; }
     }
 }

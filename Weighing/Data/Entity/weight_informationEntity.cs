@@ -1,5 +1,6 @@
 using System;
 using Weighing.Comm;
+using Weighing.Entity;
 
 namespace Weighing.Entity
 {
@@ -137,6 +138,46 @@ namespace Weighing.Entity
         public DateTime? zc_upload_time { get; set; }
 
         public decimal? zhxs { get; set; }
+
+        public string lot_no { get; set; }
+
+        public int is_cancel { get; set; }
+
+        public int is_entry { get; set; }
+
+        public int is_out { get; set; }
+
+        public int loading_status { get; set; }
+
+        public string pay_channel { get; set; }
+
+        public int pay_state { get; set; }
+
+        public string pay_way { get; set; }
+
+        public string station_id { get; set; }
+
+        public string video_path { get; set; }
+
+        public string weight_expire_time { get; set; }
+
+        public string zc_picture_time { get; set; }
+
+        public long zc_picture_timestamp { get; set; }
+
+        public long zc_upload_timestamp { get; set; }
+
+        public string zc_video_time { get; set; }
+
+        public long zc_video_timestamp { get; set; }
+
+        public int is_valid { get; set; }
+
+        public string order_number { get; set; }
+
+        public string version { get; set; }
+
+        public string PictureTicks { get; set; }
 
         public string memo1 { get; set; }
 
