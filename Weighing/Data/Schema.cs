@@ -97,6 +97,16 @@ namespace Weighing
                     foreach (var c in cols.Where(c => !c.IsPk && !c.AutoIncrement)) db.AddColumn(pd.TableInfo.TableName, c);
                 }
             }
+            if (!isConfig)
+            {
+                // 每种预设类型一张 PresetInfoN 表，字段同 PresetInfoEntity
+                var presetCols = Columns(PocoData.ForType(typeof(PresetInfoEntity)), set.DbType);
+                foreach (PresetType pt in Enum.GetValues(typeof(PresetType)))
+                {
+                    string name = PresetTypeTable.TableName(pt);
+                    if (!db.ExistTable(name)) db.CreateTable(name, presetCols);
+                }
+            }
             if (!isConfig && !db.ExistView("vweight_information") && !db.ExistTable("vweight_information") && db.ExistTable("weight_information"))
             {
                 db.Execute("CREATE VIEW vweight_information AS SELECT * FROM weight_information");

@@ -710,5 +710,13 @@ namespace Weighing.BLL
             return 0;
         }
         #endregion
+
+        /// <summary>
+        /// 预设类型对应的表名（无类型时为 PresetInfo）
+        /// </summary>
+        public string GetTableName(PresetType? presetType = null)
+        {
+            return PresetTypeTable.TableName(presetType);
+        }
     }
 }

@@ -56,6 +56,33 @@ namespace Weighing.BLL
 
         #endregion
 
+        /// <summary>
+        /// 称重数据表名
+        /// </summary>
+        public static string tablename = "weight_information";
+
+        /// <summary>
+        /// 磅单上传（zc）状态
+        /// </summary>
+        public enum ZcUploadState
+        {
+            None = 0,
+            Upload = 1,
+            Error = 2,
+        }
+
+        /// <summary>
+        /// 该车牌最近一条已完成的称重记录
+        /// </summary>
+        public weight_informationEntity GetLastCompletedWeighByPlate(string plate)
+        {
+            if (string.IsNullOrWhiteSpace(plate)) return null;
+            string complete = weight_statusEnum.complete.ToString();
+            var query = new QueryBuilder<weight_informationEntity>(sqlAdapter).From(TableOrView)
+                .Where(p => p.car_number == plate && p.data_status == complete).OrderByDescing(p => p.weighing_time);
+            return Get(query);
+        }
+
         #region -- 修复字符集
 
         [Execute]
@@ -2296,11 +2323,11 @@ namespace Weighing.BLL
             // empty status.
             if (opt.PoundType == "lease")
             {
-                status = weight_statusEnum.complete;
+                status = weight_statusEnum.complete.ToString();
             }
             else if (opt.PoundType == "lending")
             {
-                status = weight_statusEnum.unfinished;
+                status = weight_statusEnum.unfinished.ToString();
             }
             return db.Execute("update weight_information set data_status=@1 where id=@0", id, status);
         }

@@ -5,8 +5,9 @@ using Weighing.Entity;
 namespace Weighing.Entity
 {
     /// <summary>
-    /// PresetInfoEntity
+    /// PresetInfoEntity (表 PresetInfo)
     /// </summary>
+    [Table("PresetInfo")]
     [PrimaryKey("ID", AutoIncrement = true)]
     public partial class PresetInfoEntity : BaseEntity
     {
@@ -72,7 +73,7 @@ namespace Weighing.Entity
 
         public string Field30 { get; set; }
 
-        public int IsCarFile { get; set; }
+        public string IsCarFile { get; set; }
 
         public string ExpirationTime { get; set; }
     }
