@@ -284,13 +284,15 @@ namespace Weighing
 
         internal object MapValue(object v)
         {
-            if (v == null) return DBNull.Value;
+            // Dapper 参数用 null 表示数据库空值
+            if (v == null || v is DBNull) return null;
             if (v is IEnumerable && !(v is string) && !(v is byte[]))
             {
                 // IN (@0) 的列表参数交给 Dapper 展开
-                return ((IEnumerable)v).Cast<object>().Select(x => _adapter.MapParameterValue(x)).ToList();
+                return ((IEnumerable)v).Cast<object>().Select(x => MapValue(x)).ToList();
             }
-            return _adapter.MapParameterValue(v);
+            v = _adapter.MapParameterValue(v);
+            return v is DBNull ? null : v;
         }
 
         /// <summary>
