@@ -12,6 +12,27 @@ namespace Weighing
     /// </summary>
     public partial class DatabaseVer
     {
+        private SysOptions cxe = SysOptions.Instance;
+
+        /// <summary>
+        /// No column of the weighing table has been renamed in the versions this program knows,
+        /// so there is nothing to carry over.
+        /// </summary>
+        private void LoadFieldRename()
+        {
+        }
+
+        /// <summary>
+        /// Adds to the current weighing table every column of weight_informationEntity it lacks.
+        /// </summary>
+        private void CheckWeightinformationField()
+        {
+            var db = weight_informationBLL.Instance.Dapper;
+            foreach (var column in SchemaBuilder.Columns(PocoData.ForType(typeof(weight_informationEntity)), db.DbType))
+            {
+                if (!column.IsPk) db.AddColumn(weight_informationBLL.tablename, column);
+            }
+        }
         /// <summary>
         /// 确保拆表数据的完整性。0数据库检查直接退出
         /// </summary>

@@ -82,5 +82,44 @@ namespace Weighing
         {
             createLedDisplayTableCore();
         }
+
+        /// <summary>
+        /// Brings both databases up to the tables and columns of the entities, then runs the
+        /// main database checks.
+        /// </summary>
+        private void ExecSqlCore()
+        {
+            startTime = DateTime.Now;
+            SchemaBuilder.Ensure(dapper.DbSet, true);
+            SchemaBuilder.Ensure(dapper_weight.DbSet, false);
+            LoadMainDatabaseVer();
+        }
+
+        private void ver_18_core()
+        {
+            SchemaBuilder.Ensure(dapper.DbSet, true);
+        }
+
+        private void ver_20_core()
+        {
+            SchemaBuilder.Ensure(dapper_weight.DbSet, false);
+        }
+
+        private void ver_22_core()
+        {
+            createLedDisplayTable();
+        }
+
+        /// <summary>
+        /// Adds the LED display columns to the Device_Led table of the settings database.
+        /// </summary>
+        private void createLedDisplayTableCore()
+        {
+            string table = PocoData.ForType(typeof(Weighing.Entity.Device_LedEntity)).TableInfo.TableName;
+            foreach (var column in createLedColumns(new List<ColumnInfo>()))
+            {
+                dapper.AddColumn(table, column);
+            }
+        }
     }
 }
