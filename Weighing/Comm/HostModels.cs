@@ -1,0 +1,124 @@
+namespace Weighing.Entity
+{
+    /// <summary>A ticket to be paid by scanned code (WeightPaymentBLL.CodePayment).</summary>
+    public class WeightPaymentModel
+    {
+        public string serial_number { get; set; }
+        /// <summary>Unit price.</summary>
+        public decimal price { get; set; }
+        /// <summary>Weight charged.</summary>
+        public decimal weight { get; set; }
+        /// <summary>Amount to pay.</summary>
+        public decimal amount { get; set; }
+        /// <summary>The payment code the customer showed (scanned).</summary>
+        public string paymentCode { get; set; }
+    }
+
+    /// <summary>One customer's totals between two period closings (BalanceBLL.TotalBalance).</summary>
+    public class BalanceModel
+    {
+        public string custName { get; set; }
+        public string custNumber { get; set; }
+        /// <summary>Recharged in the period.</summary>
+        public decimal rechange { get; set; }
+        /// <summary>Sold in the period.</summary>
+        public decimal sale { get; set; }
+    }
+
+    /// <summary>One text area of an LED screen step (stored as JSON in Device_Led.F_StepNConfig).</summary>
+    public class AreaModel
+    {
+        public int AreaId { get; set; }
+        public int FontSize { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
+        public int PointX { get; set; }
+        public int PointY { get; set; }
+        public string AreaText { get; set; }
+    }
+
+    /// <summary>One goods line of a split ticket (weight_informationBLL.SaveSplitBill).</summary>
+    public class GoodsModel
+    {
+        /// <summary>Serial number of the ticket.</summary>
+        public string sn { get; set; }
+        public string name { get; set; }
+        public string model { get; set; }
+        public string packing_note { get; set; }
+        public string price { get; set; }
+        public string driver { get; set; }
+        public string driving_tel { get; set; }
+    }
+
+    /// <summary>A card to register (PresetInfoBLL.SaveCardInfo).</summary>
+    public class CardModel
+    {
+        public string CardId { get; set; }
+        public string CardNo { get; set; }
+        public string Name { get; set; }
+    }
+
+    /// <summary>A vehicle file row as listed for selection (PresetInfoBLL.GetCarFileViewList).</summary>
+    public class CarFileViewModel
+    {
+        public string CarNumber { get; set; }
+        public string Variety { get; set; }
+        public string ConfigParam { get; set; }
+    }
+
+    /// <summary>The program's printer choice (from the options; not System.Drawing's printer settings).</summary>
+    public class PrinterSettings
+    {
+        public bool WeighingRoomNoPrint { get; set; }
+        public bool IsMultiplePrinter { get; set; }
+        public string WeighingRoomPrinter { get; set; }
+        public string WeighingRoomPrinter2 { get; set; }
+        public string WeighingRoomRpt { get; set; }
+        public string Direction1Printer { get; set; }
+        public string Direction1Rpt { get; set; }
+        public string Direction2Printer { get; set; }
+        public string Direction2Rpt { get; set; }
+        public Weighing.MorePrinterMode EnabledMode { get; set; }
+    }
+
+    /// <summary>Customer constants.</summary>
+    public static class CustConst
+    {
+        /// <summary>Marker in a customer's payment mode for advance payment (预付).</summary>
+        public const string ADV_BACK = "预付";
+    }
+
+    /// <summary>State of a device as reported to the platform (NORMAL, ABNORMAL, FAULT).</summary>
+    public enum DeviceStatusEnum
+    {
+        NORMAL = 0,
+        ABNORMAL = 1,
+        FAULT = 2
+    }
+
+    /// <summary>The PLC action a named command triggers; the actions come from the PLC settings.</summary>
+    public enum PlcControlTypeEnum
+    {
+    }
+}
+
+namespace Weighing
+{
+    /// <summary>Which printers print the ticket (option MorePrinterMode).</summary>
+    public enum MorePrinterMode
+    {
+        /// <summary>The weighing-room printer.</summary>
+        WeighingRoom = 0,
+        /// <summary>The printer of the direction the truck leaves by.</summary>
+        Direction = 1,
+        /// <summary>Both.</summary>
+        Both = 2
+    }
+
+    /// <summary>A picture of a car plan (name and download address).</summary>
+    public class ImageModel
+    {
+        public string filename { get; set; }
+        public string url { get; set; }
+    }
+}
