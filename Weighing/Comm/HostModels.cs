@@ -1,3 +1,5 @@
+using System;
+
 namespace Weighing.Entity
 {
     /// <summary>A ticket to be paid by scanned code (WeightPaymentBLL.CodePayment).</summary>
@@ -81,6 +83,46 @@ namespace Weighing.Entity
         public Weighing.MorePrinterMode EnabledMode { get; set; }
     }
 
+    /// <summary>The material a loading plan gives the truck (car_planBLL.GetCarStorage).</summary>
+    public class LoadingCarModel
+    {
+        public string carNumber { get; set; }
+        public string consignee { get; set; }
+        public string tankNumber { get; set; }
+        public string materialName { get; set; }
+        /// <summary>The amount to load.</summary>
+        public decimal setLoadsNumber { get; set; }
+        public string jobPlanNumber { get; set; }
+        public string driverName { get; set; }
+        public string driverNumber { get; set; }
+        public string status { get; set; }
+        public string remarks { get; set; }
+    }
+
+    /// <summary>The weights of a ticket as the loading query returns them (weight_informationBLL.GetLoadingData).</summary>
+    public class LoadingDataModel
+    {
+        public decimal? grossWeight { get; set; }
+        public decimal? tareWeight { get; set; }
+        public decimal? netWeight { get; set; }
+        public DateTime grossWeightTime { get; set; }
+        public DateTime tareWeightTime { get; set; }
+        public string status { get; set; }
+    }
+
+    /// <summary>An alarm to store as a warning record (WaringBll.Insert).</summary>
+    public class WaringModel
+    {
+        public string Serial_number { get; set; }
+        public string CarNumber { get; set; }
+        public decimal? Weight { get; set; }
+        /// <summary>Name of the weighbridge (gate).</summary>
+        public string GateName { get; set; }
+        public AlarmTypeEnum AlarmTypeName { get; set; }
+        public ExceptionTypeEnum ExceptionType { get; set; }
+        public string AlarmContent { get; set; }
+    }
+
     /// <summary>Customer constants.</summary>
     public static class CustConst
     {
@@ -113,6 +155,23 @@ namespace Weighing
         Direction = 1,
         /// <summary>Both.</summary>
         Both = 2
+    }
+
+    /// <summary>Date formats of the preset data.</summary>
+    public static class ComConvert
+    {
+        /// <summary>The 19-character date-time format yyyy-MM-dd HH:mm:ss.</summary>
+        public const string ConstDateFormat19 = "yyyy-MM-dd HH:mm:ss";
+    }
+
+    /// <summary>Extension forms of the EnumHelper look-ups.</summary>
+    public static class EnumExt
+    {
+        /// <summary>The [Description] text of the value, or its name.</summary>
+        public static string GetDescription(this Enum value) => EnumHelper.GetDescription(value);
+
+        /// <summary>The member of T with this name.</summary>
+        public static T GetEnumModel<T>(this string name) => EnumHelper.GetEnumModel<T>(name);
     }
 
     /// <summary>A picture of a car plan (name and download address).</summary>
