@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Weighing.Entity
 {
@@ -121,6 +122,107 @@ namespace Weighing.Entity
         public AlarmTypeEnum AlarmTypeName { get; set; }
         public ExceptionTypeEnum ExceptionType { get; set; }
         public string AlarmContent { get; set; }
+    }
+
+    /// <summary>
+    /// The free memo columns memo1..memo40 shared by the ticket and plan records
+    /// (weight_information, car_plan); code reads them through a cast to MemoModel.
+    /// </summary>
+    public class MemoModel : BaseEntity
+    {
+        public string memo1 { get; set; }
+
+        public string memo2 { get; set; }
+
+        public string memo3 { get; set; }
+
+        public string memo4 { get; set; }
+
+        public string memo5 { get; set; }
+
+        public string memo6 { get; set; }
+
+        public string memo7 { get; set; }
+
+        public string memo8 { get; set; }
+
+        public string memo9 { get; set; }
+
+        public string memo10 { get; set; }
+
+        public string memo11 { get; set; }
+
+        public string memo12 { get; set; }
+
+        public string memo13 { get; set; }
+
+        public string memo14 { get; set; }
+
+        public string memo15 { get; set; }
+
+        public string memo16 { get; set; }
+
+        public string memo17 { get; set; }
+
+        public string memo18 { get; set; }
+
+        public string memo19 { get; set; }
+
+        public string memo20 { get; set; }
+
+        public string memo21 { get; set; }
+
+        public string memo22 { get; set; }
+
+        public string memo23 { get; set; }
+
+        public string memo24 { get; set; }
+
+        public string memo25 { get; set; }
+
+        public string memo26 { get; set; }
+
+        public string memo27 { get; set; }
+
+        public string memo28 { get; set; }
+
+        public string memo29 { get; set; }
+
+        public string memo30 { get; set; }
+
+        public string memo31 { get; set; }
+
+        public string memo32 { get; set; }
+
+        public string memo33 { get; set; }
+
+        public string memo34 { get; set; }
+
+        public string memo35 { get; set; }
+
+        public string memo36 { get; set; }
+
+        public string memo37 { get; set; }
+
+        public string memo38 { get; set; }
+
+        public string memo39 { get; set; }
+
+        public string memo40 { get; set; }
+    }
+
+    /// <summary>A goods row with its price (GoodsPriceBLL.GetByName, PresetInfoBLL.GetGoodsList).</summary>
+    public class GoodsPriceModel
+    {
+        public int Id { get; set; }
+        public string goodsName { get; set; }
+        public string goodsType { get; set; }
+        public string spec { get; set; }
+        public string grade { get; set; }
+        /// <summary>Base unit price.</summary>
+        public decimal Price { get; set; }
+        /// <summary>Price per tier (1..8).</summary>
+        public Dictionary<int, decimal> PriceLevels { get; set; }
     }
 
     /// <summary>Customer constants.</summary>
