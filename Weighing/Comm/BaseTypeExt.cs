@@ -13,15 +13,24 @@ namespace Weighing
     /// </summary>
     public static class BaseTypeExt
     {
-        /// <summary>True for null, DBNull and blank text (whitespace only counts as blank).</summary>
+        /// <summary>
+        /// True for null, DBNull, blank text (whitespace only counts as blank) and a collection (list,
+        /// array, dictionary) without elements.
+        /// </summary>
         public static bool IsEmpty(this object value)
         {
             if (value == null || value is DBNull)
                 return true;
             if (value is string s)
                 return string.IsNullOrWhiteSpace(s);
+            if (value is Newtonsoft.Json.Linq.JValue jv)
+                return IsEmpty(jv.Value);
+            if (value is System.Collections.ICollection c)
+                return c.Count == 0;
             return string.IsNullOrWhiteSpace(value.ToString());
         }
+
+        public static bool IsNotEmpty(this object value) => !IsEmpty(value);
 
         public static bool IsNullOrEmpty(this string value) => string.IsNullOrEmpty(value);
 

@@ -81,13 +81,17 @@ namespace Weighing
         UnKnow
     }
 
-    /// <summary>weight_information.data_status values, stored by name.</summary>
-    public enum weight_statusEnum
+    /// <summary>weight_information.data_status values.</summary>
+    public static class weight_statusEnum
     {
-        unfinished,
-        complete,
-        incomplete,
-        expire
+        /// <summary>First weighing done, second not yet.</summary>
+        public const string unfinished = "unfinished";
+        /// <summary>Both weighings done.</summary>
+        public const string complete = "complete";
+        /// <summary>Second weighing left incomplete.</summary>
+        public const string incomplete = "incomplete";
+        /// <summary>Unfinished ticket past its time limit.</summary>
+        public const string expire = "expire";
     }
 
     /// <summary>The data_status texts of weight_information as the Dordador upload maps them.</summary>

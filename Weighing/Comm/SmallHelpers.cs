@@ -27,6 +27,13 @@ namespace Weighing
         public const string DbFullTimeFormat = "yyyy-MM-dd HH:mm:ss.fff";
     }
 
+    /// <summary>Names shared by the data access code.</summary>
+    public static class Variable
+    {
+        /// <summary>Prefix of the program's table names (none).</summary>
+        public const string TABLE_PREFIX = "";
+    }
+
     /// <summary>MIME types of HTTP bodies.</summary>
     public static class HttpContentType
     {
@@ -249,5 +256,15 @@ namespace Weighing.Comm
                 return true;
             }
         }
+    }
+}
+
+namespace Weighing.BLL.Payment
+{
+    /// <summary>Extension form of the payment EnumHelper.</summary>
+    public static class PaymentEnumExt
+    {
+        /// <summary>The value as number text, "" for 0 (see EnumHelper.GetValue).</summary>
+        public static string GetValue(this System.Enum value) => EnumHelper.GetValue(value);
     }
 }

@@ -573,6 +573,26 @@ namespace Weighing.BLL
             public string DeviceClass { get { return deviceClass; } }
             public bool DropCheckEnabled { get { return dropCheckEnabled; } }
             public int DedupWindowSec { get { return dedupWindowSec; } }
+
+            /// <summary>Reads section [WeighApi] of Weighing.ini on each call; missing keys leave a feature off.</summary>
+            public static WeighConfig Load()
+            {
+                var ini = new IniFile(GlobalVar.IniPath);
+                const string s = "WeighApi";
+                return new WeighConfig
+                {
+                    needAuth = ini.Read(s, "NeedAuth", false),
+                    authToken = ini.Read(s, "AuthToken", string.Empty),
+                    returnImgBase64 = ini.Read(s, "ReturnImgBase64", false),
+                    autoCapture = ini.Read(s, "AutoCapture", false),
+                    captureFailOnFail = ini.Read(s, "CaptureFailOnFail", false),
+                    zeroWeightAllowUpload = ini.Read(s, "ZeroWeightAllowUpload", false),
+                    dedupCacheTtlSec = ini.Read(s, "DedupCacheTtlSec", 0),
+                    deviceClass = ini.Read(s, "DeviceClass", string.Empty),
+                    dropCheckEnabled = ini.Read(s, "DropCheckEnabled", false),
+                    dedupWindowSec = ini.Read(s, "DedupWindowSec", 0),
+                };
+            }
         }
 
         /// <summary>

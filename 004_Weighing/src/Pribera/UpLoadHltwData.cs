@@ -136,7 +136,7 @@ namespace Weighing.Pribera
             string result = this.Post(surl, null, head, true, false);
             if (!string.IsNullOrEmpty(result))
             {
-                ReturnMsg ret = JsonConvert.DeserializeObject<ReturnMsg>(result);
+                UpLoadHltwDataModel.ReturnMsg ret = JsonConvert.DeserializeObject<UpLoadHltwDataModel.ReturnMsg>(result);
                 //错误码为0才能购接受
                 if (ret.Code == 0)
                 {
@@ -283,7 +283,7 @@ namespace Weighing.Pribera
 
                 if (!string.IsNullOrEmpty(respones))
                 {
-                    ReturnMsg ret = JsonConvert.DeserializeObject<ReturnMsg>(respones);
+                    UpLoadHltwDataModel.ReturnMsg ret = JsonConvert.DeserializeObject<UpLoadHltwDataModel.ReturnMsg>(respones);
                     //错误码为0才能购接受
                     if (ret.Code == 0)
                     {
