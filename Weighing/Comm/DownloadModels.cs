@@ -97,3 +97,24 @@ namespace Weighing.Entity
         public bool IsRefresh { get; set; }
     }
 }
+
+namespace Weighing
+{
+    /// <summary>Request models of the HTTP query API.</summary>
+    public class QueryModel
+    {
+        /// <summary>A page request for tickets (weight_informationBLL.GetWeightList).</summary>
+        public class QueryWeightPageInfo
+        {
+            public Pagination pagination { get; set; }
+            public string carNumber { get; set; }
+            public string stationId { get; set; }
+            public string dataStatus { get; set; }
+            /// <summary>Start of the time range (required).</summary>
+            public string startTime { get; set; }
+            public string endTime { get; set; }
+            /// <summary>Sort direction (asc/desc).</summary>
+            public string sord { get; set; }
+        }
+    }
+}
