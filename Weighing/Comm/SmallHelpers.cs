@@ -268,3 +268,19 @@ namespace Weighing.BLL.Payment
         public static string GetValue(this System.Enum value) => EnumHelper.GetValue(value);
     }
 }
+
+namespace Weighing
+{
+    /// <summary>Settings of the platform clients that keep theirs outside the database.</summary>
+    public static class GKConfigFileHelper
+    {
+        /// <summary>Section of Weighing.ini that holds these settings.</summary>
+        public const string Section = "GKConfig";
+
+        /// <summary>The value of the key in section [GKConfig] of Weighing.ini; null when it is missing.</summary>
+        public static string GetKeyValue(string key)
+        {
+            return new IniFile(GlobalVar.IniPath).ReadString(Section, key);
+        }
+    }
+}
