@@ -34,6 +34,23 @@ namespace Weighing
         public const string TABLE_PREFIX = "";
     }
 
+    /// <summary>Keys of the value dictionary the formula calculation (WeightInfoHelper) reads.</summary>
+    public static class FieldNames
+    {
+        /// <summary>The key of the direction sign of the calculation (see <see cref="SymbolicAbbreviation"/>).</summary>
+        public const string Name_Flag = "flag";
+    }
+
+    /// <summary>
+    /// Direction words of the formula calculation: the sign value in the dictionary and a field's
+    /// FormulaLimit (a formula limited to one direction runs only in that direction).
+    /// </summary>
+    public static class SymbolicAbbreviation
+    {
+        public const string Add = "add";
+        public const string Subtraction = "subtraction";
+    }
+
     /// <summary>MIME types of HTTP bodies.</summary>
     public static class HttpContentType
     {
