@@ -100,22 +100,22 @@ namespace HslCommunication.Enthernet
             try
             {
                 string body;
-                using (var reader = new StreamReader(request.InputStream, request.ContentEncoding ?? ServerEncoding))
+                // The charset of the Content-Type header, else ServerEncoding.
+                var encoding = request.ContentType != null && request.ContentType.IndexOf("charset=", StringComparison.OrdinalIgnoreCase) >= 0
+                    ? request.ContentEncoding
+                    : ServerEncoding;
+                using (var reader = new StreamReader(request.InputStream, encoding))
                 {
                     body = reader.ReadToEnd();
                 }
-                // Browsers send a preflight before cross-origin posts; answer it without calling the handler.
-                if (request.HttpMethod == "OPTIONS")
+                var func = HandleRequestFunc;
+                if (func == null)
                 {
-                    response.AppendHeader("Access-Control-Allow-Origin", "*");
-                    response.AppendHeader("Access-Control-Allow-Headers", "*");
-                    response.AppendHeader("Access-Control-Allow-Methods", "GET, POST, OPTIONS");
-                    response.StatusCode = 200;
+                    response.StatusCode = 404;
                     response.Close();
                     return;
                 }
-                var func = HandleRequestFunc;
-                object result = func != null ? func(request, response, body) : "This is HslWebServer, thank you for use!";
+                var result = func(request, response, body);
                 var text = result as string ?? result?.ToString() ?? string.Empty;
                 var bytes = ServerEncoding.GetBytes(text);
                 if (string.IsNullOrEmpty(response.ContentType))
