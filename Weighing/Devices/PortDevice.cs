@@ -19,10 +19,10 @@ namespace Weighing
     }
 
     /// <summary>
-    /// 串口/网口设备基类：按 COMOrIP、BaudOrPort 打开串口、TCP 客户端或 TCP 服务端（IsServer），
+    /// 串口/网口设备基类（DeviceID、DeviceName、Model 来自 Device）：按 COMOrIP、BaudOrPort 打开串口、TCP 客户端或 TCP 服务端（IsServer），
     /// 收到的数据交给 OnDataReceived，SendData 发往已打开的端口（服务端时发给全部已连入的客户端）。
     /// </summary>
-    public abstract class PortDevice : IDisposable
+    public abstract class PortDevice : Device, IDisposable
     {
         protected KDPortType _portType = KDPortType.Auto;
 
@@ -36,11 +36,6 @@ namespace Weighing
 
         protected PortDevice() { }
 
-        /// <summary>设备ID（如 Axle1、IO）</summary>
-        public string DeviceID { get; set; }
-        public string DeviceName { get; set; }
-        /// <summary>型号；网口设备写“服务端/服务器”表示本机监听</summary>
-        public string Model { get; set; }
         /// <summary>串口名或 IP</summary>
         public string COMOrIP { get; set; }
         /// <summary>波特率或端口号</summary>
@@ -88,6 +83,17 @@ namespace Weighing
                 StartServer();
             else
                 StartThread(ClientLoop);
+        }
+
+        public override bool Open()
+        {
+            Run();
+            return _running;
+        }
+
+        public override void Close()
+        {
+            Stop();
         }
 
         /// <summary>

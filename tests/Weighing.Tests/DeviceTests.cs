@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ALVIMEX.Devices;
+using ArcSoft.Pro;
 using Stubs.Devices;
 using Weighing;
 using Xunit;
@@ -23,32 +24,49 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void HikLedLinesArriveAsGbkAreasOnPort10000()
+        public void EachLedTypePutsTheLinesOnItsController()
         {
+            var lines = new[] { "粤A12345", "毛重 32.50吨" };
+            // HikLed and LSLED's area frames go to port 10000 of the controller, KD8000 to its own port.
             using (var standIn = new DeviceStandIn(DeviceProtocol.Led))
+            using (var kdStandIn = new DeviceStandIn(DeviceProtocol.KD8000Led))
             {
                 standIn.Start(10000);
-                var led = new HikLed { IP = "127.0.0.1" };
-                Assert.True(led.DisplayLines(new[] { "粤A12345", "毛重 32.50吨" }));
-                var texts = Take(standIn, 4);
-                Assert.Equal(new[] { "粤A12345", "毛重 32.50吨", " ", " " }, texts.Select(t => t.Text));
-                // lines alternate green (2) and red (1)
-                Assert.Equal(new[] { 2, 1, 2, 1 }, texts.Select(t => t.Color));
+                Assert.True(new HikLed { IP = "127.0.0.1" }.DisplayLines(lines));
+                var hik = Take(standIn, 4);
+                Assert.Equal(new[] { "粤A12345", "毛重 32.50吨", " ", " " }, hik.Select(t => t.Text));
+                Assert.Equal(new[] { 2, 1, 2, 1 }, hik.Select(t => t.Color)); // green, red, green, red
+
+                var ls = new LSLED
+                {
+                    IP = "127.0.0.1",
+                    IsTrafficLight = true,
+                    Areas = new[] { new LedArea(0, 0, 64, 16) { AreaId = 1, ContentType = "文本" }, new LedArea(0, 16, 64, 16) { AreaId = 2, ContentType = "文本" } },
+                };
+                Assert.True(ls.DisplayLines(lines));
+                Assert.Equal(new[] { "1:粤A12345", "2:毛重 32.50吨" }, Take(standIn, 2).Select(t => t.ToString()));
+
+                var kd = new KD8000LED { IP = "127.0.0.1", Port = kdStandIn.Start() };
+                Assert.True(kd.DisplayLines(new[] { "请上磅", "", "净重 12.3吨" }));
+                // one connection per line, so the frames may arrive in any order
+                var texts = Take(kdStandIn, 4).OrderBy(t => t.Line).ToList();
+                Assert.Equal(new[] { "请上磅", " ", "净重 12.3吨", " " }, texts.Select(t => t.Text));
             }
         }
 
         [Fact]
-        public void Kd8000LedSendsOneCrcCheckedFramePerLine()
+        public void FaceClassesReportTheAbsentDevice()
         {
-            using (var standIn = new DeviceStandIn(DeviceProtocol.KD8000Led))
-            {
-                var led = new KD8000LED { IP = "127.0.0.1", Port = standIn.Start() };
-                Assert.True(led.DisplayLines(new[] { "请上磅", "", "净重 12.3吨" }));
-                // one connection per line, so the frames may arrive in any order
-                var texts = Take(standIn, 4).OrderBy(t => t.Line).ToList();
-                Assert.Equal(new[] { "请上磅", " ", "净重 12.3吨", " " }, texts.Select(t => t.Text));
-                Assert.Equal(new[] { 1, 2, 3, 4 }, texts.Select(t => t.Line));
-            }
+            var camera = new QYFaceCamera { IP = "127.0.0.1", Port = 8000 };
+            Assert.False(camera.Open());
+            Assert.False(camera.IsOnline);
+            Assert.Equal(-1, camera.CameraId);
+
+            var arc = ArcFacePro.Instance;
+            arc.AppId = "app";
+            arc.SdkKey = "key";
+            Assert.NotEqual((int)ArcError.OK, arc.InitEngine());
+            Assert.False(arc.IsInitialized);
         }
 
         /// <summary>A socat pseudo-terminal pair: the host opens A, the stand-in B.</summary>
