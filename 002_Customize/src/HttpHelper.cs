@@ -11,7 +11,7 @@ namespace Customize
     /// <summary>
     /// HTTP请求帮助类
     /// </summary>
-    public static class HttpHelper
+    public static partial class HttpHelper
     {
         /// <summary>
         /// GET请求
@@ -142,10 +142,10 @@ namespace Customize
         /// <param name="url">请求URL</param>
         /// <param name="text">POST内容</param>
         /// <param name="contentType">内容类型</param>
-        /// <param name="header">请求头</param>
+        /// <param name="headers">请求头</param>
         /// <param name="encoding">编码格式</param>
         /// <returns>响应结果；服务端返回400/500时为其响应内容，其他失败返回null</returns>
-        public static string PostText(string url, string text, string contentType, Dictionary<string, string> header = null, Encoding encoding = null)
+        public static string PostText(string url, string text, string contentType = null, Dictionary<string, string> headers = null, Encoding encoding = null)
         {
             // Null is returned for transport errors and for error statuses other than 400 and 500;
             // those two return the error body instead.
@@ -172,9 +172,9 @@ namespace Customize
                 // ContentLength is the byte count in the chosen encoding, not the character count,
                 // so multi-byte text is measured correctly.
                 request.ContentLength = bytes.Length;
-                if (header != null && header.Count() > 0)
+                if (headers != null && headers.Count() > 0)
                 {
-                    foreach (var kvp in header)
+                    foreach (var kvp in headers)
                     {
                         request.Headers.Add(kvp.Key, kvp.Value);
                     }
