@@ -6,7 +6,6 @@ using Weighing;
 using ALVIMEX.Devices;
 using Weighing.Entity;
 using Weighing.Comm;
-using HttpHelper = Weighing.HttpHelper;
 
 namespace Customize.外设控制服务
 {
