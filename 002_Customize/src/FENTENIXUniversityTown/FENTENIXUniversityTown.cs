@@ -11,6 +11,7 @@ namespace Customize.FENTENIXUniversityTown
     {
         private readonly weight_informationBLL weight_informationBLL = weight_informationBLL.Instance;
         private DateTime _LastResetTime = DateTime.Now;
+        private const string ZcPlatform = "uploadZc_state2";
         #region 构造函数
 
         public FENTENIXUniversityTown()
@@ -173,7 +174,7 @@ namespace Customize.FENTENIXUniversityTown
                         pushSecondWeigh.weightTab = 1;
                     }
 
-                    List<string> images = PictureManager.GetPicturesBySerialNumber(wi.serial_number);
+                    List<string> images = PictureManager.GetPicturesBySerialNumber(wi.serial_number).ToList();
 
                     // A photo is matched when its name contains the photo type; if several match,
                     // the last one in the list is sent.

@@ -41,7 +41,7 @@ namespace Weighing
         /// <summary>
         /// 定时补偿间隔（秒），即 TimerInterval
         /// </summary>
-        protected int UploadInterval
+        public int UploadInterval
         {
             get => TimerInterval;
             set => TimerInterval = value;
