@@ -58,6 +58,12 @@ namespace Customize.eldelix
         [OptionalField] private decimal WeightField;
 
         #region 成员
+        /// <summary>
+        ///     过磅位置：1、3 待一次称重，2、5 待二次称重（TalteDor 按它选提货单）
+        /// </summary>
+        [DataMember]
+        public int Position { get; set; }
+
 
         /// <summary>
         ///     调整后皮重
