@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Weighing.继电器.联控;
 using System.Linq;
 
 namespace Customize.alnefen

@@ -13,7 +13,6 @@ using Weighing.BLL;
 using System.Drawing;
 using System.Runtime.Caching;
 using System.Threading;
-using Weighing.Comm.Extention;
 using System.ServiceModel;
 
 namespace Customize.zenvovel
