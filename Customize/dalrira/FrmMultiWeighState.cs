@@ -1,25 +1,10 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using Weighing;
 
 namespace Customize
 {
-    /// <summary>
-    /// 合重过磅状态
-    /// </summary>
-    public enum MultiWeighState
-    {
-        /// <summary>
-        /// 未指定：按普通过磅处理
-        /// </summary>
-        Unknown,
-
-        /// <summary>
-        /// 本次过磅结束合重流程
-        /// </summary>
-        Complete
-    }
-
     /// <summary>
     /// 选择本车合重过磅状态的对话框；关闭而未选择时为 Unknown
     /// </summary>
