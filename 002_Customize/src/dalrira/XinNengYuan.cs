@@ -578,7 +578,7 @@ namespace Customize.dalrira
             {
                 var carnumber = IMain?.GetFieldText("car_number");
 
-                var frmQueryOrders = FormHelper.Open<FrmOrderSelector>(false, carnumber);
+                var frmQueryOrders = FormHelper.Open<BraneRen.FrmOrderSelector>(false, carnumber);
 
                 if (!string.IsNullOrWhiteSpace(carnumber))
                 {
@@ -599,7 +599,7 @@ namespace Customize.dalrira
         {
             try
             {
-                var model = (sender as FrmOrderSelector)?.SelectedOrder;
+                var model = orderBll.GetOrderById((sender as BraneRen.FrmOrderSelector)?.SelectedOrder?.id);
 
                 if (model != null)
                 {
