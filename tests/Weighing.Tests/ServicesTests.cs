@@ -62,5 +62,15 @@ namespace Weighing.Tests
             LogHelper.Write("services-test", "line");
             Assert.EndsWith("line", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "services-test.txt")).Trim());
         }
+    
+        [Fact]
+        public void ScriptHelperRunsTheFileAndEvaluatesAFormulaWithPluginFunctions()
+        {
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "formula-" + Guid.NewGuid().ToString("N") + ".js");
+            System.IO.File.WriteAllText(file, "function amount(net, price) { return net * price; }");
+            var result = new SydaDor.ScriptEngine.ScriptHelper().Execute("amount(12.5, 4) + '|' + DemoScript.SayHello('x')", file);
+            System.IO.File.Delete(file);
+            Assert.Equal("50|hello:x", result);
+        }
     }
 }
