@@ -72,5 +72,99 @@ namespace Weighing.Tests
             System.IO.File.Delete(file);
             Assert.Equal("50|hello:x", result);
         }
+    
+        /// <summary>Debian's mosquitto on a free loopback port, for the time of a test.</summary>
+        internal sealed class Mosquitto : IDisposable
+        {
+            private readonly System.Diagnostics.Process process;
+            private readonly string dir;
+            public int Port { get; }
+
+            public Mosquitto()
+            {
+                var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                probe.Start();
+                Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mosquitto-" + Guid.NewGuid().ToString("N"));
+                System.IO.Directory.CreateDirectory(dir);
+                var conf = System.IO.Path.Combine(dir, "mosquitto.conf");
+                System.IO.File.WriteAllText(conf, $"listener {Port} 127.0.0.1\nallow_anonymous true\npersistence false\n");
+                process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("/usr/sbin/mosquitto", "-c " + conf)
+                { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
+                for (int i = 0; i < 50; i++)
+                {
+                    try
+                    {
+                        using (var c = new System.Net.Sockets.TcpClient()) { c.Connect(System.Net.IPAddress.Loopback, Port); return; }
+                    }
+                    catch (System.Net.Sockets.SocketException) { Thread.Sleep(100); }
+                }
+                throw new InvalidOperationException("mosquitto did not start");
+            }
+
+            public void Dispose()
+            {
+                try { process.Kill(); process.WaitForExit(2000); } catch (InvalidOperationException) { }
+                System.IO.Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void MqttHelperRoundTripThroughMosquitto()
+        {
+            using (var broker = new Mosquitto())
+            {
+                var client = new MqttHelper { Ip = "127.0.0.1", Port = broker.Port, ClientId = "services-test" };
+                var connected = new ManualResetEventSlim();
+                var received = new System.Collections.Concurrent.BlockingCollection<MqttMessage>();
+                client.Connected += (s, e) => connected.Set();
+                client.Received += (s, e) => received.Add((MqttMessage)e.Object);
+                client.Start();
+                Assert.True(connected.Wait(TimeSpan.FromSeconds(10)));
+                client.Subscribe("WeighingSystem/11/D/screen");
+                Thread.Sleep(300);
+                client.Publish("WeighingSystem/11/D/screen", "{\"amount\":12.5}");
+                Assert.True(received.TryTake(out var msg, TimeSpan.FromSeconds(10)));
+                Assert.Equal("WeighingSystem/11/D/screen", msg.Topic);
+                Assert.Equal("{\"amount\":12.5}", msg.Payload);
+                client.Stop();
+            }
+        }
+    
+        [Fact]
+        public void EmbeddedBrokerAcceptsOnlyItsAccountAndRelaysMessages()
+        {
+            var server = new MqttHelper { UserName = "station", Password = "secret" };
+            server.StartServer();
+            try
+            {
+                Thread.Sleep(500);
+                var intruder = new MqttHelper { Ip = "127.0.0.1", Port = 1883, ClientId = "intruder", UserName = "station", Password = "wrong" };
+                var intruderIn = new ManualResetEventSlim();
+                intruder.Connected += (s, e) => intruderIn.Set();
+                intruder.Start();
+
+                var client = new MqttHelper { Ip = "127.0.0.1", Port = 1883, ClientId = "lane1", UserName = "station", Password = "secret" };
+                var connected = new ManualResetEventSlim();
+                var received = new System.Collections.Concurrent.BlockingCollection<MqttMessage>();
+                client.Connected += (s, e) => connected.Set();
+                client.Received += (s, e) => received.Add((MqttMessage)e.Object);
+                client.Start();
+                Assert.True(connected.Wait(TimeSpan.FromSeconds(10)));
+                client.Subscribe("screen");
+                Thread.Sleep(300);
+                client.Publish("screen", "paid");
+                Assert.True(received.TryTake(out var msg, TimeSpan.FromSeconds(10)));
+                Assert.Equal("paid", msg.Payload);
+                Assert.False(intruderIn.IsSet);
+                client.Stop();
+                intruder.Stop();
+            }
+            finally
+            {
+                server.StopServer();
+            }
+        }
     }
 }
