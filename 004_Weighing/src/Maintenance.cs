@@ -103,7 +103,7 @@ namespace Weighing
         public static void LocalDBBackup()
         {
             bool isSqlite = DatabaseHelper.DbType == DatabaseType.Sqlite;
-            string dbBase = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WeighingRecordSys");
+            string dbBase = Path.ChangeExtension(DatabaseHelper.DatabasePath, null);
             var backDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBBak");
             string dbPath = dbBase + ".db"; //主数据库的路径
             string dbBackPath = dbBase + "_BAK.db"; //备份数据库的路径
@@ -119,14 +119,14 @@ namespace Weighing
                 string inputDate = DateTime.Today.ToString("yyyyMMdd");
                 string dbDestPath = backDir + "/WeighingRecordSys_" + inputDate + ".db";
                 // At most one copy per day; a later run on the same day keeps the first copy.
-                if (!System.IO.File.Exists(dbDestPath))
+                if (isSqlite && !System.IO.File.Exists(dbDestPath))
                 {
                     System.IO.File.Copy(dbPath, dbDestPath);
                 }
                 string dbDesBakPath = backDir + "/WeighingRecordSys_BAK_" + inputDate + ".db";
                 // Non-short-circuit &: File.Exists runs even when not on SQLite. The _BAK file is
                 // copied only for SQLite.
-                if (!System.IO.File.Exists(dbDesBakPath) & isSqlite)
+                if (!System.IO.File.Exists(dbDesBakPath) & isSqlite && System.IO.File.Exists(dbBackPath))
                 {
                     System.IO.File.Copy(dbBackPath, dbDesBakPath);
                 }
