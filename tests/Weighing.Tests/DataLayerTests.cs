@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Weighing.BLL;
 using Weighing.Entity;
 using Xunit;
@@ -34,6 +37,75 @@ namespace Weighing.Tests
     /// </summary>
     public class WeightRecords : DataDB<weight_informationEntity>
     {
+    }
+
+    /// <summary>
+    /// A private MariaDB server on loopback for the MySQL path, started only when Debian's
+    /// mariadb-server is installed (its own data folder, a free port, no grant tables).
+    /// </summary>
+    public sealed class MariaDbServer : IDisposable
+    {
+        private const string Daemon = "/usr/sbin/mariadbd";
+        private readonly Process _process;
+        private readonly string _folder;
+
+        public int Port { get; }
+
+        public static bool Available => File.Exists(Daemon) && File.Exists("/usr/bin/mariadb-install-db");
+
+        public MariaDbServer()
+        {
+            _folder = Path.Combine(Path.GetTempPath(), "weighing-mariadb-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_folder);
+            string data = Path.Combine(_folder, "data");
+            Run("/usr/bin/mariadb-install-db", $"--no-defaults --datadir={data} --user=root --auth-root-authentication-method=normal --skip-test-db");
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            _process = Process.Start(new ProcessStartInfo(Daemon,
+                $"--no-defaults --datadir={data} --socket={_folder}/sock --port={Port} --bind-address=127.0.0.1 --user=root --skip-grant-tables --pid-file={_folder}/pid")
+            { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            _process.BeginOutputReadLine();
+            _process.BeginErrorReadLine();
+            for (int i = 0; i < 300; i++)
+            {
+                try
+                {
+                    using (var c = new TcpClient()) { c.Connect(IPAddress.Loopback, Port); return; }
+                }
+                catch (SocketException)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+            throw new InvalidOperationException("MariaDB did not start");
+        }
+
+        private static void Run(string file, string args)
+        {
+            var p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            p.StandardOutput.ReadToEnd();
+            p.StandardError.ReadToEnd();
+            p.WaitForExit();
+            if (p.ExitCode != 0) throw new InvalidOperationException(file + " failed");
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                if (!_process.HasExited)
+                {
+                    _process.Kill();
+                    _process.WaitForExit(10000);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+            }
+            try { Directory.Delete(_folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
     }
 
     public class DataLayerTests
@@ -74,7 +146,41 @@ namespace Weighing.Tests
         [Fact]
         public void WeighingRecordSavedThroughDataDbIsReadBack()
         {
-            var bll = new WeightRecords();
+            SaveAndReadBack(new WeightRecords());
+        }
+
+        [Fact]
+        public void WeighingRecordSavedThroughDataDbIsReadBackOnMariaDb()
+        {
+            if (!MariaDbServer.Available) return;
+            using (var server = new MariaDbServer())
+            {
+                var saved = new { DatabaseHelper.DbType, DatabaseHelper.DatabaseURL, DatabaseHelper.DatabasePort, DatabaseHelper.DatabaseName, DatabaseHelper.DatabaseUser, DatabaseHelper.DatabasePassword };
+                try
+                {
+                    DatabaseHelper.DbType = DatabaseType.MySQL;
+                    DatabaseHelper.DatabaseURL = "127.0.0.1";
+                    DatabaseHelper.DatabasePort = server.Port.ToString();
+                    DatabaseHelper.DatabaseName = "weighing_test";
+                    DatabaseHelper.DatabaseUser = "root";
+                    DatabaseHelper.DatabasePassword = string.Empty;
+                    // The new database is created with its tables on first use.
+                    SaveAndReadBack(new WeightRecords());
+                }
+                finally
+                {
+                    DatabaseHelper.DbType = saved.DbType;
+                    DatabaseHelper.DatabaseURL = saved.DatabaseURL;
+                    DatabaseHelper.DatabasePort = saved.DatabasePort;
+                    DatabaseHelper.DatabaseName = saved.DatabaseName;
+                    DatabaseHelper.DatabaseUser = saved.DatabaseUser;
+                    DatabaseHelper.DatabasePassword = saved.DatabasePassword;
+                }
+            }
+        }
+
+        private static void SaveAndReadBack(WeightRecords bll)
+        {
             string sn = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             var record = new weight_informationEntity
             {
