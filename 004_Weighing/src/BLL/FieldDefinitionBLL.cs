@@ -301,6 +301,24 @@ namespace Weighing.BLL
         }
 
         /// <summary>
+        /// 把这些字段设为显示
+        /// </summary>
+        public int SetDisplay(IEnumerable<string> fields)
+        {
+            var list = fields?.ToList();
+            if (list == null || list.Count == 0) return 0;
+            return db.Execute("Update " + SrcTable + " Set is_dispaly=@0 Where field2 in @1", true, list);
+        }
+
+        /// <summary>
+        /// 显示这些字段（同 SetDisplay）
+        /// </summary>
+        public int ShowFields(IEnumerable<string> fields)
+        {
+            return SetDisplay(fields);
+        }
+
+        /// <summary>
         /// 根据fieldDefine2字段的规则定义，刷新输入
         /// </summary>
         /// <param name="model"></param>

@@ -482,5 +482,15 @@ namespace Weighing.BLL
             return result;
         }
 
+        /// <summary>
+        /// 设置字段在表格中是否显示
+        /// </summary>
+        public int SetShowFlag(IEnumerable<string> fields, bool showFlag = true)
+        {
+            var list = fields?.ToList();
+            if (list == null || list.Count == 0) return 0;
+            return db.Execute($"UPDATE {cShowFields} SET ShowFlag=@0 WHERE {ShowFieldsViewEntity.FIELD_F_DataField} IN @1", showFlag, list);
+        }
+
     }
 }

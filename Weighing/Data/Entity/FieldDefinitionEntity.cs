@@ -21,6 +21,7 @@ namespace Weighing.Entity
 
         public double DivisionValue { get; set; }
 
+        [Column("field2")]
         public string FieldName { get; set; }
 
         public string Fieldaliasname { get; set; }
@@ -50,5 +51,11 @@ namespace Weighing.Entity
         public bool is_dispaly { get; set; }
 
         public string pound_type { get; set; }
+
+        public string type { get; set; }
+
+        public int length { get; set; }
+
+        public int column1 { get; set; }
     }
 }

@@ -13,8 +13,10 @@ namespace Weighing.Entity
     {
         public int F_Id { get; set; }
 
+        [Column("F_SortCode")]
         public int DisplayOrder { get; set; }
 
+        [Column("F_DataField")]
         public string FieldName { get; set; }
 
         public string FieldsName { get; set; }
