@@ -20,6 +20,24 @@ namespace Weighing.BLL
     [WebApi("car_plan")]
     public class car_planBLL : DataDB<car_planEntity>
     {
+        /// <summary>
+        /// 计划单表名（不含前缀）
+        /// </summary>
+        private const string CarPlanTable = "car_plan";
+
+        /// <summary>
+        /// 强制作废计划单：状态 9、已使用，记下已称重次数；已完成（状态 2）的不变。成功后回传平台。
+        /// </summary>
+        private void ObsoleteCarPlan(string planId, bool isUse)
+        {
+            int usedNumber = weight_informationBLL.Instance.GetUsed(planId);
+            int upNum = db.Execute($"update {CarPlanTable} set status=9,usedNumber=@0,is_used=1,remarks='计划单强制作废' where id =@1 and {IsNull}(status,'')!='2'", usedNumber, planId);
+            if (upNum > 0)
+            {
+                UploadData.Instance.CarPlanCallback(planId, isUse);
+            }
+        }
+
         private car_planBLL() { CreateTb(); }
         /// <summary>
         /// There is one shared instance per process. The private constructor runs the column fix
