@@ -16,7 +16,8 @@ case "$cmd" in
     rc=$?
     set -e
     python3 - <<'PY'
-import xml.etree.ElementTree as ET
+import os, sys, xml.etree.ElementTree as ET
+if not os.path.exists('tests/results.xml'): sys.exit('the test run ended before it wrote its results')
 a = ET.parse('tests/results.xml').getroot().find('assembly')
 t, f, s, e = (int(a.get(k, 0)) for k in ('total', 'failed', 'skipped', 'errors'))
 print(f"{t - f - s} passed, {f + e} failed" + (f", {s} skipped" if s else ""))

@@ -59,10 +59,11 @@ namespace MQTTnet.Implementations
         {
             _client = client ?? throw new ArgumentNullException(nameof(client));
             _client.NoDelay = true;
+            RemoteEndPoint = _client.Client?.RemoteEndPoint?.ToString();
             _stream = client.GetStream();
         }
 
-        public string RemoteEndPoint => _client.Client?.RemoteEndPoint?.ToString();
+        public string RemoteEndPoint { get; }
 
         /// <summary>Read timeout in milliseconds (0: none); a read that times out throws IOException.</summary>
         public int ReadTimeout
