@@ -9,7 +9,7 @@ namespace Weighing.Entity
     /// </summary>
     [Table("weight_information")]
     [PrimaryKey("serial_number", AutoIncrement = false)]
-    public partial class weight_informationEntity : BaseEntity
+    public partial class weight_informationEntity : MemoModel
     {
         public string id { get; set; }
 
@@ -178,85 +178,5 @@ namespace Weighing.Entity
         public string version { get; set; }
 
         public string PictureTicks { get; set; }
-
-        public string memo1 { get; set; }
-
-        public string memo2 { get; set; }
-
-        public string memo3 { get; set; }
-
-        public string memo4 { get; set; }
-
-        public string memo5 { get; set; }
-
-        public string memo6 { get; set; }
-
-        public string memo7 { get; set; }
-
-        public string memo8 { get; set; }
-
-        public string memo9 { get; set; }
-
-        public string memo10 { get; set; }
-
-        public string memo11 { get; set; }
-
-        public string memo12 { get; set; }
-
-        public string memo13 { get; set; }
-
-        public string memo14 { get; set; }
-
-        public string memo15 { get; set; }
-
-        public string memo16 { get; set; }
-
-        public string memo17 { get; set; }
-
-        public string memo18 { get; set; }
-
-        public string memo19 { get; set; }
-
-        public string memo20 { get; set; }
-
-        public string memo21 { get; set; }
-
-        public string memo22 { get; set; }
-
-        public string memo23 { get; set; }
-
-        public string memo24 { get; set; }
-
-        public string memo25 { get; set; }
-
-        public string memo26 { get; set; }
-
-        public string memo27 { get; set; }
-
-        public string memo28 { get; set; }
-
-        public string memo29 { get; set; }
-
-        public string memo30 { get; set; }
-
-        public string memo31 { get; set; }
-
-        public string memo32 { get; set; }
-
-        public string memo33 { get; set; }
-
-        public string memo34 { get; set; }
-
-        public string memo35 { get; set; }
-
-        public string memo36 { get; set; }
-
-        public string memo37 { get; set; }
-
-        public string memo38 { get; set; }
-
-        public string memo39 { get; set; }
-
-        public string memo40 { get; set; }
     }
 }
