@@ -108,6 +108,22 @@ namespace Weighing.Tests
         }
     }
 
+    /// <summary>
+    /// Shaped like a Customizer: a get-only Name beside its [Option] settings.
+    /// </summary>
+    public class PluginLikeOptions : IOptions
+    {
+        public string Name => "PluginLike";
+
+        public int NotAnOption { get; set; } = 5;
+
+        [Option("PluginLike.Station")]
+        public string Station { get; set; } = "S1";
+
+        [Option]
+        public int PluginLikeRetries { get; set; } = 3;
+    }
+
     public class DataLayerTests
     {
         public DataLayerTests()
@@ -217,6 +233,25 @@ namespace Weighing.Tests
             };
             bll.GetPageList(page);
             Assert.Equal(1, page.records);
+        }
+
+        [Fact]
+        public void OptionsHelperLoadsOnlySettableOptionPropertiesLikeACustomizer()
+        {
+            var first = new PluginLikeOptions();
+            Assert.True(first.Load() > 0);
+            first.Station = "S9";
+            first.PluginLikeRetries = 7;
+            first.NotAnOption = 99;
+            first.Save();
+
+            var second = new PluginLikeOptions();
+            second.Load();
+            Assert.Equal("S9", second.Station);
+            Assert.Equal(7, second.PluginLikeRetries);
+            Assert.Equal(5, second.NotAnOption);
+            Assert.Null(SystemSettingsBLL.Instance.GetByOption("Name"));
+            Assert.Equal("S9", SystemSettingsBLL.Instance.GetByOption("PluginLike.Station").Value);
         }
     }
 }

@@ -366,12 +366,21 @@ namespace Weighing
                 foreach (var kv in dic) if (used.Contains(kv.Key)) dp.Add(kv.Key, MapValue(kv.Value));
                 return dp;
             }
+            var added = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (var prop in obj.GetType().GetProperties())
             {
-                if (prop.GetIndexParameters().Length > 0 || !prop.CanRead || !used.Contains(prop.Name)) continue;
+                if (prop.GetIndexParameters().Length > 0 || !prop.CanRead || !used.Contains(prop.Name) || added.Contains(prop.Name)) continue;
                 var v = prop.GetValue(obj);
                 if (v != null && !PocoData.IsMappable(prop.PropertyType) && !(v is IEnumerable)) continue;
                 dp.Add(prop.Name, MapValue(v));
+                added.Add(prop.Name);
+            }
+            // 实体参数也可按列名引用（如 @F_Option）
+            foreach (var col in PocoData.ForType(obj.GetType()).Columns.Values)
+            {
+                if (!used.Contains(col.ColumnName) || added.Contains(col.ColumnName)) continue;
+                dp.Add(col.ColumnName, MapValue(col.GetValue(obj)));
+                added.Add(col.ColumnName);
             }
             return dp;
         }
