@@ -21,7 +21,7 @@ namespace Weighing.Entity
 
         public decimal? last_amount { get; set; }
 
-        public string recharge { get; set; }
+        public decimal? recharge { get; set; }
 
         public string remark { get; set; }
 

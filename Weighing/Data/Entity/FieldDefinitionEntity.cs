@@ -36,9 +36,9 @@ namespace Weighing.Entity
 
         public bool IsFilterPresetInfo { get; set; }
 
-        public double? MaxValue { get; set; }
+        public string MaxValue { get; set; }
 
-        public double? MinValue { get; set; }
+        public string MinValue { get; set; }
 
         public bool SynchronizationUpdate { get; set; }
 
