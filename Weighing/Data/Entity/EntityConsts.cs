@@ -48,3 +48,17 @@ namespace Weighing.Entity
         }
     }
 }
+
+namespace Weighing.Entity
+{
+    public partial class Sys_UploadEntity
+    {
+        /// <summary>
+        /// 新记录：生成主键
+        /// </summary>
+        public override void Create()
+        {
+            F_Id = Guid.NewGuid().ToString();
+        }
+    }
+}

@@ -8,10 +8,10 @@ namespace Weighing.Entity
     /// Sys_UploadEntity (表 Sys_Upload)
     /// </summary>
     [Table("Sys_Upload")]
-    [PrimaryKey("ID", AutoIncrement = true)]
+    [PrimaryKey("F_Id", AutoIncrement = false)]
     public partial class Sys_UploadEntity : BaseEntity
     {
-        public int ID { get; set; }
+        public string F_Id { get; set; }
 
         public string F_DownloadUrl { get; set; }
 
