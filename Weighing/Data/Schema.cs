@@ -14,7 +14,10 @@ namespace Weighing
     /// </summary>
     public static class SchemaBuilder
     {
-        private static readonly HashSet<string> _done = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>
+        /// 每个库已检查过的实体类型（插件程序集后加载时只补它们的表）
+        /// </summary>
+        private static readonly Dictionary<string, HashSet<Type>> _done = new Dictionary<string, HashSet<Type>>(StringComparer.OrdinalIgnoreCase);
         private static readonly object _lock = new object();
 
         private static string Key(DbSet s)
@@ -25,7 +28,7 @@ namespace Weighing
         }
 
         /// <summary>
-        /// 程序设置的配置库或业务库第一次使用时建表
+        /// 程序设置的配置库或业务库使用时建表（每种实体每个库只检查一次）
         /// </summary>
         internal static void EnsureFor(DbSet set)
         {
@@ -43,15 +46,18 @@ namespace Weighing
             try { key = Key(set); } catch (Exception) { return; }
             lock (_lock)
             {
-                if (_done.Contains(key)) return;
-                _done.Add(key);
+                var types = EntityTypes(isConfig);
+                bool first = !_done.TryGetValue(key, out var seen);
+                if (!first && types.All(seen.Contains)) return;
+                var todo = first ? types : types.Where(t => !seen.Contains(t)).ToList();
                 try
                 {
-                    Ensure(set, isConfig);
+                    Ensure(set, isConfig, todo, first);
+                    if (first) _done[key] = seen = new HashSet<Type>();
+                    seen.UnionWith(todo);
                 }
                 catch (Exception ex)
                 {
-                    _done.Remove(key);
                     LogHelper.Error("建表失败：" + ex.Message);
                 }
             }
@@ -70,7 +76,12 @@ namespace Weighing
         /// </summary>
         public static void Ensure(DbSet set, bool isConfig)
         {
-            if (set.DbType == DatabaseType.MySQL && !string.IsNullOrEmpty(set.DbName))
+            Ensure(set, isConfig, EntityTypes(isConfig), true);
+        }
+
+        private static void Ensure(DbSet set, bool isConfig, List<Type> types, bool newDatabase)
+        {
+            if (newDatabase && set.DbType == DatabaseType.MySQL && !string.IsNullOrEmpty(set.DbName))
             {
                 using (var conn = DbContext.CreateConnection(set, false))
                 {
@@ -83,7 +94,7 @@ namespace Weighing
                 }
             }
             var db = new DbContext(set, false);
-            foreach (var t in EntityTypes(isConfig))
+            foreach (var t in types)
             {
                 var pd = PocoData.ForType(t);
                 var cols = Columns(pd, set.DbType);
@@ -97,7 +108,7 @@ namespace Weighing
                     foreach (var c in cols.Where(c => !c.IsPk && !c.AutoIncrement)) db.AddColumn(pd.TableInfo.TableName, c);
                 }
             }
-            if (!isConfig)
+            if (!isConfig && newDatabase)
             {
                 // 每种预设类型一张 PresetInfoN 表，字段同 PresetInfoEntity
                 var presetCols = Columns(PocoData.ForType(typeof(PresetInfoEntity)), set.DbType);
@@ -106,26 +117,34 @@ namespace Weighing
                     string name = PresetTypeTable.TableName(pt);
                     if (!db.ExistTable(name)) db.CreateTable(name, presetCols);
                 }
-            }
-            if (!isConfig && !db.ExistView("vweight_information") && !db.ExistTable("vweight_information") && db.ExistTable("weight_information"))
-            {
-                db.Execute("CREATE VIEW vweight_information AS SELECT * FROM weight_information");
+                if (!db.ExistView("vweight_information") && !db.ExistTable("vweight_information") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW vweight_information AS SELECT * FROM weight_information");
+                }
             }
         }
 
         private static List<Type> _configTypes, _dataTypes;
+        private static int _assemblyCount;
+
+        private static bool HasTable(Type t)
+        {
+            return t.IsDefined(typeof(TableAttribute), true) || t.IsDefined(typeof(System.ComponentModel.DataAnnotations.Schema.TableAttribute), true);
+        }
 
         /// <summary>
-        /// 需要表的实体：带 [Table] 的 BaseEntity 子类；BaseDB&lt;T&gt; 用到的为配置库实体
+        /// 需要表的实体：Weighing 命名空间下带 [Table] 的 BaseEntity 子类，及任何程序集中 DataDB&lt;T&gt;/BaseDB&lt;T&gt; 的带表名实体；
+        /// BaseDB&lt;T&gt; 用到的为配置库实体
         /// </summary>
         public static List<Type> EntityTypes(bool isConfig)
         {
-            if (_configTypes == null)
+            var assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            if (_configTypes == null || assemblies.Length != _assemblyCount)
             {
                 var config = new HashSet<Type> { typeof(VersionEntity) };
                 var used = new HashSet<Type>();
                 var all = new List<Type>();
-                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (var asm in assemblies)
                 {
                     if (asm.IsDynamic) continue;
                     Type[] types;
@@ -149,9 +168,10 @@ namespace Weighing
                         }
                     }
                 }
-                foreach (var t in used) if (t.IsDefined(typeof(TableAttribute), true) && !all.Contains(t)) all.Add(t);
-                _configTypes = all.Where(config.Contains).Concat(config.Where(c => !all.Contains(c) && c.IsDefined(typeof(TableAttribute), true))).Distinct().ToList();
+                foreach (var t in used.Concat(config)) if (HasTable(t) && !all.Contains(t)) all.Add(t);
+                _configTypes = all.Where(config.Contains).ToList();
                 _dataTypes = all.Where(t => !config.Contains(t) || t == typeof(VersionEntity)).ToList();
+                _assemblyCount = assemblies.Length;
             }
             return isConfig ? _configTypes : _dataTypes;
         }
