@@ -253,5 +253,19 @@ namespace Weighing.Tests
             Assert.Null(SystemSettingsBLL.Instance.GetByOption("Name"));
             Assert.Equal("S9", SystemSettingsBLL.Instance.GetByOption("PluginLike.Station").Value);
         }
+
+        [Fact]
+        public void SettingsExportedAsJsonImportBack()
+        {
+            var opt = SysOptions.Instance;
+            opt.SignCode = "before";
+            opt.Save();
+            string json = SystemSettingsBLL.Instance.Export();
+            opt.SignCode = "changed";
+            opt.Save();
+
+            Assert.True(SystemSettingsBLL.Instance.Import(json) > 0);
+            Assert.Equal("before", SystemSettingsBLL.Instance.GetByOption("SignCode").Value);
+        }
     }
 }
