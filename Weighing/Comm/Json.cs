@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
@@ -157,7 +158,29 @@ namespace Weighing
                 NullValueHandling = ignoreNull ? NullValueHandling.Ignore : NullValueHandling.Include,
                 ReferenceLoopHandling = ReferenceLoopHandling.Ignore
             };
-            return JsonConvert.SerializeObject(obj, settings);
+            if (!ignoreNull || obj == null)
+                return JsonConvert.SerializeObject(obj, settings);
+            // NullValueHandling leaves dictionary entries alone, so null members are removed from
+            // the token tree as well.
+            var token = JToken.FromObject(obj, JsonSerializer.Create(settings));
+            RemoveNulls(token);
+            return JsonConvert.SerializeObject(token, settings);
+        }
+
+        private static void RemoveNulls(JToken token)
+        {
+            if (token is JObject o)
+            {
+                foreach (var p in o.Properties().ToList())
+                {
+                    if (p.Value.Type == JTokenType.Null) p.Remove();
+                    else RemoveNulls(p.Value);
+                }
+            }
+            else if (token is JArray a)
+            {
+                foreach (var item in a) RemoveNulls(item);
+            }
         }
 
         public static T DeserializeObject<T>(this string json)

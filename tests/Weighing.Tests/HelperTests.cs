@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Weighing.Tests
@@ -20,6 +22,28 @@ namespace Weighing.Tests
             Assert.Contains("\n", Json.ToJson(obj, Json.Options.Indented));
             Assert.Equal(obj.Time, obj.ToJson().ToObject<Stamped>().Time);
             Assert.Null("".ToObject<Stamped>());
+        }
+
+        [Fact]
+        public void JsonExtHonoursItsFlagsAndUnwrapsDoublyEncodedReplies()
+        {
+            var obj = new Dictionary<string, object> { ["a"] = null, ["t"] = new DateTime(2024, 1, 2) };
+            Assert.Equal("{\"t\":\"2024-01-02\"}", obj.SerializeObject(dateFormat: "yyyy-MM-dd", ignoreNull: true));
+            Assert.Contains("\n", obj.SerializeObject(true));
+            var twice = JsonConvert.SerializeObject(JsonConvert.SerializeObject(new Stamped { Time = new DateTime(2024, 1, 2) }));
+            Assert.Equal(new DateTime(2024, 1, 2), JsonExt.DeserializeTwoObject<Stamped>(twice).Time);
+        }
+
+        [Fact]
+        public void DynamicLinqConditionsCombineOverOneParameter()
+        {
+            // DownloadData.10 builds the pending-recharge filter this way for the data layer.
+            var where = DynamicLinqHelper.True<Stamped>().And(s => s.Time.Year == 2024).And(s => s.Time.Month == 1);
+            Assert.Single(where.Parameters);
+            Assert.DoesNotContain("True", where.Body.ToString());
+            var f = where.Compile();
+            Assert.True(f(new Stamped { Time = new DateTime(2024, 1, 5) }));
+            Assert.False(f(new Stamped { Time = new DateTime(2024, 2, 5) }));
         }
 
         [Fact]
