@@ -112,6 +112,15 @@ namespace Weighing
             return double.TryParse(Text(value), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double r) ? r : defaultValue;
         }
 
+        /// <summary>The number, or null when the value is empty or no number.</summary>
+        public static double? ToNullableDouble(this object value)
+        {
+            if (value.IsEmpty()) return null;
+            if (value is double d) return d;
+            double r = ToDouble(value, double.NaN);
+            return double.IsNaN(r) ? (double?)null : r;
+        }
+
         public static float ToSingle(this object value, float defaultValue = 0f)
         {
             return (float)ToDouble(value, defaultValue);

@@ -317,8 +317,8 @@ namespace Weighing.BLL
             {
                 model.DropDownList = items.Select(e => new DropDownListModel()
                 {
-                    DisplayText = e.Name,
-                    Value = e.Code
+                    FieldName = e.name,
+                    FieldCode = e.code
                 }).ToList();
             }
             // Cleared even when nothing was loaded, so the same field is not refreshed again.
