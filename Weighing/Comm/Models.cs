@@ -114,6 +114,9 @@ namespace Weighing
         public static string UserId { get; set; }
         public static string UserName { get; set; }
 
+        /// <summary>The dongle read at start; null without a dongle.</summary>
+        public static DogInfo CurrentDogInfo { get; set; }
+
         /// <summary>Class names of the buttons the weighing roles get in this edition.</summary>
         public static List<string> ManageButtonString { get; set; }
     }
