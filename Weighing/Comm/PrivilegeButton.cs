@@ -7,6 +7,18 @@ namespace Weighing
     /// </summary>
     public class PrivilegeButton
     {
+        [TopMenu("WeighingModule", "称重管理", "0", 1)]
+        public bool WeighingModule { get; set; }
+
+        [TopMenu("DataModule", "数据管理", "0", 2)]
+        public bool DataModule { get; set; }
+
+        [TopMenu("BaseDataModule", "基础资料", "0", 3)]
+        public bool BaseDataModule { get; set; }
+
+        [TopMenu("SystemModule", "系统管理", "0", 4)]
+        public bool SystemModule { get; set; }
+
         [LeftMenu("称重", 1)]
         public bool Weighing { get; set; }
 
