@@ -20,6 +20,12 @@ namespace Weighing
         public const string DateTimeFormatMs = "yyyy-MM-dd HH:mm:ss.fff";
     }
 
+    /// <summary>Date-time format of the platform clients.</summary>
+    public static class Utility
+    {
+        public const string STANDARDTIMESTRING = "yyyy-MM-dd HH:mm:ss";
+    }
+
     /// <summary>Date-time formats of the data written to the database.</summary>
     public static class ConstHelper
     {
