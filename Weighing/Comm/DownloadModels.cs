@@ -118,3 +118,69 @@ namespace Weighing
         }
     }
 }
+
+namespace Weighing
+{
+    /// <summary>Reply of the consigner (shipper) download: code 0 is success.</summary>
+    public class PresetInfo1DownLoad
+    {
+        public int code { get; set; }
+        public string msg { get; set; }
+        public List<PresetInfo1Model> data { get; set; }
+    }
+
+    /// <summary>A consigner as the platform sends it.</summary>
+    public class PresetInfo1Model
+    {
+        /// <summary>Platform id.</summary>
+        public int ID { get; set; }
+        public string consigner { get; set; }
+        public string consignerNo { get; set; }
+        public string creditLimit { get; set; }
+        public decimal balance { get; set; }
+        /// <summary>Non-zero: deleted on the platform.</summary>
+        public int isDelete { get; set; }
+        public string updateTime { get; set; }
+    }
+
+    /// <summary>Reply of the consignee download: code 0 is success.</summary>
+    public class PresetInfo2DownLoad
+    {
+        public int code { get; set; }
+        public string msg { get; set; }
+        public List<PresetInfo2Model> data { get; set; }
+    }
+
+    /// <summary>A consignee (customer) as the platform sends it.</summary>
+    public class PresetInfo2Model
+    {
+        public int ID { get; set; }
+        public string consignee { get; set; }
+        public string creditLimit { get; set; }
+        /// <summary>Payment way as text.</summary>
+        public string payWayStr { get; set; }
+        public string remindAmount { get; set; }
+        public decimal balance { get; set; }
+        public int isDelete { get; set; }
+        public string updateTime { get; set; }
+    }
+
+    /// <summary>Reply of the camera-trigger download: code 0 is success.</summary>
+    public class PresetInfo12DownLoad
+    {
+        public int code { get; set; }
+        public string msg { get; set; }
+        public List<PresetInfo12Model> data { get; set; }
+    }
+
+    /// <summary>A vehicle a camera saw at a station.</summary>
+    public class PresetInfo12Model
+    {
+        public int ID { get; set; }
+        public string stationId { get; set; }
+        public string carNumber { get; set; }
+        public string cameraTime { get; set; }
+        public string cameraIp { get; set; }
+        public string isUsed { get; set; }
+    }
+}
