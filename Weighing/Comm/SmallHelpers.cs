@@ -33,6 +33,23 @@ namespace Weighing
         public const string DbFullTimeFormat = "yyyy-MM-dd HH:mm:ss.fff";
     }
 
+    /// <summary>
+    /// Table and column names of the goods data (preset goods table and price table). Only the
+    /// names the schema fixes are given here.
+    /// </summary>
+    public static class S
+    {
+        /// <summary>Key column of the preset tables.</summary>
+        public const string ID = "ID";
+        /// <summary>Goods name column of the preset goods table.</summary>
+        public const string 名称 = "Field1";
+        /// <summary>The preset goods table (PresetType.AllGoods).</summary>
+        public const string 预设物料表 = "PresetInfo3";
+        /// <summary>The goods price table and its goods key.</summary>
+        public const string 物料价格表 = "GoodsPrice";
+        public const string GoodsId = "GoodsId";
+    }
+
     /// <summary>Names shared by the data access code.</summary>
     public static class Variable
     {
