@@ -192,5 +192,26 @@ namespace Weighing.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void VoiceHelperSpeaksThroughEspeakToTheWaveFileSetting()
+        {
+            var wav = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".wav");
+            Environment.SetEnvironmentVariable("SPEECH_OUTPUT_WAV", wav);
+            try
+            {
+                ALVIMEX.Device.VoiceHelper.Instance.Speak("京A12345 请下磅");
+
+                var bytes = File.ReadAllBytes(wav);
+                Assert.Equal("RIFF", Encoding.ASCII.GetString(bytes, 0, 4));
+                Assert.Equal("WAVE", Encoding.ASCII.GetString(bytes, 8, 4));
+                Assert.True(bytes.Length > 10000, "no speech in " + wav);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SPEECH_OUTPUT_WAV", null);
+                File.Delete(wav);
+            }
+        }
     }
 }
