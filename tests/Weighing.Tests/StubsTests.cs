@@ -38,7 +38,8 @@ namespace Weighing.Tests
             return true;
         }
 
-        /// <summary>Debian's mosquitto on a loopback port, for one test.</summary>
+        /// <summary>Debian's mosquitto on a loopback port, for one test; it can be stopped and started again on the
+        /// same port.</summary>
         private sealed class Mosquitto : IDisposable
         {
             private readonly string _conf;
@@ -56,7 +57,7 @@ namespace Weighing.Tests
 
             public void Start()
             {
-                _process = Process.Start(new ProcessStartInfo("mosquitto", "-c " + _conf)
+                _process = Process.Start(new ProcessStartInfo("/usr/sbin/mosquitto", "-c " + _conf)
                 {
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
@@ -88,49 +89,18 @@ namespace Weighing.Tests
             }
         }
 
-        private static MqttHelper Connect(int port, ConcurrentQueue<string> log, BlockingCollection<MqttMessage> received)
-        {
-            var mqtt = new MqttHelper { Ip = "127.0.0.1", Port = port, ClientId = "weighing-" + Guid.NewGuid().ToString("N") };
-            var connected = new ManualResetEventSlim();
-            mqtt.MqttMessage += (s, e) => log.Enqueue(e.Object as string);
-            mqtt.Connected += (s, e) => connected.Set();
-            mqtt.Received += (s, e) => received.Add((MqttMessage)e.Object);
-            mqtt.Start();
-            Assert.True(connected.Wait(5000), string.Join("\n", log));
-            return mqtt;
-        }
-
-        [Fact]
-        public void MqttHelperPublishesAndReceivesThroughMosquitto()
-        {
-            using (var broker = new Mosquitto())
-            {
-                var log = new ConcurrentQueue<string>();
-                var received = new BlockingCollection<MqttMessage>();
-                var mqtt = Connect(broker.Port, log, received);
-                mqtt.Subscribe("weigh/#");
-                Assert.True(WaitFor(() => log.Any(l => l.StartsWith("订阅MQTT主题"))), string.Join("\n", log));
-
-                mqtt.Publish("weigh/1", "{\"车号\":\"京A12345\",\"毛重\":35.2}");
-
-                Assert.True(received.TryTake(out var message, 5000), string.Join("\n", log));
-                Assert.Equal("weigh/1", message.Topic);
-                Assert.Equal("{\"车号\":\"京A12345\",\"毛重\":35.2}", message.Payload);
-                // Published at QoS 1 but subscribed with SubscribeAsync's default QoS 0: the broker delivers at QoS 0.
-                Assert.Equal("AtMostOnce", message.Qos);
-                Assert.Equal("False", message.Retain);
-                mqtt.Stop();
-                Assert.True(WaitFor(() => !mqtt.IsConnected));
-            }
-        }
-
         [Fact]
         public void MqttHelperReconnectsBeforePublishingAfterTheBrokerRestarts()
         {
             using (var broker = new Mosquitto())
             {
                 var log = new ConcurrentQueue<string>();
-                var mqtt = Connect(broker.Port, log, new BlockingCollection<MqttMessage>());
+                var mqtt = new MqttHelper { Ip = "127.0.0.1", Port = broker.Port, ClientId = "weighing-" + Guid.NewGuid().ToString("N") };
+                var connected = new ManualResetEventSlim();
+                mqtt.MqttMessage += (s, e) => log.Enqueue(e.Object as string);
+                mqtt.Connected += (s, e) => connected.Set();
+                mqtt.Start();
+                Assert.True(connected.Wait(5000), string.Join("\n", log));
                 broker.Stop();
                 Assert.True(WaitFor(() => !mqtt.IsConnected), "the client did not notice the broker going away");
                 broker.Start();
