@@ -6,6 +6,11 @@ using ALVIMEX.Devices;
 using ArcSoft.Pro;
 using Stubs.Devices;
 using Weighing;
+using Weighing.BLL;
+using Weighing.Devices;
+using Weighing.Entity;
+using Weighing.SocketUtil;
+using ALVIMEX.Device;
 using Xunit;
 
 namespace Weighing.Tests
@@ -108,6 +113,54 @@ namespace Weighing.Tests
                 Assert.True(got.Wait(5000));
                 Assert.Equal("00C0FFEE", byArgs);
                 Assert.Equal("00C0FFEE", byString);
+            }
+        }
+
+        [Fact]
+        public void BeltScaleReadsAccumulationSpeedAndFlowOverTheSocket()
+        {
+            TestDatabases.Use();
+            using (var standIn = new DeviceStandIn(DeviceProtocol.BeltScale) { Accumulation = 1234.567, Speed = 1.5, Flow = 80.25 })
+            using (var sc = new SocketClient("127.0.0.1", standIn.Start()))
+            {
+                var replies = new System.Collections.Concurrent.BlockingCollection<byte[]>();
+                sc.DataReceived += (c, d) => replies.Add(d);
+                Assert.True(sc.Connect());
+                var meter = BeltScaleSXLC.MeterSXLC;
+                // the code writes to the serial port only when it is open, so a closed one sends by socket alone
+                meter.SendCommand(new System.IO.Ports.SerialPort(), sc, new byte[] { 3 }, BeltScaleSXLC.CommandType.Weight);
+                Assert.True(replies.TryTake(out var reply, 5000));
+                var values = meter.ReceivedData(reply);
+                Assert.Equal(1234.567, values["accumulation"], 3);
+                Assert.Equal(1.5, values["speed"], 3);
+                Assert.Equal(80.25, values["flow"], 3);
+                Assert.Equal(1234.567, meter.ReceivedData(reply, out int address), 3);
+                Assert.Equal(3, address);
+                reply[16] ^= 0xFF; // a damaged CRC leaves the defaults
+                Assert.Equal(-1, meter.ReceivedData(reply, out _));
+            }
+        }
+
+        [Fact]
+        public void DeviceFactoryMakesTheAxleMeterOfTheNetPortRow()
+        {
+            TestDatabases.Use();
+            using (var axleStandIn = new DeviceStandIn(DeviceProtocol.Axle))
+            {
+                NetPortBLL.Instance.Save(new NetPortEntity { id = 37, Enble = true, IP = "127.0.0.1", Port = axleStandIn.Start().ToString(), Model = "客户端" }, 37);
+                using (var devices = DeviceFactory.Create())
+                {
+                    var axle = Assert.Single(devices.Axles);
+                    var got = new ManualResetEventSlim();
+                    AxleEventArgs args = null;
+                    axle.OnReceiveAxleNum += (s, e) => { args = e; got.Set(); };
+                    Assert.True(axleStandIn.WaitForPeer(5000));
+                    axleStandIn.SendAxle(6, 1);
+                    Assert.True(got.Wait(5000));
+                    Assert.Equal(6, args.AxleNum);
+                    Assert.Equal(2, args.Direction);
+                    Assert.Equal(6, axle.LastAxleNum);
+                }
             }
         }
     }

@@ -36,7 +36,7 @@ namespace Weighing.BLL
                 Model = o.Model;
                 COMOrIP = o.IP;
                 // A non-numeric port becomes 0.
-                BaudOrPort = global::Weighing.Comm.Utils.StrToInt(o.Port, 0);
+                BaudOrPort = global::Weighing.Utils.StrToInt(o.Port, 0);
                 // A model name containing "服务器" makes this device act as a TCP server rather than
                 // a client.
                 IsServer = Model.Contains("服务器");
