@@ -71,8 +71,8 @@ namespace Customize.SydeFen
         /// <summary>
         /// Relative paths that are appended to ApiDomain when a request is sent.
         /// </summary>
-        readonly string _ApiUploadWbData = "xrtms/oss/in/iotUploadWbData";
-        readonly string _ApiUpdateWbData = "xrtms/oss/in/iotUpdateWbData";
+        readonly string _ApiUploadWbData = "/xrtms/oss/in/iotUploadWbData";
+        readonly string _ApiUpdateWbData = "/xrtms/oss/in/iotUpdateWbData";
 
 
         #region --兼容编号类型一致的接口--
