@@ -27,6 +27,30 @@ namespace Weighing
         public const string DbFullTimeFormat = "yyyy-MM-dd HH:mm:ss.fff";
     }
 
+    /// <summary>Names shared by the data access code.</summary>
+    public static class Variable
+    {
+        /// <summary>Prefix of the program's table names (none).</summary>
+        public const string TABLE_PREFIX = "";
+    }
+
+    /// <summary>Keys of the value dictionary the formula calculation (WeightInfoHelper) reads.</summary>
+    public static class FieldNames
+    {
+        /// <summary>The key of the direction sign of the calculation (see <see cref="SymbolicAbbreviation"/>).</summary>
+        public const string Name_Flag = "flag";
+    }
+
+    /// <summary>
+    /// Direction words of the formula calculation: the sign value in the dictionary and a field's
+    /// FormulaLimit (a formula limited to one direction runs only in that direction).
+    /// </summary>
+    public static class SymbolicAbbreviation
+    {
+        public const string Add = "add";
+        public const string Subtraction = "subtraction";
+    }
+
     /// <summary>MIME types of HTTP bodies.</summary>
     public static class HttpContentType
     {
@@ -248,6 +272,32 @@ namespace Weighing.Comm
             {
                 return true;
             }
+        }
+    }
+}
+
+namespace Weighing.BLL.Payment
+{
+    /// <summary>Extension form of the payment EnumHelper.</summary>
+    public static class PaymentEnumExt
+    {
+        /// <summary>The value as number text, "" for 0 (see EnumHelper.GetValue).</summary>
+        public static string GetValue(this System.Enum value) => EnumHelper.GetValue(value);
+    }
+}
+
+namespace Weighing
+{
+    /// <summary>Settings of the platform clients that keep theirs outside the database.</summary>
+    public static class GKConfigFileHelper
+    {
+        /// <summary>Section of Weighing.ini that holds these settings.</summary>
+        public const string Section = "GKConfig";
+
+        /// <summary>The value of the key in section [GKConfig] of Weighing.ini; null when it is missing.</summary>
+        public static string GetKeyValue(string key)
+        {
+            return new IniFile(GlobalVar.IniPath).ReadString(Section, key);
         }
     }
 }

@@ -136,7 +136,7 @@ namespace Weighing.Pribera
             string result = this.Post(surl, null, head, true, false);
             if (!string.IsNullOrEmpty(result))
             {
-                ReturnMsg ret = JsonConvert.DeserializeObject<ReturnMsg>(result);
+                UpLoadHltwDataModel.ReturnMsg ret = JsonConvert.DeserializeObject<UpLoadHltwDataModel.ReturnMsg>(result);
                 //错误码为0才能购接受
                 if (ret.Code == 0)
                 {
@@ -283,7 +283,7 @@ namespace Weighing.Pribera
 
                 if (!string.IsNullOrEmpty(respones))
                 {
-                    ReturnMsg ret = JsonConvert.DeserializeObject<ReturnMsg>(respones);
+                    UpLoadHltwDataModel.ReturnMsg ret = JsonConvert.DeserializeObject<UpLoadHltwDataModel.ReturnMsg>(respones);
                     //错误码为0才能购接受
                     if (ret.Code == 0)
                     {
@@ -334,13 +334,13 @@ namespace Weighing.Pribera
 
             switch (DatabaseHelper.DbType)
             {
-                case Weighing.BLL.DatabaseType.SQLServer:
+                case DatabaseType.SQLServer:
                     str = "SELECT * FROM " + GloableStringData.Data_info + " WHERE " + GloableStringData.TimeName + "='" + DateTime.Now.ToString(GloableStringData.STime) + "'AND ReportTime='" + HltwIsupdate + "'";
                     break;
-                case Weighing.BLL.DatabaseType.Sqlite:
+                case DatabaseType.Sqlite:
                     str = "SELECT * FROM " + GloableStringData.Data_info + " WHERE ReportTime='" + HltwIsupdate + "'";
                     break;
-                case Weighing.BLL.DatabaseType.MySql:
+                case DatabaseType.MySql:
                     str = "SELECT * FROM " + GloableStringData.Data_info + " WHERE ReportTime='" + HltwIsupdate + "'";
                     break;
                 default:
