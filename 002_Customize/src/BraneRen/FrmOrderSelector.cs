@@ -51,11 +51,11 @@ namespace Customize.BraneRen
             }
         }
 
-        private IxdeDex General
+        private dalrira.XinNengYuan General
         {
             get
             {
-                return IxdeDex.Instance;
+                return dalrira.XinNengYuan.Instance;
             }
         }
         #endregion
