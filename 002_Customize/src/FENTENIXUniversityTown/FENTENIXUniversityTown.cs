@@ -11,7 +11,7 @@ namespace Customize.FENTENIXUniversityTown
     {
         private readonly weight_informationBLL weight_informationBLL = weight_informationBLL.Instance;
         private DateTime _LastResetTime = DateTime.Now;
-        private const string ZcPlatform = "uploadZc_state2";
+        private const string ZcPlatform = "uploadZcState2";
         #region 构造函数
 
         public FENTENIXUniversityTown()
