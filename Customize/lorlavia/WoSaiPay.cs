@@ -27,7 +27,7 @@ namespace Alvimex.Pay
                 var fen = (int)Math.Round(request.Amount * 100, MidpointRounding.AwayFromZero);
                 if (fen < 1) fen = 1;
                 var response = WoSaiPayUtil.Pay(opt.PaymentApiSecret, opt.PaymentApiSN, request.ClientOrder, fen.ToString(), request.PaymentCode,
-                    request.Subject, "InterfaceMan", EnumHelper.GetValue(PayWay.Default));
+                    request.Subject, "InterfaceMan", Weighing.BLL.Payment.EnumHelper.GetValue(PayWay.Default));
                 var errCode = response?["err_code"]?.ToString();
                 var data = response?["result"];
                 result.Message = response?["err_code_des"]?.ToString() ?? response?["error_message"]?.ToString() ?? errCode;
