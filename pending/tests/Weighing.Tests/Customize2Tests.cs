@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Customize;
+using Stubs.Soap;
+using Weighing.BLL;
+using Weighing.Entity;
+using Xunit;
+
+namespace Weighing.Tests
+{
+    /// <summary>
+    /// Customizers of the lower-case plug-in folders, loaded by key from Plugins/Customize.dll the way the program
+    /// loads them and driven through the host's hooks. Their outside services are local stand-ins.
+    /// </summary>
+    public class Customize2Tests
+    {
+        public Customize2Tests()
+        {
+            TestDatabases.Use();
+        }
+
+        static Customizer Load(string key)
+        {
+            var dir = Path.Combine(TestDatabases.Folder, "app2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "Plugins"));
+            File.Copy(typeof(Customize.eldelix.TalteDor).Assembly.Location, Path.Combine(dir, "Plugins", "Customize.dll"));
+            var cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                return Customizer.LoadCustomizer(key);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+        }
+
+        static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        static string SaveRecord(Action<weight_informationEntity> fill)
+        {
+            var sn = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            var record = new weight_informationEntity
+            {
+                id = Guid.NewGuid().ToString("N"),
+                serial_number = sn,
+                first_weighing_time = now,
+                weighing_time = now
+            };
+            fill(record);
+            weight_informationBLL.Instance.Save(record);
+            return sn;
+        }
+
+        /// <summary>
+        /// Settings written before a customizer's singleton reads them in its constructor.
+        /// </summary>
+        class EarlySettings : IOptions
+        {
+            [Option("GARTAVIKWebServiceWSDL")] public string TicketService { get; set; }
+            [Option("RENRIZAApiNCWSDL")] public string NcService { get; set; }
+            [Option("HYSocketHost")] public string SocketHost { get; set; }
+            [Option("HYSocketPort")] public int SocketPort { get; set; }
+            [Option("HYQueryInterval")] public int QueryInterval { get; set; }
+        }
+
+        [Fact]
+        public void SoapCustomizersSendTheSavedWeighingToTheirService()
+        {
+            int ticketPort = FreePort(), ncPort = FreePort();
+            using (var tickets = new WeighTicketServiceStandIn($"http://127.0.0.1:{ticketPort}/v2.0/service.asmx/"))
+            using (var nc = new NcBillServiceStandIn($"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType/"))
+            {
+                new EarlySettings
+                {
+                    TicketService = $"http://127.0.0.1:{ticketPort}/v2.0/service.asmx",
+                    NcService = $"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType?WSDL",
+                    SocketHost = "127.0.0.1",
+                    SocketPort = FreePort(),
+                    QueryInterval = 1
+                }.Save();
+                tickets.AddTicket(new WeighTicketServiceStandIn.Ticket { Lisence = "粤A10001", CardNum = "2001", BusinessType = 2, ProductName = "碎石" });
+
+                // 中控一卡通: the first weighing of a card goes to its ticket as position 1.
+                var talteDor = Load("68B7A338-1BEC-42C6-9A5B-C7CBBD87CC0F");
+                var sn = SaveRecord(r => { r.car_number = "粤A10001"; r.card_id = "2001"; r.gross_weight = 31000; r.gross_pound_number = "1"; r.gross_weighman = "op"; });
+                talteDor.AfterSaved(sn);
+                var weighing = Assert.Single(tickets.Weighings);
+                Assert.Equal(1, weighing.Position);
+                Assert.Equal(31000m, weighing.Weight);
+                Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+
+                // A card without a ticket is refused and the record is marked failed.
+                var sn2 = SaveRecord(r => { r.car_number = "粤A10002"; r.card_id = "9999"; r.gross_weight = 5000; });
+                talteDor.AfterSaved(sn2);
+                Assert.Equal(2, weight_informationBLL.Instance.GetModelByNo(sn2).uploadZcState);
+
+                // NC: a finished record is inserted, and once accepted it is flagged so the next upload is an overload.
+                var rentaLia = Load("E8FF8111-C976-41E4-A895-74CDB9640AB8");
+                var sn3 = SaveRecord(r => { r.car_number = "粤A10003"; r.data_status = "1"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
+                rentaLia.AfterSaved(sn3);
+                rentaLia.AfterSaved(sn3);
+                Assert.Equal(new[] { "insert", "overload" }, nc.Bills.Select(b => b.Key));
+                Assert.Contains(sn3, nc.Bills[0].Value);
+            }
+        }
+    }
+}
