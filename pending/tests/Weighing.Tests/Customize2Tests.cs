@@ -75,9 +75,51 @@ namespace Weighing.Tests
         {
             [Option("GARTAVIKWebServiceWSDL")] public string TicketService { get; set; }
             [Option("RENRIZAApiNCWSDL")] public string NcService { get; set; }
+        }
+
+        class SocketSettings : IOptions
+        {
             [Option("HYSocketHost")] public string SocketHost { get; set; }
             [Option("HYSocketPort")] public int SocketPort { get; set; }
             [Option("HYQueryInterval")] public int QueryInterval { get; set; }
+            [Option("HYSendingInterval")] public int SendingInterval { get; set; }
+        }
+
+        /// <summary>
+        /// A platform stand-in answering every POST with one body; hands out "path body" of each request.
+        /// </summary>
+        sealed class Platform : IDisposable
+        {
+            readonly HttpListener listener = new HttpListener();
+            readonly string reply;
+            public readonly BlockingCollection<string> Requests = new BlockingCollection<string>();
+            public string Root { get; }
+
+            public Platform(string reply)
+            {
+                this.reply = reply;
+                Root = $"http://127.0.0.1:{FreePort()}";
+                listener.Prefixes.Add(Root + "/");
+                listener.Start();
+                Task.Run(async () =>
+                {
+                    while (listener.IsListening)
+                    {
+                        HttpListenerContext ctx;
+                        try { ctx = await listener.GetContextAsync(); } catch { return; }
+                        using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+                            Requests.Add(ctx.Request.Url.AbsolutePath + " " + r.ReadToEnd());
+                        var bytes = Encoding.UTF8.GetBytes(this.reply);
+                        ctx.Response.ContentType = "application/json";
+                        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                        ctx.Response.Close();
+                    }
+                });
+            }
+
+            public string Next() => Requests.TryTake(out var s, TimeSpan.FromSeconds(10)) ? s : null;
+
+            public void Dispose() => listener.Close();
         }
 
         [Fact]
@@ -90,10 +132,7 @@ namespace Weighing.Tests
                 new EarlySettings
                 {
                     TicketService = $"http://127.0.0.1:{ticketPort}/v2.0/service.asmx",
-                    NcService = $"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType?WSDL",
-                    SocketHost = "127.0.0.1",
-                    SocketPort = FreePort(),
-                    QueryInterval = 1
+                    NcService = $"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType?WSDL"
                 }.Save();
                 tickets.AddTicket(new WeighTicketServiceStandIn.Ticket { Lisence = "粤A10001", CardNum = "2001", BusinessType = 2, ProductName = "碎石" });
 
@@ -118,6 +157,54 @@ namespace Weighing.Tests
                 rentaLia.AfterSaved(sn3);
                 Assert.Equal(new[] { "insert", "overload" }, nc.Bills.Select(b => b.Key));
                 Assert.Contains(sn3, nc.Bills[0].Value);
+            }
+        }
+
+        [Fact]
+        public void GateCustomizerAsksThePlatformBeforeTheVehicleLeaves()
+        {
+            // calbedor: with HTTP on, leaving asks the platform (path 4) about the stored order; its refusal keeps
+            // the gate shut and shows the platform's reason.
+            var sn = SaveRecord(r => { r.car_number = "闽C20001"; r.data_status = "1"; r.memo28 = "ORD-7"; });
+            using (var platform = new Platform("{\"code\":0,\"msg\":\"ok\",\"data\":{\"matched\":true,\"allowOpenGate\":false,\"reason\":\"未缴费\"}}"))
+            {
+                var gate = (Customize.calbedor.LanteRix)Load("A1B2C3D4-5E6F-7890-ABCD-EF1234567890");
+                gate.HttpEnable = true;
+                gate.HttpBaseUrl = platform.Root;
+                var response = gate.BeforeLeaving(sn);
+                var request = platform.Next();
+                Assert.StartsWith("/iot/gate/api/4 ", request);
+                Assert.Contains("ORD-7", request);
+                Assert.True(response.Cancel);
+                Assert.Equal("未缴费", response.Led);
+            }
+        }
+
+        [Fact]
+        public void SocketCustomizerServesRecordsAndTakesTheClientsResult()
+        {
+            // welvovio: the customizer's TCP server sends each record waiting for upload; the client's result
+            // marks it uploaded.
+            int port = FreePort();
+            new SocketSettings { SocketHost = "127.0.0.1", SocketPort = port, QueryInterval = 1, SendingInterval = 0 }.Save();
+            var sn = SaveRecord(r => { r.car_number = "粤G30001"; r.gross_weight = 12000; r.tare_weight = 4000; r.net_weight = 8000; r.data_status = "complete"; });
+            Load("29B9FBC1-25E3-4DB0-98E0-D2BA841A5C64");
+            using (var client = new TcpClient())
+            {
+                Assert.True(SpinWait.SpinUntil(() => { try { client.Connect(IPAddress.Loopback, port); return true; } catch (SocketException) { return false; } }, 10000));
+                var stream = client.GetStream();
+                stream.ReadTimeout = 10000;
+                var text = new StringBuilder();
+                var buffer = new byte[8192];
+                while (!text.ToString().Contains(sn))
+                {
+                    int n = stream.Read(buffer, 0, buffer.Length);
+                    Assert.True(n > 0);
+                    text.Append(Encoding.UTF8.GetString(buffer, 0, n));
+                }
+                var result = Encoding.UTF8.GetBytes("{\"Path\":\"/wireless_hyht/toll_station_info/uploadstatus\",\"SerialNumber\":\"" + sn + "\",\"Code\":0}");
+                stream.Write(result, 0, result.Length);
+                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
             }
         }
     }
