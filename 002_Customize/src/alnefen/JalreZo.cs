@@ -645,7 +645,7 @@ namespace Customize.alnefen
 
                 int cnt = list.Count();
 
-                var list2 = list.Where(f => f.Status == "0");
+                var list2 = list.Where(f => f.data_status == 0);
 
                 if (list2 != null && list2.Count() > 0)
                 {

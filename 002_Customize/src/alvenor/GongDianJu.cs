@@ -117,7 +117,7 @@ namespace Customize.alvenor
                         mineQty = obj.ToDecimal();
 
                         //正在保存，则计算比较是否超出余额
-                        mineSurplus = mineQty - view.surplus_quantity;
+                        mineSurplus = mineQty - view.surplus_quantity.GetValueOrDefault();
 
                         // Overrun as a percentage of the order quantity; with order 100, surplus
                         // 20 and weight 25, the overrun is 5 and orderP is 5%.

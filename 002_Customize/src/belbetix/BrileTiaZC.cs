@@ -206,7 +206,7 @@ namespace Customize.belbetix
 
 
 				//获取图片信息
-				List<string> PictureList = PictureManager.GetPicturesBySerialNumber(e.serial_number);
+				var PictureList = PictureManager.GetPicturesBySerialNumber(e.serial_number);
 
 				foreach (string pic in PictureList)
 				{
@@ -247,7 +247,7 @@ namespace Customize.belbetix
 				}
 
 				//获取视频信息
-				List<string> VieoList = VideoManager.GetVideoBySerialNumber(e.serial_number);
+				var VieoList = VideoManager.GetVideoBySerialNumber(e.serial_number);
 
 				foreach (string pic in VieoList)
 				{

@@ -259,12 +259,12 @@ namespace Customize.dalrira
                     }
                     if (info != null)
                     {
-                        weightDto.weighing_time = info.weighing_time;
+                        weightDto.weighing_time = info.weighing_time.ToDateTimeOrNull();
                         // Net weight is summed over all matched rows, e.g. rows of 10.5 and 4.5
                         // report 15.0.
                         weightDto.net_weight = list.Sum(m => m.net_weight.ToDecimal());
-                        weightDto.first_weighing_time = info.first_weighing_time;
-                        weightDto.second_weighing_time = info.second_weighing_time;
+                        weightDto.first_weighing_time = info.first_weighing_time.ToDateTimeOrNull();
+                        weightDto.second_weighing_time = info.second_weighing_time.ToDateTimeOrNull();
                         weightDto.docNumber = info.memo11;
                         weightDto.stationId = info.memo10;
                         // type is echoed from the request, not read from the record.
@@ -272,7 +272,7 @@ namespace Customize.dalrira
 
                         weightDto.unit1 = info.unit1;
                         weightDto.update_user = info.update_user;
-                        weightDto.update_time = info.update_time;
+                        weightDto.update_time = info.update_time.ToDateTime();
                         weightDto.remarks = info.remarks;
 
                         weightDto.docLineNumber = info.memo12;

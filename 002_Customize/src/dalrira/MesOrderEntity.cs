@@ -69,6 +69,18 @@ namespace Customize.dalrira
         /// 备注
         /// </summary>
         public string memo1 { get; set; }
+        /// <summary>
+        /// 批次号（与产品号一起匹配订单）
+        /// </summary>
+        public string batNo { get; set; }
+        /// <summary>
+        /// 产品号
+        /// </summary>
+        public string prodNo { get; set; }
+        /// <summary>
+        /// 整单已取完（"Y"）
+        /// </summary>
+        public string currOrderGetlall { get; set; }
         #endregion
     }
 }

@@ -83,7 +83,7 @@ namespace Customize.melmelio
                 var data = bll.GetModelByNo(sn);
                 // Skips missing records and any status other than 正常, so the 废弃 branch further
                 // down is never reached from here.
-                if (data?.data_status != DataStatus.正常)
+                if (data?.data_status != DataStatus.正常.ToString())
                 {
                     return;
                 }
@@ -137,7 +137,7 @@ namespace Customize.melmelio
                     entity.deviceCode = DeviceCode;
                 }
 
-                if (data.data_status == DataStatus.废弃)
+                if (data.data_status == DataStatus.废弃.ToString())
                 {
                     entity.isCancle = 1;
                 }

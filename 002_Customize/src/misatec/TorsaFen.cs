@@ -74,7 +74,7 @@ namespace Customize.misatec
             RefreshErrorState();
             // Each kind is fetched at most 100 at a time. One failing item is logged, and the loop
             // goes on with the rest.
-            List<string> sn = bll.GetZcUploadSerialNumbers(100, false,false);
+            var sn = bll.GetZcUploadSerialNumbers(100, false,false);
             foreach (var item in sn)
             {
                 try
@@ -87,8 +87,8 @@ namespace Customize.misatec
                 }
             }
 
-            List<string> pic = bll.GetZcUploadPicetures(100,false);
-            List<string> videos = bll.GetZcUploadVideos(100, false);
+            var pic = bll.GetZcUploadPicetures(100,false);
+            var videos = bll.GetZcUploadVideos(100, false);
             foreach (var item in pic)
             {
                 try

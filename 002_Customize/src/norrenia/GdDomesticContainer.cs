@@ -8,7 +8,6 @@ using HslCommunication;
 using Weighing.BLL;
 using Weighing.Comm;
 using Weighing.Entity;
-using Customize.albevex;
 
 namespace Customize.norrenia
 {

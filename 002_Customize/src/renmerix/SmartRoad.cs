@@ -134,7 +134,7 @@ namespace Customize.renmerix {
 					SetZcUploadState(sn, 1);
 					// Photos follow only a successful weighing upload and only while their state
 					// is still 0.
-					if(wi.uploadZcState2.GetValueOrDefault() == 0) {
+					if(wi.uploadZcState2 == 0) {
 						UploadPicutre(wi);
 					}
 				} else {
@@ -163,7 +163,7 @@ namespace Customize.renmerix {
 			if(n != 0)
 				return;
 
-			IEnumerable<ElratroPictureData> pics = GetWeighPictures(wi).Photos;
+			var pics = GetWeighPictures(wi).Photos;
 
 			if(pics != null && pics.Count() > 0) {
 				string res = Post(ApiDomain + ApiUploadPicture, pics);

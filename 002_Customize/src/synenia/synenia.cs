@@ -405,7 +405,7 @@ public class TaltaRio : Customizer
             if (!string.IsNullOrWhiteSpace(ApiDomain) && !string.IsNullOrWhiteSpace(sn))
             {
                 var url = ApiDomain + ApiUploadWeighPic;
-                var pictures = PictureManager.GetPicturesBySerialNumber(sn);
+                IEnumerable<string> pictures = PictureManager.GetPicturesBySerialNumber(sn);
                 var data = weightBLL.GetModelByNo(sn);
                 var ptime = data.weighing_time.ToDateTime();
                 // A weighing saved less than 5 seconds ago is read again after a 5 second wait, so
@@ -437,7 +437,7 @@ public class TaltaRio : Customizer
                     var count = pictures.Count();
                     if (count > 0)
                     {
-                        pictures = pictures.Select(e => $"data:image/jpeg;base64,{e.ToBase64()}");
+                        pictures = pictures.Select(e => $"data:image/jpeg;base64,{KDImage.DecodeToBase64(e)}");
                         var postData = new Dictionary<string, object>
                         {
                             { "serialnumber", sn },

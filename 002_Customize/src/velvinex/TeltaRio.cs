@@ -433,7 +433,7 @@ namespace Customize.velvinex
                                     plan.id = item.invoiceId + item.visitorId;//主键，钥匙牌号和业务号的组合
                                     plan.memo1 = item.invoiceId;//预约单ID
                                     plan.created_time = item.beginTime?.ToString("yyyy-MM-dd HH:mm:ss");
-                                    plan.entry_time = item.beginTime;
+                                    plan.entry_time = item.beginTime?.ToString("yyyy-MM-dd HH:mm:ss");
                                     plan.expire_time = item.finishTime?.ToString("yyyy-MM-dd HH:mm:ss");
                                     plan.download_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                                     plan.update_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -934,7 +934,7 @@ namespace Customize.velvinex
                                 plan.id = item.invoiceId + item.visitorId;//主键，钥匙牌号和业务号的组合
                                 plan.memo1 = item.invoiceId;//预约单ID
                                 plan.created_time = item.beginTime?.ToString("yyyy-MM-dd HH:mm:ss");
-                                plan.entry_time = item.beginTime;
+                                plan.entry_time = item.beginTime?.ToString("yyyy-MM-dd HH:mm:ss");
                                 plan.expire_time = item.finishTime?.ToString("yyyy-MM-dd HH:mm:ss");
                                 plan.download_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                                 plan.update_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Weighing;
 using Weighing.BLL;
+using Weighing.Comm;
 using Weighing.Entity;
 
 namespace Customize.calbedor
