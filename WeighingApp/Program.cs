@@ -69,6 +69,8 @@ namespace Weighing
         internal static void StartData()
         {
             DatabaseHelper.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Weighing.ini"));
+            SchemaBuilder.Ensure(DatabaseHelper.ConfigDbSet(), true);
+            SchemaBuilder.Ensure(DatabaseHelper.DataDbSet(), false);
         }
     }
 }
