@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Collections.Generic;
+using System.Configuration;
 using Weighing.Entity;
 using Weighing.BLL;
 using HslCommunication.LogNet;
