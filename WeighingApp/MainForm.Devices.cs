@@ -65,7 +65,7 @@ namespace Weighing
                         : new MeterReader(row.frame, row.start, row.end, null, null, null, null, row.HexEnable);
                     int index = i;
                     reader.WeightChanged += (s, e) => OnMeterWeight(index, e);
-                    reader.Open(row.ComName, Convert.ToInt32(row.ComBaudrate), Convert.ToInt32(row.ComDatabits), ToParity(row.ComParity), ToStopBits(row.ComStopbits));
+                    reader.Open(row.ComName, ToInt(row.ComBaudrate), ToInt(row.ComDatabits), ToParity(row.ComParity), ToStopBits(row.ComStopbits));
                     meters[i] = reader;
                     LogHelper.Com($"{id} 打开 {row.ComName} {row.ComBaudrate} 仪表 {m?.Model}");
                 }
@@ -76,6 +76,8 @@ namespace Weighing
                 }
             }
         }
+
+        static int ToInt(object o) => int.TryParse(Convert.ToString(o), out var n) ? n : 0;
 
         static Parity ToParity(string s)
         {

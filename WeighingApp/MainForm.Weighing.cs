@@ -176,7 +176,7 @@ namespace Weighing
                     return false;
                 }
             }
-            if (isFirst && opt.IsCarPlan && !MatchCarPlan(plate))
+            if (isFirst && (opt.DownloadCarPlan || opt.CarPlanWeighOnly) && !MatchCarPlan(plate))
             {
                 return false;
             }
@@ -291,7 +291,7 @@ namespace Weighing
             if (plans == null || plans.Rows.Count == 0)
             {
                 ShowMsg(string.Format(MultiLanguage.Instance.Trans("{0} 没有车辆计划"), plate));
-                return SysOptions.Instance.AllowNoOrderWeigh;
+                return !SysOptions.Instance.CarPlanWeighOnly || SysOptions.Instance.AllowNoOrderWeigh;
             }
             var plan = plans.Rows[0];
             customizer?.BeforeCarPlanMatch(plan);

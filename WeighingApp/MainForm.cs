@@ -21,7 +21,7 @@ namespace Weighing
         readonly Label lblWeight = new Label { Name = "lblWeight", Text = "0", Font = new Font(FontFamily.GenericMonospace, 40, FontStyle.Bold), ForeColor = Color.Lime, BackColor = Color.Black, TextAlign = ContentAlignment.MiddleRight, Dock = DockStyle.Fill };
         readonly Label lblUnit = new Label { Name = "lblUnit", Text = "kg", Font = new Font(FontFamily.GenericSansSerif, 16), ForeColor = Color.Lime, BackColor = Color.Black, TextAlign = ContentAlignment.BottomLeft, Width = 60, Dock = DockStyle.Right };
         readonly Label lblStable = new Label { Name = "lblStable", Text = "●", Font = new Font(FontFamily.GenericSansSerif, 24), ForeColor = Color.DimGray, BackColor = Color.Black, TextAlign = ContentAlignment.MiddleCenter, Width = 50, Dock = DockStyle.Left };
-        readonly Label lblStatus = new Label { Name = "lblStatus", Dock = DockStyle.Bottom, Height = 26, TextAlign = ContentAlignment.MiddleLeft, Font = new Font(FontFamily.GenericSansSerif, 11) };
+        readonly Label lblStatus = new Label { Name = "lblStatus", Dock = DockStyle.Bottom, Height = 32, TextAlign = ContentAlignment.MiddleLeft, Font = new Font(FontFamily.GenericSansSerif, 11) };
         readonly FlowLayoutPanel buttonBar = new FlowLayoutPanel { Name = "buttonBar", Dock = DockStyle.Top, Height = 40, Padding = new Padding(4) };
         readonly TableLayoutPanel fieldPanel = new TableLayoutPanel { Name = "fieldPanel", Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(8) };
         readonly DataGridView grid = new DataGridView { Name = "dgvMain", Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false };
@@ -189,7 +189,13 @@ namespace Weighing
         {
             Ui(() =>
             {
-                using (var f = new TableViewForm(tableName, PresetInfoBLL.Instance.GetTable(tableName)))
+                var bll = weight_informationBLL.Instance;
+                if (string.IsNullOrWhiteSpace(tableName) || !bll.ExistTable(tableName))
+                {
+                    ShowMsg(string.Format(MultiLanguage.Instance.Trans("预设表 {0} 不存在"), tableName));
+                    return;
+                }
+                using (var f = new TableViewForm(tableName, bll.Dapper.GetDataTable("select * from " + tableName)))
                 {
                     f.ShowDialog(this);
                 }

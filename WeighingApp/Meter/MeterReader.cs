@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Text;
@@ -26,6 +27,7 @@ namespace Weighing
         readonly int decimals;
         readonly bool reversed;
         SerialPort port;
+        Stream device;
         Thread thread;
         volatile bool running;
 
@@ -54,7 +56,19 @@ namespace Weighing
         public void Open(string portName, int baudRate, int dataBits = 8, Parity parity = Parity.None, StopBits stopBits = StopBits.One)
         {
             port = new SerialPort(portName, baudRate <= 0 ? 9600 : baudRate, parity, dataBits <= 0 ? 8 : dataBits, stopBits) { ReadTimeout = 500 };
-            port.Open();
+            try
+            {
+                port.Open();
+            }
+            catch (IOException ex) when (Environment.OSVersion.Platform == PlatformID.Unix && File.Exists(portName))
+            {
+                // A pseudo-terminal has no modem lines, and Mono's SerialPort fails setting them
+                // ("Inappropriate ioctl for device"); its line settings come from the other end, so the
+                // device file is read as it is.
+                LogHelper.Com($"{portName}: {ex.Message}; reading the device file directly");
+                port = null;
+                device = new FileStream(portName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+            }
             running = true;
             thread = new Thread(ReadLoop) { IsBackground = true, Name = "Meter " + portName };
             thread.Start();
@@ -67,7 +81,7 @@ namespace Weighing
             {
                 try
                 {
-                    int n = port.Read(chunk, 0, chunk.Length);
+                    int n = port != null ? port.Read(chunk, 0, chunk.Length) : device.Read(chunk, 0, chunk.Length);
                     if (n > 0)
                     {
                         Feed(chunk, n);
@@ -232,6 +246,7 @@ namespace Weighing
             try
             {
                 port?.Close();
+                device?.Dispose();
             }
             catch (Exception ex)
             {
