@@ -68,6 +68,9 @@ namespace Weighing
             uiTimer.Tick += (s, e) => ShowWeight();
         }
 
+        /// <summary>Grid columns shown when ShowFieldsView names none.</summary>
+        static readonly string[] DefaultGridFields = { "serial_number", "gross_weight", "tare_weight", "net_weight", "weighing_time", "data_status" };
+
         public Customizer Customizer => customizer;
 
         /// <summary>The grid of the day's records.</summary>
@@ -233,12 +236,29 @@ namespace Weighing
                     var list = weight_informationBLL.Instance.GetWeighingList(today.ToString(Consts.DateTimeFormat), today.AddDays(1).AddSeconds(-1).ToString(Consts.DateTimeFormat))
                         .OrderByDescending(r => r.serial_number).ToList();
                     grid.DataSource = list;
-                    var shown = ShowFieldsViewBLL.Instance.GetShowFields(poundType);
-                    if (shown != null && shown.Length > 0)
+                    string[] shown = null;
+                    try
                     {
-                        foreach (DataGridViewColumn c in grid.Columns)
+                        shown = ShowFieldsViewBLL.Instance.GetShowFields(poundType);
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.Error(ex);
+                    }
+                    if (shown == null || shown.Length == 0)
+                    {
+                        shown = fieldBoxes.Keys.Concat(DefaultGridFields).ToArray();
+                    }
+                    foreach (DataGridViewColumn c in grid.Columns)
+                    {
+                        c.Visible = shown.Contains(c.DataPropertyName, StringComparer.OrdinalIgnoreCase);
+                    }
+                    foreach (var name in Enumerable.Reverse(shown))
+                    {
+                        var col = grid.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => string.Equals(c.DataPropertyName, name, StringComparison.OrdinalIgnoreCase));
+                        if (col != null)
                         {
-                            c.Visible = shown.Contains(c.DataPropertyName, StringComparer.OrdinalIgnoreCase);
+                            col.DisplayIndex = 0;
                         }
                     }
                     foreach (DataGridViewColumn c in grid.Columns)
