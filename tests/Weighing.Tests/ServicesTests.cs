@@ -166,5 +166,20 @@ namespace Weighing.Tests
                 server.StopServer();
             }
         }
+    
+        [Fact]
+        public void LanguageExportIsReadBackByImport()
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            var lang = MultiLanguage.Instance;
+            lang.UpdateCustLang("ServicesTests.Key", "导出的文字");
+            var exported = lang.Export();
+            lang.UpdateCustLang("ServicesTests.Key", "");
+            Assert.Equal("ServicesTests.Key", lang.Trans("ServicesTests.Key", "ServicesTests.Key"));
+
+            lang.Import(exported);
+            Assert.Equal("导出的文字", lang.Trans("ServicesTests.Key"));
+            lang.UpdateCustLang("ServicesTests.Key", "");
+        }
     }
 }

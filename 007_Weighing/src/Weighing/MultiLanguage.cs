@@ -298,7 +298,7 @@ namespace Weighing
         {
             try
             {
-                var dic = Json.ToObject<IEnumerable<KeyValuePair<string, string>>>(json);
+                var dic = Json.ToObject<Dictionary<string, string>>(json);
                 if (dic != null && dic.Count() > 0)
                 {
                     this.UpdateCustLang(dic);
@@ -424,6 +424,11 @@ namespace Weighing
                     }
                     writer.Generate();
                 }
+            }
+            else if (dic != null && File.Exists(resxfile))
+            {
+                // No custom text left: the file goes, so removing the last one takes effect.
+                File.Delete(resxfile);
             }
         }
     }
