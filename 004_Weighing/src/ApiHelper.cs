@@ -146,7 +146,7 @@ namespace Weighing
             Assembly assembly;
             if (!string.IsNullOrWhiteSpace(str))
             {
-                path = string.Format("{0}{1}.dll", path, str);
+                path = System.IO.Path.Combine(path, str + ".dll");
                 assembly = Assembly.LoadFile(path);
             }
             else

@@ -181,5 +181,54 @@ namespace Weighing.Tests
             Assert.Equal("导出的文字", lang.Trans("ServicesTests.Key"));
             lang.UpdateCustLang("ServicesTests.Key", "");
         }
+    
+        [Weighing.Comm.WebApi("svc")]
+        public class EchoApi
+        {
+            [TextApi("echo", true, "POST")]
+            public object Echo(string body) => new { got = body };
+        }
+
+        internal static int FreePort()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void ApiHostRoutesByWebApiAndTextApiNamesAndChecksTheAuthHeader()
+        {
+            var ini = new IniFile(GlobalVar.IniPath);
+            var oldPort = ini.Read("Config", "WebApiPort");
+            var port = FreePort();
+            ini.Write("Config", "WebApiPort", port);
+            try
+            {
+                ApiHelper.Instance.Start();
+                Assert.True(ApiHelper.Instance.RegisterApi(new EchoApi()));
+                using (var http = new System.Net.Http.HttpClient())
+                {
+                    var url = $"http://127.0.0.1:{port}/svc/echo";
+                    var noAuth = http.PostAsync(url, new System.Net.Http.StringContent("x")).Result.Content.ReadAsStringAsync().Result;
+                    Assert.Contains("请求未携带Token验证信息", noAuth);
+
+                    var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, url) { Content = new System.Net.Http.StringContent("x") };
+                    request.Headers.Add("Auth", LicenseManage.MD5("YOUR_API_TOKEN_SECRET"));
+                    Assert.Equal("{\"got\":\"x\"}", http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+
+                    var get = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url + "?a=1");
+                    get.Headers.Add("Auth", LicenseManage.MD5("YOUR_API_TOKEN_SECRET"));
+                    Assert.Contains("GET不被允许", http.SendAsync(get).Result.Content.ReadAsStringAsync().Result);
+                }
+            }
+            finally
+            {
+                ApiHelper.Instance.Stop();
+                ini.Write("Config", "WebApiPort", oldPort);
+            }
+        }
     }
 }
