@@ -230,5 +230,38 @@ namespace Weighing.Tests
                 ini.Write("Config", "WebApiPort", oldPort);
             }
         }
+    
+        [Fact]
+        public void CodePaymentStaysUnpaidAgainstTheGatewayUntilItSaysPaid()
+        {
+            TestDatabases.Use();
+            using (var gateway = new Stubs.Payment.PayGatewayStandIn())
+            {
+                var opt = SysOptions.Instance;
+                opt.PaymentApiRoot = gateway.Start();
+                gateway.AddTerminal("T100", "key-1");
+                opt.PaymentApiSN = "T100";
+                opt.PaymentApiSecret = "key-1";
+                opt.MqttPaymentStatus = false;
+
+                // Check-in is signed with the stored key; the gateway's new key is stored.
+                Assert.True(Weighing.BLL.Payment.PayHelper.CheckIn());
+                Assert.Equal(gateway.GetTerminalKey("T100"), opt.PaymentApiSecret);
+
+                var sn = "SVC" + Guid.NewGuid().ToString("N").Substring(0, 10);
+                var ret = Weighing.BLL.WeightPaymentBLL.Instance.CodePayment(new Weighing.Entity.WeightPaymentModel { serial_number = sn, price = 2, weight = 10, amount = 20, paymentCode = "134567890123456789" });
+                Assert.Equal((int)PaymentStatusEnum.Unknown, ret.Data.PaidStatus);
+                var clientSn = ret.Data.paySerialNumber;
+                Assert.Equal(PaymentStatusEnum.Unknown, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+                Assert.False(gateway.IsPaid(clientSn));
+
+                gateway.MarkPaid(clientSn);
+                Assert.Equal(PaymentStatusEnum.Success, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+
+                // The key from before the check-in no longer signs: the gateway refuses it.
+                opt.PaymentApiSecret = "key-1";
+                Assert.Equal(PaymentStatusEnum.Failure, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+            }
+        }
     }
 }
