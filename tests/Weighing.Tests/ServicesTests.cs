@@ -263,5 +263,19 @@ namespace Weighing.Tests
                 Assert.Equal(PaymentStatusEnum.Failure, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
             }
         }
+    
+        [Fact]
+        public void ExportedSettingsAreReadBackByImport()
+        {
+            TestDatabases.Use();
+            var bll = Weighing.BLL.ControlProcessBLL.Instance;
+            var name = "svc-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            bll.Save(new Weighing.Entity.ControlProcessEntity { ProcessName = name, GateOpen_1 = "DO1" });
+            var json = bll.Export();
+            bll.SetFieldValue("GateOpen_1", "changed", name);
+
+            Assert.True(bll.Import(json) > 0);
+            Assert.Equal("DO1", bll.Get(x => x.ProcessName == name).GateOpen_1);
+        }
     }
 }
