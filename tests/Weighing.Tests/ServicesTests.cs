@@ -111,27 +111,53 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void MqttHelperRoundTripThroughMosquitto()
+        public void MqttBuilderSubscribesEnabledDeviceTopicsAndScreenThroughMosquitto()
         {
+            TestDatabases.Use();
             using (var broker = new Mosquitto())
             {
-                var client = new MqttHelper { Ip = "127.0.0.1", Port = broker.Port, ClientId = "services-test" };
-                var connected = new ManualResetEventSlim();
+                var opt = SysOptions.Instance;
+                opt.MqttEnable = true;
+                opt.MqttUrl = "127.0.0.1";
+                opt.MqttPort = broker.Port;
+                opt.MqttUserName = "";
+                opt.DordadorStationId = "S9";
+                opt.LaneNum = "2";
+                opt.PaymentEnabled = true;
+                Weighing.BLL.MqttDeviceBLL.Instance.Save(new Weighing.Entity.MqttDeviceEntity { DeviceId = "d1", F_Code = "gate", F_Enable = true });
+                Weighing.BLL.MqttDeviceBLL.Instance.Save(new Weighing.Entity.MqttDeviceEntity { DeviceId = "d2", F_Code = "off", F_Enable = false });
                 var received = new System.Collections.Concurrent.BlockingCollection<MqttMessage>();
-                client.Connected += (s, e) => connected.Set();
-                client.Received += (s, e) => received.Add((MqttMessage)e.Object);
-                client.Start();
-                Assert.True(connected.Wait(TimeSpan.FromSeconds(10)));
-                client.Subscribe("WeighingSystem/11/D/screen");
-                Thread.Sleep(300);
-                client.Publish("WeighingSystem/11/D/screen", "{\"amount\":12.5}");
-                Assert.True(received.TryTake(out var msg, TimeSpan.FromSeconds(10)));
-                Assert.Equal("WeighingSystem/11/D/screen", msg.Topic);
-                Assert.Equal("{\"amount\":12.5}", msg.Payload);
-                client.Stop();
+                var mqtt = Weighing.BLL.MqttBuilder.Instance;
+                mqtt.Received += (s, e) => received.Add((MqttMessage)e.Object);
+                mqtt.Start();
+                try
+                {
+                    // Subscriptions are made once connected; publish until the first one comes back.
+                    MqttMessage msg = null;
+                    for (int i = 0; i < 50 && msg == null; i++)
+                    {
+                        mqtt.Publish("WeighingSystem/S92/D/off", "no");
+                        mqtt.Publish("WeighingSystem/S92/D/gate", "open");
+                        received.TryTake(out msg, TimeSpan.FromMilliseconds(200));
+                    }
+                    Assert.NotNull(msg);
+                    Assert.Equal("WeighingSystem/S92/D/gate", msg.Topic);
+                    Assert.Equal("open", msg.Payload);
+                    mqtt.Publish("WeighingSystem/S92/D/screen", "paid");
+                    Assert.True(received.TryTake(out msg, TimeSpan.FromSeconds(5)));
+                    while (msg.Topic != "WeighingSystem/S92/D/screen" && received.TryTake(out msg, TimeSpan.FromSeconds(5)))
+                    {
+                        Assert.NotEqual("WeighingSystem/S92/D/off", msg.Topic);
+                    }
+                    Assert.Equal("paid", msg.Payload);
+                }
+                finally
+                {
+                    opt.MqttEnable = false;
+                }
             }
         }
-    
+
         [Fact]
         public void EmbeddedBrokerAcceptsOnlyItsAccountAndRelaysMessages()
         {
