@@ -303,5 +303,33 @@ namespace Weighing.Tests
             Assert.True(bll.Import(json) > 0);
             Assert.Equal("DO1", bll.Get(x => x.ProcessName == name).GateOpen_1);
         }
+    
+        [Fact]
+        public void PaperCounterAlarmsOnceTheRemainderReachesTheThreshold()
+        {
+            TestDatabases.Use();
+            var paper = Weighing.BLL.ChangePaperBLL.Instance;
+            paper.PaperSettings.TotalPaperCnt = 100;
+            paper.PaperSettings.NotifyPaperCnt = 50;
+            paper.CurrentPaperCnt = 49;
+            var alarms = new System.Collections.Concurrent.BlockingCollection<Weighing.BLL.ChangePaperBLL.PaperAlarmEventArgs>();
+            EventHandler<Weighing.BLL.ChangePaperBLL.PaperAlarmEventArgs> onAlarm = (s, e) => alarms.Add(e);
+            paper.PaperAlarm += onAlarm;
+            try
+            {
+                paper.CurrentPaperCnt = 50;
+                Assert.True(alarms.TryTake(out var first, TimeSpan.FromSeconds(5)));
+                Assert.Equal(50, first.RemainPapers);
+                Assert.True(first.IsFirtAlarm);
+                paper.CurrentPaperCnt = 51;
+                Assert.True(alarms.TryTake(out var second, TimeSpan.FromSeconds(5)));
+                Assert.False(second.IsFirtAlarm);
+                Assert.Equal(51, SysOptions.Instance.PN_CurrentPaperCnt);
+            }
+            finally
+            {
+                paper.PaperAlarm -= onAlarm;
+            }
+        }
     }
 }
