@@ -133,5 +133,25 @@ namespace Weighing.Entity
         /// 生效时间
         /// </summary>
         public DateTime EffectTime { get; set; }
+
+        /// <summary>
+        /// 停用状态（1 停用）
+        /// </summary>
+        public int StopStatus { get; set; }
+
+        /// <summary>
+        /// 单位状态（1 停用）
+        /// </summary>
+        public int CustStatus { get; set; }
+
+        /// <summary>
+        /// 物料状态（1 停用）
+        /// </summary>
+        public int GoodsStatus { get; set; }
+
+        /// <summary>
+        /// 创建时间
+        /// </summary>
+        public DateTime CreateDate { get; set; }
     }
 }
