@@ -111,27 +111,53 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void MqttHelperRoundTripThroughMosquitto()
+        public void MqttBuilderSubscribesEnabledDeviceTopicsAndScreenThroughMosquitto()
         {
+            TestDatabases.Use();
             using (var broker = new Mosquitto())
             {
-                var client = new MqttHelper { Ip = "127.0.0.1", Port = broker.Port, ClientId = "services-test" };
-                var connected = new ManualResetEventSlim();
+                var opt = SysOptions.Instance;
+                opt.MqttEnable = true;
+                opt.MqttUrl = "127.0.0.1";
+                opt.MqttPort = broker.Port;
+                opt.MqttUserName = "";
+                opt.DordadorStationId = "S9";
+                opt.LaneNum = "2";
+                opt.PaymentEnabled = true;
+                Weighing.BLL.MqttDeviceBLL.Instance.Save(new Weighing.Entity.MqttDeviceEntity { DeviceId = "d1", F_Code = "gate", F_Enable = true });
+                Weighing.BLL.MqttDeviceBLL.Instance.Save(new Weighing.Entity.MqttDeviceEntity { DeviceId = "d2", F_Code = "off", F_Enable = false });
                 var received = new System.Collections.Concurrent.BlockingCollection<MqttMessage>();
-                client.Connected += (s, e) => connected.Set();
-                client.Received += (s, e) => received.Add((MqttMessage)e.Object);
-                client.Start();
-                Assert.True(connected.Wait(TimeSpan.FromSeconds(10)));
-                client.Subscribe("WeighingSystem/11/D/screen");
-                Thread.Sleep(300);
-                client.Publish("WeighingSystem/11/D/screen", "{\"amount\":12.5}");
-                Assert.True(received.TryTake(out var msg, TimeSpan.FromSeconds(10)));
-                Assert.Equal("WeighingSystem/11/D/screen", msg.Topic);
-                Assert.Equal("{\"amount\":12.5}", msg.Payload);
-                client.Stop();
+                var mqtt = Weighing.BLL.MqttBuilder.Instance;
+                mqtt.Received += (s, e) => received.Add((MqttMessage)e.Object);
+                mqtt.Start();
+                try
+                {
+                    // Subscriptions are made once connected; publish until the first one comes back.
+                    MqttMessage msg = null;
+                    for (int i = 0; i < 50 && msg == null; i++)
+                    {
+                        mqtt.Publish("WeighingSystem/S92/D/off", "no");
+                        mqtt.Publish("WeighingSystem/S92/D/gate", "open");
+                        received.TryTake(out msg, TimeSpan.FromMilliseconds(200));
+                    }
+                    Assert.NotNull(msg);
+                    Assert.Equal("WeighingSystem/S92/D/gate", msg.Topic);
+                    Assert.Equal("open", msg.Payload);
+                    mqtt.Publish("WeighingSystem/S92/D/screen", "paid");
+                    Assert.True(received.TryTake(out msg, TimeSpan.FromSeconds(5)));
+                    while (msg.Topic != "WeighingSystem/S92/D/screen" && received.TryTake(out msg, TimeSpan.FromSeconds(5)))
+                    {
+                        Assert.NotEqual("WeighingSystem/S92/D/off", msg.Topic);
+                    }
+                    Assert.Equal("paid", msg.Payload);
+                }
+                finally
+                {
+                    opt.MqttEnable = false;
+                }
             }
         }
-    
+
         [Fact]
         public void EmbeddedBrokerAcceptsOnlyItsAccountAndRelaysMessages()
         {
@@ -164,6 +190,145 @@ namespace Weighing.Tests
             finally
             {
                 server.StopServer();
+            }
+        }
+    
+        [Fact]
+        public void LanguageExportIsReadBackByImport()
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            var lang = MultiLanguage.Instance;
+            lang.UpdateCustLang("ServicesTests.Key", "导出的文字");
+            var exported = lang.Export();
+            lang.UpdateCustLang("ServicesTests.Key", "");
+            Assert.Equal("ServicesTests.Key", lang.Trans("ServicesTests.Key", "ServicesTests.Key"));
+
+            lang.Import(exported);
+            Assert.Equal("导出的文字", lang.Trans("ServicesTests.Key"));
+            lang.UpdateCustLang("ServicesTests.Key", "");
+        }
+    
+        [Weighing.Comm.WebApi("svc")]
+        public class EchoApi
+        {
+            [TextApi("echo", true, "POST")]
+            public object Echo(string body) => new { got = body };
+        }
+
+        internal static int FreePort()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void ApiHostRoutesByWebApiAndTextApiNamesAndChecksTheAuthHeader()
+        {
+            var ini = new IniFile(GlobalVar.IniPath);
+            var oldPort = ini.Read("Config", "WebApiPort");
+            var port = FreePort();
+            ini.Write("Config", "WebApiPort", port);
+            try
+            {
+                ApiHelper.Instance.Start();
+                Assert.True(ApiHelper.Instance.RegisterApi(new EchoApi()));
+                using (var http = new System.Net.Http.HttpClient())
+                {
+                    var url = $"http://127.0.0.1:{port}/svc/echo";
+                    var noAuth = http.PostAsync(url, new System.Net.Http.StringContent("x")).Result.Content.ReadAsStringAsync().Result;
+                    Assert.Contains("请求未携带Token验证信息", noAuth);
+
+                    var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, url) { Content = new System.Net.Http.StringContent("x") };
+                    request.Headers.Add("Auth", LicenseManage.MD5("YOUR_API_TOKEN_SECRET"));
+                    Assert.Equal("{\"got\":\"x\"}", http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+
+                    var get = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url + "?a=1");
+                    get.Headers.Add("Auth", LicenseManage.MD5("YOUR_API_TOKEN_SECRET"));
+                    Assert.Contains("GET不被允许", http.SendAsync(get).Result.Content.ReadAsStringAsync().Result);
+                }
+            }
+            finally
+            {
+                ApiHelper.Instance.Stop();
+                ini.Write("Config", "WebApiPort", oldPort);
+            }
+        }
+    
+        [Fact]
+        public void CodePaymentStaysUnpaidAgainstTheGatewayUntilItSaysPaid()
+        {
+            TestDatabases.Use();
+            using (var gateway = new Stubs.Payment.PayGatewayStandIn())
+            {
+                var opt = SysOptions.Instance;
+                opt.PaymentApiRoot = gateway.Start();
+                gateway.AddTerminal("T100", "key-1");
+                opt.PaymentApiSN = "T100";
+                opt.PaymentApiSecret = "key-1";
+                opt.MqttPaymentStatus = false;
+
+                // Check-in is signed with the stored key; the gateway's new key is stored.
+                Assert.True(Weighing.BLL.Payment.PayHelper.CheckIn());
+                Assert.Equal(gateway.GetTerminalKey("T100"), opt.PaymentApiSecret);
+
+                var sn = "SVC" + Guid.NewGuid().ToString("N").Substring(0, 10);
+                var ret = Weighing.BLL.WeightPaymentBLL.Instance.CodePayment(new Weighing.Entity.WeightPaymentModel { serial_number = sn, price = 2, weight = 10, amount = 20, paymentCode = "134567890123456789" });
+                Assert.Equal((int)PaymentStatusEnum.Unknown, ret.Data.PaidStatus);
+                var clientSn = ret.Data.paySerialNumber;
+                Assert.Equal(PaymentStatusEnum.Unknown, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+                Assert.False(gateway.IsPaid(clientSn));
+
+                gateway.MarkPaid(clientSn);
+                Assert.Equal(PaymentStatusEnum.Success, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+
+                // The key from before the check-in no longer signs: the gateway refuses it.
+                opt.PaymentApiSecret = "key-1";
+                Assert.Equal(PaymentStatusEnum.Failure, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+            }
+        }
+    
+        [Fact]
+        public void ExportedSettingsAreReadBackByImport()
+        {
+            TestDatabases.Use();
+            var bll = Weighing.BLL.ControlProcessBLL.Instance;
+            var name = "svc-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            bll.Save(new Weighing.Entity.ControlProcessEntity { ProcessName = name, GateOpen_1 = "DO1" });
+            var json = bll.Export();
+            bll.SetFieldValue("GateOpen_1", "changed", name);
+
+            Assert.True(bll.Import(json) > 0);
+            Assert.Equal("DO1", bll.Get(x => x.ProcessName == name).GateOpen_1);
+        }
+    
+        [Fact]
+        public void PaperCounterAlarmsOnceTheRemainderReachesTheThreshold()
+        {
+            TestDatabases.Use();
+            var paper = Weighing.BLL.ChangePaperBLL.Instance;
+            paper.PaperSettings.TotalPaperCnt = 100;
+            paper.PaperSettings.NotifyPaperCnt = 50;
+            paper.CurrentPaperCnt = 49;
+            var alarms = new System.Collections.Concurrent.BlockingCollection<Weighing.BLL.ChangePaperBLL.PaperAlarmEventArgs>();
+            EventHandler<Weighing.BLL.ChangePaperBLL.PaperAlarmEventArgs> onAlarm = (s, e) => alarms.Add(e);
+            paper.PaperAlarm += onAlarm;
+            try
+            {
+                paper.CurrentPaperCnt = 50;
+                Assert.True(alarms.TryTake(out var first, TimeSpan.FromSeconds(5)));
+                Assert.Equal(50, first.RemainPapers);
+                Assert.True(first.IsFirtAlarm);
+                paper.CurrentPaperCnt = 51;
+                Assert.True(alarms.TryTake(out var second, TimeSpan.FromSeconds(5)));
+                Assert.False(second.IsFirtAlarm);
+                Assert.Equal(51, SysOptions.Instance.PN_CurrentPaperCnt);
+            }
+            finally
+            {
+                paper.PaperAlarm -= onAlarm;
             }
         }
     }
