@@ -144,27 +144,29 @@ namespace Weighing
                 var config = new HashSet<Type> { typeof(VersionEntity) };
                 var used = new HashSet<Type>();
                 var all = new List<Type>();
+                string self = typeof(BaseEntity).Assembly.GetName().Name;
                 foreach (var asm in assemblies)
                 {
                     if (asm.IsDynamic) continue;
+                    // 只看本程序集和引用它的程序集（插件）
+                    try
+                    {
+                        if (asm != typeof(BaseEntity).Assembly && !asm.GetReferencedAssemblies().Any(r => r.Name == self)) continue;
+                    }
+                    catch (Exception) { continue; }
                     Type[] types;
                     try { types = asm.GetTypes(); }
                     catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(x => x != null).ToArray(); }
                     catch (Exception) { continue; }
                     foreach (var t in types)
                     {
-                        if (!t.IsClass || t.IsAbstract || t.IsGenericTypeDefinition) continue;
-                        if (typeof(BaseEntity).IsAssignableFrom(t) && t.IsDefined(typeof(TableAttribute), false)
-                            && t.Namespace != null && t.Namespace.StartsWith("Weighing"))
+                        try
                         {
-                            all.Add(t);
+                            Classify(t, all, config, used);
                         }
-                        for (var b = t.BaseType; b != null; b = b.BaseType)
+                        catch (Exception)
                         {
-                            if (!b.IsGenericType) continue;
-                            string def = b.GetGenericTypeDefinition().FullName;
-                            if (def == "Weighing.BaseDB`1") { config.Add(b.GetGenericArguments()[0]); break; }
-                            if (def == "Weighing.DataDB`1") { used.Add(b.GetGenericArguments()[0]); break; }
+                            // 依赖缺失而加载不了的类型不参与
                         }
                     }
                 }
@@ -174,6 +176,23 @@ namespace Weighing
                 _assemblyCount = assemblies.Length;
             }
             return isConfig ? _configTypes : _dataTypes;
+        }
+
+        private static void Classify(Type t, List<Type> all, HashSet<Type> config, HashSet<Type> used)
+        {
+            if (!t.IsClass || t.IsAbstract || t.IsGenericTypeDefinition) return;
+            if (typeof(BaseEntity).IsAssignableFrom(t) && t.IsDefined(typeof(TableAttribute), false)
+                && t.Namespace != null && t.Namespace.StartsWith("Weighing"))
+            {
+                all.Add(t);
+            }
+            for (var b = t.BaseType; b != null; b = b.BaseType)
+            {
+                if (!b.IsGenericType) continue;
+                string def = b.GetGenericTypeDefinition().FullName;
+                if (def == "Weighing.BaseDB`1") { config.Add(b.GetGenericArguments()[0]); break; }
+                if (def == "Weighing.DataDB`1") { used.Add(b.GetGenericArguments()[0]); break; }
+            }
         }
 
         /// <summary>
