@@ -36,8 +36,10 @@ namespace Weighing.BLL
         /// <returns></returns>
         public int FixBatchModify(PoundTypes poundType)
         {
-            string[] requiredFields = new string[] { "supply_name", "receive_name", "transport_name", "car_number" };
+            string[] requiredFields = new string[] { "'supply_name'", "'receive_name'", "'transport_name'", "'car_number'" };
             string sql = string.Empty;
+            // The ext table is made from field_definition on first use.
+            if (!db.ExistTable(ExtTable)) CheckDefinitionExtTable();
             if (poundType != PoundTypes.None)
             {
                 // AND binds tighter than OR, so the four required fields are updated for every
