@@ -342,7 +342,22 @@ namespace Weighing
             object p = param;
             if (param is IEnumerable list && !(param is string) && !(param is IDictionary<string, object>))
             {
-                p = list.Cast<object>().Select(x => ToParams(x, sql)).ToList();
+                var items = list.Cast<object>().Select(x => ToParams(x, sql)).ToList();
+                if (_sharedConnection == null && items.Count > 1)
+                {
+                    // 多行放在一个事务里执行（SQLite 逐行提交很慢），出错全部回滚
+                    using (var conn = GetConnection())
+                    {
+                        conn.Open();
+                        using (var tr = conn.BeginTransaction())
+                        {
+                            int n = conn.Execute(sql, items, tr, CommandTimeout);
+                            tr.Commit();
+                            return n;
+                        }
+                    }
+                }
+                p = items;
             }
             else if (param != null)
             {
