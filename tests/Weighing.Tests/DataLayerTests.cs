@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -233,6 +234,14 @@ namespace Weighing.Tests
             };
             bll.GetPageList(page);
             Assert.Equal(1, page.records);
+
+            // Lambda conditions of Update/Delete (bool member, negation, &&, a captured value).
+            string car = record.car_number;
+            Assert.Equal(1, bll.Update(new Dictionary<string, object> { { "is_upload", true } }, p => p.car_number == car && !p.is_upload));
+            Assert.True(bll.GetModel(sn).is_upload);
+            Assert.Empty(bll.GetList(p => p.car_number == car && !p.is_upload));
+            Assert.Equal(1, bll.Delete(p => p.serial_number == sn));
+            Assert.Null(bll.GetModel(sn));
         }
 
         [Fact]
