@@ -15,7 +15,7 @@ namespace Weighing.Entity
 
         public DateTime createDate { get; set; }
 
-        public string dbilldate { get; set; }
+        public DateTime dbilldate { get; set; }
 
         public string matercode { get; set; }
 

@@ -16,5 +16,9 @@ namespace Weighing.Entity
         public int ButtonId { get; set; }
 
         public int RoleId { get; set; }
+
+        public string Updator { get; set; }
+
+        public DateTime? UpdateTime { get; set; }
     }
 }

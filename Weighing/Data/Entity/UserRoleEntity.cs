@@ -19,6 +19,6 @@ namespace Weighing.Entity
 
         public string Updator { get; set; }
 
-        public int UserId { get; set; }
+        public string UserId { get; set; }
     }
 }
