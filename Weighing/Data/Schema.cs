@@ -18,6 +18,7 @@ namespace Weighing
         /// 每个库已检查过的实体类型（插件程序集后加载时只补它们的表）
         /// </summary>
         private static readonly Dictionary<string, HashSet<Type>> _done = new Dictionary<string, HashSet<Type>>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, DateTime> _failed = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
         private static readonly object _lock = new object();
 
         private static string Key(DbSet s)
@@ -46,6 +47,7 @@ namespace Weighing
             try { key = Key(set); } catch (Exception) { return; }
             lock (_lock)
             {
+                if (_failed.TryGetValue(key, out DateTime failedAt) && (DateTime.Now - failedAt).TotalSeconds < 30) return;
                 var types = EntityTypes(isConfig);
                 bool first = !_done.TryGetValue(key, out var seen);
                 if (!first && types.All(seen.Contains)) return;
@@ -58,6 +60,8 @@ namespace Weighing
                 }
                 catch (Exception ex)
                 {
+                    // 库连不上时不在每次建 BLL 时都等连接超时
+                    _failed[key] = DateTime.Now;
                     LogHelper.Error("建表失败：" + ex.Message);
                 }
             }
@@ -68,7 +72,11 @@ namespace Weighing
         /// </summary>
         public static void Reset()
         {
-            lock (_lock) _done.Clear();
+            lock (_lock)
+            {
+                _done.Clear();
+                _failed.Clear();
+            }
         }
 
         /// <summary>
