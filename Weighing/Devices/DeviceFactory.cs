@@ -60,7 +60,7 @@ namespace Weighing.Devices
         public static DeviceSet Create()
         {
             var set = new DeviceSet();
-            Try("Device_Led", () => AddLeds(set, new BaseDB<Device_LedEntity>().GetList()));
+            Try("Device_Led", () => AddLeds(set, Device_LedBLL.Instance.GetList()));
             Try("NetPort", () => AddNetPortDevices(set, NetPortBLL.Instance.GetList()));
             Try("CommPort", () => AddCommPortDevices(set, CommPortBLL.Instance.GetList()));
             return set;

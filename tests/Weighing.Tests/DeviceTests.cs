@@ -142,14 +142,26 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void DeviceFactoryMakesTheAxleMeterOfTheNetPortRow()
+        public void DeviceFactoryMakesTheLedAndAxleMeterOfTheSettingsRows()
         {
             TestDatabases.Use();
+            using (var ledStandIn = new DeviceStandIn(DeviceProtocol.KD8000Led))
             using (var axleStandIn = new DeviceStandIn(DeviceProtocol.Axle))
             {
+                Device_LedBLL.Instance.Save(new Device_LedEntity
+                {
+                    F_Id = 901, F_ScrrenName = "出口屏", F_Enable = true, F_Model = "KD8000-LED屏", F_IP = "127.0.0.1:" + ledStandIn.Start(),
+                    F_Step2Text = "车牌号：{car_number}\r\n净重：{jingzhong}\r\n",
+                }, 901);
                 NetPortBLL.Instance.Save(new NetPortEntity { id = 37, Enble = true, IP = "127.0.0.1", Port = axleStandIn.Start().ToString(), Model = "客户端" }, 37);
+
                 using (var devices = DeviceFactory.Create())
                 {
+                    // the weighing step's template, filled with the ticket's values
+                    Assert.True(devices.LedDisplayStep(2, new Dictionary<string, string> { { "car_number", "粤B88888" }, { "jingzhong", "30.20" } }));
+                    var texts = Take(ledStandIn, 4).OrderBy(t => t.Line).Select(t => t.Text);
+                    Assert.Equal(new[] { "车牌号：粤B88888", "净重：30.20", " ", " " }, texts);
+
                     var axle = Assert.Single(devices.Axles);
                     var got = new ManualResetEventSlim();
                     AxleEventArgs args = null;
