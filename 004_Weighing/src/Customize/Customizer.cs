@@ -64,16 +64,14 @@ namespace Customize
                 Form model = null;
 
                 // The form is chosen from the same assembly and namespace as the concrete
-                // subclass. A type whose direct base class is named Form is preferred; otherwise
-                // the first type in that namespace is used.
+                // subclass: a form with a public parameterless constructor, one whose direct base
+                // class is named Form preferred; with none, null.
                 var ns = this.GetType().Namespace;
                 // Each access creates a new instance, so callers get a fresh form every time.
                 var ts = System.Reflection.Assembly.GetAssembly(this.GetType()).GetTypes().Where(t => t.Namespace == ns);
                 if (ts != null && ts.Count() > 0)
                 {
-                    // Only the direct base type name is checked, so a form derived from another
-                    // form class is not preferred. The fallback type may not be a Form at all, in
-                    // which case the "as" cast gives null.
+                    ts = ts.Where(x => typeof(Form).IsAssignableFrom(x) && !x.IsAbstract && x.GetConstructor(Type.EmptyTypes) != null);
                     var t = ts.FirstOrDefault(x => x.BaseType.Name == "Form") ?? ts.FirstOrDefault();
                     if (t != null)
                     {
