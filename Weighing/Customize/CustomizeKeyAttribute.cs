@@ -5,9 +5,10 @@ namespace Customize
     /// <summary>
     /// 客户化定制标识：Customizer.LoadCustomizer 按 Key 在 Plugins/Customize.dll 中查找定制类，
     /// LoadCustomerKeys 列出 Key/Name 供选择。
-    /// The plug-in files name it as Customize.CustomizeKey, Weighing.CustomizeKey and
-    /// Weighing.Customize.CustomizeKey; the last two derive from this one, so the host's
-    /// GetCustomAttribute&lt;CustomizeKeyAttribute&gt;() matches all three.
+    /// The plug-in files name it as Customize.CustomizeKey and Weighing.CustomizeKey; the second
+    /// derives from this one, so the host's GetCustomAttribute&lt;CustomizeKeyAttribute&gt;() matches
+    /// both. (No Weighing.Customize alias: that namespace would hide the Customize namespace from
+    /// all code inside namespace Weighing; renmerix/SmartRoad names the attribute directly.)
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public class CustomizeKeyAttribute : Attribute
@@ -41,20 +42,6 @@ namespace Weighing
 {
     /// <summary>
     /// Weighing.CustomizeKey as used by some plug-in files; same attribute as Customize.CustomizeKeyAttribute.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
-    public class CustomizeKeyAttribute : global::Customize.CustomizeKeyAttribute
-    {
-        public CustomizeKeyAttribute(string key, string name) : base(key, name) { }
-    }
-}
-
-namespace Weighing.Customize
-{
-    /// <summary>
-    /// Weighing.Customize.CustomizeKey as used by some plug-in files; same attribute as Customize.CustomizeKeyAttribute.
-    /// Note: this namespace hides the global Customize namespace for code inside namespace Weighing,
-    /// so host code there writes global::Customize.Customizer (or adds using Customize;).
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public class CustomizeKeyAttribute : global::Customize.CustomizeKeyAttribute

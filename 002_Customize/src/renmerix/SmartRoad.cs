@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 using Customize.SYTARIX;
 namespace Customize.renmerix {
 	//renmerix
-	[Weighing.Customize.CustomizeKey("79F64B2D-371D-4BB6-B003-1C6943EAF321", "renmerix")]
+	[CustomizeKey("79F64B2D-371D-4BB6-B003-1C6943EAF321", "renmerix")]
 	public class SmartRoad : Customizer {
 		public static readonly SmartRoad Instance = new SmartRoad();
 		weight_informationBLL wib = weight_informationBLL.Instance;
