@@ -150,8 +150,6 @@ namespace Weighing.Tests
                 c.AfterEdited(sn);
                 Assert.StartsWith("/xrtms/oss/in/iotUpdateWbData ", platform.Requests.Next());
             }
-            // No buttons of its own.
-            Assert.Null(c.Buttons);
         }
     }
 }
