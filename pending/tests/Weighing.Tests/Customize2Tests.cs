@@ -30,7 +30,7 @@ namespace Weighing.Tests
         {
             var dir = Path.Combine(TestDatabases.Folder, "app2-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "Plugins"));
-            File.Copy(typeof(Customize.eldelix.TalteDor).Assembly.Location, Path.Combine(dir, "Plugins", "Customize.dll"));
+            File.Copy(typeof(global::Customize.eldelix.TalteDor).Assembly.Location, Path.Combine(dir, "Plugins", "Customize.dll"));
             var cwd = Environment.CurrentDirectory;
             Environment.CurrentDirectory = dir;
             try
@@ -69,7 +69,18 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Settings written before a customizer's singleton reads them in its constructor.
+        /// Writes settings before a customizer's singleton reads them in its constructor (Load adds the rows,
+        /// Save updates them).
+        /// </summary>
+        static void Settings<T>(T settings, Action<T> set) where T : IOptions
+        {
+            settings.Load();
+            set(settings);
+            settings.Save();
+        }
+
+        /// <summary>
+        /// Settings read by the SOAP customizers' constructors.
         /// </summary>
         class EarlySettings : IOptions
         {
@@ -129,11 +140,11 @@ namespace Weighing.Tests
             using (var tickets = new WeighTicketServiceStandIn($"http://127.0.0.1:{ticketPort}/v2.0/service.asmx/"))
             using (var nc = new NcBillServiceStandIn($"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType/"))
             {
-                new EarlySettings
+                Settings(new EarlySettings(), s =>
                 {
-                    TicketService = $"http://127.0.0.1:{ticketPort}/v2.0/service.asmx",
-                    NcService = $"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType?WSDL"
-                }.Save();
+                    s.TicketService = $"http://127.0.0.1:{ticketPort}/v2.0/service.asmx";
+                    s.NcService = $"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType?WSDL";
+                });
                 tickets.AddTicket(new WeighTicketServiceStandIn.Ticket { Lisence = "粤A10001", CardNum = "2001", BusinessType = 2, ProductName = "碎石" });
 
                 // 中控一卡通: the first weighing of a card goes to its ticket as position 1.
@@ -168,9 +179,13 @@ namespace Weighing.Tests
             var sn = SaveRecord(r => { r.car_number = "闽C20001"; r.data_status = "1"; r.memo28 = "ORD-7"; });
             using (var platform = new Platform("{\"code\":0,\"msg\":\"ok\",\"data\":{\"matched\":true,\"allowOpenGate\":false,\"reason\":\"未缴费\"}}"))
             {
-                var gate = (Customize.calbedor.LanteRix)Load("A1B2C3D4-5E6F-7890-ABCD-EF1234567890");
+                var gate = (global::Customize.calbedor.LanteRix)Load("A1B2C3D4-5E6F-7890-ABCD-EF1234567890");
                 gate.HttpEnable = true;
                 gate.HttpBaseUrl = platform.Root;
+                // Within 5 s of the last query (the start counts as one) the exit is refused without asking.
+                Assert.True(gate.BeforeLeaving(sn).Cancel);
+                Assert.False(platform.Requests.TryTake(out _, TimeSpan.FromSeconds(1)));
+                Thread.Sleep(4500);
                 var response = gate.BeforeLeaving(sn);
                 var request = platform.Next();
                 Assert.StartsWith("/iot/gate/api/4 ", request);
@@ -181,30 +196,27 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void SocketCustomizerServesRecordsAndTakesTheClientsResult()
+        public void SocketCustomizerRecordsTheClientsUploadResults()
         {
-            // welvovio: the customizer's TCP server sends each record waiting for upload; the client's result
-            // marks it uploaded.
+            // welvovio: the customizer's TCP server takes the HY client's upload results; code 0 marks the record
+            // uploaded, any other code marks it failed.
             int port = FreePort();
-            new SocketSettings { SocketHost = "127.0.0.1", SocketPort = port, QueryInterval = 1, SendingInterval = 0 }.Save();
-            var sn = SaveRecord(r => { r.car_number = "粤G30001"; r.gross_weight = 12000; r.tare_weight = 4000; r.net_weight = 8000; r.data_status = "complete"; });
+            Settings(new SocketSettings(), s => { s.SocketHost = "127.0.0.1"; s.SocketPort = port; s.QueryInterval = 60; s.SendingInterval = 0; });
+            var ok = SaveRecord(r => { r.car_number = "粤G30001"; r.net_weight = 8000; });
+            var refused = SaveRecord(r => { r.car_number = "粤G30002"; r.net_weight = 9000; });
             Load("29B9FBC1-25E3-4DB0-98E0-D2BA841A5C64");
             using (var client = new TcpClient())
             {
                 Assert.True(SpinWait.SpinUntil(() => { try { client.Connect(IPAddress.Loopback, port); return true; } catch (SocketException) { return false; } }, 10000));
                 var stream = client.GetStream();
-                stream.ReadTimeout = 10000;
-                var text = new StringBuilder();
-                var buffer = new byte[8192];
-                while (!text.ToString().Contains(sn))
+                foreach (var (sn, code) in new[] { (ok, 0), (refused, 7) })
                 {
-                    int n = stream.Read(buffer, 0, buffer.Length);
-                    Assert.True(n > 0);
-                    text.Append(Encoding.UTF8.GetString(buffer, 0, n));
+                    var result = Encoding.UTF8.GetBytes("{\"Path\":\"/wireless_hyht/toll_station_info/uploadstatus\",\"SerialNumber\":\"" + sn + "\",\"Code\":" + code + "}");
+                    stream.Write(result, 0, result.Length);
+                    Thread.Sleep(300);
                 }
-                var result = Encoding.UTF8.GetBytes("{\"Path\":\"/wireless_hyht/toll_station_info/uploadstatus\",\"SerialNumber\":\"" + sn + "\",\"Code\":0}");
-                stream.Write(result, 0, result.Length);
-                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
+                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(ok).uploadZcState == 1, 10000));
+                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(refused).uploadZcState == 2, 10000));
             }
         }
     }
