@@ -172,6 +172,27 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void HttpUploadCustomizerPostsTheSavedRecordsAxles()
+        {
+            // lanmefen: after a save the plate, gross weight and the axle count (first character of memo2) go
+            // to the platform; a record without axles is not sent.
+            var withAxles = SaveRecord(r => { r.car_number = "粤B40001"; r.gross_weight = 49000; r.memo2 = "6轴"; r.memo4 = "0"; });
+            var withoutAxles = SaveRecord(r => { r.car_number = "粤B40002"; r.gross_weight = 20000; });
+            using (var platform = new Platform("{\"Code\":0}"))
+            {
+                var upload = (global::Customize.lanmefen.TalnoRexGang)Load("786D1535-D4E8-4EF7-91BE-59EE142243C8");
+                upload.ApiSaveTrkAxles = platform.Root + "/api/SaveTrkAxles";
+                Assert.Null(upload.AfterSaved(withAxles));
+                var got = platform.Next();
+                Assert.StartsWith("/api/SaveTrkAxles ", got);
+                Assert.Contains("粤B40001", got);
+                Assert.Contains("\"Axles\":\"6\"", got);
+                upload.AfterSaved(withoutAxles);
+                Assert.False(platform.Requests.TryTake(out _, TimeSpan.FromSeconds(1)));
+            }
+        }
+
+        [Fact]
         public void GateCustomizerAsksThePlatformBeforeTheVehicleLeaves()
         {
             // calbedor: with HTTP on, leaving asks the platform (path 4) about the stored order; its refusal keeps
