@@ -354,7 +354,7 @@ namespace Customize.norrenia
                     {
                         weightingSerial = $"{this.GateCode}{DateTimeHelper.ToMillisecondTimestamp(wwt)}",
                         licensePlate = CommonExtentions.ToBase64(e.car_number, this.Encoding),
-                        axleNum = RegExpHelper.MatchBeginInt(((MemoModel)e).memo2),
+                        axleNum = RegExpHelper.MatchBeginInt(((MemoModel)e).memo2).ToString(),
                         vehicleWeight = e.tare_weight.Value,
                         totalWeight = e.gross_weight.Value,
                         gateCode = CommonExtentions.ToBase64(this.GateCode, this.Encoding),//配置文件
