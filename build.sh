@@ -12,7 +12,9 @@ case "$cmd" in
     runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
     rm -f tests/results.xml
     set +e
-    mono "$runner" tests/Weighing.Tests/bin/Release/net48/Weighing.Tests.dll -xml tests/results.xml -parallel none -noshadow
+    # WinForms under Mono needs an X display (the main window's test): a private Xvfb when none is set.
+    xvfb=(); [ -n "${DISPLAY:-}" ] || xvfb=(xvfb-run -a -s '-screen 0 1280x1024x24')
+    "${xvfb[@]}" mono "$runner" tests/Weighing.Tests/bin/Release/net48/Weighing.Tests.dll -xml tests/results.xml -parallel none -noshadow
     rc=$?
     set -e
     python3 - <<'PY'

@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using System.Text;
+using Weighing.BLL;
+using Weighing.Entity;
+using Xunit;
+
+namespace Weighing.Tests
+{
+    public class MainWindowTests
+    {
+        /// <summary>An XK3190-A9 frame as the meter stand-in sends it.</summary>
+        static byte[] Frame(int weight)
+        {
+            var body = (weight < 0 ? "-" : "+") + Math.Abs(weight).ToString("000000") + "0";
+            int x = body.Aggregate(0, (a, c) => a ^ c);
+            Func<int, char> hex = n => (char)(n < 10 ? n + 48 : n + 55);
+            return Encoding.ASCII.GetBytes("\u0002" + body + hex(x >> 4) + hex(x & 15) + "\u0003");
+        }
+
+        static void Send(MeterReader meter, int weight, int times)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                var f = Frame(weight);
+                meter.Feed(f, f.Length);
+            }
+        }
+
+        [Fact]
+        public void TruckWeighedTwiceIsSavedWithItsNetWeight()
+        {
+            TestDatabases.Use();
+            UsersBLL.Instance.Save(new UsersEntity { UserID = Guid.NewGuid().ToString(), UserName = "op", Password = LicenseManage.Encode("1") }, null);
+            Assert.NotNull(LoginForm.Login("op", "1"));
+            SysOptions.Instance.StableTime = 0;
+            SysOptions.Instance.DownloadCarPlan = false;
+            SysOptions.Instance.CarPlanWeighOnly = false;
+            var meter = new MeterReader("12", "02", "03", "0", "A", "0", "7", true);
+            using (var main = new MainForm(null))
+            {
+                meter.WeightChanged += (s, e) => main.OnMeterWeight(0, e);
+                main.Initialize();
+                var plate = "粤B" + DateTime.Now.ToString("HHmmss");
+
+                main.SetFieldText(MainForm.FieldCarNumber, plate);
+                Send(meter, 25000, SysOptions.Instance.StableMinTimes + 1);
+                Assert.Equal(25000f, main.GetStableWeight(0));
+                Assert.True(main.Wighing());
+                var sn = main.LastSerialNumber;
+                Assert.Equal(1, main.Step);
+
+                Send(meter, 0, 3);            // the truck drives off: the cycle ends
+                Assert.Equal(0, main.Step);
+
+                main.SetFieldText(MainForm.FieldCarNumber, plate);
+                Send(meter, 9000, SysOptions.Instance.StableMinTimes + 1);
+                Assert.True(main.Wighing());
+                Assert.Equal(sn, main.LastSerialNumber);
+
+                var saved = weight_informationBLL.Instance.GetModelByNo(sn);
+                Assert.Equal("complete", saved.data_status);
+                Assert.Equal(25000m, saved.gross_weight);
+                Assert.Equal(9000m, saved.tare_weight);
+                Assert.Equal(16000m, saved.net_weight);
+            }
+        }
+    }
+}
