@@ -331,5 +331,34 @@ namespace Weighing.Tests
                 paper.PaperAlarm -= onAlarm;
             }
         }
+    
+        [Fact]
+        public void OverloadLimitRecordsGoToTheSecondDatabase()
+        {
+            TestDatabases.Use();
+            if (!MariaDbServer.Available) return;
+            using (var server = new MariaDbServer())
+            {
+                // The overload-control database belongs to another system: it exists before the program connects.
+                using (var c = new MySqlConnector.MySqlConnection($"Server=127.0.0.1;Port={server.Port};User ID=root;Password="))
+                {
+                    c.Open();
+                    var cmd = c.CreateCommand();
+                    cmd.CommandText = "CREATE DATABASE overload_test; CREATE TABLE overload_test.TWeightInfo (ID INT AUTO_INCREMENT PRIMARY KEY, FSerialNumber VARCHAR(64))";
+                    cmd.ExecuteNonQuery();
+                }
+                var opt = SysOptions.Instance;
+                opt.OverloadLimitDbType = "MySQL";
+                opt.OverloadLimitDbIp = "127.0.0.1";
+                opt.OverloadLimitDbPort = server.Port;
+                opt.OverloadLimitDbName = "overload_test";
+                opt.OverloadLimitDbUserId = "root";
+                opt.OverloadLimitDbPwd = "";
+                var sn = DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                var bll = new Weighing.BLL.ThirdParty.TWeightInfoBLL();
+                Assert.True(bll.Save(new Weighing.Entity.ThirdParty.TWeightInfoEntity { FSerialNumber = sn }) > 0);
+                Assert.NotNull(bll.Get(x => x.FSerialNumber == sn));
+            }
+        }
     }
 }
