@@ -80,6 +80,8 @@ namespace Weighing.Tests
             private readonly string dir;
             public int Port { get; }
 
+            public static bool Available => System.IO.File.Exists("/usr/sbin/mosquitto");
+
             public Mosquitto()
             {
                 var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
@@ -114,6 +116,7 @@ namespace Weighing.Tests
         public void MqttBuilderSubscribesEnabledDeviceTopicsAndScreenThroughMosquitto()
         {
             TestDatabases.Use();
+            if (!Mosquitto.Available) return;
             using (var broker = new Mosquitto())
             {
                 var opt = SysOptions.Instance;
