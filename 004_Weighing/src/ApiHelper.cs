@@ -59,7 +59,7 @@ namespace Weighing
         }
         public void Stop()
         {
-            _httpServer.Close();
+            _httpServer?.Close();
         }
         public void Restart()
         {
