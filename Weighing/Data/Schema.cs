@@ -84,7 +84,13 @@ namespace Weighing
         /// </summary>
         public static void Ensure(DbSet set, bool isConfig)
         {
-            Ensure(set, isConfig, EntityTypes(isConfig), true);
+            lock (_lock)
+            {
+                var types = EntityTypes(isConfig);
+                Ensure(set, isConfig, types, true);
+                _done[Key(set)] = new HashSet<Type>(types);
+                _failed.Remove(Key(set));
+            }
         }
 
         private static void Ensure(DbSet set, bool isConfig, List<Type> types, bool newDatabase)
