@@ -274,8 +274,6 @@ namespace Weighing
         private readonly List<string> _wheres = new List<string>();
         private readonly List<string> _orders = new List<string>();
         private readonly List<object> _args = new List<object>();
-        private string _select = "*";
-        private int _top;
         private readonly Pagination _page = new Pagination();
 
         public QueryBuilder(ISqlAdapter adapter)
@@ -290,21 +288,9 @@ namespace Weighing
             return this;
         }
 
-        public QueryBuilder<T> Select(params string[] columns)
-        {
-            if (columns != null && columns.Length > 0) _select = string.Join(",", columns.Select(c => _adapter.EscapeSqlIdentifier(c)));
-            return this;
-        }
-
         public QueryBuilder<T> Where(Expression<Func<T, bool>> where)
         {
             if (where != null) _wheres.Add(new ExpressionToSql(_adapter, typeof(T), _args).Translate(where));
-            return this;
-        }
-
-        public QueryBuilder<T> OrderBy<TKey>(Expression<Func<T, TKey>> key)
-        {
-            _orders.Add(OrderColumn(key) + " ASC");
             return this;
         }
 
@@ -312,11 +298,6 @@ namespace Weighing
         {
             _orders.Add(OrderColumn(key) + " DESC");
             return this;
-        }
-
-        public QueryBuilder<T> OrderByDescending<TKey>(Expression<Func<T, TKey>> key)
-        {
-            return OrderByDescing(key);
         }
 
         public QueryBuilder<T> OrderBy(Dictionary<OrderEnum, LambdaExpression> orders)
@@ -341,22 +322,6 @@ namespace Weighing
             throw new NotSupportedException("排序只支持字段：" + key);
         }
 
-        public QueryBuilder<T> Top(int count)
-        {
-            _top = count;
-            return this;
-        }
-
-        /// <summary>
-        /// 设置分页（GetPageList 使用）
-        /// </summary>
-        public QueryBuilder<T> Page(int page, int rows)
-        {
-            _page.page = page;
-            _page.rows = rows;
-            return this;
-        }
-
         public Pagination GetPage()
         {
             return _page;
@@ -364,13 +329,10 @@ namespace Weighing
 
         public Sql Build()
         {
-            var sb = new StringBuilder("SELECT ");
-            bool sqlServer = _adapter is SqlServerAdapter;
-            if (_top > 0 && sqlServer) sb.Append("TOP ").Append(_top).Append(' ');
-            sb.Append(_select).Append(" FROM ").Append(_adapter.EscapeTableName(_table));
+            var sb = new StringBuilder("SELECT * FROM ");
+            sb.Append(_adapter.EscapeTableName(_table));
             if (_wheres.Count > 0) sb.Append(" WHERE ").Append(string.Join(" AND ", _wheres));
             if (_orders.Count > 0) sb.Append(" ORDER BY ").Append(string.Join(",", _orders));
-            if (_top > 0 && !sqlServer) sb.Append(" LIMIT ").Append(_top);
             return new Sql(sb.ToString(), _args.ToArray());
         }
     }
@@ -408,15 +370,6 @@ namespace Weighing
                 _sets.Add(_adapter.EscapeSqlIdentifier(kv.Key) + "=" + _adapter.GetParameterPrefix() + (_args.Count - 1));
             }
             return this;
-        }
-
-        public UpdateBuilder<T> Set<TKey>(Expression<Func<T, TKey>> field, TKey value)
-        {
-            var body = field.Body;
-            while (body.NodeType == ExpressionType.Convert) body = ((UnaryExpression)body).Operand;
-            var m = (MemberExpression)body;
-            var col = PocoData.ForType(typeof(T)).GetColumnByProperty(m.Member.Name);
-            return Set(new Dictionary<string, object> { { col?.ColumnName ?? m.Member.Name, value } });
         }
 
         public UpdateBuilder<T> Where(Expression<Func<T, bool>> where)

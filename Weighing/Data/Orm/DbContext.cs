@@ -467,11 +467,6 @@ namespace Weighing
             return FirstOrDefault<T>(sql.SQL, sql.Arguments);
         }
 
-        public T SingleOrDefault<T>(string sql, params object[] args)
-        {
-            return FirstOrDefault<T>(sql, args);
-        }
-
         public DataTable GetDataTable(string sql, params object[] args)
         {
             object p = BuildParams(ref sql, args);
@@ -513,16 +508,6 @@ namespace Weighing
             string cond = (condition ?? string.Empty).Trim();
             if (cond.Length > 0 && !Regex.IsMatch(cond, @"^WHERE\b", RegexOptions.IgnoreCase)) cond = "WHERE " + cond;
             return Execute("DELETE FROM " + table + " " + cond, args);
-        }
-
-        /// <summary>
-        /// 删除实体（按主键）
-        /// </summary>
-        public int Delete(object poco)
-        {
-            var pd = PocoData.ForObject(poco);
-            var pk = pd.Columns[pd.TableInfo.PrimaryKey];
-            return Execute("DELETE FROM " + _adapter.EscapeTableName(pd.TableInfo.TableName) + " WHERE " + _adapter.EscapeSqlIdentifier(pk.ColumnName) + "=@0", pk.GetValue(poco));
         }
 
         /// <summary>

@@ -202,16 +202,6 @@ namespace Weighing
         {
             return _map.GetOrAdd(key, k => new Lazy<TValue>(factory)).Value;
         }
-
-        public void Remove(TKey key)
-        {
-            _map.TryRemove(key, out _);
-        }
-
-        public void Clear()
-        {
-            _map.Clear();
-        }
     }
 
     /// <summary>
@@ -245,10 +235,5 @@ namespace Weighing
         public string TableName { get; set; }
         public string TableSuffix { get; set; } = string.Empty;
         public string DatabaseSuffix { get; set; } = string.Empty;
-
-        public DbSet Clone()
-        {
-            return (DbSet)MemberwiseClone();
-        }
     }
 }

@@ -34,11 +34,6 @@ namespace Weighing
             get { return _args.ToArray(); }
         }
 
-        public static Sql Builder
-        {
-            get { return new Sql(); }
-        }
-
         public Sql Append(Sql sql)
         {
             if (sql == null) return this;
@@ -62,11 +57,6 @@ namespace Weighing
             return this;
         }
 
-        public Sql Where(string sql, params object[] args)
-        {
-            return Append(" WHERE (" + sql + ")", args);
-        }
-
         public Sql OrderBy(params object[] columns)
         {
             string cols = string.Join(", ", columns.Select(c => c?.ToString()).Where(c => !string.IsNullOrWhiteSpace(c)));
@@ -76,16 +66,6 @@ namespace Weighing
             if (Regex.IsMatch(SQL, @"(?is)\border\s+by\b[^()']*$"))
                 return Append(", " + cols);
             return Append(" ORDER BY " + cols);
-        }
-
-        public Sql Select(params object[] columns)
-        {
-            return Append("SELECT " + string.Join(", ", columns));
-        }
-
-        public Sql From(params object[] tables)
-        {
-            return Append(" FROM " + string.Join(", ", tables));
         }
 
         public override string ToString()
