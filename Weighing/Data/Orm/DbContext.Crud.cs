@@ -24,15 +24,6 @@ namespace Weighing
             return Insert(pd.TableInfo.TableName, pd.TableInfo.PrimaryKey, pd.TableInfo.AutoIncrement, poco);
         }
 
-        /// <summary>
-        /// 插入实体；autoIncrement 为 false 时主键值照写
-        /// </summary>
-        public int Insert(object poco, bool autoIncrement)
-        {
-            var pd = PocoData.ForObject(poco);
-            return Insert(pd.TableInfo.TableName, pd.TableInfo.PrimaryKey, autoIncrement, poco);
-        }
-
         public int Insert(string tableName, string primaryKeyName, object poco, bool autoIncrement)
         {
             return Insert(tableName, primaryKeyName, autoIncrement, poco);
