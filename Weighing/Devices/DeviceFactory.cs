@@ -40,9 +40,14 @@ namespace Weighing.Devices
             return ok;
         }
 
-        public void SetTrafficLight(bool isRed)
+        /// <summary>
+        /// IMain.TurnGreenLight：交通灯方式的屏按顺序为 1 号、2 号灯。
+        /// </summary>
+        public void TurnGreenLight(bool light1Green, bool light2Green)
         {
-            foreach (var led in Leds) led.SetTrafficLight(isRed);
+            var lights = Leds.Where(l => l.IsTrafficLight).ToList();
+            for (int i = 0; i < lights.Count && i < 2; i++)
+                lights[i].SetTrafficLight(!(i == 0 ? light1Green : light2Green));
         }
 
         public void Dispose()

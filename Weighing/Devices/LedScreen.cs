@@ -65,6 +65,9 @@ namespace Weighing.Devices
 
         public string Name => Row.F_ScrrenName;
 
+        /// <summary>LSLED 交通灯方式（红绿灯区域）</summary>
+        public bool IsTrafficLight => Driver is LSLED ls && ls.IsTrafficLight;
+
         /// <summary>
         /// 交通灯方式的 LSLED 屏：把 Areas 列的区域布局下发到控制器（启动时一次）。
         /// </summary>
