@@ -83,8 +83,12 @@ namespace Weighing
         {
             Ui(() =>
             {
+                if (weight < bridges[index].GoUpWeight)
+                {
+                    return;
+                }
                 customizer?.AfterWeightStable(weight, customizer.CurrentCarInfo);
-                if (IsAutoWeighing && Step == 0 && weight >= bridges[index].GoUpWeight && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)))
+                if (IsAutoWeighing && Step == 0 && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)))
                 {
                     Wighing();
                 }
