@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 using Customize.SYTARIX;
 namespace Customize.renmerix {
 	//renmerix
-	[Weighing.Customize.CustomizeKey("79F64B2D-371D-4BB6-B003-1C6943EAF321", "renmerix")]
+	[CustomizeKey("79F64B2D-371D-4BB6-B003-1C6943EAF321", "renmerix")]
 	public class SmartRoad : Customizer {
 		public static readonly SmartRoad Instance = new SmartRoad();
 		weight_informationBLL wib = weight_informationBLL.Instance;
@@ -134,7 +134,7 @@ namespace Customize.renmerix {
 					SetZcUploadState(sn, 1);
 					// Photos follow only a successful weighing upload and only while their state
 					// is still 0.
-					if(wi.uploadZcState2.GetValueOrDefault() == 0) {
+					if(wi.uploadZcState2 == 0) {
 						UploadPicutre(wi);
 					}
 				} else {
@@ -163,7 +163,7 @@ namespace Customize.renmerix {
 			if(n != 0)
 				return;
 
-			IEnumerable<ElratroPictureData> pics = GetWeighPictures(wi).Photos;
+			var pics = GetWeighPictures(wi).Photos;
 
 			if(pics != null && pics.Count() > 0) {
 				string res = Post(ApiDomain + ApiUploadPicture, pics);

@@ -21,6 +21,7 @@ namespace Weighing.Entity
 
         public double DivisionValue { get; set; }
 
+        [Column("field2")]
         public string FieldName { get; set; }
 
         public string Fieldaliasname { get; set; }
@@ -35,9 +36,9 @@ namespace Weighing.Entity
 
         public bool IsFilterPresetInfo { get; set; }
 
-        public double? MaxValue { get; set; }
+        public string MaxValue { get; set; }
 
-        public double? MinValue { get; set; }
+        public string MinValue { get; set; }
 
         public bool SynchronizationUpdate { get; set; }
 
@@ -50,5 +51,11 @@ namespace Weighing.Entity
         public bool is_dispaly { get; set; }
 
         public string pound_type { get; set; }
+
+        public string type { get; set; }
+
+        public int length { get; set; }
+
+        public int column1 { get; set; }
     }
 }
