@@ -33,6 +33,7 @@ namespace Weighing
             }
             bridges[0].Stable += (s, w) => OnWeightStable(0, w);
             bridges[0].GoneDown += (s, e) => OnGoneDown(0);
+            hostDevices.CardRead += id => Ui(() => OnCardReceived(id));
             hostDevices.Open();
 
             List<CommPortEntity> ports;
@@ -106,6 +107,7 @@ namespace Weighing
             {
                 m?.Dispose();
             }
+            hostDevices.Dispose();
         }
 
         /// <summary>One reading from weighbridge index (the meter reader's event; tests call it with their readings).</summary>

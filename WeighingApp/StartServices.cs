@@ -6,6 +6,8 @@ namespace Weighing
     /// <summary>The services the code offers, each started when its option says so.</summary>
     public partial class MainForm
     {
+        GDZCVideoService videoService;
+
         void StartServices()
         {
             var opt = SysOptions.Instance;
@@ -15,6 +17,10 @@ namespace Weighing
                 Run("MqttBuilder", () => MqttBuilder.Instance.Start());
             }
             Run("Maintenance", Maintenance.RunStartingTask);
+            if (opt.GDZCVideoEnabled)
+            {
+                Run("GDZCVideoService", () => (videoService = new GDZCVideoService()).Start());
+            }
             Run("ChangePaperBLL", () => ChangePaperBLL.Instance.PaperAlarm += (s, e) => ShowMsg(string.Format(MultiLanguage.Instance.Trans("打印纸剩余 {0} 张"), e.RemainPapers)));
         }
 
