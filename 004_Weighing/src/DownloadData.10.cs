@@ -243,7 +243,7 @@ namespace Weighing
         private void UploadGoods(List<CloudGoodsModel> security)
         {
             if (security == null || security.Count < 1) return;
-            List<KeyValuePair<long, int>> salesSecuritySnList = security.Select(d => new KeyValuePair<long, int>(d.id, d.security)).ToList();
+            List<KeyValuePair<long, int>> salesSecuritySnList = security.Select(d => new KeyValuePair<long, int>(Convert.ToInt64(d.id), d.security)).ToList();
             // The path already starts with '/', so the URL has a double slash after the trimmed
             // base, e.g. "host" + "/" + "/api/client/...".
             string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), "/api/client/batchUpdateCarData/");
@@ -258,7 +258,7 @@ namespace Weighing
         private void UploadSpecs(List<CloudSpecModel> security)
         {
             if (security == null || security.Count < 1) return;
-            var salesSecuritySnList = security.Select(d => new KeyValuePair<int, int>(d.id, d.securityCheck));
+            var salesSecuritySnList = security.Select(d => new KeyValuePair<int, int>(Convert.ToInt32(d.id), d.securityCheck));
             string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.dbq);
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic["stationId"] = this.dak;

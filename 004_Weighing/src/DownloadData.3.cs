@@ -77,15 +77,6 @@ namespace Weighing
 
         }
 
-        private List<AlarmFileModel> GetAlarmFiles(string url)
-        {
-           
-            List<AlarmFileModel> filePath = new List<AlarmFileModel>();
-           
-            // The list is always returned empty, and the url is not read.
-            return filePath;
-        }
-
         public bool AlarmMessageUpload(AlarmTypeEnum type, string details, List<AlarmFileModel> files = null)
         {
             return ddv(type, details, files);
@@ -94,16 +85,6 @@ namespace Weighing
         public void AlarmMessageUpload(AlarmTypeEnum type, string details)
         {
             ddv(type, details);
-        }
-
-        private void RunTask1()
-        {
-            dho();
-        }
-
-        private void RunTask2()
-        {
-            dhn();
         }
 
         private void ProcessDownSign(DownSignList signList)
@@ -214,19 +195,9 @@ namespace Weighing
 
 #endregion
 
-        private void RunTask6()
-        {
-            dgx();
-        }
-
         public void DownloadCarNumberData()
         {
             dgw();
-        }
-
-        private void RunTask7()
-        {
-            dhv();
         }
 
     #region 上传汇总数据
@@ -444,31 +415,6 @@ namespace Weighing
             return r;
         }
 
-        private void RunTask8()
-        {
-            ddx();
-        }
-
-        private void RunTask9()
-        {
-            dfx();
-        }
-
-        private void RunTask10()
-        {
-            dfw();
-        }
-
-        private void RunCarPlanDownLoadTest()
-        {
-            CarPlanDownLoadTest();
-        }
-
-        private void RunTask11()
-        {
-            dga();
-        }
-
         private void RunConsignerDownLoad()
         {
             ConsignerDownLoad();
@@ -479,24 +425,9 @@ namespace Weighing
             ConsigneeDownLoad();
         }
 
-        private void RunTask12()
-        {
-            dfr();
-        }
-
         private void RunDownLoadGoods()
         {
             DownLoadGoods();
-        }
-
-        private void RunTask13()
-        {
-            dfs();
-        }
-
-        private void RunTask14()
-        {
-            dem();
         }
 
         private void RunTask15()
@@ -504,24 +435,5 @@ namespace Weighing
             dfy();
         }
 
-        private void RunTask16()
-        {
-            dfv();
-        }
-
-        private void RunTask17()
-        {
-            dfu();
-        }
-
-        private void RunTask18()
-        {
-            dft();
-        }
-
-        private void RunTask19()
-        {
-            dfz();
-        }
 	}
 }

@@ -272,7 +272,7 @@ namespace Weighing
         }
 
         [ExecutionPoint]
-        void CarPlanDownload()
+        void CarPlanDownloadMethod()
         {
             // dci marks a plan download in progress and is cleared in finally, so it is reset on
             // every exit path including exceptions and early returns.
@@ -404,15 +404,6 @@ namespace Weighing
         }
 
         [ExecutionPoint]
-        void RechargeAmountPost()
-        {
-            LogHelper.Download("太易接口  Recharge LoadData");
-            RechargeAmount();
-            ConsigneeDeductionAmount();
-            CustRefundAmount();
-        }
-
-        [ExecutionPoint]
         void DownRecord()
         {
             try
@@ -533,12 +524,6 @@ namespace Weighing
         }
 
         [ExecutionPoint]
-        void UploadPresetInfoData()
-        {
-            new Thread(LoadPreset) { IsBackground = true }.Start();
-        }
-
-        [ExecutionPoint]
         void DownloadPresetInfoData()
         {
             // dck marks a consignee download in progress; it is cleared on every return path and
@@ -621,7 +606,7 @@ namespace Weighing
                                 }
                                 else
                                 {
-                                    i = dae.Save(signItem, "Field1", "where Field9=@0", signItem.Field9);
+                                    i = dae.Save(signItem, "Field9", signItem.Field9);
                                 }
                                 if (i > 0)
                                 {

@@ -45,16 +45,6 @@ namespace Weighing
         }
 
         /// <summary>
-        /// 运单上传至云平台
-        /// </summary>
-        private void UploadWayBill()
-        {
-            Thread thread = new Thread(UploadWayBillMethod);
-            thread.IsBackground = true;
-            thread.Start();
-        }
-
-        /// <summary>
         /// 上传发货通知单
         /// </summary>
         /// <param name="arrPresetInfo"></param>
@@ -175,7 +165,7 @@ namespace Weighing
 
                     // Save is keyed on Field9, which holds the same ID as Field1; only rows whose
                     // save reports affected rows get a receipt.
-                    var saveResult = dad.Save(presetInfoEntity, d => d.Field9, presetInfoEntity.Field9);
+                    var saveResult = dad.Save(presetInfoEntity, "Field9", presetInfoEntity.Field9);
                     if (saveResult > 0)
                     {
                         arrDownSign.downSign.Add(new DownSignModel { id = item.ID, isDownload = 1 });

@@ -503,23 +503,6 @@ namespace Weighing
         }
 
         /// <summary>
-        /// [step05]
-        /// </summary>
-        private void UploadBillInfo()
-        {
-            try
-            {
-                var thread = new Thread(DownloadBillInfo);
-                thread.IsBackground = true;
-                thread.Start();
-            }
-            catch (Exception ex)
-            {
-                LogHelper.Error("上传磅单信息异常", ex);
-            }
-        }
-
-        /// <summary>
         /// [order=3][step05]
         /// </summary>
         private void ListSpecification()

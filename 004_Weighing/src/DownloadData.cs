@@ -203,7 +203,7 @@ namespace Weighing
         /// <summary>
         /// 请求Token
         /// </summary>
-        private string AccessToken { get; set; }
+        private string AccessToken() => Token;
         /// <summary>
         /// 称重信息同步标识
         /// </summary>
@@ -211,7 +211,7 @@ namespace Weighing
         /// <summary>
         /// 获取实例
         /// </summary>
-        public static DownloadData Instance => instance;
+        public static DownloadData Instance => instance ?? (instance = GetInstance());
         /// <summary>
         /// 发送数据学习机硬件心跳
         /// </summary>
@@ -283,6 +283,8 @@ namespace Weighing
         /// </summary>
         public void Start()
         {
+            this.isContinueed = true;
+            StartSchedule();
 
         }
         /// <summary>
@@ -290,6 +292,8 @@ namespace Weighing
         /// </summary>
         public void GetToken()
         {
+            ResetTokenV1();
+            CheckTokenV1();
 
         }
 
@@ -345,6 +349,7 @@ namespace Weighing
         {
             // Only clears isContinueed; heartbeatTimer is not touched here.
             this.isContinueed = false;
+            dcf?.Stop();
         }
 
         #endregion

@@ -12,7 +12,7 @@ namespace Weighing
     [Aop]
     public class PostBase : BaseResult
     {
-        protected readonly SysOptions Options;
+        protected readonly SysOptions Options = SysOptions.Instance;
         public PostBase()
         {
         }

@@ -89,6 +89,12 @@ namespace Weighing
             return ToJson(obj, formatting == 1 ? Options.Indented : Options.None);
         }
 
+        /// <summary>Serialises indented or on one line.</summary>
+        public static string ToJson(this object obj, bool indented)
+        {
+            return ToJson(obj, indented ? Options.Indented : Options.None);
+        }
+
         public static T ToObject<T>(this string json)
         {
             if (string.IsNullOrWhiteSpace(json))

@@ -48,6 +48,12 @@ namespace Weighing
         /// <summary>The goods price table and its goods key.</summary>
         public const string 物料价格表 = "GoodsPrice";
         public const string GoodsId = "GoodsId";
+        /// <summary>Key of the base price in a goods dictionary (GoodsPriceModel.Price).</summary>
+        public const string 单价 = "Price";
+        /// <summary>Prefix of the tier-price keys (Level1 … Level8).</summary>
+        public const string 等级 = "Level";
+        /// <summary>Goods by name from the preset goods table (only the columns the schema fixes).</summary>
+        public const string 预设物料视图 = "select ID as Id, Field1 as goodsName from PresetInfo3 where Field1=@0";
     }
 
     /// <summary>Names shared by the data access code.</summary>

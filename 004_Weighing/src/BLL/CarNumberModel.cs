@@ -60,6 +60,9 @@ namespace Weighing.BLL
             get { return _id; }
         }
 
+        //预约单号
+        public long signID { get; set; }
+
         //同步版本号 最后一次同步时间戳
         private string _syncVersion;
         public string syncVersion

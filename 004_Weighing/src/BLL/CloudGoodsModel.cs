@@ -104,6 +104,8 @@ namespace Weighing.BLL
             set { _isNeedUnload = value; }
         }
 
+        public int security { get; set; }
+
         private string _varietyTypeName;
         /// <summary>
         /// 品类类别名称

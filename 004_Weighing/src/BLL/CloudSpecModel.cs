@@ -37,6 +37,8 @@ namespace Weighing.BLL
             set { _specification = value; }
         }
 
+        public int securityCheck { get; set; }
+
         private int _isDelete;
 
         /// <summary>

@@ -22,5 +22,14 @@ namespace Weighing.BLL
         public int type { get => _type; set => _type = value; }
         public int amount { get => _amount; set => _amount = value; }
         public IEnumerable<string> carNumberList { get => _carNumberList; set => _carNumberList = value; }
+        public string WeighCode { get; set; }
+        public System.DateTime AddTime { get; set; }
+        public int DelFlag { get; set; }
+        public string OrderNumber { get; set; }
+        public System.DateTime StartTime { get; set; }
+        public System.DateTime EndTime { get; set; }
+        public int OnlineStatus { get; set; }
+        public int OrderStatus { get; set; }
+        public List<OrderSummaryInfoDto> ordersuminfo { get; set; }
     }
 }

@@ -1,0 +1,403 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Newtonsoft.Json;
+using NLog;
+using Weighing.BLL;
+using Weighing.Comm;
+using Weighing.Entity;
+
+namespace Weighing
+{
+    /// <summary>
+    /// The missing part of DownloadData: the loggers, BLL handles, busy flags, counters and
+    /// endpoint paths that DownloadData.3–.11 use under their obfuscated names, and the members
+    /// those files call under a second name. The names are declared as they are; none is decoded.
+    /// Endpoint paths are plain paths named after the job of the method that uses them (the
+    /// original strings sit in the encrypted string table); "{0}{1}" joins get a leading '/',
+    /// "{0}/{1}" joins none. The platform base address is SysOptions.DordadorURL.
+    /// </summary>
+    public partial class DownloadData
+    {
+        #region loggers and handles
+        /// <summary>成功信息</summary>
+        private readonly Logger ddg = LogManager.GetLogger("Download");
+        /// <summary>失败信息</summary>
+        private Logger ddh = LogManager.GetLogger("Error");
+
+        /// <summary>发货方（PresetInfo1）</summary>
+        private readonly PresetInfoBLL dad = new PresetInfoBLL(PresetType.发货方);
+        /// <summary>收货方/客户（PresetInfo2）</summary>
+        private readonly PresetInfoBLL dae = new PresetInfoBLL(PresetType.Consignee);
+        /// <summary>物料（PresetInfo3）</summary>
+        private readonly PresetInfoBLL daf = new PresetInfoBLL(PresetType.Goods);
+        /// <summary>规格（PresetInfo4）</summary>
+        private readonly PresetInfoBLL ddn = new PresetInfoBLL(PresetType.Specification);
+        /// <summary>车辆识别上传（PresetInfo10，Field20 = 上传标记）</summary>
+        private readonly PresetInfo<PresetInfo10Entity> dds = new PresetInfo<PresetInfo10Entity>();
+
+        /// <summary>单例与锁</summary>
+        private static DownloadData ddi;
+        private static readonly object ddj = new object();
+        #endregion
+
+        #region settings read at start
+        /// <summary>平台地址</summary>
+        private string dah = string.Empty;
+        /// <summary>站点编号</summary>
+        private string dak = string.Empty;
+        /// <summary>授权码（编码后）</summary>
+        private string ddm;
+        /// <summary>服务地址</summary>
+        private string daw;
+        /// <summary>下一次预置同步时间</summary>
+        private string dcd;
+        /// <summary>平台下发的上一次车辆状态</summary>
+        private string dag;
+        #endregion
+
+        #region schedule: switches, timer, busy flags, stall counters
+        /// <summary>每种下载是否开启</summary>
+        private readonly Dictionary<DownloadType, bool> dce = Enum.GetValues(typeof(DownloadType)).Cast<DownloadType>().ToDictionary(t => t, t => false);
+        /// <summary>调度定时器（每秒一拍）</summary>
+        private System.Timers.Timer dcf;
+        /// <summary>拍数</summary>
+        private int ddk;
+        private bool dcg, dch, dci, dcj, dck, dcl, dcm, dcn, dco, dcp, dcq, dcr, dcs, dct, dcu, dcv;
+        private int dcw, dcx, dcy, dcz, dda, ddb, ddc, ddd, dde, ddf;
+        private bool ddo, ddp, ddq, ddt;
+        /// <summary>每个流水号最近一次预警上传时间</summary>
+        private readonly Dictionary<string, DateTime> ddr = new Dictionary<string, DateTime>();
+        /// <summary>两个下载步骤之间的等待（毫秒）</summary>
+        private int httpRetryTimeCheck = 1000;
+        #endregion
+
+        #region endpoint paths
+        private string dam = "api/ipc/checkAuthorizeKey";
+        private string dan = "api/ipc/uploadPortData";
+        private string dao = "api/ipc/downloadQrCode";
+        private string dap = "api/ipc/updateAuthorizeKey";
+        private string daq = "api/ipc/downloadOrder";
+        private string dar = "api/ipc/downloadWeighOrder";
+        private string das = "api/ipc/orderDownSign";
+        private string dat = "api/ipc/weighOrderDownSign";
+        private string dau = "api/ipc/useOrder";
+        private string dav = "/api/ipc/carPlanSign";
+        private string dax = "api/ipc/carPlanDownSign";
+        private string day = "api/ipc/uploadCarPlanState";
+        private string daz = "api/ipc/downloadPrintInfo";
+        private string dba = "/api/ipc/uploadAmountChange";
+        private string dbb = "api/ipc/presetInfoUsed";
+        private string dbc = "/api/ipc/uploadGrossPicture";
+        private string dbd = "/api/ipc/downloadWeightInfo";
+        private string dbe = "/api/ipc/weightInfoDownSign";
+        private string dbf = "api/ipc/uploadAlarm";
+        private string dbg = "/api/ipc/downloadConsigner";
+        private string dbh = "/api/ipc/uploadCarPlan";
+        private string dbi = "api/ipc/downloadConsignee";
+        private string dbj = "api/ipc/consigneeDownSign";
+        private string dbk = "api/ipc/downloadConsigneeTransRecord";
+        private string dbl = "/api/ipc/uploadWayBill";
+        private string dbm = "api/ipc/uploadDeductionRecord";
+        private string dbn = "api/ipc/downloadPlateResult";
+        private string dbo = "api/ipc/plateResultDownSign";
+        private string dbp = "api/ipc/downloadSpec";
+        private string dbq = "api/ipc/specDownSign";
+        private string dbr = "/api/ipc/downloadFreightDeduction";
+        private string dbs = "/api/ipc/uploadRecharge";
+        private string dbt = "api/ipc/downloadOrderCarNum";
+        private string dbu = "api/ipc/getIsOverload";
+        private string dbv = "api/ipc/downloadConsigneePrice";
+        private string dbw = "api/ipc/downloadConsigneePriceV2";
+        private string dbx = "/api/ipc/uploadCarProvide";
+        private string dcc = "api/ipc/consigneePriceDownSign";
+        private string ddl = "/api/ipc/downloadCarPicture";
+        private string ddu = "/api/ipc/activation";
+        private string consignerSignUrl = "/api/ipc/consignerDownSign";
+        private const string ConsigneeTransRecordUrl = "api/ipc/downloadConsigneeRecharge";
+        private const string ConsigneeTransRecordSignUrl = "api/ipc/consigneeRechargeDownSign";
+        private const string DriverUrl = "api/ipc/downloadDriver";
+        #endregion
+
+        #region tokens
+        /// <summary>当前令牌（V1）</summary>
+        private string Token
+        {
+            get => TokenV1.Code ?? string.Empty;
+            set => TokenV1.Code = value;
+        }
+
+        private string GetCurrentToken() => Token;
+
+        /// <summary>JSON 请求助手使用的令牌</summary>
+        internal string CurrentAuthToken => Token;
+
+        private string CurrentToken() => Token;
+
+        private string CurrentTokenV2()
+        {
+            CheckTokenV2();
+            return TokenV2.Code ?? string.Empty;
+        }
+
+        private string ddv() => GetTokenV1Code() ?? string.Empty;
+
+        /// <summary>保存令牌（传空即清除）</summary>
+        private void ddv(string value) => SetTokenV1Code(value);
+
+        /// <summary>表单提交的内容类型（作为令牌头一并发出）</summary>
+        private string WebFormContentType() => "application/x-www-form-urlencoded";
+
+        private string Post(string url, string token, Dictionary<string, object> dic, bool withJson) => Post(url, token, dic, withJson, false);
+        #endregion
+
+        #region start
+        /// <summary>
+        /// Reads the platform settings, switches on the downloads the options ask for and starts
+        /// the one-second schedule (SignedDate through Timer_Tick).
+        /// </summary>
+        private void StartSchedule()
+        {
+            dah = Options.DordadorURL ?? string.Empty;
+            dak = Options.DordadorStationId ?? string.Empty;
+            SetServiceUrl(Options.DordadorURL);
+            dce[DownloadType.Heartbeat] = Options.IsCloudHeartEnabled;
+            dce[DownloadType.QrCode] = Options.DownloadQRCode;
+            dce[DownloadType.Order] = Options.DownLoadOrder;
+            dce[DownloadType.CarPlan] = Options.DownloadCarPlan;
+            dce[DownloadType.Consigner] = Options.DownloadConsigner;
+            dce[DownloadType.Consignee] = Options.DownloadConsignee;
+            dce[DownloadType.ConsigneeDeduction] = Options.DownloadConsigneeDeduction;
+            dce[DownloadType.CustomerGoodsPrice] = Options.DownloadCustomerGoodsPrice;
+            dce[DownloadType.ConsignerPrice] = Options.DownloadConsignerPrice;
+            dce[DownloadType.CarNumbers] = Options.DownloadCarNumbers;
+            dce[DownloadType.RechargeRecord] = Options.DownloadRechargeRecord;
+            dce[DownloadType.Goods] = Options.DownloadGoods;
+            dce[DownloadType.DriverFace] = Options.DownloadDriverInfo;
+            if (dcf == null)
+            {
+                dcf = new System.Timers.Timer(1000) { AutoReset = true };
+                dcf.Elapsed += (s, e) => Timer_Tick(s, e);
+            }
+            ddk = 0;
+            RunTimer();
+        }
+        #endregion
+
+        #region members called under a second name
+        private void UploadData() => SignedDate();
+        private void AutoDownload() => RunTimer();
+        private void Searchdata() => HasCarToDoor();
+        private void DownLoadOrder(bool isV2) => RefreshOrder(isV2);
+        private void RefreshOrderTask() => Refresh4();
+        private void UpdateOrderStatus(string jsonstr, bool flag) => UpdateOrderInfo(jsonstr, flag);
+        /// <summary>磅单列表回执：与 Refresh4 相同，用 CurrentToken 与站点编号</summary>
+        private void UpdateOrderInfo(string jsonstr) => UpdateOrderInfo(jsonstr, true);
+        private void DownLoadCarPlan() => CarPlanDownload();
+        private void DownLoadConsigner() => ConsignerDownload();
+        private void ConsignerDownLoad() => ConsignerDownload();
+        private void DownLoadConsignee() => DownloadPresetInfoData();
+        private void ConsigneeDownLoad() => DownloadPresetInfoData();
+        private void DownLoadConsigneeDeduction() => ConsigneeCheck();
+        private void DownLoadPlateResult() => RefreshPreset();
+        private void BaseInfoTask() => RefreshPreset();
+        private void DownLoadOrderSummary() => UpdateScreenOrder();
+        private void DownLoadCustomerGoodsPrice() => DownloadCustGoodsPricesData();
+        private void DownLoadConsignerPrice() => DownloadConsignerPriceData();
+        private void DownLoadCarNumbers() => DownloadCarNumberData();
+        private void DownLoadRechargeRecord() => DownloadCustomerRecharge();
+        private void DownLoadGoods() => DownloadVarietyInfo();
+        private void DownLoadSpec() => DownloadSpecification();
+        private void DownloadVideoQrCode() => DownloadQrCodeInfo();
+        private void GetDriverFace() => dhe();
+        private void DownloadWeighing() => DownloadWeightInfo();
+        private void UploadDeductionRecords() => DownRecord();
+        /// <summary>发货方价格：带 dco 判断的启动</summary>
+        private void dfy() => dgz();
+        private void dgw() => DownloadCarNumber();
+        private void dhp() => UpdateServerCheckStatus();
+        /// <summary>发货方价格下载线程</summary>
+        private void dfh() => dgy();
+        /// <summary>收货方价格下载线程</summary>
+        private void dfg() => dha();
+        private void ddw(DownSignList signList) => SetPresetInfoUpdate(signList);
+        private void ddw(OrderSummaryDto dto) => up_order_summary(dto);
+        private bool ddv(AlarmTypeEnum type, string wiNo, List<AlarmFileModel> files) => UploadAlarmData(type, wiNo, files);
+        private void ddv(AlarmTypeEnum type, string wiNo) => UploadAlarmData1(type, wiNo);
+        private void ddv(string url, string fileName, string planId) => DownloadPlanPicture(url, fileName, planId);
+        private void ddv(ConsigneeTransRecordDownLoad data) => ConsigneeTransRecordDownLoad(data);
+        private void ddz(string content) => SendBackWeightInfo(content);
+        private void client_recharge(RechangeInfoHisEntity entity) => UploadRecharge(entity);
+        private List<AlarmFileModel> GetFirstWeightAlarmFiles(string serialNumber) => GetAlarmFiles(serialNumber);
+        private OrderSummaryDto GetOrderSummaryDto(string variety, int type, IEnumerable<WeightSummaryData> summary) => GetOrderSummary(variety, type, summary);
+        private void PushOrderSummary(OrderSummaryDto dto) => up_order_summary(dto);
+        private void SendMessageSignNew(string param) => dej(param);
+        private void ConsigneeGoodsDataListUpdateContent(List<CloudGoodsModel> list) => UploadGoods(list);
+        private void ConsigneeSpecDataListUpdateContent(List<CloudSpecModel> list) => UploadSpecs(list);
+
+        /// <summary>计划单保存后回执（按计划编号回传已下载）</summary>
+        public void CarPlanCallback(string planId) => DownCarPlan(planId);
+
+        /// <summary>计划单使用/作废后回传状态</summary>
+        public void CarPlanCallback(string planId, bool isUse) => UploadCarPlanState(planId, 0, isUse);
+        #endregion
+
+        #region small bodies the callers imply
+        /// <summary>报警视频和截图上传线程：逐条上传未上传的预警记录</summary>
+        private void dey()
+        {
+            while (true)
+            {
+                try
+                {
+                    foreach (var c in WaringBll.Instance.GetUploadList())
+                    {
+                        SendMessage(c);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    ddh.Trace("报警上传异常: " + ex.Message);
+                }
+                Thread.Sleep(TimeSpan.FromSeconds(5));
+            }
+        }
+
+        /// <summary>品种订单监听：每分钟推送一次品种汇总</summary>
+        private void ListenVarietyOrder()
+        {
+            while (true)
+            {
+                UpdateScreenOrder();
+                Thread.Sleep(TimeSpan.FromMinutes(1));
+            }
+        }
+
+        /// <summary>下载一个客户（"0" = 全部）的充值记录并入账</summary>
+        private void DownloadCustomerRecharge(string consigneeId)
+        {
+            try
+            {
+                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), ConsigneeTransRecordUrl);
+                var dic = new Dictionary<string, object>
+                {
+                    ["authorizeKey"] = AuthorizeKey,
+                    ["stationId"] = dak,
+                    ["consigneeId"] = consigneeId
+                };
+                string result = Post(url, Token, dic, false, false);
+                LogHelper.Download("下载客户充值记录 " + consigneeId + " 返回=" + result);
+                if (result.IsEmpty()) return;
+                var data = JsonConvert.DeserializeObject<ConsigneeTransRecordDownLoad>(result);
+                if (data?.code == 0 && data.data != null && data.data.Count > 0)
+                {
+                    ConsigneeTransRecordDownLoad(data);
+                }
+                else if (data?.code != 0)
+                {
+                    GetToken();
+                    ddh.Trace("下载客户充值记录失败:" + data?.msg);
+                }
+            }
+            catch (Exception ex)
+            {
+                GetToken();
+                ddh.Trace("下载客户充值记录失败:" + ex.Message);
+            }
+        }
+
+        /// <summary>充值记录入账后回执</summary>
+        private void ConsigneeUpdateContent(List<ConsigneeTransRecordModel> list)
+        {
+            try
+            {
+                var sign = new DownSignList { authorizeKey = AuthorizeKey, stationId = dak };
+                foreach (var item in list)
+                {
+                    sign.downSign.Add(new DownSignModel { id = item.id.ToInt32(), isDownload = 1 });
+                }
+                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), ConsigneeTransRecordSignUrl);
+                string result = Post(url, Token, JsonConvert.SerializeObject(sign), true);
+                LogHelper.Download("客户充值回执返回=" + result);
+            }
+            catch (Exception ex)
+            {
+                ddh.Trace("客户充值回执失败:" + ex.Message);
+            }
+        }
+
+        /// <summary>下载司机信息（含人脸照片地址）并记入预置司机表</summary>
+        private void DriverDownLoad()
+        {
+            dcv = true;
+            try
+            {
+                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), DriverUrl);
+                var dic = new Dictionary<string, object> { ["authorizeKey"] = AuthorizeKey, ["stationId"] = dak };
+                string result = Post(url, Token, dic, false, false);
+                if (result.IsEmpty()) return;
+                var down = JsonConvert.DeserializeObject<Weighing.DriverDownLoad>(result);
+                if (down?.code != 0)
+                {
+                    GetToken();
+                    ddh.Trace("下载司机信息失败:" + down?.msg);
+                    return;
+                }
+                var bll = new PresetInfoBLL(PresetType.通知司机);
+                foreach (var d in down.data ?? new List<DriverInfo>())
+                {
+                    var entity = bll.GetModel("Field9", d.id.ToString()) ?? new PresetInfoEntity();
+                    entity.Field1 = d.name;
+                    entity.Field2 = d.phone;
+                    entity.Field3 = d.idnumber;
+                    entity.Field4 = d.faceImg;
+                    entity.Field5 = d.driverSignImg;
+                    entity.Field9 = d.id.ToString();
+                    entity.Field10 = d.updateTime;
+                    bll.Save(entity, "Field9", entity.Field9, true);
+                }
+                ddg.Trace($"下载司机信息{down.data?.Count ?? 0}条");
+            }
+            catch (Exception ex)
+            {
+                GetToken();
+                ddh.Trace("下载司机信息失败:" + ex.Message);
+            }
+            finally
+            {
+                dcv = false;
+            }
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// 计划单状态回传（car_planBLL 调用 UploadData.Instance.CarPlanCallback），由 DownloadData 完成。
+    /// </summary>
+    public static class UploadData
+    {
+        public static DownloadData Instance => DownloadData.Instance;
+    }
+}
+
+namespace Weighing
+{
+    public partial class DownloadData
+    {
+        /// <summary>订单汇总上传后标记其磅单（is_upload_cloud；state 2 = 平台已接收）</summary>
+        private void UpdateUploadsummaryState(IEnumerable<WeightSummaryData> items, int state)
+        {
+            foreach (var sn in items.Select(i => i.SerialNumber).Where(s => !string.IsNullOrEmpty(s)).Distinct())
+            {
+                weight_informationBLL.Instance.Execute("update weight_information set is_upload_cloud=@0 where serial_number=@1", state == 2, sn);
+            }
+        }
+    }
+
+    internal static class DownloadDataExt
+    {
+        /// <summary>日期值（DateTime 原样，其余按文本转换）</summary>
+        public static DateTime ToDate(this object value) => value is DateTime d ? d : value.ToDateTime();
+    }
+}
