@@ -170,7 +170,7 @@ namespace Weighing.Pribera
                     sDateTime = strDateTime,
                     sSiteCode = UpLoadRalvolinData._checkId,
                     sPlateName = strPlate,
-                    nPlateColor = Weighing.Comm.EnumHelper.GetEnumModelValue<HDWPlateColor>(strColor),
+                    nPlateColor = EnumHelper.GetEnumModelValue<HDWPlateColor>(strColor),
 
                     sHeadImage = strHeadPath,
                     sTailImage = strTailPath,

@@ -18,7 +18,7 @@ using System.Runtime.Caching;
 namespace Weighing.Pribera
 {
     [Aop]
-    public class UpLoadRalvolinData:PostBase
+    public partial class UpLoadRalvolinData:PostBase
     {
 
         #region 参数
@@ -71,7 +71,7 @@ namespace Weighing.Pribera
 
         public UpLoadRalvolinData()
         {
-
+            Init();
         }
 
         /// <summary>
