@@ -13,7 +13,7 @@ namespace Weighing.Pribera
     using Weighing.Comm;
 
     [AopAttribute]
-    public class UpLoadRalvolinData_JY :PostBase
+    public partial class UpLoadRalvolinData_JY :PostBase
     {
         private string Province;
         private string Systemid;
