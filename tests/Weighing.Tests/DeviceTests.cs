@@ -175,5 +175,54 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        /// <summary>An IMain that records the calls made on it (the main window is not needed here).</summary>
+        private sealed class MainRecorder : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            public readonly List<string> Calls = new List<string>();
+            public MainRecorder() : base(typeof(IMain)) { }
+            public IMain Main => (IMain)GetTransparentProxy();
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                Calls.Add(call.MethodName + "(" + string.Join(",", call.InArgs) + ")");
+                var ret = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(ret == typeof(void) ? null : (ret.IsValueType ? Activator.CreateInstance(ret) : null), null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void PlcGoodsCodeSelectsTheGoodsAndAnnouncesThem()
+        {
+            TestDatabases.Use();
+            new PresetInfoBLL(PresetType.AllGoods).Save(new PresetInfoEntity { ID = 501, Field2 = "碎石", Field10 = "1" }, "ID", 501);
+            T_PLC_ProductBLL.Instance.Save(new T_PLC_ProductEntity { ID = 501, Code = "P501", GoodsId = "501", GoodsName = "石料" }, 501);
+            var main = new MainRecorder();
+            var goods = new GoodsSelectBLL(main.Main);
+            goods.BeginSelect();
+
+            goods.PLCSelect("P999");
+            Assert.Contains("LedDisplay(未找到对应名称,,,,0)", main.Calls);
+            Assert.False(goods.GoodsSelected);
+            Assert.Equal(ActionStatus.Ready, goods.SelectStatus);
+
+            goods.PLCSelect("P501");
+            Assert.True(goods.GoodsSelected);
+            Assert.Equal("碎石", goods.SelectedGoods.GoodsName); // the preset's name replaces the PLC table's
+            Assert.Contains("LedDisplay(选择物料,碎石,请装车,,0)", main.Calls);
+        }
+
+        [Fact]
+        public void PicturesOfATicketAreFoundInItsDateFolders()
+        {
+            var root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pics" + Guid.NewGuid().ToString("N"));
+            var day = System.IO.Path.Combine(root, "2024", "202401", "20240105");
+            System.IO.Directory.CreateDirectory(day);
+            foreach (var f in new[] { "202401050012_1.jpg", "202401050012_2.png", "202401050013_1.jpg", "202401050012.mp4" })
+                System.IO.File.WriteAllText(System.IO.Path.Combine(day, f), "x");
+
+            var pictures = PictureManager.GetPicturesBySerialNumber("202401050012", root).Select(System.IO.Path.GetFileName).OrderBy(n => n);
+            Assert.Equal(new[] { "202401050012_1.jpg", "202401050012_2.png" }, pictures);
+        }
     }
 }
