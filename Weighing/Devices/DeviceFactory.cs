@@ -40,6 +40,12 @@ namespace Weighing.Devices
             return ok;
         }
 
+        /// <summary>所有交通灯方式的屏同时红或绿。</summary>
+        public void SetTrafficLight(bool isRed)
+        {
+            foreach (var led in Leds) led.SetTrafficLight(isRed);
+        }
+
         /// <summary>
         /// IMain.TurnGreenLight：交通灯方式的屏按顺序为 1 号、2 号灯。
         /// </summary>
