@@ -174,6 +174,9 @@ namespace Weighing.Tests
                     Assert.Equal(6, axle.LastAxleNum);
                 }
             }
+            // the rows point at stand-ins that are gone now; other tests share this database
+            Device_LedBLL.Instance.Delete(r => r.F_Id == 901);
+            NetPortBLL.Instance.Delete(r => r.id == 37);
         }
 
         /// <summary>An IMain that records the calls made on it (the main window is not needed here).</summary>
