@@ -283,7 +283,7 @@ namespace Customize.draverio
 
             List<PrintList> printLists = new List<PrintList>();
 
-            BillEntry billEntry = null;
+            ERPModel.BillEntry billEntry = null;
             foreach (var item in billList.rows)
             {
 
