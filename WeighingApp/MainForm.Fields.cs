@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Windows.Forms;
 using Weighing.BLL;
 using Weighing.Entity;
@@ -135,37 +134,10 @@ namespace Weighing
 
         public void SetFieldText(IEnumerable<KeyValuePair<string, object>> dic)
         {
-            SetFieldText(dic, false);
-        }
-
-        /// <summary>Sets several fields; with onlyEmpty only those still empty.</summary>
-        public void SetFieldText(IEnumerable<KeyValuePair<string, object>> dic, bool onlyEmpty)
-        {
-            if (dic == null)
+            foreach (var kv in dic ?? Enumerable.Empty<KeyValuePair<string, object>>())
             {
-                return;
+                SetFieldText(kv.Key, kv.Value);
             }
-            foreach (var kv in dic)
-            {
-                if (!onlyEmpty || string.IsNullOrEmpty(GetFieldText(kv.Key)))
-                {
-                    SetFieldText(kv.Key, kv.Value);
-                }
-            }
-        }
-
-        public string GetFieldText(Expression<Func<weight_informationEntity, object>> field) => GetFieldText(FieldName(field));
-
-        public void SetFieldText(Expression<Func<weight_informationEntity, object>> field, object value) => SetFieldText(FieldName(field), value);
-
-        public ComboBox GetFieldControl(Expression<Func<weight_informationEntity, object>> field) => GetFieldControl(FieldName(field));
-
-        public bool FieldExists(Expression<Func<weight_informationEntity, object>> field) => FieldExists(FieldName(field));
-
-        static string FieldName(Expression<Func<weight_informationEntity, object>> field)
-        {
-            var body = field.Body is UnaryExpression u ? u.Operand : field.Body;
-            return (body as MemberExpression)?.Member.Name;
         }
 
         /// <summary>Puts a corrected plate into the plate field and the plug-in's car info.</summary>

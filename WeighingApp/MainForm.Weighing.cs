@@ -112,15 +112,41 @@ namespace Weighing
 
         #endregion
 
+        /// <summary>The reading ManualWeighing took for the next ManualSaving.</summary>
+        float? takenWeight;
+
         /// <summary>Weighs the truck in the plate field with the stable weight.</summary>
         public bool Wighing() => Weigh(false);
 
-        /// <summary>Saves with the weight shown, stable or not (the operator's save button).</summary>
+        /// <summary>Takes the current reading as the weight the next ManualSaving saves.</summary>
+        public void ManualWeighing()
+        {
+            takenWeight = GetCurrentWeight(0);
+            ShowMsg(string.Format(MultiLanguage.Instance.Trans("取重 {0}{1}"), takenWeight, BridgeUnit));
+        }
+
+        /// <summary>Saves with the weight taken (ManualWeighing) or shown, stable or not (the operator's save button).</summary>
         public void ManualSaving()
         {
             SaveClickCounter++;
             Weigh(true);
+            takenWeight = null;
         }
+
+        /// <summary>Shows the weighing records the SQL condition (given by the plug-in) selects.</summary>
+        public void ShowWeighList(string title, string where)
+        {
+            Ui(() =>
+            {
+                var table = weight_informationBLL.Instance.Dapper.GetDataTable("select * from weight_information where " + where);
+                using (var f = new TableViewForm(title, table))
+                {
+                    f.ShowDialog(this);
+                }
+            });
+        }
+
+        public object GetDevice(string name) => name == nameof(RFIDReader) ? CardWriter : null;
 
         /// <summary>The weighing step; true when a record was saved.</summary>
         bool Weigh(bool manual)
@@ -146,7 +172,7 @@ namespace Weighing
                 ShowMsg(MultiLanguage.Instance.Trans("请输入车号"));
                 return false;
             }
-            float? reading = (manual || !opt.StableToSave) ? GetCurrentWeight(0) : GetStableWeight(0);
+            float? reading = manual ? (takenWeight ?? GetCurrentWeight(0)) : opt.StableToSave ? GetStableWeight(0) : GetCurrentWeight(0);
             if (reading == null)
             {
                 ShowMsg(MultiLanguage.Instance.Trans("重量不稳定"));

@@ -15,7 +15,7 @@ namespace Weighing
     /// The main window: weight display, the field table, the weighing buttons and the day's records.
     /// Plug-ins and WeightApiBLL find it as the open Form that is IMain.
     /// </summary>
-    public partial class MainForm : Form, IMain
+    public partial class MainForm : Form, IMain, IMainMore
     {
         readonly Customizer customizer;
         readonly Label lblWeight = new Label { Name = "lblWeight", Text = "0", Font = new Font(FontFamily.GenericMonospace, 40, FontStyle.Bold), ForeColor = Color.Lime, BackColor = Color.Black, TextAlign = ContentAlignment.MiddleRight, Dock = DockStyle.Fill };
