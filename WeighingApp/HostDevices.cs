@@ -53,7 +53,7 @@ namespace Weighing
                 LogHelper.Trace("Light: no traffic light configured");
                 return;
             }
-            set.SetTrafficLight(!(light1 || light2));
+            set.TurnGreenLight(light1, light2);
         }
 
         public void ReadCard(bool isIdCard)
