@@ -124,11 +124,11 @@ namespace Weighing
 
         public string BridgeUnit => unit;
 
-        public float? GetCurrentWeight(int index = 0) => index >= 0 && index < bridges.Length ? bridges[index].CurrentWeight : (float?)null;
+        public float? GetCurrentWeight(int index) => index >= 0 && index < bridges.Length ? bridges[index].CurrentWeight : (float?)null;
 
-        public float? GetStableWeight(int index = 0) => index >= 0 && index < bridges.Length ? bridges[index].StableWeight : null;
+        public float? GetStableWeight(int index) => index >= 0 && index < bridges.Length ? bridges[index].StableWeight : null;
 
-        public StableWeightInfo GetStableWeightInfo(int index = 0) => index >= 0 && index < bridges.Length ? bridges[index].Info : new StableWeightInfo();
+        public StableWeightInfo GetStableWeightInfo(int index) => index >= 0 && index < bridges.Length ? bridges[index].Info : new StableWeightInfo();
 
         #region LED, voice
 

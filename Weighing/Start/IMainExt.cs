@@ -24,7 +24,8 @@ namespace Weighing
 
     /// <summary>
     /// The call forms plug-ins use on the main window that IMain/IDataForm lack: fields named by a lambda over
-    /// the weighing record, setting several fields while leaving out empty values, and the IMainMore members.
+    /// the weighing record, setting several fields while leaving out empty values, the weights without an index
+    /// (weighbridge 0), and the IMainMore members.
     /// </summary>
     public static class IMainExt
     {
@@ -47,6 +48,12 @@ namespace Weighing
         {
             form.SetFieldText(ignoreEmpty ? dic?.Where(kv => !string.IsNullOrEmpty(kv.Value?.ToString())).ToList() : dic);
         }
+
+        /// <summary>The first weighbridge's stable weight (index 0).</summary>
+        public static float? GetStableWeight(this IMain main) => main.GetStableWeight(0);
+
+        /// <summary>The first weighbridge's current weight (index 0).</summary>
+        public static float? GetCurrentWeight(this IMain main) => main.GetCurrentWeight(0);
 
         public static void ManualWeighing(this IMain main) => (main as IMainMore)?.ManualWeighing();
 
