@@ -164,6 +164,8 @@ namespace Weighing.Tests
         [Fact]
         public void EmbeddedBrokerAcceptsOnlyItsAccountAndRelaysMessages()
         {
+            // The embedded broker's port is fixed; a broker already running here (a mosquitto service) takes it.
+            if (Weighing.Comm.NetHelper.Instance.PortIsUse(1883, Weighing.Comm.PortTypeEnum.TCP)) return;
             var server = new MqttHelper { UserName = "station", Password = "secret" };
             server.StartServer();
             try
