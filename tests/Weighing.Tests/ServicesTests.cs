@@ -165,7 +165,16 @@ namespace Weighing.Tests
         public void EmbeddedBrokerAcceptsOnlyItsAccountAndRelaysMessages()
         {
             // The embedded broker's port is fixed; a broker already running here (a mosquitto service) takes it.
-            if (Weighing.Comm.NetHelper.Instance.PortIsUse(1883, Weighing.Comm.PortTypeEnum.TCP)) return;
+            try
+            {
+                var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, 1883);
+                probe.Start();
+                probe.Stop();
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return;
+            }
             var server = new MqttHelper { UserName = "station", Password = "secret" };
             server.StartServer();
             try
