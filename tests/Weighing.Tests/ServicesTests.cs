@@ -80,6 +80,8 @@ namespace Weighing.Tests
             private readonly string dir;
             public int Port { get; }
 
+            public static bool Available => System.IO.File.Exists("/usr/sbin/mosquitto");
+
             public Mosquitto()
             {
                 var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
@@ -114,6 +116,7 @@ namespace Weighing.Tests
         public void MqttBuilderSubscribesEnabledDeviceTopicsAndScreenThroughMosquitto()
         {
             TestDatabases.Use();
+            if (!Mosquitto.Available) return;
             using (var broker = new Mosquitto())
             {
                 var opt = SysOptions.Instance;
@@ -329,6 +332,35 @@ namespace Weighing.Tests
             finally
             {
                 paper.PaperAlarm -= onAlarm;
+            }
+        }
+    
+        [Fact]
+        public void OverloadLimitRecordsGoToTheSecondDatabase()
+        {
+            TestDatabases.Use();
+            if (!MariaDbServer.Available) return;
+            using (var server = new MariaDbServer())
+            {
+                // The overload-control database belongs to another system: it exists before the program connects.
+                using (var c = new MySqlConnector.MySqlConnection($"Server=127.0.0.1;Port={server.Port};User ID=root;Password="))
+                {
+                    c.Open();
+                    var cmd = c.CreateCommand();
+                    cmd.CommandText = "CREATE DATABASE overload_test; CREATE TABLE overload_test.TWeightInfo (ID INT AUTO_INCREMENT PRIMARY KEY, FSerialNumber VARCHAR(64))";
+                    cmd.ExecuteNonQuery();
+                }
+                var opt = SysOptions.Instance;
+                opt.OverloadLimitDbType = "MySQL";
+                opt.OverloadLimitDbIp = "127.0.0.1";
+                opt.OverloadLimitDbPort = server.Port;
+                opt.OverloadLimitDbName = "overload_test";
+                opt.OverloadLimitDbUserId = "root";
+                opt.OverloadLimitDbPwd = "";
+                var sn = DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                var bll = new Weighing.BLL.ThirdParty.TWeightInfoBLL();
+                Assert.True(bll.Save(new Weighing.Entity.ThirdParty.TWeightInfoEntity { FSerialNumber = sn }) > 0);
+                Assert.NotNull(bll.Get(x => x.FSerialNumber == sn));
             }
         }
     }
