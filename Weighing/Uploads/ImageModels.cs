@@ -21,3 +21,14 @@ namespace Weighing.Model
 {
     // UpLoadCityIoTData imports this namespace; its models sit in Weighing.
 }
+
+namespace Weighing.Pribera
+{
+    /// <summary>海康平台图片（编号、文件名、内容）</summary>
+    public class HVImage
+    {
+        public string uuid { get; set; }
+        public string imageName { get; set; }
+        public byte[] imageBytes { get; set; }
+    }
+}

@@ -16,8 +16,8 @@ namespace Weighing.Pribera
     /// <summary>
     /// 海康威视数据上传（陕西）
     /// </summary>
-    [MrAdvice.Attributes.Aop]
-    public class UpLoadHikVisionzcData : PostBase
+    [Aop]
+    public partial class UpLoadHikVisionzcData : PostBase
     {
         protected NLog.Logger logTrace = NLog.LogManager.GetCurrentClassLogger(); //每次获取的对象不同  
         protected NLog.Logger logError = NLog.LogManager.GetLogger("logerror");
