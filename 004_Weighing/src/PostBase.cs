@@ -13,6 +13,8 @@ namespace Weighing
     public class PostBase : BaseResult
     {
         protected readonly SysOptions Options = SysOptions.Instance;
+        /// <summary>原始请求头（子类设定）</summary>
+        protected string PostH { get; set; }
         public PostBase()
         {
         }
