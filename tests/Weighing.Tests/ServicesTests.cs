@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Quartz;
@@ -73,6 +74,25 @@ namespace Weighing.Tests
             Assert.Equal("50|hello:x", result);
         }
     
+        /// <summary>Puts back every option a test changes (and saves them when the test saved).</summary>
+        internal sealed class KeptOptions : IDisposable
+        {
+            private readonly System.Reflection.PropertyInfo[] props = typeof(SysOptions).GetProperties()
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0).ToArray();
+            private readonly object[] values;
+
+            public KeptOptions()
+            {
+                values = props.Select(p => p.GetValue(SysOptions.Instance)).ToArray();
+            }
+
+            public void Dispose()
+            {
+                for (int i = 0; i < props.Length; i++) props[i].SetValue(SysOptions.Instance, values[i]);
+                SysOptions.Instance.Save();
+            }
+        }
+
         /// <summary>Debian's mosquitto on a free loopback port, for the time of a test.</summary>
         internal sealed class Mosquitto : IDisposable
         {
@@ -117,6 +137,7 @@ namespace Weighing.Tests
         {
             TestDatabases.Use();
             if (!Mosquitto.Available) return;
+            using (new KeptOptions())
             using (var broker = new Mosquitto())
             {
                 var opt = SysOptions.Instance;
@@ -241,6 +262,7 @@ namespace Weighing.Tests
         [Fact]
         public void ApiHostRoutesByWebApiAndTextApiNamesAndChecksTheAuthHeader()
         {
+            TestDatabases.Use();
             var ini = new IniFile(GlobalVar.IniPath);
             var oldPort = ini.Read("Config", "WebApiPort");
             var port = FreePort();
@@ -262,6 +284,14 @@ namespace Weighing.Tests
                     var get = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url + "?a=1");
                     get.Headers.Add("Auth", LicenseManage.MD5("YOUR_API_TOKEN_SECRET"));
                     Assert.Contains("GET不被允许", http.SendAsync(get).Result.Content.ReadAsStringAsync().Result);
+
+                    // The [WebApi] classes of Weighing.dll answer from the database.
+                    var sn = "API" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                    Weighing.BLL.weight_informationBLL.Instance.Save(new Weighing.Entity.weight_informationEntity { serial_number = sn, car_number = "粤A12345", gross_weight = 45000m, data_status = "complete" });
+                    var model = http.PostAsync($"http://127.0.0.1:{port}/weight_information/GetModel", new System.Net.Http.StringContent(sn)).Result.Content.ReadAsStringAsync().Result;
+                    Assert.Contains("粤A12345", model);
+                    var weigh = http.PostAsync($"http://127.0.0.1:{port}/api/weigh/weight", new System.Net.Http.StringContent("{\"weighNo\":\"NO-SUCH-SCALE\"}")).Result.Content.ReadAsStringAsync().Result;
+                    Assert.Contains("地磅编号对应配置不存在", weigh);
                 }
             }
             finally
@@ -275,6 +305,7 @@ namespace Weighing.Tests
         public void CodePaymentStaysUnpaidAgainstTheGatewayUntilItSaysPaid()
         {
             TestDatabases.Use();
+            using (new KeptOptions())
             using (var gateway = new Stubs.Payment.PayGatewayStandIn())
             {
                 var opt = SysOptions.Instance;
@@ -322,7 +353,10 @@ namespace Weighing.Tests
         public void PaperCounterAlarmsOnceTheRemainderReachesTheThreshold()
         {
             TestDatabases.Use();
+            using (new KeptOptions())
+            {
             var paper = Weighing.BLL.ChangePaperBLL.Instance;
+            var (total, notify, current) = (paper.PaperSettings.TotalPaperCnt, paper.PaperSettings.NotifyPaperCnt, paper.CurrentPaperCnt);
             paper.PaperSettings.TotalPaperCnt = 100;
             paper.PaperSettings.NotifyPaperCnt = 50;
             paper.CurrentPaperCnt = 49;
@@ -343,6 +377,10 @@ namespace Weighing.Tests
             finally
             {
                 paper.PaperAlarm -= onAlarm;
+                paper.PaperSettings.TotalPaperCnt = total;
+                paper.PaperSettings.NotifyPaperCnt = notify;
+                paper.CurrentPaperCnt = current;
+            }
             }
         }
     
@@ -351,6 +389,7 @@ namespace Weighing.Tests
         {
             TestDatabases.Use();
             if (!MariaDbServer.Available) return;
+            using (new KeptOptions())
             using (var server = new MariaDbServer())
             {
                 // The overload-control database belongs to another system: it exists before the program connects.
