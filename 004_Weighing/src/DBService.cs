@@ -225,7 +225,9 @@ namespace Weighing
                 }
                 else if (dbSet.DbType == DatabaseType.SQLite)
                 {
-                    sql = $"CREATE TABLE {backupTableName} AS SELECT {fields} FROM {sourceTableName} {dateField}" ;
+                    // SQLite counts no changes for CREATE TABLE … AS SELECT, so the table is created empty and
+                    // filled by an INSERT whose count lets the rows be deleted from the live table.
+                    sql = $"CREATE TABLE {backupTableName} AS SELECT {fields} FROM {sourceTableName} WHERE 1 = 0; INSERT INTO {backupTableName} SELECT {fields} FROM {sourceTableName} {dateField}";
                 }
             }
             // strMonth is bound to the @0 placeholder of the date filter. The rows are deleted

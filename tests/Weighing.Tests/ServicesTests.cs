@@ -413,5 +413,34 @@ namespace Weighing.Tests
                 Assert.NotNull(bll.Get(x => x.FSerialNumber == sn));
             }
         }
+    
+        [Fact]
+        public void MaintenanceArchivesTheOldMonthAndCopiesTheSqliteFile()
+        {
+            TestDatabases.Use();
+            using (new KeptOptions())
+            {
+                var opt = SysOptions.Instance;
+                opt.IsBackupWeighingData = true;
+                opt.BackupWeighingMonth = 2;
+                var db = Weighing.BLL.weight_informationBLL.Instance;
+                // The gate records come from another part of the site; car_plan and order_info carry No and PDT there.
+                db.Execute("CREATE TABLE IF NOT EXISTS t_car_in_out_records (fd_id TEXT PRIMARY KEY, createTime TEXT)");
+                foreach (var table in new[] { "car_plan", "order_info" })
+                {
+                    if (!db.ExistColumn(table, "No")) db.Execute($"ALTER TABLE {table} ADD COLUMN No TEXT");
+                    if (!db.ExistColumn(table, "PDT")) db.Execute($"ALTER TABLE {table} ADD COLUMN PDT TEXT");
+                }
+                var old = DateTime.Now.AddMonths(-2).ToString("yyyy-MM") + "-15 08:00:00";
+                db.Execute("INSERT INTO t_car_in_out_records (fd_id, createTime) VALUES (@0, @1), (@2, @3)", "901", old, "902", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+
+                Maintenance.Backup();
+                Assert.Equal(new[] { "902" }, db.GetFieldDistinct("t_car_in_out_records", "fd_id"));
+                Assert.Contains("901", db.GetFieldDistinct("t_car_in_out_records_09", "fd_id"));
+
+                Maintenance.LocalDBBackup();
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBBak", "WeighingRecordSys_" + DateTime.Today.ToString("yyyyMMdd") + ".db")));
+            }
+        }
     }
 }
