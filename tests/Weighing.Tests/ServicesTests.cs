@@ -311,7 +311,7 @@ namespace Weighing.Tests
         }
     
         [Fact]
-        public void CodePaymentStaysUnpaidAgainstTheGatewayUntilItSaysPaid()
+        public void PaymentProcessStaysUnpaidAgainstTheGatewayUntilItSaysPaid()
         {
             TestDatabases.Use();
             using (new KeptOptions())
@@ -328,15 +328,22 @@ namespace Weighing.Tests
                 Assert.True(Weighing.BLL.Payment.PayHelper.CheckIn());
                 Assert.Equal(gateway.GetTerminalKey("T100"), opt.PaymentApiSecret);
 
+                // The payment step of the weighing: the code is sent, the gateway keeps the order unpaid.
+                opt.ManualPay = false;
+                opt.PaymentTimeout = 2;
+                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                var process = new Weighing.BLL.Process.PaymentProcess(null);
                 var sn = "SVC" + Guid.NewGuid().ToString("N").Substring(0, 10);
-                var ret = Weighing.BLL.WeightPaymentBLL.Instance.CodePayment(new Weighing.Entity.WeightPaymentModel { serial_number = sn, price = 2, weight = 10, amount = 20, paymentCode = "134567890123456789" });
-                Assert.Equal((int)PaymentStatusEnum.Unknown, ret.Data.PaidStatus);
-                var clientSn = ret.Data.paySerialNumber;
-                Assert.Equal(PaymentStatusEnum.Unknown, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+                process.BeginPayment(new Weighing.Entity.WeightPaymentModel { serial_number = sn, price = 2, weight = 10, amount = 20 });
+                Assert.Equal(PaymentStatusEnum.Waiting, process.PaymentStatus);
+                process.ReceivePayCode("134567890123456789");
+                Assert.Equal(PaymentStatusEnum.Waiting, process.PaymentStatus);
+                var clientSn = Weighing.BLL.WeightPaymentBLL.Instance.GetPaymentBySn(sn).Single().paySerialNumber;
                 Assert.False(gateway.IsPaid(clientSn));
 
                 gateway.MarkPaid(clientSn);
-                Assert.Equal(PaymentStatusEnum.Success, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+                process.QueryPaymentResult(clientSn, 1);
+                Assert.Equal(PaymentStatusEnum.Paid, process.PaymentStatus);
 
                 // The key from before the check-in no longer signs: the gateway refuses it.
                 opt.PaymentApiSecret = "key-1";
