@@ -223,6 +223,7 @@ namespace Weighing
                 dic["gross_weight"] = weight;
                 dic["gross_weight_time"] = now;
                 dic["first_weighing_time"] = now;
+                dic["create_time"] = now;
                 dic["gross_weighman"] = UserLoginManager.UserName;
                 dic["data_status"] = StatusUnfinished;
                 dic["create_time"] = now;

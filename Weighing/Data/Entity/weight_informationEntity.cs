@@ -37,6 +37,8 @@ namespace Weighing.Entity
 
         public string consignee { get; set; }
 
+        public string create_time { get; set; }
+
         public string consigner { get; set; }
 
         public string data_status { get; set; }
