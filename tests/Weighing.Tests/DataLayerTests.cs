@@ -33,14 +33,6 @@ namespace Weighing.Tests
     }
 
     /// <summary>
-    /// The weighing table through the first commit's DataDB/DBService code (weight_informationBLL
-    /// itself is not in the build yet).
-    /// </summary>
-    public class WeightRecords : DataDB<weight_informationEntity>
-    {
-    }
-
-    /// <summary>
     /// A private MariaDB server on loopback for the MySQL path, started only when Debian's
     /// mariadb-server is installed (its own data folder, a free port, no grant tables).
     /// </summary>
@@ -110,19 +102,17 @@ namespace Weighing.Tests
     }
 
     /// <summary>
-    /// Shaped like a Customizer: a get-only Name beside its [Option] settings.
+    /// A customizer with its own settings; the Customizer constructor loads them.
     /// </summary>
-    public class PluginLikeOptions : IOptions
+    public class OptionsTestCustomizer : global::Customize.Customizer
     {
-        public string Name => "PluginLike";
-
         public int NotAnOption { get; set; } = 5;
 
-        [Option("PluginLike.Station")]
+        [Option("OptionsTestCustomizer.Station")]
         public string Station { get; set; } = "S1";
 
         [Option]
-        public int PluginLikeRetries { get; set; } = 3;
+        public int OptionsTestRetries { get; set; } = 3;
     }
 
     public class DataLayerTests
@@ -161,13 +151,13 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void WeighingRecordSavedThroughDataDbIsReadBack()
+        public void WeighingRecordSavedThroughWeightInformationBllIsReadBack()
         {
-            SaveAndReadBack(new WeightRecords());
+            SaveAndReadBack(weight_informationBLL.Instance);
         }
 
         [Fact]
-        public void WeighingRecordSavedThroughDataDbIsReadBackOnMariaDb()
+        public void WeighingRecordSavedThroughWeightInformationBllIsReadBackOnMariaDb()
         {
             if (!MariaDbServer.Available) return;
             using (var server = new MariaDbServer())
@@ -181,8 +171,9 @@ namespace Weighing.Tests
                     DatabaseHelper.DatabaseName = "weighing_test";
                     DatabaseHelper.DatabaseUser = "root";
                     DatabaseHelper.DatabasePassword = string.Empty;
-                    // The new database is created with its tables on first use.
-                    SaveAndReadBack(new WeightRecords());
+                    // The new database is created with its tables on first use. The singleton is bound
+                    // to the SQLite settings, so a second weight_informationBLL is made for MariaDB.
+                    SaveAndReadBack((weight_informationBLL)Activator.CreateInstance(typeof(weight_informationBLL), true));
                 }
                 finally
                 {
@@ -196,7 +187,7 @@ namespace Weighing.Tests
             }
         }
 
-        private static void SaveAndReadBack(WeightRecords bll)
+        private static void SaveAndReadBack(weight_informationBLL bll)
         {
             string sn = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             var record = new weight_informationEntity
@@ -212,7 +203,7 @@ namespace Weighing.Tests
             };
             Assert.Equal(1, bll.Save(record));
 
-            var back = bll.Get(p => p.serial_number == sn && !p.is_upload);
+            var back = bll.GetModelByNo(sn);
             Assert.NotNull(back);
             Assert.Equal(record.car_number, back.car_number);
             Assert.Equal(31000m, back.net_weight);
@@ -221,46 +212,41 @@ namespace Weighing.Tests
             // A changed field is written back through Save with the key.
             back.net_weight = 30500m;
             bll.Save(back, sn);
-            Assert.Equal(30500m, bll.GetModel(sn).net_weight);
+            Assert.Equal(30500m, bll.GetModelByNo(sn).net_weight);
 
-            // The JSON query path of GetPageList (Where rules → SQL with parameters).
-            var page = new Pagination
-            {
-                page = 1,
-                rows = 10,
-                sidx = "serial_number",
-                sord = "desc",
-                queryJson = Json.ToJson(new[] { new Where { Logic = LogicEnum.And, Field = "car_number", Operator = OperatorEnum.Equal, Value = record.car_number } }),
-            };
-            bll.GetPageList(page);
+            // The plate query: Where rules as JSON → GetPageList → SQL with parameters and paging.
+            var result = bll.GetCarNum(record.car_number, 10);
+            var page = (Pagination)result.Data;
             Assert.Equal(1, page.records);
 
             // Lambda conditions of Update/Delete (bool member, negation, &&, a captured value).
             string car = record.car_number;
             Assert.Equal(1, bll.Update(new Dictionary<string, object> { { "is_upload", true } }, p => p.car_number == car && !p.is_upload));
-            Assert.True(bll.GetModel(sn).is_upload);
+            Assert.True(bll.GetModelByNo(sn).is_upload);
             Assert.Empty(bll.GetList(p => p.car_number == car && !p.is_upload));
             Assert.Equal(1, bll.Delete(p => p.serial_number == sn));
-            Assert.Null(bll.GetModel(sn));
+            Assert.Null(bll.GetModelByNo(sn));
         }
 
         [Fact]
-        public void OptionsHelperLoadsOnlySettableOptionPropertiesLikeACustomizer()
+        public void CustomizerConstructorLoadsItsSavedOptions()
         {
-            var first = new PluginLikeOptions();
-            Assert.True(first.Load() > 0);
-            first.Station = "S9";
-            first.PluginLikeRetries = 7;
-            first.NotAnOption = 99;
-            first.Save();
+            using (var first = new OptionsTestCustomizer())
+            {
+                first.Station = "S9";
+                first.OptionsTestRetries = 7;
+                first.NotAnOption = 99;
+                first.Save();
+            }
 
-            var second = new PluginLikeOptions();
-            second.Load();
-            Assert.Equal("S9", second.Station);
-            Assert.Equal(7, second.PluginLikeRetries);
-            Assert.Equal(5, second.NotAnOption);
-            Assert.Null(SystemSettingsBLL.Instance.GetByOption("Name"));
-            Assert.Equal("S9", SystemSettingsBLL.Instance.GetByOption("PluginLike.Station").Value);
+            using (var second = new OptionsTestCustomizer())
+            {
+                Assert.Equal("S9", second.Station);
+                Assert.Equal(7, second.OptionsTestRetries);
+                Assert.Equal(5, second.NotAnOption);
+            }
+            Assert.Null(SystemSettingsBLL.Instance.GetByOption("NotAnOption"));
+            Assert.Equal("S9", SystemSettingsBLL.Instance.GetByOption("OptionsTestCustomizer.Station").Value);
         }
 
         [Fact]
