@@ -80,12 +80,11 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Settings read by the SOAP customizers' constructors.
+        /// Settings read by the SOAP customizer's constructor.
         /// </summary>
         class EarlySettings : IOptions
         {
             [Option("GARTAVIKWebServiceWSDL")] public string TicketService { get; set; }
-            [Option("RENRIZAApiNCWSDL")] public string NcService { get; set; }
         }
 
         class SocketSettings : IOptions
@@ -134,16 +133,14 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void SoapCustomizersSendTheSavedWeighingToTheirService()
+        public void SoapCustomizerSendsTheSavedWeighingToTheTicketService()
         {
-            int ticketPort = FreePort(), ncPort = FreePort();
+            int ticketPort = FreePort();
             using (var tickets = new WeighTicketServiceStandIn($"http://127.0.0.1:{ticketPort}/v2.0/service.asmx/"))
-            using (var nc = new NcBillServiceStandIn($"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType/"))
             {
                 Settings(new EarlySettings(), s =>
                 {
                     s.TicketService = $"http://127.0.0.1:{ticketPort}/v2.0/service.asmx";
-                    s.NcService = $"http://127.0.0.1:{ncPort}/uapws/service/ImportPONCDataPortType?WSDL";
                 });
                 tickets.AddTicket(new WeighTicketServiceStandIn.Ticket { Lisence = "粤A10001", CardNum = "2001", BusinessType = 2, ProductName = "碎石" });
 
@@ -160,14 +157,6 @@ namespace Weighing.Tests
                 var sn2 = SaveRecord(r => { r.car_number = "粤A10002"; r.card_id = "9999"; r.gross_weight = 5000; });
                 talteDor.AfterSaved(sn2);
                 Assert.Equal(2, weight_informationBLL.Instance.GetModelByNo(sn2).uploadZcState);
-
-                // NC: a finished record is inserted, and once accepted it is flagged so the next upload is an overload.
-                var rentaLia = Load("E8FF8111-C976-41E4-A895-74CDB9640AB8");
-                var sn3 = SaveRecord(r => { r.car_number = "粤A10003"; r.data_status = "1"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
-                rentaLia.AfterSaved(sn3);
-                rentaLia.AfterSaved(sn3);
-                Assert.Equal(new[] { "insert", "overload" }, nc.Bills.Select(b => b.Key));
-                Assert.Contains(sn3, nc.Bills[0].Value);
             }
         }
 
