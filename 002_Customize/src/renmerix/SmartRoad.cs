@@ -278,7 +278,7 @@ namespace Customize.renmerix {
 						stationid = opt.stationid;
 
 					model = new BhwsrWeigh() {
-						id = weight.id.Replace(Consts.RuntimeFlag, string.Empty),
+						id = weight.id.Replace("-", string.Empty),
 						ticketSn = weight.serial_number + "ZC",
 						stationName = opt.StationName,
 						clientTicketId = ApiClientTicketId,
