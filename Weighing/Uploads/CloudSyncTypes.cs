@@ -287,3 +287,13 @@ namespace Weighing.Entity
         public int isuploa { get; set; }
     }
 }
+
+namespace Weighing
+{
+    /// <summary>Field names of the cloud requests.</summary>
+    public static class DownloadConsts
+    {
+        /// <summary>授权码字段（DownloadData 的请求同名字段）</summary>
+        public const string AuthorizeKey = "authorizeKey";
+    }
+}
