@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Weighing.BLL;
+using Weighing.BLL.VIC;
 
 namespace Weighing
 {
@@ -9,12 +11,18 @@ namespace Weighing
     /// DownloadData when the cloud platform is switched on and has an address (DordadorEnable,
     /// DordadorURL), and the uploader the option CzUploadPlatform names (its value is the class
     /// name, e.g. "UpLoadFszcData"; empty = none). The uploader is taken from its static Instance
-    /// when it has one, else created, and its Start() is called when it has one.
+    /// when it has one, else created, and its Start() is called when it has one. Also the video
+    /// evidence service (GDZCVideoEnabled) and the vehicle profile collector
+    /// (VehicleInfoCollectionEnable; model VehicleProfileModel, "IMIBES" or the generic one).
     /// </summary>
     public static class UploadServices
     {
         /// <summary>The running platform uploader (null when none is chosen).</summary>
         public static object Uploader { get; private set; }
+
+        public static GDZCVideoService Video { get; private set; }
+
+        public static AbstractVICService VehicleProfile { get; private set; }
 
         public static void Start()
         {
@@ -25,11 +33,25 @@ namespace Weighing
                 LogHelper.Trace("DownloadData started: " + opt.DordadorURL);
             }
             Uploader = StartPlatformUploader(opt.CzUploadPlatform);
+            if (opt.GDZCVideoEnabled)
+            {
+                Video = new GDZCVideoService();
+                Video.Start();
+            }
+            if (opt.VehicleInfoCollectionEnable)
+            {
+                VehicleProfile = VICServiceFactory.Create(opt.VehicleProfileModel);
+                VehicleProfile.Start();
+            }
         }
 
         public static void Stop()
         {
             DownloadData.Instance?.Stop();
+            Video?.Stop();
+            Video = null;
+            VehicleProfile?.Stop();
+            VehicleProfile = null;
             if (Uploader != null)
             {
                 Uploader.GetType().GetMethod("Stop", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)?.Invoke(Uploader, null);

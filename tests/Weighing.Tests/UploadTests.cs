@@ -1,5 +1,10 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using Weighing.BLL.VIC;
+using Vehicle = Weighing.BLL.VIC.Vehicle;
 using Stubs.Platform;
 using Weighing.BLL;
 using Weighing.Pribera;
@@ -88,6 +93,51 @@ namespace Weighing.Tests
                 {
                     ((UpLoadRalvolinData)uploader).Stop();
                 }
+            }
+        }
+    
+        /// <summary>
+        /// Vehicle profile collection started with its option: the collector connects to the
+        /// profile device the settings name and turns its frame (FF .. 01 len, big-endian
+        /// length/width/height, axles, EE) into a vehicle.
+        /// </summary>
+        [Fact]
+        public void VehicleProfileCollectorDecodesDeviceFrame()
+        {
+            TestDatabases.Use();
+            var device = new TcpListener(IPAddress.Loopback, 0);
+            device.Start();
+            var opt = SysOptions.Instance;
+            opt.VehicleInfoCollectionEnable = true;
+            opt.VehicleInfoCollectionIP = "127.0.0.1";
+            opt.VehicleInfoCollectionPort = ((IPEndPoint)device.LocalEndpoint).Port;
+            opt.VehicleProfileModel = string.Empty;
+            Vehicle vehicle = null;
+            var got = new ManualResetEventSlim();
+            EventHandler<Vehicle> handler = (s, v) => { vehicle = v; got.Set(); };
+            VICServiceFactory.Create(opt.VehicleProfileModel).OnReceiveVehicleInfo += handler;
+            try
+            {
+                UploadServices.Start();
+                Assert.True(device.Server.Poll(10000000, SelectMode.SelectRead));
+                using (var client = device.AcceptTcpClient())
+                {
+                    byte[] frame = { 0xFF, 0x00, 0x01, 17, 3, 0x01, 0x2C, 0x00, 0xFA, 0x01, 0x90, 2, 1, 1, 30, 6, 0xEE };
+                    client.GetStream().Write(frame, 0, frame.Length);
+                    Assert.True(got.Wait(10000));
+                }
+                Assert.Equal(300, vehicle.Length);
+                Assert.Equal(250, vehicle.Width);
+                Assert.Equal(400, vehicle.Height);
+                Assert.Equal(6, vehicle.Axles);
+                Assert.Equal(30, ((VICVehicle)vehicle).Speed);
+            }
+            finally
+            {
+                VICServiceFactory.Create(opt.VehicleProfileModel).OnReceiveVehicleInfo -= handler;
+                UploadServices.Stop();
+                opt.VehicleInfoCollectionEnable = false;
+                device.Stop();
             }
         }
     }
