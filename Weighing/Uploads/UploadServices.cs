@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Weighing.BLL;
+using Weighing.BLL.UpDownLoad;
 using Weighing.BLL.VIC;
 
 namespace Weighing
@@ -14,6 +15,9 @@ namespace Weighing
     /// when it has one, else created, and its Start() is called when it has one. Also the video
     /// evidence service (GDZCVideoEnabled) and the vehicle profile collector
     /// (VehicleInfoCollectionEnable; model VehicleProfileModel, "IMIBES" or the generic one).
+    /// With the cloud platform on, a 60 s timer (the period of the plug-in re-upload timer) runs
+    /// the cloud ticket upload: TalvoLixUploadByCenterWeight when UploadCenterWeight is set,
+    /// KdYunUpload otherwise.
     /// </summary>
     public static class UploadServices
     {
@@ -24,6 +28,9 @@ namespace Weighing
 
         public static AbstractVICService VehicleProfile { get; private set; }
 
+        private static System.Timers.Timer cloudUploadTimer;
+        private static int cloudUploading;
+
         public static void Start()
         {
             var opt = SysOptions.Instance;
@@ -31,6 +38,9 @@ namespace Weighing
             {
                 DownloadData.Instance.Start();
                 LogHelper.Trace("DownloadData started: " + opt.DordadorURL);
+                cloudUploadTimer = new System.Timers.Timer(60 * 1000) { AutoReset = true };
+                cloudUploadTimer.Elapsed += (s, e) => CloudUpload();
+                cloudUploadTimer.Start();
             }
             Uploader = StartPlatformUploader(opt.CzUploadPlatform);
             if (opt.GDZCVideoEnabled)
@@ -47,6 +57,8 @@ namespace Weighing
 
         public static void Stop()
         {
+            cloudUploadTimer?.Dispose();
+            cloudUploadTimer = null;
             DownloadData.Instance?.Stop();
             Video?.Stop();
             Video = null;
@@ -56,6 +68,27 @@ namespace Weighing
             {
                 Uploader.GetType().GetMethod("Stop", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)?.Invoke(Uploader, null);
                 Uploader = null;
+            }
+        }
+
+        /// <summary>One pass of the cloud ticket upload (skipped while the previous pass runs).</summary>
+        public static void CloudUpload()
+        {
+            if (System.Threading.Interlocked.Exchange(ref cloudUploading, 1) == 1) return;
+            try
+            {
+                if (SysOptions.Instance.UploadCenterWeight)
+                    TalvoLixUploadByCenterWeight.Instance.UploadWeight();
+                else
+                    KdYunUpload.Instance.UploadWeight();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error("云平台上传异常:" + ex.Message);
+            }
+            finally
+            {
+                System.Threading.Interlocked.Exchange(ref cloudUploading, 0);
             }
         }
 
