@@ -79,7 +79,9 @@ namespace Weighing.Tests
                 opt.SendHeartbeatUrl = server.BaseUrl + "alive";
                 opt.ZCAuthorizeId = "AUTH-1";
                 opt.PriberaId = "P44";
-                object uploader = UploadServices.StartPlatformUploader("UpLoadFszcData");
+                opt.CzUploadPlatform = "UpLoadFszcData";
+                UploadServices.Start();
+                object uploader = UploadServices.Uploader;
                 try
                 {
                     Assert.IsType<UpLoadFszcData>(uploader);
@@ -91,7 +93,8 @@ namespace Weighing.Tests
                 }
                 finally
                 {
-                    ((UpLoadRalvolinData)uploader).Stop();
+                    UploadServices.Stop();
+                    opt.CzUploadPlatform = string.Empty;
                 }
             }
         }
@@ -138,6 +141,43 @@ namespace Weighing.Tests
                 UploadServices.Stop();
                 opt.VehicleInfoCollectionEnable = false;
                 device.Stop();
+            }
+        }
+    
+        /// <summary>
+        /// Cloud platform client (KdYunUpload): it logs in with the configured user and sends the
+        /// unloading notice for a ticket with the station and serial number, under the token the
+        /// login gave.
+        /// </summary>
+        [Fact]
+        public void CloudClientLogsInAndSendsTheNotice()
+        {
+            TestDatabases.Use();
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("station_consignee/sendToContacts", "station_id", "type", "value");
+                var opt = SysOptions.Instance;
+                opt.DordadorURL = server.BaseUrl;
+                opt.DordadorStationId = "ST02";
+                opt.DordadorUserName = "user1";
+                opt.DordadorPassword = "pw1";
+                try
+                {
+                    KdYunUpload.Instance.ResetTokenV1();
+                    Assert.True(KdYunUpload.Instance.SendToContacts("ST02", "卸货确认通知", "20261214001"));
+
+                    var login = server.WaitFor("odoo/web/login");
+                    Assert.Equal("user1", login.Fields["username"]);
+                    var notice = server.WaitFor("station_consignee/sendToContacts");
+                    Assert.Equal("20261214001", notice.Fields["value"]);
+                    Assert.Equal("ST02", notice.Fields["station_id"]);
+                    Assert.Equal(PlatformServer.Token, notice.Headers["token"]);
+                }
+                finally
+                {
+                    opt.DordadorURL = string.Empty;
+                }
             }
         }
     }
