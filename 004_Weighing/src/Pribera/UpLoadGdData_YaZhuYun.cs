@@ -24,7 +24,7 @@ namespace Weighing.Pribera
         // 压铸云项目拆分->下载地址
         private string apiDownAddress;
 
-        private weight_informationBLL _weight_CommDAL = new weight_informationBLL();
+        private weight_informationBLL _weight_CommDAL = weight_informationBLL.Instance;
         private SysOptions _sysOptions;
 
 
