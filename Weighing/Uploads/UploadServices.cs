@@ -12,7 +12,7 @@ namespace Weighing
     /// DownloadData when the cloud platform is switched on and has an address (DordadorEnable,
     /// DordadorURL), and the uploader the option CzUploadPlatform names (its value is the class
     /// name, e.g. "UpLoadFszcData"; empty = none). The uploader is taken from its static Instance
-    /// when it has one, else created, and its Start() is called when it has one. Also the video
+    /// when it has one, else created, and its Start() (or XxxStart()) is called when it has one. Also the video
     /// evidence service (GDZCVideoEnabled) and the vehicle profile collector
     /// (VehicleInfoCollectionEnable; model VehicleProfileModel, "IMIBES" or the generic one).
     /// With the cloud platform on, a 60 s timer (the period of the plug-in re-upload timer) runs
@@ -66,7 +66,11 @@ namespace Weighing
             VehicleProfile = null;
             if (Uploader != null)
             {
-                Uploader.GetType().GetMethod("Stop", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)?.Invoke(Uploader, null);
+                var type = Uploader.GetType();
+                var stop = type.GetMethod("Stop", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)
+                    ?? type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                        .FirstOrDefault(m => m.Name.EndsWith("Stop") && m.GetParameters().Length == 0 && m.ReturnType == typeof(void));
+                stop?.Invoke(Uploader, null);
                 Uploader = null;
             }
         }
@@ -98,7 +102,8 @@ namespace Weighing
             if (string.IsNullOrWhiteSpace(className)) return null;
             className = className.Trim();
             var type = typeof(UploadServices).Assembly.GetTypes()
-                .FirstOrDefault(t => t.IsClass && !t.IsAbstract && typeof(PostBase).IsAssignableFrom(t)
+                .FirstOrDefault(t => t.IsClass && !t.IsAbstract
+                    && (t.Namespace == "Weighing.Pribera" || t.Namespace == "Weighing.BLL.UpDownLoad" || typeof(PostBase).IsAssignableFrom(t))
                     && (t.Name == className || t.FullName == className));
             if (type == null)
             {
@@ -109,7 +114,11 @@ namespace Weighing
             object uploader = instanceProp != null && type.IsAssignableFrom(instanceProp.PropertyType)
                 ? instanceProp.GetValue(null)
                 : Activator.CreateInstance(type, true);
-            type.GetMethod("Start", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)?.Invoke(uploader, null);
+            // Start(), or the uploader's own XxxStart() (GzhyStart, HltwStart, JyptStart).
+            var start = type.GetMethod("Start", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)
+                ?? type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(m => m.Name.EndsWith("Start") && m.GetParameters().Length == 0 && m.ReturnType == typeof(void));
+            start?.Invoke(uploader, null);
             LogHelper.Trace("CzUploadPlatform: " + type.FullName + " started");
             return uploader;
         }
