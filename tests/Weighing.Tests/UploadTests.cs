@@ -1,5 +1,10 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using Weighing.BLL.VIC;
+using Vehicle = Weighing.BLL.VIC.Vehicle;
 using Stubs.Platform;
 using Weighing.BLL;
 using Weighing.Pribera;
@@ -74,7 +79,9 @@ namespace Weighing.Tests
                 opt.SendHeartbeatUrl = server.BaseUrl + "alive";
                 opt.ZCAuthorizeId = "AUTH-1";
                 opt.PriberaId = "P44";
-                object uploader = UploadServices.StartPlatformUploader("UpLoadFszcData");
+                opt.CzUploadPlatform = "UpLoadFszcData";
+                UploadServices.Start();
+                object uploader = UploadServices.Uploader;
                 try
                 {
                     Assert.IsType<UpLoadFszcData>(uploader);
@@ -86,7 +93,90 @@ namespace Weighing.Tests
                 }
                 finally
                 {
-                    ((UpLoadRalvolinData)uploader).Stop();
+                    UploadServices.Stop();
+                    opt.CzUploadPlatform = string.Empty;
+                }
+            }
+        }
+    
+        /// <summary>
+        /// Vehicle profile collection started with its option: the collector connects to the
+        /// profile device the settings name and turns its frame (FF .. 01 len, big-endian
+        /// length/width/height, axles, EE) into a vehicle.
+        /// </summary>
+        [Fact]
+        public void VehicleProfileCollectorDecodesDeviceFrame()
+        {
+            TestDatabases.Use();
+            var device = new TcpListener(IPAddress.Loopback, 0);
+            device.Start();
+            var opt = SysOptions.Instance;
+            opt.VehicleInfoCollectionEnable = true;
+            opt.VehicleInfoCollectionIP = "127.0.0.1";
+            opt.VehicleInfoCollectionPort = ((IPEndPoint)device.LocalEndpoint).Port;
+            opt.VehicleProfileModel = string.Empty;
+            Vehicle vehicle = null;
+            var got = new ManualResetEventSlim();
+            EventHandler<Vehicle> handler = (s, v) => { vehicle = v; got.Set(); };
+            VICServiceFactory.Create(opt.VehicleProfileModel).OnReceiveVehicleInfo += handler;
+            try
+            {
+                UploadServices.Start();
+                Assert.True(device.Server.Poll(10000000, SelectMode.SelectRead));
+                using (var client = device.AcceptTcpClient())
+                {
+                    byte[] frame = { 0xFF, 0x00, 0x01, 17, 3, 0x01, 0x2C, 0x00, 0xFA, 0x01, 0x90, 2, 1, 1, 30, 6, 0xEE };
+                    client.GetStream().Write(frame, 0, frame.Length);
+                    Assert.True(got.Wait(10000));
+                }
+                Assert.Equal(300, vehicle.Length);
+                Assert.Equal(250, vehicle.Width);
+                Assert.Equal(400, vehicle.Height);
+                Assert.Equal(6, vehicle.Axles);
+                Assert.Equal(30, ((VICVehicle)vehicle).Speed);
+            }
+            finally
+            {
+                VICServiceFactory.Create(opt.VehicleProfileModel).OnReceiveVehicleInfo -= handler;
+                UploadServices.Stop();
+                opt.VehicleInfoCollectionEnable = false;
+                device.Stop();
+            }
+        }
+    
+        /// <summary>
+        /// Cloud platform client (KdYunUpload): it logs in with the configured user and sends the
+        /// unloading notice for a ticket with the station and serial number, under the token the
+        /// login gave.
+        /// </summary>
+        [Fact]
+        public void CloudClientLogsInAndSendsTheNotice()
+        {
+            TestDatabases.Use();
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("station_consignee/sendToContacts", "station_id", "type", "value");
+                var opt = SysOptions.Instance;
+                opt.DordadorURL = server.BaseUrl;
+                opt.DordadorStationId = "ST02";
+                opt.DordadorUserName = "user1";
+                opt.DordadorPassword = "pw1";
+                try
+                {
+                    KdYunUpload.Instance.ResetTokenV1();
+                    Assert.True(KdYunUpload.Instance.SendToContacts("ST02", "卸货确认通知", "20261214001"));
+
+                    var login = server.WaitFor("odoo/web/login");
+                    Assert.Equal("user1", login.Fields["username"]);
+                    var notice = server.WaitFor("station_consignee/sendToContacts");
+                    Assert.Equal("20261214001", notice.Fields["value"]);
+                    Assert.Equal("ST02", notice.Fields["station_id"]);
+                    Assert.Equal(PlatformServer.Token, notice.Headers["token"]);
+                }
+                finally
+                {
+                    opt.DordadorURL = string.Empty;
                 }
             }
         }
