@@ -65,6 +65,30 @@ namespace Weighing
             LogHelper.CustomizeError($"[{CustomizerName}]{msg}");
         }
 
+        /// <summary>
+        /// 把提示发到主界面：LED 屏、语音、通知栏（为空的不发）
+        /// </summary>
+        protected void ProcessMessages(string ledMessage, string voiceMessage, string notifyMessage)
+        {
+            var main = IMain;
+            if (main == null)
+            {
+                return;
+            }
+            if (!string.IsNullOrEmpty(ledMessage))
+            {
+                main.LedDisplayLines(ledMessage.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None), ALVIMEX.Devices.LEDColor.Red);
+            }
+            if (!string.IsNullOrEmpty(voiceMessage))
+            {
+                main.Speak(voiceMessage);
+            }
+            if (!string.IsNullOrEmpty(notifyMessage))
+            {
+                main.ShowMsg(notifyMessage);
+            }
+        }
+
         protected int SetZcUploadState(string sn, ThirdUploadState state)
         {
             return SetZcUploadState(sn, (int)state);

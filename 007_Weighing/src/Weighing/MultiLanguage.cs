@@ -45,6 +45,16 @@ namespace Weighing
         }
 
         /// <summary>
+        /// 当前为默认语言（zh-CN）
+        /// </summary>
+        public bool IsDefaultLang => string.Equals(LangCode, "zh-CN", StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// 重新装载当前语言的系统与自定义文本
+        /// </summary>
+        public void Refresh() => LoadSysLang();
+
+        /// <summary>
         /// 自定义语言
         /// </summary>
         public string CustLangFile => @"Languages/CustomLang/" + this.LangCode + ".resx";
