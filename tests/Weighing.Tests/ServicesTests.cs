@@ -164,6 +164,17 @@ namespace Weighing.Tests
         [Fact]
         public void EmbeddedBrokerAcceptsOnlyItsAccountAndRelaysMessages()
         {
+            // The embedded broker's port is fixed; a broker already running here (a mosquitto service) takes it.
+            try
+            {
+                var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, 1883);
+                probe.Start();
+                probe.Stop();
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return;
+            }
             var server = new MqttHelper { UserName = "station", Password = "secret" };
             server.StartServer();
             try
