@@ -16,7 +16,7 @@ namespace Customize.BraneRen
             StartPosition = FormStartPosition.CenterParent;
             Size = new Size(520, 600);
             KeyPreview = true;
-            KeyDown += (s, e) => { if (e.KeyCode == Keys.Escape) Close(); };
+            KeyDown += (s, e) => { if (e.KeyCode == System.Windows.Forms.Keys.Escape) Close(); };
 
             lvDetail.Dock = DockStyle.Fill;
             lvDetail.View = View.Details;
