@@ -6,8 +6,6 @@ namespace Weighing
     /// <summary>The services the code offers, each started when its option says so.</summary>
     public partial class MainForm
     {
-        GDZCVideoService videoService;
-
         void StartServices()
         {
             var opt = SysOptions.Instance;
@@ -17,16 +15,14 @@ namespace Weighing
                 Run("MqttBuilder", () => MqttBuilder.Instance.Start());
             }
             Run("Maintenance", Maintenance.RunStartingTask);
-            if (opt.GDZCVideoEnabled)
-            {
-                Run("GDZCVideoService", () => (videoService = new GDZCVideoService()).Start());
-            }
+            Run("Uploads", UploadServices.Start);
             Run("ChangePaperBLL", () => ChangePaperBLL.Instance.PaperAlarm += (s, e) => ShowMsg(string.Format(MultiLanguage.Instance.Trans("打印纸剩余 {0} 张"), e.RemainPapers)));
         }
 
         void StopServices()
         {
             Run("ApiHelper", () => ApiHelper.Instance.Stop());
+            Run("Uploads", UploadServices.Stop);
         }
 
         static void Run(string name, Action start)
