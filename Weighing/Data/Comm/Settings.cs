@@ -5,7 +5,7 @@ namespace Weighing
     /// <summary>
     /// 标记需要写入数据库（系统设置表）的选项；key 为空时用属性名
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true)]
     public class OptionAttribute : Attribute
     {
         public OptionAttribute(string key = null)
