@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Diagnostics;
 
 using Weighing;
-using Weighing.Face;
 using Weighing.BLL;
 using Weighing.Entity;
 using System.Threading;

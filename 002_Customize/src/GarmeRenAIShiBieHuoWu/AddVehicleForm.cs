@@ -99,8 +99,8 @@ namespace Customize.GarmeRenAIShiBieHuoWu
                 // form.
                 presetInfoEntity.Field10 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 presetInfoEntity.Field11 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                // keepIdentity is passed as true; a result above zero is taken as success.
-                if (this.presetInfoBll.Insert(presetInfoEntity, keepIdentity: true) > 0)
+                // autoIncrement is passed as true; a result above zero is taken as success.
+                if (this.presetInfoBll.Insert(presetInfoEntity, autoIncrement: true) > 0)
                 {
                     MessageBox.Show("添加成功！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     this.GetTable13Data();

@@ -9,6 +9,10 @@ namespace Customize.GarmeRenAIShiBieHuoWu
         private string vehicleNumber;
         private string customer;
 
+        public DgvVehicleDataItem()
+        {
+        }
+
         public DgvVehicleDataItem(string vehicleNumber, string customer)
         {
             this.VehicleNumber = vehicleNumber;
