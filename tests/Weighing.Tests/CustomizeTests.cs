@@ -32,6 +32,8 @@ namespace Weighing.Tests
             var dir = Path.Combine(TestDatabases.Folder, "app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "Plugins"));
             File.Copy(typeof(WeightStableAPI).Assembly.Location, Path.Combine(dir, "Plugins", "Customize.dll"));
+            // As in the program, the language texts are loaded from the program folder before the plug-in.
+            _ = MultiLanguage.Instance;
             var cwd = Environment.CurrentDirectory;
             Environment.CurrentDirectory = dir;
             try
@@ -149,6 +151,51 @@ namespace Weighing.Tests
                 // AfterEdited (host) → AfterWeighDataEdited: the update endpoint.
                 c.AfterEdited(sn);
                 Assert.StartsWith("/xrtms/oss/in/iotUpdateWbData ", platform.Requests.Next());
+            }
+        }
+
+        [Fact]
+        public void CustomizerOfTheWeighingNamespaceUploadsTheSavedTicketWithAToken()
+        {
+            // LanmeMex: Weighing.CustomizeKey / Weighing.CustomizerBase; AfterSaved (host) → ProcessAfterSaving.
+            var c = InPluginFolder(() => Customizer.LoadCustomizer("DE174D25-F17B-49CC-B426-80B734DAD94D"));
+            var lm = Assert.IsType<global::Customize.LanmeMex.LanmeMex>(c);
+            var bll = weight_informationBLL.Instance;
+            string Save(string order)
+            {
+                var sn = "L" + Guid.NewGuid().ToString("N").Substring(0, 12);
+                bll.Save(new weight_informationEntity
+                {
+                    id = Guid.NewGuid().ToString("N"),
+                    serial_number = sn,
+                    car_number = "粤C20001",
+                    order_serial = order,
+                    gross_weight = 30000,
+                    tare_weight = 12000,
+                    net_weight = 18000,
+                    data_status = "DATA_STATUS",
+                    weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
+                });
+                return sn;
+            }
+
+            using (var platform = new Platform("{\"code\":0,\"data\":\"tk1\"}"))
+            {
+                lm.ApiDomain = platform.Root;
+                lm.ReuploadEnable = true;
+                var sn = Save("D-001");
+                Assert.Null(c.AfterSaved(sn));
+                Assert.StartsWith("/model/common/selectToken ", platform.Requests.Next());
+                var upload = platform.Requests.Next();
+                Assert.StartsWith("/uploadDeliveryNotice ", upload);
+                Assert.Contains("\"deliveryBarcode\":\"D-001\"", upload);
+                Assert.Contains("\"netWeight\":18000", upload);
+
+                // A ticket without an order is not sent and is kept from the retry pass.
+                var none = Save(null);
+                c.AfterSaved(none);
+                Assert.True(SpinWait.SpinUntil(() => bll.GetModelByNo(none)?.uploadZcState == 3, 10000));
+                Assert.False(platform.Requests.TryTake(out _, TimeSpan.FromMilliseconds(300)));
             }
         }
     }
