@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Weighing.BLL;
+using Weighing.BLL.UpDownLoad;
+using Weighing.BLL.VIC;
 
 namespace Weighing
 {
@@ -9,12 +12,24 @@ namespace Weighing
     /// DownloadData when the cloud platform is switched on and has an address (DordadorEnable,
     /// DordadorURL), and the uploader the option CzUploadPlatform names (its value is the class
     /// name, e.g. "UpLoadFszcData"; empty = none). The uploader is taken from its static Instance
-    /// when it has one, else created, and its Start() is called when it has one.
+    /// when it has one, else created, and its Start() (or XxxStart()) is called when it has one. Also the video
+    /// evidence service (GDZCVideoEnabled) and the vehicle profile collector
+    /// (VehicleInfoCollectionEnable; model VehicleProfileModel, "IMIBES" or the generic one).
+    /// With the cloud platform on, a 60 s timer (the period of the plug-in re-upload timer) runs
+    /// the cloud ticket upload: TalvoLixUploadByCenterWeight when UploadCenterWeight is set,
+    /// KdYunUpload otherwise.
     /// </summary>
     public static class UploadServices
     {
         /// <summary>The running platform uploader (null when none is chosen).</summary>
         public static object Uploader { get; private set; }
+
+        public static GDZCVideoService Video { get; private set; }
+
+        public static AbstractVICService VehicleProfile { get; private set; }
+
+        private static System.Timers.Timer cloudUploadTimer;
+        private static int cloudUploading;
 
         public static void Start()
         {
@@ -23,17 +38,61 @@ namespace Weighing
             {
                 DownloadData.Instance.Start();
                 LogHelper.Trace("DownloadData started: " + opt.DordadorURL);
+                cloudUploadTimer = new System.Timers.Timer(60 * 1000) { AutoReset = true };
+                cloudUploadTimer.Elapsed += (s, e) => CloudUpload();
+                cloudUploadTimer.Start();
             }
             Uploader = StartPlatformUploader(opt.CzUploadPlatform);
+            if (opt.GDZCVideoEnabled)
+            {
+                Video = new GDZCVideoService();
+                Video.Start();
+            }
+            if (opt.VehicleInfoCollectionEnable)
+            {
+                VehicleProfile = VICServiceFactory.Create(opt.VehicleProfileModel);
+                VehicleProfile.Start();
+            }
         }
 
         public static void Stop()
         {
+            cloudUploadTimer?.Dispose();
+            cloudUploadTimer = null;
             DownloadData.Instance?.Stop();
+            Video?.Stop();
+            Video = null;
+            VehicleProfile?.Stop();
+            VehicleProfile = null;
             if (Uploader != null)
             {
-                Uploader.GetType().GetMethod("Stop", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)?.Invoke(Uploader, null);
+                var type = Uploader.GetType();
+                var stop = type.GetMethod("Stop", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)
+                    ?? type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                        .FirstOrDefault(m => m.Name.EndsWith("Stop") && m.GetParameters().Length == 0 && m.ReturnType == typeof(void));
+                stop?.Invoke(Uploader, null);
                 Uploader = null;
+            }
+        }
+
+        /// <summary>One pass of the cloud ticket upload (skipped while the previous pass runs).</summary>
+        public static void CloudUpload()
+        {
+            if (System.Threading.Interlocked.Exchange(ref cloudUploading, 1) == 1) return;
+            try
+            {
+                if (SysOptions.Instance.UploadCenterWeight)
+                    TalvoLixUploadByCenterWeight.Instance.UploadWeight();
+                else
+                    KdYunUpload.Instance.UploadWeight();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error("云平台上传异常:" + ex.Message);
+            }
+            finally
+            {
+                System.Threading.Interlocked.Exchange(ref cloudUploading, 0);
             }
         }
 
@@ -43,7 +102,8 @@ namespace Weighing
             if (string.IsNullOrWhiteSpace(className)) return null;
             className = className.Trim();
             var type = typeof(UploadServices).Assembly.GetTypes()
-                .FirstOrDefault(t => t.IsClass && !t.IsAbstract && typeof(PostBase).IsAssignableFrom(t)
+                .FirstOrDefault(t => t.IsClass && !t.IsAbstract
+                    && (t.Namespace == "Weighing.Pribera" || t.Namespace == "Weighing.BLL.UpDownLoad" || typeof(PostBase).IsAssignableFrom(t))
                     && (t.Name == className || t.FullName == className));
             if (type == null)
             {
@@ -54,7 +114,11 @@ namespace Weighing
             object uploader = instanceProp != null && type.IsAssignableFrom(instanceProp.PropertyType)
                 ? instanceProp.GetValue(null)
                 : Activator.CreateInstance(type, true);
-            type.GetMethod("Start", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)?.Invoke(uploader, null);
+            // Start(), or the uploader's own XxxStart() (GzhyStart, HltwStart, JyptStart).
+            var start = type.GetMethod("Start", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)
+                ?? type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(m => m.Name.EndsWith("Start") && m.GetParameters().Length == 0 && m.ReturnType == typeof(void));
+            start?.Invoke(uploader, null);
             LogHelper.Trace("CzUploadPlatform: " + type.FullName + " started");
             return uploader;
         }
