@@ -198,5 +198,29 @@ namespace Weighing.Tests
                 Assert.False(platform.Requests.TryTake(out _, TimeSpan.FromMilliseconds(300)));
             }
         }
+
+        [Fact]
+        public void PlateCustomizerTakesTheTruckOrderFromThePlatformAndHoldsUnknownTrucks()
+        {
+            // SymeVan: AfterNewPlate (host) → ProcessAfterNewPlate; the platform's plate replaces the recognised one.
+            var c = InPluginFolder(() => Customizer.LoadCustomizer("75E24099-F49D-4CCA-8DCD-D4EAC3CEEF4E"));
+            var sv = Assert.IsType<global::Customize.SymeVan.SymeVan>(c);
+            sv.AllowUnknowCar = false;
+            using (var platform = new Platform("{\"code\":200,\"result\":{\"carNumber\":\"粤D30001\",\"goods\":\"碎石\",\"type\":\"销售\"}}"))
+            {
+                sv.ApiDomain = platform.Root;
+                var r = c.AfterNewPlate(new PlateInfo { Plate = "粤D3000I" });
+                Assert.StartsWith("/api/poundService/chooseWeightDetail ", platform.Requests.Next());
+                Assert.False(r.Cancel);
+                Assert.Equal("粤D30001", r.CarPlate);
+                Assert.Equal("碎石", c.OrderInfo["goods"]);
+            }
+            using (var platform = new Platform("{\"code\":500,\"msg\":\"无订单\"}"))
+            {
+                sv.ApiDomain = platform.Root;
+                c.Reset();
+                Assert.True(c.AfterNewPlate(new PlateInfo { Plate = "粤D39999" }).Cancel);
+            }
+        }
     }
 }
