@@ -37,6 +37,8 @@ namespace Weighing
             get { return _msg; }
             set { _msg = value; }
         }
+
+        public int ret { get; set; }
     }
 
     /// <summary>

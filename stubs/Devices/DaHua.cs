@@ -1,6 +1,6 @@
 // Stand-in for the DaHua NetSDK C# binding (NetSDKCS, Windows DLL): only its error-code enum, which the host's
-// NETClient keys its message tables by. Values as the NetSDK defines them (0x80000000 | n).
-namespace Weighing
+// NETClient keys its message tables by (namespace Weighing.Models, as NETClient names it).
+namespace Weighing.Models
 {
     public enum EM_ErrorCode : uint
     {
