@@ -352,7 +352,7 @@ namespace Weighing.Tests
         }
     
         [Fact]
-        public void ExportedSettingsAreReadBackByImport()
+        public void ExportedControlProcessesAreReadBackByImport()
         {
             TestDatabases.Use();
             var bll = Weighing.BLL.ControlProcessBLL.Instance;
