@@ -9,7 +9,7 @@ using Weighing.BLL;
 namespace Weighing.Pribera
 {
     [Aop]
-    public class UpLoadGzhyData : PostBase
+    public partial class UpLoadGzhyData : PostBase
     {
         private string _serverUrl;
         private string _uploadPath;

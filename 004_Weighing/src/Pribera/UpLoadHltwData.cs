@@ -16,7 +16,7 @@ using static Weighing.Pribera.UpLoadHltwDataModel;
 namespace Weighing.Pribera
 {
     [Aop]
-   public class UpLoadHltwData : PostBase
+   public partial class UpLoadHltwData : PostBase
     {
         #region **************变量属性地址*************
         /// <summary>
@@ -95,6 +95,7 @@ namespace Weighing.Pribera
         /// </summary>
         public UpLoadHltwData()
         {
+            Init();
         }
 
         #region  动态秤接口启用停用

@@ -17,7 +17,7 @@ namespace Weighing.Pribera
     /// 数据平台数据交换  数据推送 
     /// </summary>
     [AopAttribute]
-    public class UpLoadJyptData
+    public partial class UpLoadJyptData
     {
         #region PrivateMembership
 
@@ -1121,6 +1121,7 @@ namespace Weighing.Pribera
         public UpLoadJyptData()
         {
             logHelper = NLog.LogManager.GetLogger("Global");
+            Init();
             // ReadParam runs before the timer is created, so construction itself triggers a first
             // scan and upload.
             ReadParam();
