@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Quartz;
@@ -66,13 +67,41 @@ namespace Weighing.Tests
         [Fact]
         public void ScriptHelperRunsTheFileAndEvaluatesAFormulaWithPluginFunctions()
         {
+            TestDatabases.Use();
+            var db = Weighing.BLL.weight_informationBLL.Instance;
+            // Customer prices arrive from the platform with these columns.
+            foreach (var column in new[] { "custname TEXT", "goodsname TEXT", "custattribute INTEGER", "goodsattribute INTEGER", "status INTEGER", "StopStatus INTEGER", "CustPrice NUMERIC", "createdate DATETIME" })
+            {
+                if (!db.ExistColumn("custgoodsinfo", column.Split(' ')[0])) db.Execute($"ALTER TABLE custgoodsinfo ADD COLUMN {column}");
+            }
+            db.Execute("INSERT INTO custgoodsinfo (custname, goodsname, custattribute, goodsattribute, status, StopStatus, CustPrice, createdate, syncversion) VALUES ('客户A', '碎石', 1, 1, 0, 0, 12.5, @0, '5')", DateTime.Now);
+
             var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "formula-" + Guid.NewGuid().ToString("N") + ".js");
             System.IO.File.WriteAllText(file, "function amount(net, price) { return net * price; }");
-            var result = new SydaDor.ScriptEngine.ScriptHelper().Execute("amount(12.5, 4) + '|' + DemoScript.SayHello('x')", file);
+            var result = new SydaDor.ScriptEngine.ScriptHelper().Execute("amount(10, Formula.GetPrice('客户A', '碎石')) + '|' + DemoScript.SayHello('x')", file);
             System.IO.File.Delete(file);
-            Assert.Equal("50|hello:x", result);
+            Assert.Equal("125|hello:x", result);
         }
     
+        /// <summary>Puts back every option a test changes (and saves them when the test saved).</summary>
+        internal sealed class KeptOptions : IDisposable
+        {
+            private readonly System.Reflection.PropertyInfo[] props = typeof(SysOptions).GetProperties()
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0).ToArray();
+            private readonly object[] values;
+
+            public KeptOptions()
+            {
+                values = props.Select(p => p.GetValue(SysOptions.Instance)).ToArray();
+            }
+
+            public void Dispose()
+            {
+                for (int i = 0; i < props.Length; i++) props[i].SetValue(SysOptions.Instance, values[i]);
+                SysOptions.Instance.Save();
+            }
+        }
+
         /// <summary>Debian's mosquitto on a free loopback port, for the time of a test.</summary>
         internal sealed class Mosquitto : IDisposable
         {
@@ -117,6 +146,7 @@ namespace Weighing.Tests
         {
             TestDatabases.Use();
             if (!Mosquitto.Available) return;
+            using (new KeptOptions())
             using (var broker = new Mosquitto())
             {
                 var opt = SysOptions.Instance;
@@ -241,6 +271,7 @@ namespace Weighing.Tests
         [Fact]
         public void ApiHostRoutesByWebApiAndTextApiNamesAndChecksTheAuthHeader()
         {
+            TestDatabases.Use();
             var ini = new IniFile(GlobalVar.IniPath);
             var oldPort = ini.Read("Config", "WebApiPort");
             var port = FreePort();
@@ -262,6 +293,14 @@ namespace Weighing.Tests
                     var get = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url + "?a=1");
                     get.Headers.Add("Auth", LicenseManage.MD5("YOUR_API_TOKEN_SECRET"));
                     Assert.Contains("GET不被允许", http.SendAsync(get).Result.Content.ReadAsStringAsync().Result);
+
+                    // The [WebApi] classes of Weighing.dll answer from the database.
+                    var sn = "API" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                    Weighing.BLL.weight_informationBLL.Instance.Save(new Weighing.Entity.weight_informationEntity { serial_number = sn, car_number = "粤A12345", gross_weight = 45000m, data_status = "complete" });
+                    var model = http.PostAsync($"http://127.0.0.1:{port}/weight_information/GetModel", new System.Net.Http.StringContent(sn)).Result.Content.ReadAsStringAsync().Result;
+                    Assert.Contains("粤A12345", model);
+                    var weigh = http.PostAsync($"http://127.0.0.1:{port}/api/weigh/weight", new System.Net.Http.StringContent("{\"weighNo\":\"NO-SUCH-SCALE\"}")).Result.Content.ReadAsStringAsync().Result;
+                    Assert.Contains("地磅编号对应配置不存在", weigh);
                 }
             }
             finally
@@ -275,6 +314,7 @@ namespace Weighing.Tests
         public void CodePaymentStaysUnpaidAgainstTheGatewayUntilItSaysPaid()
         {
             TestDatabases.Use();
+            using (new KeptOptions())
             using (var gateway = new Stubs.Payment.PayGatewayStandIn())
             {
                 var opt = SysOptions.Instance;
@@ -322,7 +362,10 @@ namespace Weighing.Tests
         public void PaperCounterAlarmsOnceTheRemainderReachesTheThreshold()
         {
             TestDatabases.Use();
+            using (new KeptOptions())
+            {
             var paper = Weighing.BLL.ChangePaperBLL.Instance;
+            var (total, notify, current) = (paper.PaperSettings.TotalPaperCnt, paper.PaperSettings.NotifyPaperCnt, paper.CurrentPaperCnt);
             paper.PaperSettings.TotalPaperCnt = 100;
             paper.PaperSettings.NotifyPaperCnt = 50;
             paper.CurrentPaperCnt = 49;
@@ -343,6 +386,10 @@ namespace Weighing.Tests
             finally
             {
                 paper.PaperAlarm -= onAlarm;
+                paper.PaperSettings.TotalPaperCnt = total;
+                paper.PaperSettings.NotifyPaperCnt = notify;
+                paper.CurrentPaperCnt = current;
+            }
             }
         }
     
@@ -351,6 +398,7 @@ namespace Weighing.Tests
         {
             TestDatabases.Use();
             if (!MariaDbServer.Available) return;
+            using (new KeptOptions())
             using (var server = new MariaDbServer())
             {
                 // The overload-control database belongs to another system: it exists before the program connects.
@@ -372,6 +420,35 @@ namespace Weighing.Tests
                 var bll = new Weighing.BLL.ThirdParty.TWeightInfoBLL();
                 Assert.True(bll.Save(new Weighing.Entity.ThirdParty.TWeightInfoEntity { FSerialNumber = sn }) > 0);
                 Assert.NotNull(bll.Get(x => x.FSerialNumber == sn));
+            }
+        }
+    
+        [Fact]
+        public void MaintenanceArchivesTheOldMonthAndCopiesTheSqliteFile()
+        {
+            TestDatabases.Use();
+            using (new KeptOptions())
+            {
+                var opt = SysOptions.Instance;
+                opt.IsBackupWeighingData = true;
+                opt.BackupWeighingMonth = 2;
+                var db = Weighing.BLL.weight_informationBLL.Instance;
+                // The gate records come from another part of the site; car_plan and order_info carry No and PDT there.
+                db.Execute("CREATE TABLE IF NOT EXISTS t_car_in_out_records (fd_id TEXT PRIMARY KEY, createTime TEXT)");
+                foreach (var table in new[] { "car_plan", "order_info" })
+                {
+                    if (!db.ExistColumn(table, "No")) db.Execute($"ALTER TABLE {table} ADD COLUMN No TEXT");
+                    if (!db.ExistColumn(table, "PDT")) db.Execute($"ALTER TABLE {table} ADD COLUMN PDT TEXT");
+                }
+                var old = DateTime.Now.AddMonths(-2).ToString("yyyy-MM") + "-15 08:00:00";
+                db.Execute("INSERT INTO t_car_in_out_records (fd_id, createTime) VALUES (@0, @1), (@2, @3)", "901", old, "902", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+
+                Maintenance.Backup();
+                Assert.Equal(new[] { "902" }, db.GetFieldDistinct("t_car_in_out_records", "fd_id"));
+                Assert.Contains("901", db.GetFieldDistinct("t_car_in_out_records_09", "fd_id"));
+
+                Maintenance.LocalDBBackup();
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBBak", "WeighingRecordSys_" + DateTime.Today.ToString("yyyyMMdd") + ".db")));
             }
         }
     }
