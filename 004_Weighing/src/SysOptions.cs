@@ -8,7 +8,7 @@ namespace Weighing
 	/// <summary>
 	/// 系统设置选项
 	/// </summary>
-	public class SysOptions : IOptions
+	public partial class SysOptions : IOptions
 	{
 		/// <summary>
 		/// The single shared instance; its static initializer runs the private constructor once, so

@@ -1,43 +1,38 @@
-using System.Configuration;
-
 namespace Weighing.Pribera
 {
     /// <summary>
     /// The settings UpLoadJyptData reads (the first commit declares them and never assigns them),
-    /// set in its constructor before the first scan. They come from the program's appSettings,
-    /// named after the fields with the prefix Jypt (JyptRequestUrl, JyptTokenApi, JyptGrossWeighApi,
-    /// JyptTareWeighApi, JyptStationId, JyptUserName, JyptPassword, JyptIsOpenUpLoadData = true/1, ...).
+    /// set in its constructor before the first scan. They are the Jypt* options (JyptRequestUrl,
+    /// JyptTokenApi, JyptGrossWeighApi, JyptStationId, JyptIsOpenUpLoadData, ...).
     /// </summary>
     public partial class UpLoadJyptData
     {
         private void Init()
         {
-            requestUrl = Setting("RequestUrl");
+            requestUrl = _optionns.JyptRequestUrl;
             UploadServerUrl = requestUrl;
-            tokenApi = Setting("TokenApi");
-            weightTokenIsInvalidApi = Setting("WeightTokenIsInvalidApi");
-            carInfoApi = Setting("CarInfoApi");
-            updateCarInfoApi = Setting("UpdateCarInfoApi");
-            enterWarehouseNotifyApi = Setting("EnterWarehouseNotifyApi");
-            checkWayBillInfoApi = Setting("CheckWayBillInfoApi");
-            printWarehouseWeightNotifyApi = Setting("PrintWarehouseWeightNotifyApi");
-            grossWeighApi = Setting("GrossWeighApi");
-            enterWarehouseWeighNotifyApi = Setting("EnterWarehouseWeighNotifyApi");
-            tareWeighApi = Setting("TareWeighApi");
-            authorization = Setting("Authorization");
-            keyAccess = Setting("KeyAccess");
-            valueAccess = Setting("ValueAccess");
-            stationId = Setting("StationId");
-            stationName = Setting("StationName");
-            stationCode = Setting("StationCode");
-            stationType = Setting("StationType");
-            WebServerUrl = Setting("WebServerUrl");
-            UploadTaskJsonPath = Setting("UploadTaskJsonPath");
-            IsOpenUpLoadData = UploadSettings.IsOn(Setting("IsOpenUpLoadData"));
-            userName = Setting("UserName");
-            password = Setting("Password");
+            tokenApi = _optionns.JyptTokenApi;
+            weightTokenIsInvalidApi = _optionns.JyptWeightTokenIsInvalidApi;
+            carInfoApi = _optionns.JyptCarInfoApi;
+            updateCarInfoApi = _optionns.JyptUpdateCarInfoApi;
+            enterWarehouseNotifyApi = _optionns.JyptEnterWarehouseNotifyApi;
+            checkWayBillInfoApi = _optionns.JyptCheckWayBillInfoApi;
+            printWarehouseWeightNotifyApi = _optionns.JyptPrintWarehouseWeightNotifyApi;
+            grossWeighApi = _optionns.JyptGrossWeighApi;
+            enterWarehouseWeighNotifyApi = _optionns.JyptEnterWarehouseWeighNotifyApi;
+            tareWeighApi = _optionns.JyptTareWeighApi;
+            authorization = _optionns.JyptAuthorization;
+            keyAccess = _optionns.JyptKeyAccess;
+            valueAccess = _optionns.JyptValueAccess;
+            stationId = _optionns.JyptStationId;
+            stationName = _optionns.JyptStationName;
+            stationCode = _optionns.JyptStationCode;
+            stationType = _optionns.JyptStationType;
+            WebServerUrl = _optionns.JyptWebServerUrl;
+            UploadTaskJsonPath = _optionns.JyptUploadTaskJsonPath;
+            IsOpenUpLoadData = _optionns.JyptIsOpenUpLoadData;
+            userName = _optionns.JyptUserName;
+            password = _optionns.JyptPassword;
         }
-
-        private static string Setting(string name) => ConfigurationManager.AppSettings["Jypt" + name] ?? string.Empty;
     }
 }

@@ -180,5 +180,61 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// Transport-platform uploader (UpLoadJyptData, chosen by CzUploadPlatform): its first scan
+        /// picks the station's saved ticket that is waiting, signs in, checks the waybill of the
+        /// truck and sends the ticket built from the record under the token; the record is then
+        /// marked uploaded (uploadZcState 1).
+        /// </summary>
+        [Fact]
+        public void TransportPlatformUploadsSavedTicketAndMarksIt()
+        {
+            TestDatabases.Use();
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("oauth/token", "{\"access_token\":\"jy-token\"}");
+                server.Answer("checkWayBill", "{\"code\":0,\"data\":{\"electronicNumber\":\"E01\",\"sandSiteCode\":\"SS1\",\"waybillNo\":\"W0001\"}}");
+                server.Require("grossWeigh", "serialNumber", "vehicleNum", "waybillNo", "stationId");
+                var opt = SysOptions.Instance;
+                opt.JyptRequestUrl = server.BaseUrl;
+                opt.JyptTokenApi = "oauth/token";
+                opt.JyptCheckWayBillInfoApi = "checkWayBill";
+                opt.JyptGrossWeighApi = "grossWeigh";
+                opt.JyptStationId = "JY01";
+                opt.JyptIsOpenUpLoadData = true;
+                opt.CzUploadPlatform = "UpLoadJyptData";
+                var sn = "JY-" + Guid.NewGuid().ToString("N").Substring(0, 10); // no date in it: GenSerialNumber continues from any serial containing today's date
+                weight_informationBLL.Instance.Save(new Weighing.Entity.weight_informationEntity
+                {
+                    serial_number = sn, car_number = "粤B56789", stationid = "JY01", variety = "河砂",
+                    gross_weight = 45000m, tare_weight = 15000m, net_weight = 30000m,
+                    weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), data_status = "complete"
+                });
+                try
+                {
+                    UploadServices.Start();
+                    Assert.IsType<UpLoadJyptData>(UploadServices.Uploader);
+
+                    Assert.Equal("password", server.WaitFor("oauth/token").Fields["grant_type"]);
+                    Assert.Equal("粤B56789", server.WaitFor("checkWayBill").Fields["vehicleNo"]);
+                    var ticket = server.WaitFor("grossWeigh");
+                    Assert.NotNull(ticket);
+                    Assert.Equal(sn, ticket.Fields["serialNumber"]);
+                    Assert.Equal("W0001", ticket.Fields["waybillNo"]);
+                    Assert.Equal(30000m, decimal.Parse(ticket.Fields["netWeight"]));
+                    Assert.Equal("Bearer jy-token", ticket.Headers["Authorization"]);
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                    opt.CzUploadPlatform = string.Empty;
+                    opt.JyptRequestUrl = string.Empty;
+                    opt.JyptIsOpenUpLoadData = false;
+                }
+            }
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace Weighing.Pribera
     {
         #region PrivateMembership
 
-        private readonly SysOptions _optionns;
+        private readonly SysOptions _optionns = SysOptions.Instance;
         /// <summary>
         /// 请求地址
         /// </summary>
