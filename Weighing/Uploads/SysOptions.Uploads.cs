@@ -1,8 +1,8 @@
 namespace Weighing
 {
 	/// <summary>
-	/// The settings of three platform uploaders the first commit declares as fields and never
-	/// assigns: UpLoadGzhyData (Gzhy*), UpLoadHltwData (Hltw*, the names of its own fields) and
+	/// The settings of four platform uploaders the first commit declares as fields and never
+	/// assigns: UpLoadGzhyData (Gzhy*), UpLoadDgzcData (Dgzc*), UpLoadHltwData (Hltw*, the names of its own fields) and
 	/// UpLoadJyptData (Jypt*; it holds the options instance as _optionns). Stored like the other
 	/// options, under the property names; empty (nothing called) until set.
 	/// </summary>
@@ -58,5 +58,17 @@ namespace Weighing
 		[OptionAttribute(null)] public bool JyptIsOpenUpLoadData { get; set; }
 		[OptionAttribute(null)] public string JyptUserName { get; set; } = string.Empty;
 		[OptionAttribute(null)] public string JyptPassword { get; set; } = string.Empty;
+		// 大勾尺（Dgzc）上传平台
+		[OptionAttribute(null)] public string DgzcHost { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcVehiDataURL { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcLoginRegisterURL { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcCheckConnectURL { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcHeartbeatURL { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcDataPath { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcSiteCode { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcHostID { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcHostName { get; set; } = string.Empty;
+		[OptionAttribute(null)] public bool DgzcIsOpen { get; set; }
+		[OptionAttribute(null)] public string DgzcLocalIP { get; set; } = string.Empty;
 	}
 }

@@ -18,7 +18,7 @@ namespace Weighing.Pribera
     /// 上传治超数据
     /// </summary>
     [Aop]
-    public class UpLoadDgzcData : PostBase
+    public partial class UpLoadDgzcData : PostBase
     {
         private string _host;
         private string _vehiDataURL;
@@ -59,6 +59,7 @@ namespace Weighing.Pribera
         public UpLoadDgzcData()
         {
             base.PostH = "Connection: Keep-Alive\r\nAccept: */*\r\nContent-Type: application/json;charset=utf-8\r\n";
+            Init();
             try
             {
                 this.logger = LogManager.GetCurrentClassLogger();

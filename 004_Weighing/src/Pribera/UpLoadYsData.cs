@@ -25,6 +25,8 @@ namespace Weighing.Pribera
         public UpLoadYsData()
         {
             mLog = LogManager.GetLogger("FileLog");
+            _zcUrl = Options.CzUploadUrl;
+            _token = Options.ZCAuthorizeId;
             _t = new System.Windows.Forms.Timer {Interval = 100};
             _t.Tick += (Timer_Tick);
         }
