@@ -65,12 +65,12 @@ namespace Weighing
             }
         }
 
-        /// <summary>Reads the settings file into DatabaseHelper and opens (creates when new) the config and data databases.</summary>
+        /// <summary>Reads the settings file into DatabaseHelper and opens (creates when new) the config and data databases;
+        /// DatabaseVer then runs the code's own start checks (field definitions, grid layout tables, menus).</summary>
         internal static void StartData()
         {
             DatabaseHelper.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Weighing.ini"));
-            SchemaBuilder.Ensure(DatabaseHelper.ConfigDbSet(), true);
-            SchemaBuilder.Ensure(DatabaseHelper.DataDbSet(), false);
+            new DatabaseVer().ExecSql();
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Weighing.Entity
     /// <summary>
     /// 闸机信息
     /// </summary>
-    [Table("EntranceGuardInfo")]
+    [Table("entrance_guard_info")]
     [PrimaryKey("ID")]
     public class EntranceGuardInfoEntity : BaseEntity
     {
@@ -122,6 +122,33 @@ namespace Weighing.Entity
         /// </summary>
         [Column("entranceGuard_timestamp")]
         public long? entranceGuard_timestamp { get; set; }
+
+        /// <summary>
+        /// 车道号（流水号按车道每日编号）
+        /// </summary>
+        [Column("device_id")]
+        public string device_id { get; set; }
+
+        [Column("car_number")]
+        public string car_number { get; set; }
+
+        [Column("entrance_area")]
+        public string entrance_area { get; set; }
+
+        /// <summary>
+        /// 出道开闸时间
+        /// </summary>
+        [Column("exit_realtime_open")]
+        public string exit_realtime_open { get; set; }
+
+        [Column("upload_num")]
+        public int upload_num { get; set; }
+
+        [Column("event_upload_time")]
+        public string event_upload_time { get; set; }
+
+        [Column("End_process")]
+        public int? End_process { get; set; }
 
         #endregion
         /// <summary>

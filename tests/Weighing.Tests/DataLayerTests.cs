@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Weighing.BLL;
@@ -247,6 +248,33 @@ namespace Weighing.Tests
             }
             Assert.Null(SystemSettingsBLL.Instance.GetByOption("NotAnOption"));
             Assert.Equal("S9", SystemSettingsBLL.Instance.GetByOption("OptionsTestCustomizer.Station").Value);
+        }
+
+        [Fact]
+        public void MainWindowFieldTableComesFromFieldDefinitionRows()
+        {
+            // The program's start checks seed field_definition from weight_information's columns
+            // and make the per-type copies; a plug-in then shows one more field.
+            new DatabaseVer().ExecSql();
+            FieldDefinitionBLL.Instance.SetDisplay(new[] { "variety" });
+
+            var shown = FieldDefinitionBLL.Instance.GetList(PoundTypes.None, false).Select(d => d.FieldName).ToList();
+            Assert.Contains("car_number", shown);
+            Assert.Contains("variety", shown);
+            Assert.DoesNotContain("remarks", shown);
+            // A pound type without its own grid layout gets the default one.
+            Assert.Equal(ShowFieldsViewBLL.Instance.GetShowFields(PoundTypes.不过磅), ShowFieldsViewBLL.Instance.GetShowFields(PoundTypes.A));
+        }
+
+        [Fact]
+        public void GateRecordWaitingForUploadIsListedUntilItsStatusIsSet()
+        {
+            string sn = "EG" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+            EntranceGuardInfoBLL.Instance.Save(new EntranceGuardInfoEntity { serial_number = sn, in_carnumber = "粤A12345", upload_status = 0, create_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+            Assert.Contains(EntranceGuardInfoBLL.Instance.GetUploadList(), e => e.serial_number == sn);
+
+            Assert.Equal(1, EntranceGuardInfoBLL.Instance.UpdateStatus(sn, 1));
+            Assert.DoesNotContain(EntranceGuardInfoBLL.Instance.GetUploadList(), e => e.serial_number == sn);
         }
 
         [Fact]

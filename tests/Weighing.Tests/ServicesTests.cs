@@ -406,7 +406,7 @@ namespace Weighing.Tests
                 {
                     c.Open();
                     var cmd = c.CreateCommand();
-                    cmd.CommandText = "CREATE DATABASE overload_test; CREATE TABLE overload_test.TWeightInfo (ID INT AUTO_INCREMENT PRIMARY KEY, FSerialNumber VARCHAR(64))";
+                    cmd.CommandText = "CREATE DATABASE overload_test; CREATE TABLE overload_test.T_WeightInfo (ID INT AUTO_INCREMENT PRIMARY KEY, FSerialNumber VARCHAR(64), F_Upload_v_weight_info VARCHAR(32))";
                     cmd.ExecuteNonQuery();
                 }
                 var opt = SysOptions.Instance;

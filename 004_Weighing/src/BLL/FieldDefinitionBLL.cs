@@ -303,13 +303,13 @@ namespace Weighing.BLL
         }
 
         /// <summary>
-        /// 把这些字段设为显示
+        /// 把这些字段设为显示（主界面录入区按 visible 取字段）
         /// </summary>
         public int SetDisplay(IEnumerable<string> fields)
         {
             var list = fields?.ToList();
             if (list == null || list.Count == 0) return 0;
-            return db.Execute("Update " + SrcTable + " Set is_dispaly=@0 Where field2 in @1", true, list);
+            return db.Execute("Update " + SrcTable + " Set is_dispaly=@0,visible=@0 Where field2 in @1", true, list);
         }
 
         /// <summary>

@@ -57,5 +57,19 @@ namespace Weighing.Entity
         public int length { get; set; }
 
         public int column1 { get; set; }
+
+        /// <summary>
+        /// 主界面录入区显示（GetList(poundType, false) 取 visible='1' 的字段）
+        /// </summary>
+        public bool visible { get; set; }
+
+        /// <summary>
+        /// 录入区中的行、列与同格次序（GetList 按 row_num,col_num,flag 排序）
+        /// </summary>
+        public int row_num { get; set; }
+
+        public int col_num { get; set; }
+
+        public int flag { get; set; }
     }
 }

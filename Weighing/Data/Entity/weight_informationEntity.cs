@@ -180,5 +180,17 @@ namespace Weighing.Entity
         public string version { get; set; }
 
         public string PictureTicks { get; set; }
+
+        /// <summary>
+        /// 云平台（KdYunUpload）上传标志：1/10/99 待传，0 已传，99 失败，-1 无可传；in_ 为进厂数据
+        /// </summary>
+        public int? upload_flag { get; set; }
+
+        public int? in_upload_flag { get; set; }
+
+        /// <summary>
+        /// 上传标志改动的时间（KdYunUpload 按它取最近的记录）
+        /// </summary>
+        public string updatedate { get; set; }
     }
 }
