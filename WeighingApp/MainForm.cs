@@ -248,7 +248,8 @@ namespace Weighing
                     {
                         LogHelper.Error(ex);
                     }
-                    if (shown == null || shown.Length == 0)
+                    // An empty ShowFieldsView gives the BLL's own fallback captions, which name no grid column.
+                    if (shown == null || !grid.Columns.Cast<DataGridViewColumn>().Any(c => shown.Contains(c.DataPropertyName, StringComparer.OrdinalIgnoreCase)))
                     {
                         shown = fieldBoxes.Keys.Concat(DefaultGridFields).ToArray();
                     }

@@ -65,11 +65,11 @@ namespace Weighing
             }
         }
 
-        /// <summary>Reads the settings file into DatabaseHelper and opens (creates when new) the config and data databases;
-        /// DatabaseVer then runs the code's own start checks (field definitions, grid layout tables, menus).</summary>
+        /// <summary>Reads the settings file into DatabaseHelper and opens (creates when new) the config and data databases.</summary>
         internal static void StartData()
         {
             DatabaseHelper.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Weighing.ini"));
+            // DatabaseVer creates the tables, then runs the code's own start checks (field definitions, grid layout tables, menus).
             new DatabaseVer().ExecSql();
         }
     }
