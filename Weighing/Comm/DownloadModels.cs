@@ -72,18 +72,6 @@ namespace Weighing.BLL
         public string money { get; set; }
         public string update_time { get; set; }
     }
-
-    /// <summary>A column of the database schema (INFORMATION_SCHEMA.COLUMNS) as weight_informationBLL reads it.</summary>
-    public class FieldModel
-    {
-        public string TableName { get; set; }
-        public string FieldName { get; set; }
-        public string FieldType { get; set; }
-        public long? FieldLength { get; set; }
-        public string IsNullable { get; set; }
-        public string FieldDesc { get; set; }
-        public string Collation { get; set; }
-    }
 }
 
 namespace Weighing.Entity
