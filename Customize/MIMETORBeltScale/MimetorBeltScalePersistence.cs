@@ -28,8 +28,7 @@ namespace Customize.MIMETORBeltScale
                 UserID = settings.User ?? string.Empty,
                 Password = settings.Password ?? string.Empty,
                 SslMode = (MySqlSslMode)Enum.Parse(typeof(MySqlSslMode), sslMode, true),
-                ConnectionTimeout = 5,
-                CharacterSet = "utf8mb4"
+                ConnectionTimeout = 5
             };
             return builder.ConnectionString;
         }
