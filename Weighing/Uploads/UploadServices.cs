@@ -42,7 +42,16 @@ namespace Weighing
                 cloudUploadTimer.Elapsed += (s, e) => CloudUpload();
                 cloudUploadTimer.Start();
             }
-            Uploader = StartPlatformUploader(opt.CzUploadPlatform);
+            try
+            {
+                Uploader = StartPlatformUploader(opt.CzUploadPlatform);
+            }
+            catch (Exception ex)
+            {
+                // e.g. UpLoadFgzcData's constructor queries columns of another program's schema;
+                // the services below still start.
+                LogHelper.Error("CzUploadPlatform " + opt.CzUploadPlatform + ": " + (ex.InnerException ?? ex).Message);
+            }
             if (opt.GDZCVideoEnabled)
             {
                 Video = new GDZCVideoService();

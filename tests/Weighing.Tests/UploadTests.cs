@@ -190,31 +190,14 @@ namespace Weighing.Tests
         [Fact]
         public void TransportPlatformUploadsSavedTicketAndMarksIt()
         {
-            TestDatabases.Use();
             using (var server = new PlatformServer())
             {
                 server.Start();
-                server.Answer("oauth/token", "{\"access_token\":\"jy-token\"}");
                 server.Answer("checkWayBill", "{\"code\":0,\"data\":{\"electronicNumber\":\"E01\",\"sandSiteCode\":\"SS1\",\"waybillNo\":\"W0001\"}}");
                 server.Require("grossWeigh", "serialNumber", "vehicleNum", "waybillNo", "stationId");
-                var opt = SysOptions.Instance;
-                opt.JyptRequestUrl = server.BaseUrl;
-                opt.JyptTokenApi = "oauth/token";
-                opt.JyptCheckWayBillInfoApi = "checkWayBill";
-                opt.JyptGrossWeighApi = "grossWeigh";
-                opt.JyptStationId = "JY01";
-                opt.JyptIsOpenUpLoadData = true;
-                opt.CzUploadPlatform = "UpLoadJyptData";
-                var sn = "JY-" + Guid.NewGuid().ToString("N").Substring(0, 10); // no date in it: GenSerialNumber continues from any serial containing today's date
-                weight_informationBLL.Instance.Save(new Weighing.Entity.weight_informationEntity
-                {
-                    serial_number = sn, car_number = "粤B56789", stationid = "JY01", variety = "河砂",
-                    gross_weight = 45000m, tare_weight = 15000m, net_weight = 30000m,
-                    weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), data_status = "complete"
-                });
                 try
                 {
-                    UploadServices.Start();
+                    var sn = StartJyptWithTicket(server, "粤B56789");
                     Assert.IsType<UpLoadJyptData>(UploadServices.Uploader);
 
                     Assert.Equal("password", server.WaitFor("oauth/token").Fields["grant_type"]);
@@ -229,12 +212,66 @@ namespace Weighing.Tests
                 }
                 finally
                 {
-                    UploadServices.Stop();
-                    opt.CzUploadPlatform = string.Empty;
-                    opt.JyptRequestUrl = string.Empty;
-                    opt.JyptIsOpenUpLoadData = false;
+                    StopJypt();
                 }
             }
+        }
+
+        /// <summary>
+        /// A truck the transport platform knows no waybill for: nothing is sent and the ticket is
+        /// marked failed (uploadZcState 2), so the scan does not pick it again.
+        /// </summary>
+        [Fact]
+        public void TransportPlatformMarksTicketWithoutWaybillFailed()
+        {
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("checkWayBill", "{\"code\":1,\"msg\":\"no waybill\"}");
+                try
+                {
+                    var sn = StartJyptWithTicket(server, "粤B00001");
+                    Assert.NotNull(server.WaitFor("checkWayBill"));
+                    Assert.Equal(2, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                    Assert.Null(server.WaitFor("grossWeigh", 500));
+                }
+                finally
+                {
+                    StopJypt();
+                }
+            }
+        }
+
+        /// <summary>Saves a waiting ticket of station JY01 and starts UpLoadJyptData against the server.</summary>
+        private static string StartJyptWithTicket(PlatformServer server, string plate)
+        {
+            TestDatabases.Use();
+            server.Answer("oauth/token", "{\"access_token\":\"jy-token\"}");
+            var opt = SysOptions.Instance;
+            opt.JyptRequestUrl = server.BaseUrl;
+            opt.JyptTokenApi = "oauth/token";
+            opt.JyptCheckWayBillInfoApi = "checkWayBill";
+            opt.JyptGrossWeighApi = "grossWeigh";
+            opt.JyptStationId = "JY01";
+            opt.JyptIsOpenUpLoadData = true;
+            opt.CzUploadPlatform = "UpLoadJyptData";
+            var sn = "JY-" + Guid.NewGuid().ToString("N").Substring(0, 10); // no date in it: GenSerialNumber continues from any serial containing today's date
+            weight_informationBLL.Instance.Save(new Weighing.Entity.weight_informationEntity
+            {
+                serial_number = sn, car_number = plate, stationid = "JY01", variety = "河砂",
+                gross_weight = 45000m, tare_weight = 15000m, net_weight = 30000m,
+                weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), data_status = "complete"
+            });
+            UploadServices.Start();
+            return sn;
+        }
+
+        private static void StopJypt()
+        {
+            UploadServices.Stop();
+            SysOptions.Instance.CzUploadPlatform = string.Empty;
+            SysOptions.Instance.JyptRequestUrl = string.Empty;
+            SysOptions.Instance.JyptIsOpenUpLoadData = false;
         }
     }
 }
