@@ -69,8 +69,8 @@ namespace Weighing
         internal static void StartData()
         {
             DatabaseHelper.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Weighing.ini"));
-            SchemaBuilder.Ensure(DatabaseHelper.ConfigDbSet(), true);
-            SchemaBuilder.Ensure(DatabaseHelper.DataDbSet(), false);
+            // DatabaseVer creates the tables, then runs the code's own start checks (field definitions, grid layout tables, menus).
+            new DatabaseVer().ExecSql();
         }
     }
 }
