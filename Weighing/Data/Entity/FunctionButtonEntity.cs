@@ -22,5 +22,12 @@ namespace Weighing.Entity
         public string Updator { get; set; }
 
         public DateTime? UpdateTime { get; set; }
+
+        /// <summary>
+        /// 分给用户的按钮（GetUserButtons 按 UserId 取 FunctionCode）
+        /// </summary>
+        public string FunctionCode { get; set; }
+
+        public string UserId { get; set; }
     }
 }
