@@ -16,8 +16,13 @@ namespace Weighing
         [STAThread]
         static void Main()
         {
-            // 1. Working folder and logging.
+            // 1. Working folder first: Mono runs the type initializers of a method's types when it compiles it.
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            Start();
+        }
+
+        static void Start()
+        {
             if (File.Exists("NLog.config"))
             {
                 LogManager.Configuration = new XmlLoggingConfiguration("NLog.config");
