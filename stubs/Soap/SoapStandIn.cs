@@ -43,8 +43,7 @@ namespace Stubs.Soap
             {
                 HttpListenerContext context;
                 try { context = listener.GetContext(); }
-                catch (HttpListenerException) { return; }
-                catch (ObjectDisposedException) { return; }
+                catch (Exception) { return; } // the listener was closed
                 try
                 {
                     string text;
