@@ -1,3 +1,4 @@
+// Stand-in for the remote upload and cloud platforms (see the class comment below).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -27,8 +27,12 @@ namespace Weighing.Tests
             using (var server = new PlatformServer())
             {
                 server.Start();
-                server.Require("api/ipc/downloadConsignee", "stationId", "startTime");
-                server.Answer("api/ipc/downloadConsignee",
+                // The endpoint paths sit behind the obfuscated string table, so the test names its own routes.
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                typeof(DownloadData).GetField("dbi", flags).SetValue(DownloadData.Instance, "test/consignees");
+                typeof(DownloadData).GetField("dbj", flags).SetValue(DownloadData.Instance, "test/consigneesAck");
+                server.Require("test/consignees", "stationId", "startTime");
+                server.Answer("test/consignees",
                     "{\"code\":0,\"msg\":\"ok\",\"data\":[{\"ID\":7301,\"consignee\":\"上传测试客户\",\"creditLimit\":\"1000\",\"payWayStr\":\"预付\",\"remindAmount\":\"100\",\"balance\":250.5,\"isDelete\":0,\"updateTime\":\"2026-12-01 08:00:00\"}]}");
                 var opt = SysOptions.Instance;
                 opt.DordadorURL = server.BaseUrl;
@@ -40,11 +44,11 @@ namespace Weighing.Tests
                 {
                     UploadServices.Start();
 
-                    var ack = server.WaitFor("api/ipc/consigneeDownSign", 15000);
+                    var ack = server.WaitFor("test/consigneesAck", 15000);
                     Assert.NotNull(ack);
                     Assert.Contains("\"id\":7301", ack.Body);
                     Assert.Contains("ST01", ack.Body);
-                    var request = server.WaitFor("api/ipc/downloadConsignee");
+                    var request = server.WaitFor("test/consignees");
                     Assert.Equal("ST01", request.Fields["stationId"]);
                     Assert.Equal(PlatformServer.Token, request.Headers["token"]);
 
