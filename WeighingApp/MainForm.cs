@@ -17,7 +17,7 @@ namespace Weighing
     /// </summary>
     public partial class MainForm : Form, IMain, IMainMore
     {
-        readonly Customizer customizer;
+        Customizer customizer;
         readonly Label lblWeight = new Label { Name = "lblWeight", Text = "0", Font = new Font(FontFamily.GenericMonospace, 40, FontStyle.Bold), ForeColor = Color.Lime, BackColor = Color.Black, TextAlign = ContentAlignment.MiddleRight, Dock = DockStyle.Fill };
         readonly Label lblUnit = new Label { Name = "lblUnit", Text = "kg", Font = new Font(FontFamily.GenericSansSerif, 16), ForeColor = Color.Lime, BackColor = Color.Black, TextAlign = ContentAlignment.BottomLeft, Width = 60, Dock = DockStyle.Right };
         readonly Label lblStable = new Label { Name = "lblStable", Text = "●", Font = new Font(FontFamily.GenericSansSerif, 24), ForeColor = Color.DimGray, BackColor = Color.Black, TextAlign = ContentAlignment.MiddleCenter, Width = 50, Dock = DockStyle.Left };
@@ -51,10 +51,6 @@ namespace Weighing
             AddButton("btnEdit", "修改", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.EditWeighData))) EditSelected(); });
             AddButton("btnRefresh", "刷新", (s, e) => RefreshGridData());
             AddButton("btnExcel", "导出", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.ExportData))) ToExcel(grid); });
-            if (customizer != null)
-            {
-                AddButton("btnCustomSetting", "定制设置", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.SystemSettings))) ShowCustomizerSetting(); });
-            }
             buttonBar.Controls.Add(chkAuto);
             chkAuto.CheckedChanged += (s, e) => IsAutoWeighing = chkAuto.Checked;
 
@@ -92,6 +88,13 @@ namespace Weighing
             base.OnLoad(e);
             Initialize();
             MultiLanguage.Instance.Trans(Name, this);
+            StartServices();
+            // The plug-in is loaded once this window is open and the services run: customizers reach IMain and MQTT in their constructors.
+            customizer = customizer ?? Customizer.LoadCustomizer(SysOptions.Instance.CustomizerKey);
+            if (customizer != null)
+            {
+                AddButton("btnCustomSetting", "定制设置", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.SystemSettings))) ShowCustomizerSetting(); });
+            }
             if (customizer?.Buttons != null)
             {
                 foreach (var b in customizer.Buttons.Where(b => b != null))
@@ -99,7 +102,6 @@ namespace Weighing
                     buttonBar.Controls.Add(b);
                 }
             }
-            StartServices();
             uiTimer.Start();
         }
 
@@ -129,6 +131,7 @@ namespace Weighing
             uiTimer.Stop();
             CloseDevices();
             StopServices();
+            customizer?.Dispose();
             base.OnFormClosed(e);
         }
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using NLog;
 using NLog.Config;
-using Customize;
 
 namespace Weighing
 {
@@ -54,10 +53,8 @@ namespace Weighing
                     }
                 }
 
-                // 6./7. The main window loads the plug-in and starts the services.
-                var customizer = Customizer.LoadCustomizer(SysOptions.Instance.CustomizerKey);
-                Application.Run(new MainForm(customizer));
-                customizer?.Dispose();
+                // 6./7. The main window starts the services and loads the plug-in.
+                Application.Run(new MainForm(null));
             }
             catch (Exception ex)
             {

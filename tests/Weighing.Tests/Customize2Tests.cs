@@ -54,7 +54,7 @@ namespace Weighing.Tests
 
         static string SaveRecord(Action<weight_informationEntity> fill)
         {
-            var sn = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var sn = "C2" + Guid.NewGuid().ToString("N").Substring(0, 12);
             var now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             var record = new weight_informationEntity
             {
