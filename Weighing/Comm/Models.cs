@@ -117,7 +117,10 @@ namespace Weighing
         /// <summary>The dongle read at start; null without a dongle.</summary>
         public static DogInfo CurrentDogInfo { get; set; }
 
-        /// <summary>Class names of the buttons the weighing roles get in this edition.</summary>
-        public static List<string> ManageButtonString { get; set; }
+        /// <summary>
+        /// Class names of the buttons the weighing roles get in this edition; empty until the
+        /// edition's data is loaded (no dongle: none).
+        /// </summary>
+        public static List<string> ManageButtonString { get; set; } = new List<string>();
     }
 }
