@@ -50,6 +50,13 @@ namespace Weighing
         public const string GoodsId = "GoodsId";
     }
 
+    /// <summary>Parameter names of the cloud platform requests.</summary>
+    public static class DownloadConsts
+    {
+        /// <summary>The station's authorisation key parameter (as the other platform calls send it).</summary>
+        public const string AuthorizeKey = "authorizeKey";
+    }
+
     /// <summary>Names shared by the data access code.</summary>
     public static class Variable
     {
