@@ -50,6 +50,40 @@ namespace Weighing
         public const string GoodsId = "GoodsId";
     }
 
+    /// <summary>Hex frames of the IoT platform clients, built from a model's property values in declaration order.</summary>
+    public static class CityIoTHelper
+    {
+        /// <summary>The public instance properties of the model in declaration order.</summary>
+        public static PropertyInfo[] GetPropertyInfoArray<T>(T model)
+        {
+            var type = model == null ? typeof(T) : model.GetType();
+            return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0)
+                .OrderBy(p => p.MetadataToken).ToArray();
+        }
+
+        public static object GetPropertyValue(PropertyInfo property, object model) => property?.GetValue(model, null);
+
+        /// <summary>Bytes of a hex text ("0A1B", spaces allowed); an odd last digit is read as "0x".</summary>
+        public static byte[] StrToHexByte(string hex)
+        {
+            hex = (hex ?? string.Empty).Replace(" ", string.Empty);
+            if (hex.Length % 2 != 0) hex += "0";
+            var bytes = new byte[hex.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+                bytes[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            return bytes;
+        }
+
+        /// <summary>The first length bytes as upper-case hex text.</summary>
+        public static string ToHexString(byte[] bytes, int length)
+        {
+            if (bytes == null) return string.Empty;
+            length = Math.Max(0, Math.Min(length, bytes.Length));
+            return BitConverter.ToString(bytes, 0, length).Replace("-", string.Empty);
+        }
+    }
+
     /// <summary>Parameter names of the cloud platform requests.</summary>
     public static class DownloadConsts
     {
