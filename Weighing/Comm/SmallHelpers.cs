@@ -84,6 +84,51 @@ namespace Weighing
         }
     }
 
+    /// <summary>The program's application settings (appSettings of the program's .config file).</summary>
+    public static class ConfigHelper
+    {
+        /// <summary>The appSettings value of the key; null when it is missing.</summary>
+        public static string Get(string key) => System.Configuration.ConfigurationManager.AppSettings[key];
+    }
+
+    /// <summary>Settings objects overlaid from an XML file in the program folder.</summary>
+    public static class XmlConfigHelper
+    {
+        /// <summary>The file Load reads for T: &lt;program folder&gt;/&lt;type name&gt;.xml.</summary>
+        public static string PathOf<T>() => System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, typeof(T).Name + ".xml");
+
+        /// <summary>
+        /// A new T (its own constructor fills the defaults), with every writable property named by
+        /// a child element of the file's root element set to that element's text. Without the file
+        /// the new T is returned as it is; values that do not convert are skipped.
+        /// </summary>
+        public static T Load<T>()
+        {
+            var obj = (T)Activator.CreateInstance(typeof(T), true);
+            var path = PathOf<T>();
+            if (!File.Exists(path)) return obj;
+            var root = System.Xml.Linq.XDocument.Load(path).Root;
+            if (root == null) return obj;
+            foreach (var element in root.Elements())
+            {
+                var prop = typeof(T).GetProperty(element.Name.LocalName, BindingFlags.Public | BindingFlags.Instance);
+                if (prop == null || !prop.CanWrite) continue;
+                try
+                {
+                    var type = Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType;
+                    object value = type == typeof(string) ? element.Value
+                        : System.ComponentModel.TypeDescriptor.GetConverter(type).ConvertFromInvariantString(element.Value);
+                    prop.SetValue(obj, value, null);
+                }
+                catch (Exception)
+                {
+                    // a value that does not convert leaves the default
+                }
+            }
+            return obj;
+        }
+    }
+
     /// <summary>Parameter names of the cloud platform requests.</summary>
     public static class DownloadConsts
     {
