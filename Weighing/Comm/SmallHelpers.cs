@@ -56,6 +56,92 @@ namespace Weighing
         public const string 预设物料视图 = "select ID as Id, Field1 as goodsName from PresetInfo3 where Field1=@0";
     }
 
+    /// <summary>Hex frames of the IoT platform clients, built from a model's property values in declaration order.</summary>
+    public static class CityIoTHelper
+    {
+        /// <summary>The public instance properties of the model in declaration order.</summary>
+        public static PropertyInfo[] GetPropertyInfoArray<T>(T model)
+        {
+            var type = model == null ? typeof(T) : model.GetType();
+            return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0)
+                .OrderBy(p => p.MetadataToken).ToArray();
+        }
+
+        public static object GetPropertyValue(PropertyInfo property, object model) => property?.GetValue(model, null);
+
+        /// <summary>Bytes of a hex text ("0A1B", spaces allowed); an odd last digit is read as "0x".</summary>
+        public static byte[] StrToHexByte(string hex)
+        {
+            hex = (hex ?? string.Empty).Replace(" ", string.Empty);
+            if (hex.Length % 2 != 0) hex += "0";
+            var bytes = new byte[hex.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+                bytes[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            return bytes;
+        }
+
+        /// <summary>The first length bytes as upper-case hex text.</summary>
+        public static string ToHexString(byte[] bytes, int length)
+        {
+            if (bytes == null) return string.Empty;
+            length = Math.Max(0, Math.Min(length, bytes.Length));
+            return BitConverter.ToString(bytes, 0, length).Replace("-", string.Empty);
+        }
+    }
+
+    /// <summary>The program's application settings (appSettings of the program's .config file).</summary>
+    public static class ConfigHelper
+    {
+        /// <summary>The appSettings value of the key; null when it is missing.</summary>
+        public static string Get(string key) => System.Configuration.ConfigurationManager.AppSettings[key];
+    }
+
+    /// <summary>Settings objects overlaid from an XML file in the program folder.</summary>
+    public static class XmlConfigHelper
+    {
+        /// <summary>The file Load reads for T: &lt;program folder&gt;/&lt;type name&gt;.xml.</summary>
+        public static string PathOf<T>() => System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, typeof(T).Name + ".xml");
+
+        /// <summary>
+        /// A new T (its own constructor fills the defaults), with every writable property named by
+        /// a child element of the file's root element set to that element's text. Without the file
+        /// the new T is returned as it is; values that do not convert are skipped.
+        /// </summary>
+        public static T Load<T>()
+        {
+            var obj = (T)Activator.CreateInstance(typeof(T), true);
+            var path = PathOf<T>();
+            if (!File.Exists(path)) return obj;
+            var root = System.Xml.Linq.XDocument.Load(path).Root;
+            if (root == null) return obj;
+            foreach (var element in root.Elements())
+            {
+                var prop = typeof(T).GetProperty(element.Name.LocalName, BindingFlags.Public | BindingFlags.Instance);
+                if (prop == null || !prop.CanWrite) continue;
+                try
+                {
+                    var type = Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType;
+                    object value = type == typeof(string) ? element.Value
+                        : System.ComponentModel.TypeDescriptor.GetConverter(type).ConvertFromInvariantString(element.Value);
+                    prop.SetValue(obj, value, null);
+                }
+                catch (Exception)
+                {
+                    // a value that does not convert leaves the default
+                }
+            }
+            return obj;
+        }
+    }
+
+    /// <summary>Parameter names of the cloud platform requests.</summary>
+    public static class DownloadConsts
+    {
+        /// <summary>The station's authorisation key parameter (as the other platform calls send it).</summary>
+        public const string AuthorizeKey = "authorizeKey";
+    }
+
     /// <summary>Names shared by the data access code.</summary>
     public static class Variable
     {
