@@ -48,12 +48,12 @@ namespace Weighing
             AddButton("btnSave", "保存", (s, e) => ManualSaving());
             AddButton("btnReset", "重置", (s, e) => Reset());
             AddButton("btnPrint", "打印", (s, e) => PrintSelected());
-            AddButton("btnEdit", "修改", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.EditWeighData))) EditSelected(); });
+            AddButton("btnEdit", "修改", (s, e) => { if (Allowed(nameof(PrivilegeButton.EditWeighData))) EditSelected(); });
             AddButton("btnRefresh", "刷新", (s, e) => RefreshGridData());
-            AddButton("btnExcel", "导出", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.ExportData))) ToExcel(grid); });
+            AddButton("btnExcel", "导出", (s, e) => { if (Allowed(nameof(PrivilegeButton.ExportData))) ToExcel(grid); });
             if (customizer != null)
             {
-                AddButton("btnCustomSetting", "定制设置", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.SystemSettings))) ShowCustomizerSetting(); });
+                AddButton("btnCustomSetting", "定制设置", (s, e) => { if (Allowed(nameof(PrivilegeButton.SystemSettings))) ShowCustomizerSetting(); });
             }
             buttonBar.Controls.Add(chkAuto);
             chkAuto.CheckedChanged += (s, e) => IsAutoWeighing = chkAuto.Checked;
@@ -64,7 +64,7 @@ namespace Weighing
             Controls.Add(weightPanel);
             Controls.Add(lblStatus);
 
-            grid.CellDoubleClick += (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.EditWeighData))) EditSelected(); };
+            grid.CellDoubleClick += (s, e) => { if (Allowed(nameof(PrivilegeButton.EditWeighData))) EditSelected(); };
             var menu = new ContextMenuStrip();
             menu.Items.Add(MultiLanguage.Instance.Trans("手动上传"), null, (s, e) => UploadSelected());
             grid.ContextMenuStrip = menu;
@@ -78,6 +78,24 @@ namespace Weighing
 
         /// <summary>The grid of the day's records.</summary>
         public DataGridView Grid => grid;
+
+        /// <summary>Whether the user holds the privilege; says so in the status line when not.</summary>
+        bool Allowed(string privilege)
+        {
+            try
+            {
+                if (UserPrivilegesHelper.CheckCurrentPrivilege(privilege))
+                {
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error("权限检查:" + ex.Message);
+            }
+            ShowMsg(MultiLanguage.Instance.Trans("没有权限") + ": " + MultiLanguage.Instance.Trans(privilege));
+            return false;
+        }
 
         Button AddButton(string name, string text, EventHandler click)
         {
