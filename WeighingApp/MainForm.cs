@@ -76,9 +76,6 @@ namespace Weighing
 
         public Customizer Customizer => customizer;
 
-        /// <summary>The grid of the day's records.</summary>
-        public DataGridView Grid => grid;
-
         /// <summary>Whether the user holds the privilege; says so in the status line when not.</summary>
         bool Allowed(string privilege)
         {
@@ -319,14 +316,6 @@ namespace Weighing
         }
 
         readonly Dictionary<string, bool> processStatus = new Dictionary<string, bool>();
-
-        public bool GetProcessStatus(string name)
-        {
-            lock (processStatus)
-            {
-                return processStatus.TryGetValue(name, out var v) && v;
-            }
-        }
 
         void Ui(Action a)
         {
