@@ -48,9 +48,9 @@ namespace Weighing
             AddButton("btnSave", "保存", (s, e) => ManualSaving());
             AddButton("btnReset", "重置", (s, e) => Reset());
             AddButton("btnPrint", "打印", (s, e) => PrintSelected());
-            AddButton("btnEdit", "修改", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.EditWeighData))) EditSelected(); });
+            AddButton("btnEdit", "修改", (s, e) => { if (Allowed(nameof(PrivilegeButton.EditWeighData))) EditSelected(); });
             AddButton("btnRefresh", "刷新", (s, e) => RefreshGridData());
-            AddButton("btnExcel", "导出", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.ExportData))) ToExcel(grid); });
+            AddButton("btnExcel", "导出", (s, e) => { if (Allowed(nameof(PrivilegeButton.ExportData))) ToExcel(grid); });
             buttonBar.Controls.Add(chkAuto);
             chkAuto.CheckedChanged += (s, e) => IsAutoWeighing = chkAuto.Checked;
 
@@ -60,7 +60,7 @@ namespace Weighing
             Controls.Add(weightPanel);
             Controls.Add(lblStatus);
 
-            grid.CellDoubleClick += (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.EditWeighData))) EditSelected(); };
+            grid.CellDoubleClick += (s, e) => { if (Allowed(nameof(PrivilegeButton.EditWeighData))) EditSelected(); };
             var menu = new ContextMenuStrip();
             menu.Items.Add(MultiLanguage.Instance.Trans("手动上传"), null, (s, e) => UploadSelected());
             grid.ContextMenuStrip = menu;
@@ -72,8 +72,23 @@ namespace Weighing
 
         public Customizer Customizer => customizer;
 
-        /// <summary>The grid of the day's records.</summary>
-        public DataGridView Grid => grid;
+        /// <summary>Whether the user holds the privilege; says so in the status line when not.</summary>
+        bool Allowed(string privilege)
+        {
+            try
+            {
+                if (UserPrivilegesHelper.CheckCurrentPrivilege(privilege))
+                {
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error("权限检查:" + ex.Message);
+            }
+            ShowMsg(MultiLanguage.Instance.Trans("没有权限") + ": " + MultiLanguage.Instance.Trans(privilege));
+            return false;
+        }
 
         Button AddButton(string name, string text, EventHandler click)
         {
@@ -93,7 +108,7 @@ namespace Weighing
             customizer = customizer ?? Customizer.LoadCustomizer(SysOptions.Instance.CustomizerKey);
             if (customizer != null)
             {
-                AddButton("btnCustomSetting", "定制设置", (s, e) => { if (UserPrivilegesHelper.CheckCurrentPrivilege(nameof(PrivilegeButton.SystemSettings))) ShowCustomizerSetting(); });
+                AddButton("btnCustomSetting", "定制设置", (s, e) => { if (Allowed(nameof(PrivilegeButton.SystemSettings))) ShowCustomizerSetting(); });
             }
             if (customizer?.Buttons != null)
             {
@@ -305,14 +320,6 @@ namespace Weighing
         }
 
         readonly Dictionary<string, bool> processStatus = new Dictionary<string, bool>();
-
-        public bool GetProcessStatus(string name)
-        {
-            lock (processStatus)
-            {
-                return processStatus.TryGetValue(name, out var v) && v;
-            }
-        }
 
         void Ui(Action a)
         {
