@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ALVIMEX.Devices;
+using ArcSoft.Pro;
 using Stubs.Devices;
 using Weighing;
 using Weighing.BLL;
@@ -56,6 +57,21 @@ namespace Weighing.Tests
                 var texts = Take(kdStandIn, 4).OrderBy(t => t.Line).ToList();
                 Assert.Equal(new[] { "请上磅", " ", "净重 12.3吨", " " }, texts.Select(t => t.Text));
             }
+        }
+
+        [Fact]
+        public void FaceClassesReportTheAbsentDevice()
+        {
+            var camera = new QYFaceCamera { IP = "127.0.0.1", Port = 8000 };
+            Assert.False(camera.Open());
+            Assert.False(camera.IsOnline);
+            Assert.Equal(-1, camera.CameraId);
+
+            var arc = ArcFacePro.Instance;
+            arc.AppId = "app";
+            arc.SdkKey = "key";
+            Assert.NotEqual((int)ArcError.OK, arc.InitEngine());
+            Assert.False(arc.IsInitialized);
         }
 
         /// <summary>A socat pseudo-terminal pair: the host opens A, the stand-in B.</summary>
