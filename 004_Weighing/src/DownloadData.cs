@@ -174,13 +174,12 @@ namespace Weighing
         /// </summary>
         public string CarPlanUrl
         {
-            // The address is read from AppSettings on every access, so a value written through the
-            // setter is what the next get returns.
-            get => ConfigurationManager.AppSettings["Url_GetPicture"];
-            // Writes to the AppSettings collection of the running process under the same key the
-            // getter reads.
-            set => ConfigurationManager.AppSettings["Url_GetPicture"] = value;
+            // A value set by a customizer wins; else the address is read from AppSettings.
+            get => carPlanUrl ?? ConfigurationManager.AppSettings["Url_GetPicture"];
+            // AppSettings is read-only at run time, so the value is kept for this process.
+            set => carPlanUrl = value;
         }
+        private string carPlanUrl;
         /// <summary>
         /// 获取车辆称重信息Api接口
         /// </summary>

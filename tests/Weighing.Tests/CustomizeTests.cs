@@ -222,5 +222,13 @@ namespace Weighing.Tests
                 Assert.True(c.AfterNewPlate(new PlateInfo { Plate = "粤D39999" }).Cancel);
             }
         }
+
+        [Fact]
+        public void CustomizerThatSetsThePlanAddressLoadsByItsKey()
+        {
+            // elronex: its constructor hands its plan address to DownloadData, which the plan download reads.
+            var c = Assert.IsType<global::Customize.elronex.RentaLia>(InPluginFolder(() => Customizer.LoadCustomizer("E8FF8111-C976-41E4-A895-74CDB9640AB8")));
+            Assert.Equal(c.RENRIZAApiCarPlan, DownloadData.Instance.CarPlanUrl);
+        }
     }
 }
