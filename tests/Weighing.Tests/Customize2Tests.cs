@@ -206,6 +206,25 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void GateCustomizerSettingsFormSavesTheValidityDatesAsChinaTime()
+        {
+            // calbedor: the settings form stores the shown validity dates as UTC+8 wall-clock milliseconds, whatever
+            // the machine's zone (an unset date shows today).
+            var gate = (global::Customize.calbedor.LanteRix)Load("A1B2C3D4-5E6F-7890-ABCD-EF1234567890");
+            gate.ScalesValidSTime = 0;
+            using (var form = gate.SettingForm)
+            {
+                form.Show();
+                var closer = new System.Windows.Forms.Timer { Interval = 200 };
+                closer.Tick += (s, e) => { foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) f.Close(); };
+                closer.Start();
+                ((System.Windows.Forms.Button)form.Controls.Find("btnSave", true)[0]).PerformClick();
+                closer.Stop();
+            }
+            Assert.Equal(new DateTimeOffset(DateTime.Today.Ticks, TimeSpan.FromHours(8)).ToUnixTimeMilliseconds(), gate.ScalesValidSTime);
+        }
+
+        [Fact]
         public void SocketCustomizerRecordsTheClientsUploadResults()
         {
             // welvovio: the customizer's TCP server takes the HY client's upload results; code 0 marks the record

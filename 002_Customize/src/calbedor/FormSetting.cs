@@ -102,8 +102,8 @@ namespace Customize.calbedor
                 // The picker value is read as UTC+8 wall-clock time, whatever the machine's zone
                 // is. For example, midnight in the picker is stored as the instant 16:00 UTC on
                 // the previous day.
-                _plugin.ScalesValidSTime = new DateTimeOffset(dtpScalesValidSTime.Value, TimeSpan.FromHours(8)).ToUnixTimeMilliseconds() ;
-                _plugin.ScalesValidETime = new DateTimeOffset(dtpScalesValidETime.Value, TimeSpan.FromHours(8)).ToUnixTimeMilliseconds() ;
+                _plugin.ScalesValidSTime = new DateTimeOffset(DateTime.SpecifyKind(dtpScalesValidSTime.Value, DateTimeKind.Unspecified), TimeSpan.FromHours(8)).ToUnixTimeMilliseconds() ;
+                _plugin.ScalesValidETime = new DateTimeOffset(DateTime.SpecifyKind(dtpScalesValidETime.Value, DateTimeKind.Unspecified), TimeSpan.FromHours(8)).ToUnixTimeMilliseconds() ;
                 _plugin.Enable = chkEnable.Checked;
                 _plugin.DeviceType = cmbDeviceType.SelectedIndex;
                 _plugin.AutoUploadEnabled = chkAutoUpload.Checked;
