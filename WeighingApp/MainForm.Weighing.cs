@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Customize;
 using Weighing.BLL;
+using Weighing.BLL.Process;
 using Weighing.Entity;
 
 namespace Weighing
@@ -65,9 +66,22 @@ namespace Weighing
             }
         }
 
-        /// <summary>A QR code scanned: OnQRCodeReceived.</summary>
+        /// <summary>The scanned-code payment of the second weigh's amount (option PaymentEnabled); null when off.</summary>
+        PaymentProcess payment;
+
+        /// <summary>A QR code scanned: the payment code while a payment waits for it (sent off the UI thread, it polls the gateway), else OnQRCodeReceived.</summary>
         public void OnQRCodeReceived(string code)
         {
+            if (payment?.PaymentStatus == PaymentStatusEnum.Waiting)
+            {
+                System.Threading.Tasks.Task.Run(() => payment.ReceivePayCode(code));
+                return;
+            }
+            if (payment?.PaymentStatus == PaymentStatusEnum.Pending)
+            {
+                payment.ShowPaymentState();
+                return;
+            }
             Tell(customizer?.OnQRCodeReceived(code));
         }
 
@@ -263,6 +277,10 @@ namespace Weighing
             Save(dic, sn, isFirst);
             LastSerialNumber = sn;
             Step = isFirst ? 1 : 2;
+            if (!isFirst && payment != null && Dec(dic, "money") > 0)
+            {
+                payment.BeginPayment(new WeightPaymentModel { serial_number = sn, price = Dec(dic, "price"), weight = Dec(dic, "net_weight"), amount = Dec(dic, "money") });
+            }
             GetPicture(plate, sn, !isFirst || weight >= 0, isFirst, DateTime.Now.Ticks.ToString());
             customizer?.AfterWeighing((double)weight);
             ShowMsg(string.Format(MultiLanguage.Instance.Trans(isFirst ? "{0} 一次称重 {1}{2} 已保存" : "{0} 二次称重 {1}{2} 已保存，净重 {3}{2}"),
@@ -348,9 +366,12 @@ namespace Weighing
                 {
                     ClearFields();
                 }
+                payment?.Reset();
                 customizer?.Reset();
             });
         }
+
+        static decimal Dec(Dictionary<string, object> dic, string key) => dic.TryGetValue(key, out var v) && decimal.TryParse(Convert.ToString(v), out var d) ? d : 0m;
 
         /// <summary>Shows a hook's answer: LED, voice, notification.</summary>
         void Tell(CustomizeResponse r)

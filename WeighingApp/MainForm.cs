@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ALVIMEX.Devices;
 using Customize;
 using Weighing.BLL;
+using Weighing.BLL.Process;
 using Weighing.Entity;
 using Weighing.Entity.Models;
 
@@ -51,6 +52,8 @@ namespace Weighing
             AddButton("btnEdit", "修改", (s, e) => { if (Allowed(nameof(PrivilegeButton.EditWeighData))) EditSelected(); });
             AddButton("btnRefresh", "刷新", (s, e) => RefreshGridData());
             AddButton("btnExcel", "导出", (s, e) => { if (Allowed(nameof(PrivilegeButton.ExportData))) ToExcel(grid); });
+            AddButton("btnExportSettings", "导出设置", (s, e) => { if (Allowed(nameof(PrivilegeButton.SystemSettings))) ExportSettings(); });
+            AddButton("btnImportSettings", "导入设置", (s, e) => { if (Allowed(nameof(PrivilegeButton.SystemSettings))) ImportSettings(); });
             buttonBar.Controls.Add(chkAuto);
             chkAuto.CheckedChanged += (s, e) => IsAutoWeighing = chkAuto.Checked;
 
@@ -124,6 +127,7 @@ namespace Weighing
         public void Initialize()
         {
             IsAutoWeighing = SysOptions.Instance.IsAutoWeighing;
+            payment = SysOptions.Instance.PaymentEnabled ? new PaymentProcess(this) : null;
             chkAuto.Checked = IsAutoWeighing;
             RefreshFieldBox();
             OpenDevices();
@@ -305,6 +309,49 @@ namespace Weighing
                 {
                     GridExport.ToCsv(dgv, dlg.FileName);
                     ShowMsg("已导出:" + dlg.FileName);
+                }
+            }
+        }
+
+        /// <summary>The settings that export and import themselves (IConfigIO), by their key in the settings file.</summary>
+        static Dictionary<string, IConfigIO> ConfigParts => new Dictionary<string, IConfigIO>
+        {
+            { "SystemSettings", SystemSettingsBLL.Instance }, { "FieldDefinition", FieldDefinitionBLL.Instance }, { "ShowFieldsView", ShowFieldsViewBLL.Instance },
+            { "Device_Led", Device_LedBLL.Instance }, { "ControlProcess", ControlProcessBLL.Instance }
+        };
+
+        /// <summary>Writes each part's export and the custom language (MultiLanguage) into one JSON file.</summary>
+        void ExportSettings()
+        {
+            using (var dlg = new SaveFileDialog { Filter = "JSON|*.json", FileName = "settings_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".json" })
+            {
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    var parts = ConfigParts.ToDictionary(p => p.Key, p => p.Value.Export());
+                    parts["MultiLanguage"] = MultiLanguage.Instance.Export();
+                    System.IO.File.WriteAllText(dlg.FileName, Json.ToJson(parts, true));
+                    ShowMsg("已导出:" + dlg.FileName);
+                }
+            }
+        }
+
+        /// <summary>Imports the parts a settings file holds, then reloads the options and the fields.</summary>
+        void ImportSettings()
+        {
+            using (var dlg = new OpenFileDialog { Filter = "JSON|*.json" })
+            {
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    var parts = Json.ToObject<Dictionary<string, string>>(System.IO.File.ReadAllText(dlg.FileName));
+                    int rows = ConfigParts.Where(p => parts.TryGetValue(p.Key, out var j) && j != null).Sum(p => p.Value.Import(parts[p.Key]));
+                    if (parts.TryGetValue("MultiLanguage", out var lang) && lang != null)
+                    {
+                        MultiLanguage.Instance.Import(lang);
+                    }
+                    SysOptions.Instance.Load();
+                    RefreshFieldBox();
+                    RefreshGridData();
+                    ShowMsg(string.Format("已导入 {0} 行:{1}", rows, dlg.FileName));
                 }
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using Weighing.BLL;
+using Weighing.BLL.Payment;
 
 namespace Weighing
 {
@@ -13,6 +14,10 @@ namespace Weighing
             if (opt.MqttEnable)
             {
                 Run("MqttBuilder", () => MqttBuilder.Instance.Start());
+            }
+            if (opt.PaymentEnabled && !(opt.LastCheckIn ?? string.Empty).StartsWith(DateTime.Today.ToString("yyyy-MM-dd")))
+            {
+                Run("PayHelper", () => PayHelper.CheckIn());
             }
             Run("Maintenance", Maintenance.RunStartingTask);
             Run("Uploads", UploadServices.Start);

@@ -65,5 +65,62 @@ namespace Weighing.Tests
                 Assert.Equal(16000m, saved.net_weight);
             }
         }
+    
+
+        [Fact]
+        public void SecondWeighWithAnAmountWaitsForTheScannedCodeAndStaysUnpaid()
+        {
+            TestDatabases.Use();
+            UsersBLL.Instance.Save(new UsersEntity { UserID = Guid.NewGuid().ToString(), UserName = "op", Password = LicenseManage.Encode("1") }, null);
+            Assert.NotNull(LoginForm.Login("op", "1"));
+            using (var gateway = new Stubs.Payment.PayGatewayStandIn())
+            {
+                var opt = SysOptions.Instance;
+                opt.StableTime = 0;
+                opt.DownloadCarPlan = false;
+                opt.CarPlanWeighOnly = false;
+                opt.PaymentEnabled = true;
+                var lane = opt.LaneNum;
+                opt.LaneNum = "9";            // serials of its own lane: the other tests' serials do not count
+                opt.ManualPay = false;
+                opt.MqttPaymentStatus = false;
+                opt.PaymentTimeout = 1;
+                opt.PaymentApiRoot = gateway.Start();
+                gateway.AddTerminal("T200", "key-2");
+                opt.PaymentApiSN = "T200";
+                opt.PaymentApiSecret = "key-2";
+                var meter = new MeterReader("12", "02", "03", "0", "A", "0", "7", true);
+                using (var main = new MainForm(null))
+                {
+                    meter.WeightChanged += (s, e) => main.OnMeterWeight(0, e);
+                    main.Initialize();
+                    var plate = "粤P" + DateTime.Now.ToString("HHmmss");
+                    main.SetFieldText(MainForm.FieldCarNumber, plate);
+                    Send(meter, 25000, opt.StableMinTimes + 1);
+                    Assert.True(main.Wighing());
+                    var sn = main.LastSerialNumber;
+                    Send(meter, 0, 3);
+
+                    main.SetFieldText(MainForm.FieldCarNumber, plate);
+                    main.SetFieldText("price", "2");
+                    main.SetFieldText("money", "32");
+                    Send(meter, 9000, opt.StableMinTimes + 1);
+                    Assert.True(main.Wighing());
+
+                    // The scanned code pays the amount; the gateway keeps it unpaid, so the payment waits for another code.
+                    main.OnQRCodeReceived("134567890123456789");
+                    WeightPaymentEntity paid = null;
+                    for (int i = 0; i < 100 && paid?.PaidStatus != (int)PaymentStatusEnum.Unknown; i++)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                        paid = WeightPaymentBLL.Instance.GetPaymentBySn(sn)?.SingleOrDefault();
+                    }
+                    Assert.Equal(32m, paid.PayBusinessAmount);
+                    Assert.False(gateway.IsPaid(paid.paySerialNumber));
+                }
+                opt.PaymentEnabled = false;
+                opt.LaneNum = lane;
+            }
+        }
     }
 }
