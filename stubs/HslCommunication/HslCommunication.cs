@@ -118,18 +118,27 @@ namespace HslCommunication.Enthernet
                 var result = func(request, response, body);
                 var text = result as string ?? result?.ToString() ?? string.Empty;
                 var bytes = ServerEncoding.GetBytes(text);
-                if (string.IsNullOrEmpty(response.ContentType))
+                try
                 {
-                    response.ContentType = "text/plain; charset=" + ServerEncoding.WebName;
+                    if (string.IsNullOrEmpty(response.ContentType))
+                    {
+                        response.ContentType = "text/plain; charset=" + ServerEncoding.WebName;
+                    }
+                    response.ContentLength64 = bytes.Length;
                 }
-                response.ContentLength64 = bytes.Length;
+                catch (InvalidOperationException)
+                {
+                    // The handler has written to the response itself (FileService): its headers are sent and
+                    // what it wrote is the answer, so the response is only finished.
+                    response.Close();
+                    return;
+                }
                 response.OutputStream.Write(bytes, 0, bytes.Length);
                 response.Close();
             }
             catch (Exception ex)
             {
-                // The handler may have written and closed the response itself (file downloads); a second
-                // write then fails and is ignored. Anything else becomes a 500.
+                // A handler that failed becomes a 500; when that cannot be written any more, it is ignored.
                 try
                 {
                     response.StatusCode = 500;
