@@ -121,7 +121,7 @@ namespace Weighing.Tests
         {
             var c = InPluginFolder(() => Customizer.LoadCustomizer("B4C61DAB-74B0-4FD6-A980-3BBE3377FE18"));
             var iot = Assert.IsType<SydeFenIoT>(c);
-            var sn = "T" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+            var sn = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
             var bll = weight_informationBLL.Instance;
             bll.Save(new weight_informationEntity
             {

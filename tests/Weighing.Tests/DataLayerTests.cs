@@ -190,7 +190,7 @@ namespace Weighing.Tests
 
         private static void SaveAndReadBack(weight_informationBLL bll)
         {
-            string sn = DateTime.Now.ToString("yyyyMMddHHmmssfff");
+            string sn = "D" + Guid.NewGuid().ToString("N").Substring(0, 12);
             var record = new weight_informationEntity
             {
                 serial_number = sn,

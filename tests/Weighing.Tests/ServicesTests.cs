@@ -295,7 +295,7 @@ namespace Weighing.Tests
                     Assert.Contains("GET不被允许", http.SendAsync(get).Result.Content.ReadAsStringAsync().Result);
 
                     // The [WebApi] classes of Weighing.dll answer from the database.
-                    var sn = "API" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                    var sn = "API" + Guid.NewGuid().ToString("N").Substring(0, 12);
                     Weighing.BLL.weight_informationBLL.Instance.Save(new Weighing.Entity.weight_informationEntity { serial_number = sn, car_number = "粤A12345", gross_weight = 45000m, data_status = "complete" });
                     var model = http.PostAsync($"http://127.0.0.1:{port}/weight_information/GetModel", new System.Net.Http.StringContent(sn)).Result.Content.ReadAsStringAsync().Result;
                     Assert.Contains("粤A12345", model);
@@ -423,7 +423,7 @@ namespace Weighing.Tests
                 opt.OverloadLimitDbName = "overload_test";
                 opt.OverloadLimitDbUserId = "root";
                 opt.OverloadLimitDbPwd = "";
-                var sn = DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                var sn = "S" + Guid.NewGuid().ToString("N").Substring(0, 12);
                 var bll = new Weighing.BLL.ThirdParty.TWeightInfoBLL();
                 Assert.True(bll.Save(new Weighing.Entity.ThirdParty.TWeightInfoEntity { FSerialNumber = sn }) > 0);
                 Assert.NotNull(bll.Get(x => x.FSerialNumber == sn));
