@@ -2227,11 +2227,15 @@ namespace Weighing.BLL
                     sql = $"SELECT distinct car_number from weight_information where data_status='complete' and CHAR_LENGTH(car_number) >= 5 and create_time >= DATE_ADD(NOW(), INTERVAL -120 day) order by create_time desc limit {cntLimit}";
                     break;
 
+                case DatabaseType.SQLite:
+                    sql = "SELECT distinct car_number from weight_information where data_status='complete' and LENGTH(car_number) >= 5 and create_time >= datetime('now','localtime','-30 day') order by create_time desc limit @0";
+                    break;
+
                 default:
                     sql = $@"SELECT DISTINCT TOP {cntLimit} car_number from weight_information where data_status='complete' and LEN(car_number) >= 5 and create_time >= DATEADD(day,-30,GETDATE()) order by create_time desc";
                     break;
             }
-            return db.Query<string>(sql);
+            return db.Query<string>(sql, cntLimit);
         }
 
         /// <summary>
