@@ -135,6 +135,11 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW vweight_information AS SELECT * FROM weight_information");
                 }
+                // 充值记录视图（RechangeInfoHisBLL 查余额）：充值额为 CashValue，充值时间为 save_date
+                if (!db.ExistView("vw_RechangeInfo_His") && !db.ExistTable("vw_RechangeInfo_His") && db.ExistTable("RechangeInfoHis"))
+                {
+                    db.Execute("CREATE VIEW vw_RechangeInfo_His AS SELECT *, RechangeValue AS CashValue, 0 AS consumption, CreateTime AS save_date FROM RechangeInfoHis");
+                }
             }
         }
 

@@ -458,5 +458,26 @@ namespace Weighing.Tests
                 Assert.True(System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBBak", "WeighingRecordSys_" + DateTime.Today.ToString("yyyyMMdd") + ".db")));
             }
         }
+    
+        [Fact]
+        public void RechargeGivesTheBalanceBackAndLockClosesThePeriod()
+        {
+            TestDatabases.Use();
+            var cust = "C" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Assert.True(Weighing.BLL.RechangeInfoHisBLL.Instance.Recharge(new Weighing.Entity.RechangeInfoHisEntity { CustName = "客户B", CustNumber = cust, RechangeValue = 100, CurrentAmount = 100, CreateTime = DateTime.Now }));
+            Assert.Equal(100m, Weighing.BLL.RechangeInfoHisBLL.Instance.GetBalanceByCustNumber(cust));
+
+            var balance = Weighing.BLL.BalanceBLL.Instance;
+            foreach (var tr in new[] { new { type = 2, amount = 100m }, new { type = 1, amount = 30m } })
+            {
+                balance.Execute("INSERT INTO t_info_transaction (cust_name, cust_number, tr_type, tr_amount, opera_type, state, tr_end_time, timestamp) VALUES (@0, @1, @2, @3, 1, 1, @4, @4)",
+                    "客户B" + cust, cust, tr.type, tr.amount, DateTime.Now.AddMinutes(-5).ToString("yyyy-MM-dd HH:mm:ss"));
+            }
+            var end = DateTime.Now.AddDays(1);
+            Assert.Equal(200, balance.Lock(end).Code);
+            Assert.Equal(70m, Convert.ToDecimal(balance.GetDataTable("select amount from t_info_balance_data where cust_code = @0", cust).Rows[0][0]));
+            // A later close exists, so an earlier one is refused.
+            Assert.Equal(500, balance.Lock(end.AddHours(-1)).Code);
+        }
     }
 }

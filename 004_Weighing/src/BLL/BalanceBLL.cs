@@ -89,6 +89,7 @@ namespace Weighing.BLL
                 //取最大的封账时间
                 if (db.Fetch<BalanceEntity>("where timestamp > @0 order by timestamp desc", timestamp).Count > 0)
                 {
+                    dba.Rollback();
                     return Error("当前时间之后有封账数据无法封账");
                 }
 
@@ -184,15 +185,18 @@ namespace Weighing.BLL
                 var data = db.FirstOrDefault<BalanceEntity>("where timestamp = @0", timestamp);
                 if (data == null)
                 {
+                    dba.Rollback();
                     return Error("未找到要解除封账的数据");
                 }
                 //判断是否最近一次封账
                 if (data.lock_flag == 1)
                 {
+                    dba.Rollback();
                     return Error("只能解除最近的一次封账。");
                 }
                 if (db.Fetch<BalanceEntity>("where balance_flag = 1 and timestamp > @0",timestamp).Count>0)
                 {
+                    dba.Rollback();
                     return Error("只能解除最近的一次封账。");
                 }
                 dba.Delete<BalanceDataEntity>("where timestamp = @0", timestamp);
@@ -227,6 +231,7 @@ namespace Weighing.BLL
                 var data = db.FirstOrDefault<BalanceEntity>("where timestamp = @0", timestamp);
                 if (data == null)
                 {
+                    dba.Rollback();
                     return Error("未找到要解除封账的数据");
                 }
 

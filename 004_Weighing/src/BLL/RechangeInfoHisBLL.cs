@@ -31,6 +31,7 @@ namespace Weighing.BLL
             // Without an order by, top 1 may return any matching row; zero is returned when none
             // matches.
             var sql = "select top 1 * from vw_RechangeInfo_His where CustNumber=@0";
+            if (dbSet.DbType == DatabaseType.SQLite) sql = "select * from vw_RechangeInfo_His where CustNumber=@0 limit 1";
             var model = Get(sql, custNumber);
             if (model != null)
             {
