@@ -464,8 +464,11 @@ namespace Weighing.Tests
         {
             TestDatabases.Use();
             var cust = "C" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Assert.True(Weighing.BLL.RechangeInfoHisBLL.Instance.Recharge(new Weighing.Entity.RechangeInfoHisEntity { CustName = "客户B", CustNumber = cust, RechangeValue = 100, CurrentAmount = 100, CreateTime = DateTime.Now }));
+            Assert.True(Weighing.BLL.RechangeInfoHisBLL.Instance.Recharge(new Weighing.Entity.RechangeInfoHisEntity { CustName = "客户" + cust, CustNumber = cust, RechangeValue = 100, CurrentAmount = 100, CreateTime = DateTime.Now }));
             Assert.Equal(100m, Weighing.BLL.RechangeInfoHisBLL.Instance.GetBalanceByCustNumber(cust));
+            // A confirmed delivery after the recharge is taken off the balance by name.
+            Weighing.BLL.RechangeInfoHisBLL.Instance.Execute("INSERT INTO vw_Verify_OrderInfo (SettlementCustomerName, UnitPrice, SettlementWeight, Save_Date, State, ispass) VALUES (@0, 10, 3, @1, 3, 1)", "客户" + cust, DateTime.Now.AddMinutes(1));
+            Assert.Equal(70m, new SydaDor.ScriptEngine.Formula().GetBalance("客户" + cust));
 
             var balance = Weighing.BLL.BalanceBLL.Instance;
             foreach (var tr in new[] { new { type = 2, amount = 100m }, new { type = 1, amount = 30m } })

@@ -47,6 +47,7 @@ namespace Weighing.BLL
             // The latest save_date for the customer is the cut-off for the later sums. With no row
             // it stays DateTime.MinValue, so the later sums cover all rows.
             var sql = $"select top 1 CustNumber,save_date from vw_RechangeInfo_His where CustName=@0  order by save_date desc";
+            if (dbSet.DbType == DatabaseType.SQLite) sql = "select CustNumber,save_date from vw_RechangeInfo_His where CustName=@0 order by save_date desc limit 1";
             string CustNumber;
             DataTable dtCust, dtRecharge, dtSettle;
             decimal cumRecharge = 0,
