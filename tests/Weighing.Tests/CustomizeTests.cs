@@ -230,5 +230,15 @@ namespace Weighing.Tests
             var c = Assert.IsType<global::Customize.elronex.RentaLia>(InPluginFolder(() => Customizer.LoadCustomizer("E8FF8111-C976-41E4-A895-74CDB9640AB8")));
             Assert.Equal(c.RENRIZAApiCarPlan, DownloadData.Instance.CarPlanUrl);
         }
+
+        [Fact]
+        public void PrintCustomizerGivesTheSaleCopiesForATicketWithoutPoundType()
+        {
+            // MelsaVia: BeforePrint (host Print) on a ticket saved with no pound type chosen.
+            var c = Assert.IsType<global::Customize.MelsaVia.MelsaVia>(InPluginFolder(() => Customizer.LoadCustomizer("0601E888-FAFA-4F32-BAB5-D91CD5E71884")));
+            var sn = "M" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            weight_informationBLL.Instance.Save(new weight_informationEntity { id = Guid.NewGuid().ToString("N"), serial_number = sn, car_number = "粤E10001", gross_weight = 30000, tare_weight = 10000, net_weight = 20000, data_status = "complete", weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+            Assert.Equal(c.SalePrintCopies, c.BeforePrint(sn).printCoyies);
+        }
     }
 }

@@ -471,7 +471,7 @@ namespace Customize.MelsaVia
             if (wi != null)
             {
                 result = new CustomizeBeforePrintRespone();
-                if (wi.pound_type.ToLower().Contains("采购") && PurchasePrintCopies > 0)
+                if ((wi.pound_type ?? string.Empty).ToLower().Contains("采购") && PurchasePrintCopies > 0)
                 {
                     result.printCoyies = PurchasePrintCopies;
                 }
