@@ -109,6 +109,15 @@ namespace Weighing
             StartServices();
             // The plug-in is loaded once this window is open and the services run: customizers reach IMain and MQTT in their constructors.
             customizer = customizer ?? Customizer.LoadCustomizer(SysOptions.Instance.CustomizerKey);
+            if (customizer is CustomizerBase cb)
+            {
+                // The CustomizerBase generation prepares its fields and adds its record-grid menus.
+                cb.InitUI();
+                foreach (var item in cb.GridMenus ?? Enumerable.Empty<ToolStripMenuItem>())
+                {
+                    grid.ContextMenuStrip.Items.Add(item);
+                }
+            }
             if (customizer != null)
             {
                 AddButton("btnCustomSetting", "定制设置", (s, e) => { if (Allowed(nameof(PrivilegeButton.SystemSettings))) ShowCustomizerSetting(); });
