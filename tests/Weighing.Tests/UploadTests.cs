@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -276,6 +277,67 @@ namespace Weighing.Tests
             SysOptions.Instance.CzUploadPlatform = string.Empty;
             SysOptions.Instance.JyptRequestUrl = string.Empty;
             SysOptions.Instance.JyptIsOpenUpLoadData = false;
+        }
+
+        /// <summary>
+        /// Video evidence (GDZCVideoService): it logs in to the video platform over TCP with the
+        /// point, card and auth id in a CRC16 frame, takes the token from the platform's framed
+        /// reply and answers a record query (the absent recorder finds no file: count 0, token).
+        /// </summary>
+        [Fact]
+        public void VideoServiceLogsInAndAnswersRecordQuery()
+        {
+            TestDatabases.Use();
+            var peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            var opt = SysOptions.Instance;
+            opt.GDZCVideoNetIP = "127.0.0.1";
+            opt.GDZCVideoNetPort = ((IPEndPoint)peer.LocalEndpoint).Port;
+            opt.GDZCVideoPointNo = "P01";
+            opt.GDZCVideoCardNo = "C02";
+            opt.GDZCVideoAuthId = "A03";
+            var video = new GDZCVideoService();
+            try
+            {
+                var connect = System.Threading.Tasks.Task.Run(() => video.ConnectSmcService());
+                using (var client = peer.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    stream.ReadTimeout = 10000;
+                    Assert.Equal("ABFDP01C02A03", ReadVideoFrame(stream));
+                    WriteVideoFrame(stream, "ABFD0000TK01");
+                    Assert.True(connect.Wait(10000));
+                    WriteVideoFrame(stream, "ABF12026-12-01 08:00:002026-12-01 08:10:00");
+                    Assert.Equal("ABF10000TK01", ReadVideoFrame(stream));
+                }
+            }
+            finally
+            {
+                video.Stop();
+                peer.Stop();
+            }
+        }
+
+        // "68" + length of the hex text (4 hex digits) + payload as hex + CRC16 + "16", as ASCII text.
+        private static string ReadVideoFrame(NetworkStream stream)
+        {
+            var buffer = new byte[2048];
+            var text = Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length));
+            Assert.StartsWith("68", text);
+            Assert.EndsWith("16", text);
+            var hex = text.Substring(6, text.Length - 12);
+            Assert.Equal(hex.Length, Convert.ToInt32(text.Substring(2, 4), 16));
+            var payload = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
+            Assert.Equal(CRC16.Crc16_ccitt_false(payload).ToString("x4"), text.Substring(text.Length - 6, 4));
+            return Encoding.ASCII.GetString(payload);
+        }
+
+        private static void WriteVideoFrame(NetworkStream stream, string payload)
+        {
+            var bytes = Encoding.ASCII.GetBytes(payload);
+            var hex = string.Concat(bytes.Select(b => b.ToString("X2")));
+            var frame = Encoding.ASCII.GetBytes("68" + hex.Length.ToString("X4") + hex + CRC16.Crc16_ccitt_false(bytes).ToString("x4") + "16");
+            stream.Write(frame, 0, frame.Length);
         }
     }
 }

@@ -320,9 +320,8 @@ namespace Weighing.BLL
             {
                 return false;
             }
-            // The payload is taken by skipping the first 12 and the last 12 characters of the
-            // received text.
-            string pdata = str.Substring(12, str.Length - 24);
+            // The payload sits between the 6-char head ("68" + length) and the 6-char tail (CRC + "16").
+            string pdata = str.Substring(6, str.Length - 12);
             platformInfo.Trace("pdata："+pdata);
             string tdata = Encoding.Default.GetString(DecodeHexStr(pdata));
             platformInfo.Trace("tdata：" + tdata);
@@ -361,7 +360,7 @@ namespace Weighing.BLL
             {
                 return false;
             }
-            string pdata = str.Substring(12, str.Length - 24);
+            string pdata = str.Substring(6, str.Length - 12);
             platformInfo.Trace("pdata：" + pdata);
             string tdata = Encoding.Default.GetString(DecodeHexStr(pdata));
             platformInfo.Trace("tdata：" + tdata);
@@ -517,7 +516,7 @@ namespace Weighing.BLL
                     return;
                 }
                 //////取出具体传输消息
-                string pdata = rec.Substring(12, rec.Length - 24);
+                string pdata = rec.Substring(6, rec.Length - 12);
                 platformInfo.Trace("pdata：" + pdata);
                 string tdata = Encoding.Default.GetString(DecodeHexStr(pdata));
                 platformInfo.Trace("tdata：" + tdata);
@@ -595,7 +594,7 @@ namespace Weighing.BLL
         {
             platformInfo.Trace("请求视频文件：fName=" + fName + ",localName = " + fLocalName);
             StringBuilder sb;
-            string dataFileName = Application.StartupPath + @"\RecordFile\";
+            string dataFileName = Path.Combine(Application.StartupPath, "RecordFile");
             if (!Directory.Exists(dataFileName))
             {
                 Directory.CreateDirectory(dataFileName);
