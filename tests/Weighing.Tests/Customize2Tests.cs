@@ -225,6 +225,29 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void SanitationCustomizerUploadsTheSavedWeighingWithItsKeys()
+        {
+            // seltelio: after a save the weighing goes to domain + /ReporterInvoke with the key pair, weights in
+            // tonnes for a kg record; the platform's code 200 marks the record uploaded.
+            var sn = SaveRecord(r => { r.car_number = "粤H50001"; r.unit1 = "kg"; r.gross_weight = 12000; r.tare_weight = 4000; r.net_weight = 8000; r.memo9 = "G01"; });
+            using (var platform = new Platform("{\"code\":200}"))
+            {
+                var upload = (global::Customize.seltelio.ElleBex)Load("B4C61DAB-74B0-4FD6-A980-3BBE3377FE8D");
+                upload.ApiDomain = platform.Root;
+                upload.ApiKeyId = "kid";
+                upload.ApiSecrect = "sec";
+                Assert.Null(upload.AfterSaved(sn));
+                var got = platform.Next();
+                Assert.StartsWith("/ReporterInvoke ", got);
+                Assert.Contains(sn, got);
+                Assert.Contains("\"keyId\":\"kid\"", got);
+                Assert.Contains("\"inplantWeight\":12", got);
+                Assert.Contains("\"garbageType\":\"G01\"", got);
+                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
+            }
+        }
+
+        [Fact]
         public void SocketCustomizerRecordsTheClientsUploadResults()
         {
             // welvovio: the customizer's TCP server takes the HY client's upload results; code 0 marks the record

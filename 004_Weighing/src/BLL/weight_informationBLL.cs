@@ -1263,10 +1263,10 @@ namespace Weighing.BLL
                 modelList.Add("remarks=@remarks");
             }
             // On success, zc_upload_timestamp is set from the column's own value through the
-            // IsNull wrapper, so a null value is replaced rather than overwritten.
+            // IsNull wrapper, so a null value is replaced by 0 and any other kept.
             if (state == 1)
             {
-                modelList.Add($"zc_upload_timestamp={IsNull}zc_upload_timestamp");
+                modelList.Add($"zc_upload_timestamp={IsNull}(zc_upload_timestamp,0)");
             }
 
             var param = new
