@@ -248,6 +248,31 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void SolidWasteCustomizerUploadsCorrectionWeighingsInTonnes()
+        {
+            // nordemex: after a save a 修正磅 record's net weight goes to the check-weight path in tonnes with the
+            // bridge id and auth code; code 200 marks memo20 and the upload state 1.
+            var sn = SaveRecord(r => { r.car_number = "粤S60001"; r.memo21 = "修正磅"; r.unit1 = "kg"; r.gross_weight = 20000; r.tare_weight = 7500; r.net_weight = 12500; });
+            using (var platform = new Platform("{\"code\":200}"))
+            {
+                var upload = (global::Customize.nordemex.GuFei)Load("0B133DC7-7CFD-423C-B800-6B7E2CE6D418");
+                upload.ApiDomain = platform.Root;
+                upload.AuthCode = "auth";
+                upload.WeighbridgeId = "WB1";
+                Assert.Null(upload.AfterSaved(sn));
+                var got = platform.Next();
+                Assert.StartsWith("/device/solcCheckWeight ", got);
+                Assert.Contains("粤S60001", got);
+                Assert.Contains("\"id\":\"WB1\"", got);
+                Assert.Contains("\"code\":\"auth\"", got);
+                Assert.Contains("\"grossWeight\":12.5", got);
+                var saved = weight_informationBLL.Instance.GetModelByNo(sn);
+                Assert.Equal("1", saved.memo20);
+                Assert.Equal(1, saved.uploadZcState);
+            }
+        }
+
+        [Fact]
         public void SocketCustomizerRecordsTheClientsUploadResults()
         {
             // welvovio: the customizer's TCP server takes the HY client's upload results; code 0 marks the record
