@@ -240,5 +240,25 @@ namespace Weighing.Tests
             weight_informationBLL.Instance.Save(new weight_informationEntity { id = Guid.NewGuid().ToString("N"), serial_number = sn, car_number = "粤E10001", gross_weight = 30000, tare_weight = 10000, net_weight = 20000, data_status = "complete", weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
             Assert.Equal(c.SalePrintCopies, c.BeforePrint(sn).printCoyies);
         }
+
+        [Fact]
+        public void SupplyChainCustomizerPostsTheSecondPassOfTheSavedRecord()
+        {
+            // RalveLor: AfterSaved (host) posts the gate event built from the saved record; the reply marks it uploaded.
+            var c = Assert.IsType<global::Customize.RalveLor.RalveLor>(InPluginFolder(() => Customizer.LoadCustomizer("80B9D915-7C9B-4751-985C-0DDD13F823C8")));
+            var sn = "R" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var bll = weight_informationBLL.Instance;
+            bll.Save(new weight_informationEntity { id = Guid.NewGuid().ToString("N"), serial_number = sn, car_number = "粤F10001", gross_weight = 30000, tare_weight = 12000, net_weight = 18000, second_weight_value = 12000, tare_pound_number = "P2", memo16 = "JOB-7", memo9 = "N9", data_status = "完成", weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+            using (var platform = new Platform("{\"code\":200}"))
+            {
+                c.WeightUrl = platform.Root + "weight";
+                Assert.Null(c.AfterSaved(sn).Notify);
+                var got = platform.Requests.Next();
+                Assert.StartsWith("/weight ", got);
+                foreach (var f in new[] { "\"deviceId\":\"P2\"", "\"actionId\":\"2\"", "\"eventType\":\"weightOutPound\"", "\"jobId\":\"JOB-7\"", "\"nodeId\":\"N9\"", "\"stat\":\"2\"", "\"weight\":12000" })
+                    Assert.Contains(f, got);
+                Assert.Equal(1, bll.GetModelByNo(sn).uploadZcState);
+            }
+        }
     }
 }
