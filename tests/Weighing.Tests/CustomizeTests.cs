@@ -260,5 +260,31 @@ namespace Weighing.Tests
                 Assert.Equal(1, bll.GetModelByNo(sn).uploadZcState);
             }
         }
+
+        [Fact]
+        public void QrCodeCustomizerPushesTheWeightBeforeSavingAndLetsThePaidTicketThrough()
+        {
+            // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, BeforeSaving pushes the weight and asks for payment.
+            var c = Assert.IsType<global::Customize.莞香二维码.EvnoNix>(InPluginFolder(() => Customizer.LoadCustomizer("11F926D3-6865-4FDD-AFEB-AD8975D5927E")));
+            using (var platform = new Platform("{\"code\":0,\"data\":{\"isScan\":1,\"payStatus\":1,\"poundOrderId\":\"O-1\",\"carNumber\":\"粤H10001\"}}"))
+            {
+                c.OrderUrl = platform.Root + "order";
+                c.PayUrl = platform.Root + "pay";
+                c.PushWeightInfoUrl = platform.Root + "push";
+                c.Reset();
+                Assert.False(c.BeforeWeighing(null).Cancel);
+                Assert.StartsWith("/order ", platform.Requests.Next());
+                Assert.StartsWith("/pay ", platform.Requests.Next());
+
+                var args = new DataSaveArgs { Dic = new System.Collections.Generic.Dictionary<string, object> { ["Weight"] = 12345.6m, ["PlateNumber"] = "粤H10001", ["Code"] = "A7" } };
+                var r = c.BeforeSaving(args);
+                var push = platform.Requests.Next();
+                Assert.StartsWith("/push poundId=" + global::Customize.莞香二维码.EvnoNix.currentPoundId + "&carNumber=粤H10001&authCode=A7&", push);
+                Assert.EndsWith("&amount=1234600", push);
+                Assert.StartsWith("/pay ", platform.Requests.Next());
+                Assert.False(r.Cancel);
+                Assert.Equal("O-1", c.OrderInfo["OrderId"]);
+            }
+        }
     }
 }

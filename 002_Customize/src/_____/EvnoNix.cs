@@ -151,7 +151,7 @@ namespace Customize.莞香二维码
                 lastOrderId = currentPoundId;
                 var url = this.PushWeightInfoUrl;
                 var jdata = new Dictionary<string, object> {
-                        { "poundId",Weighing.BaseTypeExt.ToInt32(currentPoundId)},
+                        { "poundId",Weighing.BaseTypeExt.ToInt64(currentPoundId)},
                         { "carNumber",CheckDic(args.Dic,"PlateNumber")},
                         { "authCode",CheckDic(args.Dic,"Code")},
                         { "poundTime",CheckDic(args.Dic,"CDate")},
