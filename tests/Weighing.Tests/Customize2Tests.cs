@@ -225,6 +225,54 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void SanitationCustomizerUploadsTheSavedWeighingWithItsKeys()
+        {
+            // seltelio: after a save the weighing goes to domain + /ReporterInvoke with the key pair, weights in
+            // tonnes for a kg record; the platform's code 200 marks the record uploaded.
+            var sn = SaveRecord(r => { r.car_number = "粤H50001"; r.unit1 = "kg"; r.gross_weight = 12000; r.tare_weight = 4000; r.net_weight = 8000; r.memo9 = "G01"; });
+            using (var platform = new Platform("{\"code\":200}"))
+            {
+                var upload = (global::Customize.seltelio.ElleBex)Load("B4C61DAB-74B0-4FD6-A980-3BBE3377FE8D");
+                upload.ApiDomain = platform.Root;
+                upload.ApiKeyId = "kid";
+                upload.ApiSecrect = "sec";
+                Assert.Null(upload.AfterSaved(sn));
+                var got = platform.Next();
+                Assert.StartsWith("/ReporterInvoke ", got);
+                Assert.Contains(sn, got);
+                Assert.Contains("\"keyId\":\"kid\"", got);
+                Assert.Contains("\"inplantWeight\":12", got);
+                Assert.Contains("\"garbageType\":\"G01\"", got);
+                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
+            }
+        }
+
+        [Fact]
+        public void SolidWasteCustomizerUploadsCorrectionWeighingsInTonnes()
+        {
+            // nordemex: after a save a 修正磅 record's net weight goes to the check-weight path in tonnes with the
+            // bridge id and auth code; code 200 marks memo20 and the upload state 1.
+            var sn = SaveRecord(r => { r.car_number = "粤S60001"; r.memo21 = "修正磅"; r.unit1 = "kg"; r.gross_weight = 20000; r.tare_weight = 7500; r.net_weight = 12500; });
+            using (var platform = new Platform("{\"code\":200}"))
+            {
+                var upload = (global::Customize.nordemex.GuFei)Load("0B133DC7-7CFD-423C-B800-6B7E2CE6D418");
+                upload.ApiDomain = platform.Root;
+                upload.AuthCode = "auth";
+                upload.WeighbridgeId = "WB1";
+                Assert.Null(upload.AfterSaved(sn));
+                var got = platform.Next();
+                Assert.StartsWith("/device/solcCheckWeight ", got);
+                Assert.Contains("粤S60001", got);
+                Assert.Contains("\"id\":\"WB1\"", got);
+                Assert.Contains("\"code\":\"auth\"", got);
+                Assert.Contains("\"grossWeight\":12.5", got);
+                var saved = weight_informationBLL.Instance.GetModelByNo(sn);
+                Assert.Equal("1", saved.memo20);
+                Assert.Equal(1, saved.uploadZcState);
+            }
+        }
+
+        [Fact]
         public void SocketCustomizerRecordsTheClientsUploadResults()
         {
             // welvovio: the customizer's TCP server takes the HY client's upload results; code 0 marks the record
