@@ -240,5 +240,51 @@ namespace Weighing.Tests
             weight_informationBLL.Instance.Save(new weight_informationEntity { id = Guid.NewGuid().ToString("N"), serial_number = sn, car_number = "粤E10001", gross_weight = 30000, tare_weight = 10000, net_weight = 20000, data_status = "complete", weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
             Assert.Equal(c.SalePrintCopies, c.BeforePrint(sn).printCoyies);
         }
+
+        [Fact]
+        public void SupplyChainCustomizerPostsTheSecondPassOfTheSavedRecord()
+        {
+            // RalveLor: AfterSaved (host) posts the gate event built from the saved record; the reply marks it uploaded.
+            var c = Assert.IsType<global::Customize.RalveLor.RalveLor>(InPluginFolder(() => Customizer.LoadCustomizer("80B9D915-7C9B-4751-985C-0DDD13F823C8")));
+            var sn = "R" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var bll = weight_informationBLL.Instance;
+            bll.Save(new weight_informationEntity { id = Guid.NewGuid().ToString("N"), serial_number = sn, car_number = "粤F10001", gross_weight = 30000, tare_weight = 12000, net_weight = 18000, second_weight_value = 12000, tare_pound_number = "P2", memo16 = "JOB-7", memo9 = "N9", data_status = "完成", weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+            using (var platform = new Platform("{\"code\":200}"))
+            {
+                c.WeightUrl = platform.Root + "weight";
+                Assert.Null(c.AfterSaved(sn).Notify);
+                var got = platform.Requests.Next();
+                Assert.StartsWith("/weight ", got);
+                foreach (var f in new[] { "\"deviceId\":\"P2\"", "\"actionId\":\"2\"", "\"eventType\":\"weightOutPound\"", "\"jobId\":\"JOB-7\"", "\"nodeId\":\"N9\"", "\"stat\":\"2\"", "\"weight\":12000" })
+                    Assert.Contains(f, got);
+                Assert.Equal(1, bll.GetModelByNo(sn).uploadZcState);
+            }
+        }
+
+        [Fact]
+        public void QrCodeCustomizerPushesTheWeightBeforeSavingAndLetsThePaidTicketThrough()
+        {
+            // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, BeforeSaving pushes the weight and asks for payment.
+            var c = Assert.IsType<global::Customize.莞香二维码.EvnoNix>(InPluginFolder(() => Customizer.LoadCustomizer("11F926D3-6865-4FDD-AFEB-AD8975D5927E")));
+            using (var platform = new Platform("{\"code\":0,\"data\":{\"isScan\":1,\"payStatus\":1,\"poundOrderId\":\"O-1\",\"carNumber\":\"粤H10001\"}}"))
+            {
+                c.OrderUrl = platform.Root + "order";
+                c.PayUrl = platform.Root + "pay";
+                c.PushWeightInfoUrl = platform.Root + "push";
+                c.Reset();
+                Assert.False(c.BeforeWeighing(null).Cancel);
+                Assert.StartsWith("/order ", platform.Requests.Next());
+                Assert.StartsWith("/pay ", platform.Requests.Next());
+
+                var args = new DataSaveArgs { Dic = new System.Collections.Generic.Dictionary<string, object> { ["Weight"] = 12345.6m, ["PlateNumber"] = "粤H10001", ["Code"] = "A7" } };
+                var r = c.BeforeSaving(args);
+                var push = platform.Requests.Next();
+                Assert.StartsWith("/push poundId=" + global::Customize.莞香二维码.EvnoNix.currentPoundId + "&carNumber=粤H10001&authCode=A7&", push);
+                Assert.EndsWith("&amount=1234600", push);
+                Assert.StartsWith("/pay ", platform.Requests.Next());
+                Assert.False(r.Cancel);
+                Assert.Equal("O-1", c.OrderInfo["OrderId"]);
+            }
+        }
     }
 }
