@@ -26,7 +26,7 @@ namespace Weighing.Tests
             TestDatabases.Use();
         }
 
-        static Customizer Load(string key)
+        internal static Customizer Load(string key)
         {
             var dir = Path.Combine(TestDatabases.Folder, "app2-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "Plugins"));
@@ -43,7 +43,7 @@ namespace Weighing.Tests
             }
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -52,7 +52,7 @@ namespace Weighing.Tests
             return port;
         }
 
-        static string SaveRecord(Action<weight_informationEntity> fill)
+        internal static string SaveRecord(Action<weight_informationEntity> fill)
         {
             var sn = "C2" + Guid.NewGuid().ToString("N").Substring(0, 12);
             var now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -72,7 +72,7 @@ namespace Weighing.Tests
         /// Writes settings before a customizer's singleton reads them in its constructor (Load adds the rows,
         /// Save updates them).
         /// </summary>
-        static void Settings<T>(T settings, Action<T> set) where T : IOptions
+        internal static void Settings<T>(T settings, Action<T> set) where T : IOptions
         {
             settings.Load();
             set(settings);
@@ -98,7 +98,7 @@ namespace Weighing.Tests
         /// <summary>
         /// A platform stand-in answering every POST with one body; hands out "path body" of each request.
         /// </summary>
-        sealed class Platform : IDisposable
+        internal sealed class Platform : IDisposable
         {
             readonly HttpListener listener = new HttpListener();
             readonly string reply;
