@@ -135,6 +135,18 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW vweight_information AS SELECT * FROM weight_information");
                 }
+                // 云平台上传视图（KdYunUpload 按平台字段名读过磅单）：磅单各列加上平台用的字段名
+                if (!db.ExistView("view_weight_information_platform") && !db.ExistTable("view_weight_information_platform") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW view_weight_information_platform AS SELECT *, weighing_type AS business_type, remarks AS C_REMARK, 0 AS IsChecked, "
+                        + "car_number AS c_licence, '' AS check_name, consignee AS consignee_name, '' AS consignee_number, deduction_weight AS deduct_weight, "
+                        + "create_time AS import_time, first_weighing_time AS inttime, '' AS material_code, variety AS material_name, '' AS name_photo, "
+                        + "second_weighing_time AS outtime, '' AS plant_id, consigner AS seller_name, '' AS seller_number, gross_weight AS sggross, "
+                        + "net_weight AS sgnetto, tare_weight AS sgtare, '' AS t_name, '' AS transport_name, '' AS transport_number, "
+                        + "first_weighing_time AS weibegintime, gross_weighman AS weigh1_name, tare_weighman AS weigh2_name, gross_weight AS weigh_gross, "
+                        + "tare_weight AS weigh_tare, '' AS weigh_isgross, '' AS weigh_issgross, '' AS weigh_taremediate, gross_weight AS weighing_weight, "
+                        + "tare_weight AS weighing_tare, net_weight AS weighing_netto, '' AS ysign3img, '' AS ysign4img FROM weight_information");
+                }
                 // 充值记录视图（RechangeInfoHisBLL 查余额）：充值额为 CashValue，充值时间为 save_date
                 if (!db.ExistView("vw_RechangeInfo_His") && !db.ExistTable("vw_RechangeInfo_His") && db.ExistTable("RechangeInfoHis"))
                 {

@@ -15,7 +15,8 @@ namespace Weighing.Pribera
         public const string CAP_WEIGHINFO_LOGO = "serial_number";
         public const string CAP_WEIGHINFO_TIME = "weighing_time";
         public const string CAP_WEIGHINFO_NO = "car_number";
-        public const string CAP_WEIGHINFO_PLATE = "plate_type";
+        // The ticket keeps the plate colour in memo1 (as UpLoadHikVisionzcData reads it).
+        public const string CAP_WEIGHINFO_PLATE = "memo1";
     }
 
     /// <summary>

@@ -105,6 +105,26 @@ namespace Weighing
             }
         }
 
+        /// <summary>
+        /// A weighing was saved: the running uploader whose entry nothing else calls gets the
+        /// finished ticket (second weighing): UpLoadHikVisionzcData (its upload thread, by serial
+        /// number) and UpLoadDGCTData (the exit record, read by weight_informationBLL).
+        /// </summary>
+        public static void Saved(string sn, bool isFirst)
+        {
+            if (isFirst || string.IsNullOrEmpty(sn)) return;
+            switch (Uploader)
+            {
+                case Weighing.Pribera.UpLoadHikVisionzcData hik:
+                    hik.UpLoadThread(sn);
+                    break;
+                case Weighing.Pribera.UpLoadDGCTData dgct:
+                    var table = weight_informationBLL.Instance.GetWeightInfo(sn);
+                    if (table.Rows.Count > 0) dgct.AxlesThread(table.Rows[0]);
+                    break;
+            }
+        }
+
         /// <summary>Creates and starts the uploader class named by <paramref name="className"/>.</summary>
         public static object StartPlatformUploader(string className)
         {

@@ -365,7 +365,7 @@ namespace Weighing.Pribera
                 return false;
             try
             {
-                string dir = imgDir + serial_number.Substring(0, 4) + @"\" + serial_number.Substring(0, 6) + @"\" + serial_number.Substring(0, 8) + @"\";
+                string dir = imgDir + serial_number.Substring(0, 4) + "/" + serial_number.Substring(0, 6) + "/" + serial_number.Substring(0, 8) + "/";
                 if (!Directory.Exists(dir))
                 {
                     return false;

@@ -132,6 +132,7 @@ namespace Weighing
                 case DatabaseType.SqlServer2008:
                     return new System.Data.SqlClient.SqlConnection(cs);
                 default:
+                    SqliteMySqlFunctions.Register();
                     return new Mono.Data.Sqlite.SqliteConnection(cs);
             }
         }
@@ -245,6 +246,7 @@ namespace Weighing
         #region 参数
 
         private static readonly Regex rxPositional = new Regex(@"(?<![@\w])@(\d+)(?!\w)", RegexOptions.Compiled);
+        private static readonly Regex rxNamedAt = new Regex(@"(?<![@\w])@([A-Za-z_]\w*)", RegexOptions.Compiled);
 
         /// <summary>
         /// 把位置参数 @n 改为 @pn，并生成 Dapper 参数；参数中的对象/字典提供 @名称 参数
@@ -258,6 +260,10 @@ namespace Weighing
             {
                 sql = rxPositional.Replace(sql, m => "@p" + m.Groups[1].Value);
             }
+            // 命名参数配简单值（如 "… updatedate=@updatedate WHERE serial_number = @serial_number", now, sn）：
+            // 按名称在 SQL 中首次出现的顺序依次取值
+            var names = positional ? null : rxNamedAt.Matches(sql).Cast<Match>().Select(m => m.Groups[1].Value).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+            int next = 0;
             for (int i = 0; i < args.Length; i++)
             {
                 object a = args[i];
@@ -268,6 +274,10 @@ namespace Weighing
                 else if (positional)
                 {
                     dp.Add("p" + i, MapValue(a));
+                }
+                else if (next < names.Count)
+                {
+                    dp.Add(names[next++], MapValue(a));
                 }
             }
             return dp;

@@ -1,0 +1,46 @@
+using System;
+using System.Globalization;
+using Mono.Data.Sqlite;
+
+namespace Weighing
+{
+    /// <summary>
+    /// The MySQL functions the given SQL of the cloud upload uses (NOW(), DATE_FORMAT(d, '%Y-%m-%d'))
+    /// made available on SQLite, so the same statements run on both databases. Registered once,
+    /// before the first SQLite connection is opened.
+    /// </summary>
+    internal static class SqliteMySqlFunctions
+    {
+        private static bool registered;
+
+        public static void Register()
+        {
+            if (registered) return;
+            registered = true;
+            SqliteFunction.RegisterFunction(typeof(Now));
+            SqliteFunction.RegisterFunction(typeof(DateFormat));
+        }
+
+        /// <summary>NOW(): the local time as text, like the program writes its time columns.</summary>
+        [SqliteFunction(Name = "NOW", Arguments = 0, FuncType = FunctionType.Scalar)]
+        private class Now : SqliteFunction
+        {
+            public override object Invoke(object[] args) => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>DATE_FORMAT(time, format) with the MySQL codes %Y %m %d %H %i %s.</summary>
+        [SqliteFunction(Name = "DATE_FORMAT", Arguments = 2, FuncType = FunctionType.Scalar)]
+        private class DateFormat : SqliteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                if (args[0] == null || args[0] is DBNull || args[1] == null) return null;
+                var text = Convert.ToString(args[0], CultureInfo.InvariantCulture);
+                if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out var time)) return null;
+                return Convert.ToString(args[1], CultureInfo.InvariantCulture)
+                    .Replace("%Y", time.ToString("yyyy")).Replace("%m", time.ToString("MM")).Replace("%d", time.ToString("dd"))
+                    .Replace("%H", time.ToString("HH")).Replace("%i", time.ToString("mm")).Replace("%s", time.ToString("ss"));
+            }
+        }
+    }
+}
