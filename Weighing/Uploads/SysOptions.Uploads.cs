@@ -3,7 +3,7 @@ namespace Weighing
 	/// <summary>
 	/// The settings of four platform uploaders the first commit declares as fields and never
 	/// assigns: UpLoadGzhyData (Gzhy*), UpLoadDgzcData (Dgzc*), UpLoadHltwData (Hltw*, the names of its own fields) and
-	/// UpLoadJyptData (Jypt*; it holds the options instance as _optionns). Stored like the other
+	/// UpLoadJyptData (Jypt*; it holds the options instance as _optionns), and UpLoadHikVisionzcData (HikVision*). Stored like the other
 	/// options, under the property names; empty (nothing called) until set.
 	/// </summary>
 	public partial class SysOptions
@@ -70,5 +70,19 @@ namespace Weighing
 		[OptionAttribute(null)] public string DgzcHostName { get; set; } = string.Empty;
 		[OptionAttribute(null)] public bool DgzcIsOpen { get; set; }
 		[OptionAttribute(null)] public string DgzcLocalIP { get; set; } = string.Empty;
+		// 陕西（海康威视）治超平台（UpLoadHikVisionzcData）
+		[OptionAttribute(null)] public string HikVisionImgUrlPath { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionTerminalNo { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionCountryCode { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionSiteCode { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionLaneCode { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionSafetyAuthPath { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionAppKey { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionAppSecretKey { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionAuthUrlPath { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionImgBaseDir { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionGetVehiclePicPostDataUrl { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionAliveUrlPath { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string HikVisionAppRealm { get; set; } = string.Empty;
 	}
 }

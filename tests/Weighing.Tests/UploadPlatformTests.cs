@@ -66,5 +66,85 @@ namespace Weighing.Tests
                 Assert.Equal(0, weight_informationBLL.Instance.GetModelByNo(ticket.serial_number).upload_flag);
             }
         }
+
+        /// <summary>
+        /// Exit record uploader (UpLoadDGCTData, chosen by CzUploadPlatform): when the second
+        /// weighing is saved, the join hands it the finished ticket and it posts the task number,
+        /// exit time, plate and plate colour to the upload address.
+        /// </summary>
+        [Fact]
+        public void ExitRecordUploaderSendsFinishedTicket()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("dgct", "weighTaskId", "exitTime", "plate");
+                var opt = SysOptions.Instance;
+                opt.CzUploadUrlFile = server.BaseUrl + "dgct";
+                opt.CzUploadPlatform = "UpLoadDGCTData";
+                var ticket = SaveTicket("粤C20002", r => r.memo1 = "黄色");
+                try
+                {
+                    UploadServices.Start();
+                    UploadServices.Saved(ticket.serial_number, false);
+
+                    var sent = server.WaitFor("dgct");
+                    Assert.Equal(ticket.serial_number, sent.Fields["weighTaskId"]);
+                    Assert.Equal("粤C20002", sent.Fields["plate"]);
+                    Assert.Equal("黄色", sent.Fields["plateType"]);
+                    Assert.Equal(ticket.weighing_time, sent.Fields["exitTime"]);
+                    Assert.Equal("3", sent.Fields["useflag"]);
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shaanxi (Hikvision) uploader: the finished ticket goes out as the multipart vehicle
+        /// record (recognition result built from the ticket, plus its stored pictures); the
+        /// platform's success marks it uploaded (uploadZcState 1).
+        /// </summary>
+        [Fact]
+        public void HikVisionUploaderSendsTicketWithPicturesAndMarksIt()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("hik/vehiclePic", "{\"success\":\"true\",\"errCode\":\"0\"}");
+                var dir = System.IO.Path.Combine(TestDatabases.Folder, "hikimg") + "/";
+                var opt = SysOptions.Instance;
+                opt.HikVisionGetVehiclePicPostDataUrl = server.BaseUrl + "hik/vehiclePic";
+                opt.HikVisionImgBaseDir = dir;
+                opt.HikVisionCountryCode = "610100";
+                opt.CzUploadPlatform = "UpLoadHikVisionzcData";
+                var ticket = SaveTicket("陕A30003", r => { r.memo1 = "蓝色"; r.memo2 = "2轴"; });
+                var sn = ticket.serial_number;
+                var pictures = System.IO.Path.Combine(dir, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
+                System.IO.Directory.CreateDirectory(pictures);
+                var picture = System.Text.Encoding.UTF8.GetBytes(Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }));
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(pictures, sn + "_1.json"), GZipUtils.Compress(picture));
+                try
+                {
+                    UploadServices.Start();
+                    UploadServices.Saved(sn, false);
+
+                    var sent = server.WaitFor("hik/vehiclePic");
+                    Assert.Contains("\"value\":\"陕A30003\"", sent.Fields["vehicleInfo"]);
+                    Assert.Contains("\"enterX\":\"610100\"", sent.Fields["vehicleInfo"]);
+                    Assert.Contains("\"weight\":46.0", sent.Fields["vehicleInfo"]);
+                    for (int i = 0; i < 50 && weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState != 1; i++) System.Threading.Thread.Sleep(100);
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                }
+            }
+        }
     }
 }
