@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Stubs.Platform;
 using Weighing.BLL;
 using Weighing.Entity;
@@ -139,6 +140,49 @@ namespace Weighing.Tests
                     Assert.Contains("\"weight\":46.0", sent.Fields["vehicleInfo"]);
                     for (int i = 0; i < 50 && weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState != 1; i++) System.Threading.Thread.Sleep(100);
                     Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                }
+            }
+        }
+
+        /// <summary>Lets the Windows Forms timers of the uploaders tick (as the main window's message loop does) until the request comes.</summary>
+        private static PlatformServer.Request PumpUntil(PlatformServer server, string path, int timeoutMs = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(timeoutMs);
+            PlatformServer.Request request;
+            while ((request = server.Received.FirstOrDefault(r => r.Path == path)) == null && DateTime.Now < end)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            return request;
+        }
+
+        /// <summary>
+        /// Road-administration data centre (UpLoadYsData, chosen by CzUploadPlatform): once started,
+        /// its timer asks the centre for the session with the station's authorization code in the
+        /// path and the request time. (The class sends no weighing record.)
+        /// </summary>
+        [Fact]
+        public void RoadDataCentreUploaderAsksForSession()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                var opt = SysOptions.Instance;
+                opt.CzUploadUrl = server.BaseUrl;
+                opt.ZCAuthorizeId = "YS-AUTH";
+                opt.CzUploadPlatform = "UpLoadYsData";
+                try
+                {
+                    UploadServices.Start();
+                    var ask = PumpUntil(server, "dms-api/system/server/sessionIds/YS-AUTH");
+                    Assert.NotNull(ask);
+                    Assert.True(DateTime.TryParse(ask.Fields["C-DATETIME"], out _));
                 }
                 finally
                 {
