@@ -190,5 +190,53 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// 众成 dynamic-scale uploader (UpLoadHltwData, chosen by CzUploadPlatform): its timer picks
+        /// the ticket still marked waiting (ReportTime = HltwIsupdate), signs in, sends the vehicle
+        /// record built from the ticket under the token and stamps ReportTime with the upload date.
+        /// </summary>
+        [Fact]
+        public void HltwUploaderSendsWaitingTicketAndStampsIt()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("hltw/login", "{\"Code\":0,\"Token\":\"hl-token\",\"ExpiresTime\":\"2099-01-01 00:00:00\"}");
+                var opt = SysOptions.Instance;
+                opt.HltwIP = server.BaseUrl + "hltw";
+                opt.HltwLogin = "login";
+                opt.HltwDiBangCheng = "scale";
+                opt.HltwIsupdate = "0";
+                opt.HltwIsOpen = true;
+                opt.HltwUserName = "hl";
+                opt.CzUploadPlatform = "UpLoadHltwData";
+                var ticket = SaveTicket("粤C40004", r =>
+                {
+                    r.SN = r.serial_number; r.TrainPlateNumber = r.car_number; r.GoodsName = "碎石"; r.WeighType = "公车";
+                    r.First = 46000m; r.Second = 16000m; r.Net = 30000m; r.FirstWeightTime = r.first_weighing_time; r.SecondWeightTime = r.second_weighing_time;
+                    r.ReportTime = "0";
+                });
+                try
+                {
+                    UploadServices.Start();
+                    var sent = PumpUntil(server, "hltw/scale");
+                    Assert.NotNull(sent);
+                    Assert.Equal("hl", server.WaitFor("hltw/login").Fields["username"]);
+                    Assert.Equal("Basic hl-token", sent.Headers["Authorization"]);
+                    Assert.Contains("\"Rule\":\"" + ticket.serial_number + "\"", sent.Body);
+                    Assert.Contains("\"Plate\":\"粤C40004\"", sent.Body);
+                    Assert.Contains("\"Wttype\":\"1\"", sent.Body);
+                    Assert.Contains("\"Net\":30000.0", sent.Body);
+                    for (int i = 0; i < 50 && weight_informationBLL.Instance.GetModelByNo(ticket.serial_number).ReportTime == "0"; i++) System.Threading.Thread.Sleep(100);
+                    Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), weight_informationBLL.Instance.GetModelByNo(ticket.serial_number).ReportTime);
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                }
+            }
+        }
     }
 }

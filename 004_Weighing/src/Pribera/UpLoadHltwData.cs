@@ -288,7 +288,7 @@ namespace Weighing.Pribera
                     //错误码为0才能购接受
                     if (ret.Code == 0)
                     {
-                        string sql = string.Format("Update " + GloableStringData.Data_info + " SET [ReportTime]='{0}' WHERE " + GloableStringData.SNname + "={1}", DateTime.Now.ToString(GloableStringData.STime), sn);
+                        string sql = string.Format("Update " + GloableStringData.Data_info + " SET [ReportTime]='{0}' WHERE " + GloableStringData.SNname + "='{1}'", DateTime.Now.ToString(GloableStringData.STime), sn);
 
                         //成功后把数据上传更改为已被采集
                         if (weight_informationBLL.Instance.Execute(sql) > 0)
@@ -311,7 +311,7 @@ namespace Weighing.Pribera
             catch (Exception ex)
             {
                 logger_hltw.Error(String.Format("上传数据至众成服务器失败，{0}", ex.Message));
-                string sql = string.Format("Update " + GloableStringData.Data_info + " SET [OperatorUserID]='{0}',[ReportTime]='{1}' WHERE " + GloableStringData.SNname + "={2}", 2, DateTime.Now.ToString(GloableStringData.STime), sn);
+                string sql = string.Format("Update " + GloableStringData.Data_info + " SET [OperatorUserID]='{0}',[ReportTime]='{1}' WHERE " + GloableStringData.SNname + "='{2}'", 2, DateTime.Now.ToString(GloableStringData.STime), sn);
                 weight_informationBLL.Instance.Execute(sql);
             }
             return false;
