@@ -48,8 +48,7 @@ namespace Weighing
             }
             catch (Exception ex)
             {
-                // e.g. UpLoadFgzcData's constructor queries columns of another program's schema;
-                // the services below still start.
+                // e.g. a constructor's first scan of the database fails; the services below still start.
                 LogHelper.Error("CzUploadPlatform " + opt.CzUploadPlatform + ": " + (ex.InnerException ?? ex).Message);
             }
             if (opt.GDZCVideoEnabled)

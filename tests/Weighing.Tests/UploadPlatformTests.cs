@@ -238,5 +238,57 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// Fuzhou overload uploader (UpLoadFgzcData, chosen by CzUploadPlatform): its first scan at
+        /// start picks the station's waiting ticket of today, uploads its picture, then the vehicle
+        /// record built from the ticket (plate, weight, axles, lane, picture address); the
+        /// platform's "000000" marks it uploaded (UploadState 1).
+        /// </summary>
+        [Fact]
+        public void FuzhouUploaderSendsTodaysTicketWithPictureAndMarksIt()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("fgzc/picture", "{\"succeed\":true,\"path\":\"/p/1.jpg\"}");
+                server.Answer("fgzc/data", "000000");
+                var opt = SysOptions.Instance;
+                opt.CzUploadUrl = server.BaseUrl + "fgzc/data";
+                opt.CzUploadUrlFile = server.BaseUrl + "fgzc/picture";
+                opt.stationid = "7";
+                opt.LaneNum = "2";
+                opt.IsUpLoadData = true;
+                opt.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "fgzc") + "/";
+                opt.CzUploadPlatform = "UpLoadFgzcData";
+                var ticket = SaveTicket("闽A50005", r =>
+                {
+                    r.WEIGHINFO = r.serial_number; r.CarName = r.car_number; r.Weight = 46000m; r.cl = "3轴";
+                    r.WeightDateTime = r.weighing_time; r.Station = "7"; r.UploadState = 0; r.memo_fgz = "0";
+                });
+                var sn = ticket.serial_number;
+                var pictures = System.IO.Path.Combine(opt.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
+                System.IO.Directory.CreateDirectory(pictures);
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(pictures, sn + ".CloseUp.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+                try
+                {
+                    UploadServices.Start();
+
+                    Assert.Equal(sn + "_CloseUp.jpg", server.WaitFor("fgzc/picture").Fields["fileName"]);
+                    var sent = server.WaitFor("fgzc/data");
+                    Assert.Contains("\"carPlateNum\":\"闽A50005\"", sent.Fields["requestParameter"]);
+                    Assert.Contains("\"weight\":46000.0", sent.Fields["requestParameter"]);
+                    Assert.Contains("\"axle\":3", sent.Fields["requestParameter"]);
+                    Assert.Contains("\"trackNo\":2", sent.Fields["requestParameter"]);
+                    Assert.Contains("/p/1.jpg", sent.Fields["requestParameter"]);
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).UploadState);
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                }
+            }
+        }
     }
 }

@@ -102,20 +102,19 @@ namespace Weighing.Pribera
         {
             // Must run before the other static fields are read, or they keep their empty or
             // hard-coded defaults.
-            dataServerUrl = Options.CzUploadUrl;
+            DataUrl = dataServerUrl = Options.CzUploadUrl;
             stationId = Options.stationid;
             stationName = Options.StationName;
             siteId = Options.StationSite;
             laneNum = Options.LaneNum;
             IsUpLoadData = Options.IsUpLoadData;
-            // Forward slashes are turned into backslashes so the paths work as Windows folder
-            // paths.
-            PicturePath = Options.PicturePath.Replace('/', '\\');
-            videoPath = Options.VideoPath.Replace('/', '\\');
+            PicturePath = Options.PicturePath;
+            videoPath = Options.VideoPath;
             // sid and siteId both take the station site setting, so they always hold the same
             // value after loading.
             sid = Options.StationSite;
-            UploadUrlFile = Options.CzUploadUrlFile;
+            pictureUrl = UploadUrlFile = Options.CzUploadUrlFile;
+            logTrace = LogManager.GetLogger("FileLog");
         }
 
         /// <summary>

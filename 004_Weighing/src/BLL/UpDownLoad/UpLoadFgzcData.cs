@@ -19,6 +19,7 @@ namespace Weighing.BLL.UpDownLoad
         public UpLoadFgzcData()
         {
             pictureUrls = new List<string>();
+            PublicUploadDataCommClass.GetPublicUploadDataCommSysSetting();
             timer = new System.Windows.Forms.Timer();
             timer.Tick += new EventHandler(Timer_Tick);
             timer.Interval = 1000;
@@ -60,10 +61,10 @@ namespace Weighing.BLL.UpDownLoad
             switch (DatabaseHelper.DbType)
             {
                 case DatabaseType.SqlServer:
-                    // SQL Server and the default case only take records weighed after the current
-                    // time. The ODBC cases take every pending record, whatever its time. Newest
-                    // records go first.
-                    select = "select * from weight_information where WeightDateTime> '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' and UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
+                    // SQL Server and the default case take the pending records weighed today. The
+                    // ODBC cases take every pending record, whatever its time. Newest records go
+                    // first.
+                    select = "select * from weight_information where WeightDateTime> '" + DateTime.Now.ToString("yyyy-MM-dd") + "' and UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
                     break;
                 case DatabaseType.ODBC_KDW:
                     select = "select * from weight_information where UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
@@ -72,7 +73,7 @@ namespace Weighing.BLL.UpDownLoad
                     select = "select * from weight_information where UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
                     break;
                 default:
-                    select = "select * from weight_information where WeightDateTime> '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' and UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
+                    select = "select * from weight_information where WeightDateTime> '" + DateTime.Now.ToString("yyyy-MM-dd") + "' and UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
                     break;
             }
             var dt = weight_informationBLL.Instance.GetDataTable(select);
@@ -220,7 +221,7 @@ namespace Weighing.BLL.UpDownLoad
             try
             {
                 //获取图片文件路径
-                string picturesFile = PublicUploadDataCommClass.PicturePath + SN.Substring(0, 4) + "\\" + SN.Substring(0, 6) + "\\" + SN.Substring(0, 8) + "\\";
+                string picturesFile = PublicUploadDataCommClass.PicturePath + SN.Substring(0, 4) + "/" + SN.Substring(0, 6) + "/" + SN.Substring(0, 8) + "/";
                 if (!System.IO.Directory.Exists(picturesFile))
                 {
                     // The folder is created so the file search does not throw on a missing folder.
