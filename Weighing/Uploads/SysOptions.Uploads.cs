@@ -84,5 +84,7 @@ namespace Weighing
 		[OptionAttribute(null)] public string HikVisionGetVehiclePicPostDataUrl { get; set; } = string.Empty;
 		[OptionAttribute(null)] public string HikVisionAliveUrlPath { get; set; } = string.Empty;
 		[OptionAttribute(null)] public string HikVisionAppRealm { get; set; } = string.Empty;
+		// 云平台图片、视频的 OSS 服务地址（OssHelper）
+		[OptionAttribute(null)] public string OssEndpoint { get; set; } = "https://oss-cn-beijing.aliyuncs.com";
 	}
 }

@@ -31,6 +31,14 @@ namespace Weighing.Tests
             return record;
         }
 
+        /// <summary>A stored picture of the ticket: root/yyyy/yyyyMM/yyyyMMdd-style folders from the serial number's first 4, 6 and 8 characters.</summary>
+        private static void StoreFile(string root, string sn, string name, byte[] bytes)
+        {
+            var folder = System.IO.Path.Combine(root, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, name), bytes);
+        }
+
         /// <summary>
         /// Cloud ticket upload (the 60 s pass UploadServices runs with the cloud platform on): the
         /// pass reads today's waiting tickets from the platform view, signs in and sends the ticket
@@ -125,10 +133,8 @@ namespace Weighing.Tests
                 opt.CzUploadPlatform = "UpLoadHikVisionzcData";
                 var ticket = SaveTicket("陕A30003", r => { r.memo1 = "蓝色"; r.memo2 = "2轴"; });
                 var sn = ticket.serial_number;
-                var pictures = System.IO.Path.Combine(dir, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
-                System.IO.Directory.CreateDirectory(pictures);
                 var picture = System.Text.Encoding.UTF8.GetBytes(Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }));
-                System.IO.File.WriteAllBytes(System.IO.Path.Combine(pictures, sn + "_1.json"), GZipUtils.Compress(picture));
+                StoreFile(dir, sn, sn + "_1.json", GZipUtils.Compress(picture));
                 try
                 {
                     UploadServices.Start();
@@ -268,9 +274,7 @@ namespace Weighing.Tests
                     r.WeightDateTime = r.weighing_time; r.Station = "7"; r.UploadState = 0; r.memo_fgz = "0";
                 });
                 var sn = ticket.serial_number;
-                var pictures = System.IO.Path.Combine(opt.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
-                System.IO.Directory.CreateDirectory(pictures);
-                System.IO.File.WriteAllBytes(System.IO.Path.Combine(pictures, sn + ".CloseUp.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+                StoreFile(opt.PicturePath, sn, sn + ".CloseUp.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
                 try
                 {
                     UploadServices.Start();
@@ -288,6 +292,45 @@ namespace Weighing.Tests
                 {
                     UploadServices.Stop();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Cloud picture upload through OSS (the same 60 s pass with pictures on and OSS upload
+        /// chosen): the station asks the cloud platform for an OSS token, puts the ticket's
+        /// picture into the bucket under the station and serial number with the token's keys,
+        /// records the signed download address and marks the ticket (upload_flag 0).
+        /// </summary>
+        [Fact]
+        public void CloudUploadPutsTicketPictureIntoOss()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("open-api/weighing/getOssToken", "{\"code\":0,\"data\":{\"accessKeyId\":\"AK1\",\"accessKeySecret\":\"SK1\",\"securityToken\":\"ST1\",\"expiration\":\"2099-01-01 00:00:00\"}}");
+                var opt = SysOptions.Instance;
+                opt.DordadorURL = opt.DordadorImageURL = opt.OssEndpoint = server.BaseUrl;
+                opt.DordadorStationId = "ST09";
+                opt.DordadorUpLoadData = false;
+                opt.DordadorUpLoadPicture = true;
+                opt.DordadorUpLoadVideo = false;
+                opt.EnableOssUpload = true;
+                opt.UploadCenterWeight = false;
+                opt.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "cloudpic") + "/";
+                var sn = SaveTicket("粤C60006", r => r.upload_flag = 1).serial_number;
+                StoreFile(opt.PicturePath, sn, sn + "#扫描##1.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+
+                UploadServices.CloudUpload();
+
+                var put = server.Received.FirstOrDefault(r => r.Method == "PUT");
+                Assert.NotNull(put);
+                Assert.StartsWith("syspicture/plant_picture/ST09/" + sn + "/", put.Path);
+                Assert.StartsWith("OSS AK1:", put.Headers["Authorization"]);
+                Assert.Equal("ST1", put.Headers["x-oss-security-token"]);
+                var record = Sys_UploadBLL.Instance.Get(e => e.F_SerialNumber == sn);
+                Assert.StartsWith(server.BaseUrl + "syspicture/plant_picture/ST09/" + sn + "/", record.F_DownloadUrl);
+                Assert.Equal(0, weight_informationBLL.Instance.GetModelByNo(sn).upload_flag);
             }
         }
     }

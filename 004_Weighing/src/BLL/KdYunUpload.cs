@@ -112,9 +112,9 @@ namespace Weighing.BLL
                         string path = item.serial_number;
                         // The picture folder is built from prefixes of the serial number. For
                         // example, serial "ABCDEFGH01" gives PicturePath +
-                        // "ABCD\ABCDEF\ABCDEFGH\". A serial shorter than 8 characters throws here.
+                        // "ABCD/ABCDEF/ABCDEFGH/". A serial shorter than 8 characters throws here.
                         // The catch below then skips that ticket only.
-                        string PictruePath = Options.PicturePath + path.Substring(0, 4) + "\\" + path.Substring(0, 6) + "\\" + path.Substring(0, 8) + "\\";
+                        string PictruePath = Options.PicturePath + path.Substring(0, 4) + "/" + path.Substring(0, 6) + "/" + path.Substring(0, 8) + "/";
 
                         DordadorUploadImage(item.serial_number, PictruePath);
                     }
@@ -137,7 +137,7 @@ namespace Weighing.BLL
                     {
                         //获取视频
                         string path = item.serial_number;
-                        string PictruePath = Options.VideoPath + path.Substring(0, 4) + "\\" + path.Substring(0, 6) + "\\" + path.Substring(0, 8) + "\\";
+                        string PictruePath = Options.VideoPath + path.Substring(0, 4) + "/" + path.Substring(0, 6) + "/" + path.Substring(0, 8) + "/";
 
                         DordadorUpLoadVideo(item.serial_number, PictruePath);
                     }
@@ -207,7 +207,7 @@ namespace Weighing.BLL
                     {
                         //获取图片
                         string path = item.serial_number;
-                        string PictruePath = Options.PicturePath + path.Substring(0, 4) + "\\" + path.Substring(0, 6) + "\\" + path.Substring(0, 8) + "\\";
+                        string PictruePath = Options.PicturePath + path.Substring(0, 4) + "/" + path.Substring(0, 6) + "/" + path.Substring(0, 8) + "/";
 
                         DordadorUploadImage(item.serial_number, PictruePath, true);
                     }
@@ -230,7 +230,7 @@ namespace Weighing.BLL
                     {
                         //获取视频
                         string path = item.serial_number;
-                        string PictruePath = Options.PicturePath + path.Substring(0, 4) + "\\" + path.Substring(0, 6) + "\\" + path.Substring(0, 8) + "\\";
+                        string PictruePath = Options.PicturePath + path.Substring(0, 4) + "/" + path.Substring(0, 6) + "/" + path.Substring(0, 8) + "/";
 
                         DordadorUpLoadVideo(item.serial_number, PictruePath, true);
                     }

@@ -8,7 +8,7 @@ namespace Weighing.BLL
     public class OssHelper
     {
         private OssClient client;
-        private string endpoint = "https://oss-cn-beijing.aliyuncs.com";
+        private string endpoint = SysOptions.Instance.OssEndpoint;
         private string bucket = "syspicture";
         /// <summary>
         /// The key token is passed through, so temporary credentials can be used with the fixed
