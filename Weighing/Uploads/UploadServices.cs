@@ -17,7 +17,7 @@ namespace Weighing
     /// (VehicleInfoCollectionEnable; model VehicleProfileModel, "IMIBES" or the generic one).
     /// With the cloud platform on, a 60 s timer (the period of the plug-in re-upload timer) runs
     /// the cloud ticket upload: TalvoLixUploadByCenterWeight when UploadCenterWeight is set,
-    /// KdYunUpload otherwise.
+    /// KdYunUpload otherwise (tickets, pictures and videos, then day closings and the queue).
     /// </summary>
     public static class UploadServices
     {
@@ -92,7 +92,13 @@ namespace Weighing
                 if (SysOptions.Instance.UploadCenterWeight)
                     TalvoLixUploadByCenterWeight.Instance.UploadWeight();
                 else
+                {
                     KdYunUpload.Instance.UploadWeight();
+                    // the day closings not yet sent, and the car plans' queue entries and cancellations
+                    KdYunUpload.Instance.consignee_settle();
+                    KdYunUpload.Instance.Queue_Add();
+                    KdYunUpload.Instance.Queue_Cancel();
+                }
             }
             catch (Exception ex)
             {

@@ -333,5 +333,35 @@ namespace Weighing.Tests
                 Assert.Equal(0, weight_informationBLL.Instance.GetModelByNo(sn).upload_flag);
             }
         }
+
+        /// <summary>
+        /// Day closing upload (the same 60 s cloud pass): a closing not yet sent goes to the
+        /// platform with the station and its time under the login token, and is marked sent.
+        /// </summary>
+        [Fact]
+        public void CloudUploadSendsDayClosing()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                var opt = SysOptions.Instance;
+                opt.DordadorURL = server.BaseUrl;
+                opt.DordadorStationId = "ST09";
+                opt.DordadorUpLoadData = opt.DordadorUpLoadPicture = opt.DordadorUpLoadVideo = opt.UploadCenterWeight = false;
+                // an old, unique time stamp: the closing must not count as the latest one elsewhere
+                var stamp = new Random().Next(1000, 1000000);
+                BalanceBLL.Instance.Save(new BalanceEntity { balance_number = "B1", balance_time = new DateTime(2026, 11, 30, 23, 0, 0), timestamp = stamp, upload_flag = 0 });
+                KdYunUpload.Instance.ResetTokenV1();
+
+                UploadServices.CloudUpload();
+
+                var sent = server.Received.Single(r => r.Path == "station_balance/settle" && r.Fields["time"] == "2026-11-30 23:00:00");
+                Assert.Equal("ST09", sent.Fields["stationId"]);
+                Assert.Equal(PlatformServer.Token, sent.Headers["Token"]);
+                Assert.Equal(1, BalanceBLL.Instance.Get(b => b.timestamp == stamp).upload_flag);
+                BalanceBLL.Instance.Execute("delete from t_info_balance where timestamp = @0", stamp);
+            }
+        }
     }
 }

@@ -1675,7 +1675,7 @@ namespace Weighing.BLL
                             // rows sharing a timestamp are marked together.
                             if (res.code == 0)
                             {
-                                BalanceBLL.Instance.Execute("update sg_balance set upload_flag=1,update_time=@update_time where timestamp=@timestamp", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ent.timestamp);
+                                BalanceBLL.Instance.Execute("update t_info_balance set upload_flag=1,update_time=@update_time where timestamp=@timestamp", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ent.timestamp);
                             }
                         }
                     }
