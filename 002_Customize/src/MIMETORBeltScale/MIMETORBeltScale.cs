@@ -213,7 +213,7 @@ namespace Customize.MIMETORBeltScale
 			MimetorWeight obj = new MimetorWeight();
 			if (item != null)
 			{
-				if (item.data_status.ToLower() != "delete")
+				if (item.data_status.ToLower() == "delete")
 				{
 					LogHelper.Debug(serialNumber + "，已经被删除（逻辑删除）！" + item.data_status);
 					return;

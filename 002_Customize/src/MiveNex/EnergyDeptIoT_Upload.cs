@@ -244,7 +244,7 @@ namespace Customize.MiveNex
                 if (response.ok)
                 {
                     //上传正常
-                    int result = weight_informationBLL.Instance.SetZcUploadState(sn, 1, tmd, string.Empty);
+                    int result = weight_informationBLL.Instance.SetZcUploadState(sn, 1, tmd);
                     LogHelper.Customize($"{sn}，更新数据{result}，请求URL{doc_url},更新位置{tmd},失败原因{tmd}");
                     return response;
                 }

@@ -223,11 +223,9 @@ namespace Customize.SerialPacketAdapter
                 //创建MODBUS数据包
                 byte[] packetData = CreateSerialDataPacket(todayNetWeightTotal, totalNetWeight);
 
-                // The port is opened lazily here using whatever settings it already carries.
-                // ConnSerialPort is what applies the saved options, and if it has not run the port
-                // keeps its default settings.
+                // The port is opened lazily here with the saved options (ConnSerialPort applies them).
                 if (!SerialPort.IsOpen)
-                    SerialPort.Open();
+                    ConnSerialPort();
 
                 SerialPort.Write(packetData, 0, packetData.Length);
 

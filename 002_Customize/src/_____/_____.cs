@@ -40,9 +40,9 @@ namespace Customize.美的小地磅
         {
             try
             {
-                if (string.IsNullOrEmpty(IMain.GetFieldText("fld_car_number"))) 
+                if (string.IsNullOrEmpty(IMain.GetFieldText("car_number"))) 
                 {
-                    IMain.SetFieldText("fld_car_number", this.opt.DefaultCarNumber);
+                    IMain.SetFieldText("car_number", this.opt.DefaultCarNumber);
                 }
             }
             catch (Exception ex) 

@@ -364,7 +364,7 @@ namespace Customize.外设控制服务
                         if (response?.openGate == "不允许过磅")
                         {
                             LogHelper.Customize(plateNumber + "-校验不允许过磅,取消创建称重记录");
-                            resultModel.Cancel = false;
+                            resultModel.Cancel = true;
                             return resultModel;
                         }
                         else if (response?.code == 200)
