@@ -133,7 +133,7 @@ namespace Stubs.Platform
             var body = req.Body ?? string.Empty;
             if (contentType.StartsWith("multipart/", StringComparison.OrdinalIgnoreCase))
             {
-                foreach (Match m in Regex.Matches(body, "name=\"([^\"]+)\"(?:; filename=\"[^\"]*\")?\\r?\\n(?:[^\\r\\n]+\\r?\\n)*\\r?\\n(.*?)\\r?\\n--", RegexOptions.Singleline))
+                foreach (Match m in Regex.Matches(body, "name=\"([^\"]+)\"(?:; filename=\"[^\"]*\")?;?\\r?\\n(?:[^\\r\\n]+\\r?\\n)*\\r?\\n(.*?)\\r?\\n--", RegexOptions.Singleline))
                     req.Fields[m.Groups[1].Value] = m.Groups[2].Value;
                 return;
             }

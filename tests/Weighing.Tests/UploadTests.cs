@@ -280,41 +280,64 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Video evidence (GDZCVideoService): it logs in to the video platform over TCP with the
-        /// point, card and auth id in a CRC16 frame, takes the token from the platform's framed
-        /// reply and answers a record query (the absent recorder finds no file: count 0, token).
+        /// Video evidence (GDZCVideoService), started by the program's start with GDZCVideoEnabled: it logs in to the
+        /// recorder and to the video platform over TCP with the point, card and auth id in a CRC16 frame, takes the token
+        /// from the platform's framed reply, lists the recorder's files of the asked time span, and for a file request
+        /// downloads the recording, uploads it with its MD5 and answers with that MD5.
         /// </summary>
         [Fact]
-        public void VideoServiceLogsInAndAnswersRecordQuery()
+        public void VideoServiceUploadsTheRecordingThePlatformAsksFor()
         {
             TestDatabases.Use();
             var peer = new TcpListener(IPAddress.Loopback, 0);
             peer.Start();
+            HKVideoHelper.RecordFolder = System.IO.Path.Combine(TestDatabases.Folder, "NVR" + Guid.NewGuid().ToString("N"));
+            var recording = System.IO.Path.Combine(HKVideoHelper.RecordFolder, "ch01", "rec01.mp4");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(recording));
+            System.IO.File.WriteAllText(recording, "recorded frames");
+            System.IO.File.SetLastWriteTime(recording, new DateTime(2026, 12, 1, 8, 5, 0));
             var opt = SysOptions.Instance;
-            opt.GDZCVideoNetIP = "127.0.0.1";
-            opt.GDZCVideoNetPort = ((IPEndPoint)peer.LocalEndpoint).Port;
-            opt.GDZCVideoPointNo = "P01";
-            opt.GDZCVideoCardNo = "C02";
-            opt.GDZCVideoAuthId = "A03";
-            var video = new GDZCVideoService();
-            try
+            using (var server = new PlatformServer())
             {
-                var connect = System.Threading.Tasks.Task.Run(() => video.ConnectSmcService());
-                using (var client = peer.AcceptTcpClient())
+                server.Start();
+                opt.GDZCVideoEnabled = true;
+                opt.GDZCVideoNetIP = opt.GDZCCameraIP = "127.0.0.1";
+                opt.GDZCVideoNetPort = ((IPEndPoint)peer.LocalEndpoint).Port;
+                opt.GDZCCameraPort = 8000;
+                opt.GDZCCameraLoginId = "admin";
+                opt.CameraChannel = 1;
+                opt.VideoUploadUrl = server.BaseUrl + "video/";
+                opt.GDZCVideoPointNo = "P01";
+                opt.GDZCVideoCardNo = "C02";
+                opt.GDZCVideoAuthId = "A03";
+                try
                 {
-                    var stream = client.GetStream();
-                    stream.ReadTimeout = 10000;
-                    Assert.Equal("ABFDP01C02A03", ReadVideoFrame(stream));
-                    WriteVideoFrame(stream, "ABFD0000TK01");
-                    Assert.True(connect.Wait(10000));
-                    WriteVideoFrame(stream, "ABF12026-12-01 08:00:002026-12-01 08:10:00");
-                    Assert.Equal("ABF10000TK01", ReadVideoFrame(stream));
+                    UploadServices.Start();
+                    using (var client = peer.AcceptTcpClient())
+                    {
+                        var stream = client.GetStream();
+                        stream.ReadTimeout = 20000;
+                        Assert.Equal("ABFDP01C02A03", ReadVideoFrame(stream));
+                        WriteVideoFrame(stream, "ABFD0000TK01");
+                        // The service reads one frame per receive: the query goes once the login reply is taken.
+                        Thread.Sleep(1000);
+                        WriteVideoFrame(stream, "ABF12026-12-01 08:00:002026-12-01 08:10:00");
+                        var entry = "rec01.mp4|".PadRight(64, '0');
+                        Assert.Equal("ABF10001" + entry + "TK01", ReadVideoFrame(stream));
+                        WriteVideoFrame(stream, "ABF3" + entry + "P01-1.mp4");
+                        var answer = ReadVideoFrame(stream);
+                        var upload = server.WaitFor("video/P01-1.mp4");
+                        Assert.Contains("recorded frames", upload.Body);
+                        Assert.Equal("TK01", upload.Fields["taskID"]);
+                        Assert.Equal("ABF30000" + entry + upload.Fields["fileMD5"] + "TK01", answer);
+                    }
                 }
-            }
-            finally
-            {
-                video.Stop();
-                peer.Stop();
+                finally
+                {
+                    UploadServices.Stop();
+                    opt.GDZCVideoEnabled = false;
+                    peer.Stop();
+                }
             }
         }
 
