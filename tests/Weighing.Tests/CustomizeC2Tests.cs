@@ -78,6 +78,7 @@ namespace Weighing.Tests
                 Assert.Contains("\"transportUnit\":\"顺运物流\"", push);
                 Assert.Contains("\"invOrgId\":\"ORG1\"", push);
                 Assert.Equal(1, State(sn));
+                upload.ReuploadEnable = false; // its timer would push the suite's later records to the closed stand-in
             }
         }
 
@@ -274,6 +275,7 @@ namespace Weighing.Tests
                     Assert.Contains(requests, q => q.StartsWith("/api/VehicleData/UploadPicture ") && q.Contains("_mp4Video_"));
                     Assert.Contains(requests, q => q.StartsWith("/api/VehicleData/UploadVehicleData ") && q.Contains("粤S10001"));
                     Assert.Equal(1, State(sn));
+                    upload.ReuploadEnable = false;
                 }
             }
             finally
