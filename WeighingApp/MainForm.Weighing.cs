@@ -181,6 +181,18 @@ namespace Weighing
         {
             var opt = SysOptions.Instance;
             var plate = GetFieldText(FieldCarNumber)?.Trim();
+            bool asked = string.IsNullOrWhiteSpace(plate) && customizer != null;
+            if (asked)
+            {
+                // Asked before the plate is checked, a plug-in may fill it in (e.g. its default plate).
+                var r = customizer.BeforeWeighing(new WeighEventArgs { CarNumber = plate, IsFirst = true });
+                Tell(r);
+                if (r?.Cancel == true)
+                {
+                    return false;
+                }
+                plate = GetFieldText(FieldCarNumber)?.Trim();
+            }
             if (string.IsNullOrWhiteSpace(plate))
             {
                 ShowMsg(MultiLanguage.Instance.Trans("请输入车号"));
@@ -211,7 +223,7 @@ namespace Weighing
                     return false;
                 }
             }
-            if (customizer != null)
+            if (customizer != null && !asked)
             {
                 var r = customizer.BeforeWeighing(new WeighEventArgs { CarNumber = plate, Direction = isFirst ? 0 : 1, IsFirst = isFirst });
                 Tell(r);

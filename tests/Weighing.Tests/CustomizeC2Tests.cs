@@ -205,12 +205,12 @@ namespace Weighing.Tests
         [Fact]
         public void SmallScaleCustomizerFillsAnEmptyPlateWithTheDefault()
         {
-            // Dalbera (美的小地磅): before a weighing an empty plate field takes the default plate; a typed plate stays.
+            // Dalbera (美的小地磅): a weighing with an empty plate field takes the default plate; a typed plate stays.
             var scale = Customize2Tests.Load("31250F97-2D72-44E8-9090-5C2C9560B749");
             WithMainWindow(scale, (main, post) =>
             {
                 main.SetFieldText(MainForm.FieldCarNumber, "");
-                scale.BeforeWeighing(new WeighEventArgs { IsFirst = true });
+                main.Wighing();
                 Assert.Equal(SysOptions.Instance.DefaultCarNumber, main.GetFieldText(MainForm.FieldCarNumber));
                 main.SetFieldText(MainForm.FieldCarNumber, "粤A55555");
                 scale.BeforeWeighing(new WeighEventArgs { IsFirst = true });
