@@ -416,7 +416,7 @@ namespace Customize.draverio
                     cp_new.expire_time = DateTime.Now.AddDays(2).ToString("yyyy-MM-dd HH:mm:ss");
                     cp_new.update_time = cp_new.created_time;
                     // cp stays null when Save reports no rows, even though releaseFlag is true.
-                    if (carPlanBLL.Save(cp_new) > 0)
+                    if (carPlanBLL.Save(cp_new, cp_new.KeyId) > 0)
                     {
                         //返回该车的单据信息供称重保存
                         cp = carPlanBLL.GetPlanById(id);

@@ -406,8 +406,8 @@ namespace Customize.evlalor
                     //获取过磅头照
                     var pictures = PictureManager.GetPicturesBySerialNumber(wi.serial_number);
                     // When several picture paths contain the head-photo marker, the last one wins;
-                    // when none does, befphoto is left null.
-                    foreach (var pic in pictures)
+                    // when none does, or the ticket has no picture folder (null), befphoto is left null.
+                    foreach (var pic in pictures ?? new string[0])
                     {
                         if (pic.Contains("头照"))
                         {

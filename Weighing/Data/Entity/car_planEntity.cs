@@ -15,6 +15,11 @@ namespace Weighing.Entity
 
         public string id { get; set; }
 
+        /// <summary>
+        /// 计划单号的短号，car_planBLL.MathPlanById 与 id 一起匹配
+        /// </summary>
+        public string id_len { get; set; }
+
         public int? call_status { get; set; }
 
         public string car_number { get; set; }
@@ -82,5 +87,16 @@ namespace Weighing.Entity
         public int usedNumber { get; set; }
 
         public string variety { get; set; }
+
+        /// <summary>
+        /// 新增前给主键 KeyId 一个新值（已有的不变）
+        /// </summary>
+        public override void Create()
+        {
+            if (string.IsNullOrEmpty(KeyId))
+            {
+                KeyId = Guid.NewGuid().ToString();
+            }
+        }
     }
 }
