@@ -107,5 +107,64 @@ namespace Weighing.Tests
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
             }
         }
+
+        static car_planEntity Plan(string plate, Action<car_planEntity> fill)
+        {
+            var plan = new car_planEntity { id = "P" + Guid.NewGuid().ToString("N").Substring(0, 10), car_number = plate, pound_type = "1", status = "1", created_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
+            fill(plan);
+            car_planBLL.Instance.Save(plan);
+            return plan;
+        }
+
+        [Fact]
+        public void PlanCustomizerHoldsATruckWithoutAFullPlanAndFreesThePlanAfterTheSecondPass()
+        {
+            // fenteria: a truck with an open weighing needs a plan with consignee, consigner and variety; the
+            // full plan's filled fields go into the order, and after the save (in/out mode) the plan is free again.
+            var sn = SaveRecord(r => { r.car_number = "辽A30001"; r.data_status = "unfinished"; });
+            var plan = Plan("辽A30001", p => { p.consignee = "乙厂"; p.consigner = "甲矿"; });
+            var c = Load("D2ECA0BF-C4EA-4712-AEC7-F840417AE539");
+            var held = c.AfterNewPlate(new PlateInfo { Plate = "辽A30001" });
+            Assert.True(held.Cancel);
+            Assert.Equal("辽A30001车未安排完整", held.Led);
+
+            plan.variety = "矿石";
+            plan.memo6 = "GH-9";
+            car_planBLL.Instance.Save(plan, plan.KeyId);
+            Assert.False(c.AfterNewPlate(new PlateInfo { Plate = "辽A30001" }).Cancel);
+            Assert.Equal("矿石", c.OrderInfo["variety"]);
+            Assert.Equal("GH-9", c.OrderInfo["memo6>供货单号"]);
+            Assert.False(c.OrderInfo.ContainsKey("memo7>是否返水"));
+
+            using (new ServicesTests.KeptOptions())
+            {
+                SysOptions.Instance.IsInOut = true;
+                weight_informationBLL.Instance.Execute("update weight_information set car_serial=@0 where serial_number=@1", plan.id, sn);
+                Assert.Null(c.AfterSaved(sn));
+                Assert.Equal("0", car_planBLL.Instance.GetPlanById(plan.id).status);
+            }
+        }
+
+        [Fact]
+        public void QrCustomizerRefusesAnOutOfRangeNetWeightAndVoidsThatTicketAtTheReset()
+        {
+            // jaldaro: a second pass outside 397..403 is refused with the over/short tip and voided at the next
+            // reset; a saved gross pass marks the truck's plan (its QR card) used.
+            var c = Load("BC513476-6132-4E26-89DF-A82D62B500B7");
+            var main = new MainWindow(c);
+            var sn = SaveRecord(r => { r.car_number = "云D40001"; r.data_status = "unfinished"; });
+            main.Fields["net_weight"] = "405";
+            var refused = c.BeforeSaving(new DataSaveArgs { SN = sn, IsFirst = false });
+            Assert.True(refused.Cancel);
+            Assert.Equal("净重超量", refused.Voice);
+            Assert.Contains("5", refused.Notify);
+            c.Reset();
+            Assert.Equal("expire", weight_informationBLL.Instance.GetModelByNo(sn).data_status);
+
+            var plan = Plan("云D40002", p => { });
+            var gross = SaveRecord(r => { r.car_number = "云D40002"; r.data_status = "complete"; });
+            Assert.Null(c.AfterSaved(gross));
+            Assert.Equal(2, car_planBLL.Instance.GetPlanById(plan.id).is_used);
+        }
     }
 }
