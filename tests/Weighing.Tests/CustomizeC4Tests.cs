@@ -166,5 +166,47 @@ namespace Weighing.Tests
             Assert.Null(c.AfterSaved(gross));
             Assert.Equal(2, car_planBLL.Instance.GetPlanById(plan.id).is_used);
         }
+
+        [Fact]
+        public void FeeCustomizerChargesThePaymentCodeAndHoldsTheUnpaidTicket()
+        {
+            // lorlavia: a plan QR fills the form; the car length picks the fee from the price rules; a payment
+            // code at step 2 goes to the pay gateway (which leaves it unpaid) and the automatic save stays held.
+            PresetInfo15BLL.Instance.Execute("delete from PresetInfo15");
+            PresetInfo15BLL.Instance.InsertByList(new List<PresetInfo15Entity> { new PresetInfo15Entity { Field1 = "短栏板", Field2 = "12", Field3 = "90" }, new PresetInfo15Entity { Field1 = "大泵车", Field2 = "16", Field3 = "120" } });
+            using (new ServicesTests.KeptOptions())
+            using (var gateway = new Stubs.Payment.PayGatewayStandIn())
+            {
+                var opt = SysOptions.Instance;
+                opt.PaymentApiRoot = gateway.Start();
+                gateway.AddTerminal("T200", "key-2");
+                opt.PaymentApiSN = "T200";
+                opt.PaymentApiSecret = "key-2";
+                var c = Load("26D6E271-4BB3-4A6B-8D0A-0431D0CA9DEC");
+                var main = new MainWindow(c);
+                c.Reset();
+                main.State["Step"] = 1;
+                main.State["IsAutoWeighing"] = true;
+                main.State["BridgeWeight"] = 31000.0;
+                Assert.True(c.OnQRCodeReceived("{\"id\":7,\"carNumber\":\"浙A50001\",\"memo1\":\"泵车\",\"memo5\":\"15\"}").Cancel);
+                Assert.Contains("CorrectPlate(浙A50001)", main.Calls);
+                Assert.Equal("泵车", main.Fields["TiXiBar008Edit"]);
+
+                main.Fields["TiXiBar002Edit"] = "浙A50001";
+                main.Fields["TiXiBar003Edit"] = "13";
+                var held = c.BeforeSaving(new DataSaveArgs { Dic = new Dictionary<string, object>() });
+                Assert.True(held.Cancel);
+                Assert.Equal(90m, main.Fields["TiXiBar005Edit"]);
+                Assert.Equal("车辆浙A50001未支付90,不能打印磅单", held.Notify);
+
+                main.State["Step"] = 2;
+                c.OnQRCodeReceived("134567890123456789");
+                var payment = Assert.Single(WeightPaymentBLL.Instance.GetList(p => p.CarNo == "浙A50001"));
+                Assert.Equal(90m, payment.PayAmount);
+                Assert.False(gateway.IsPaid(payment.paySerialNumber));
+                Assert.Equal(1, payment.PaidStatus);
+                Assert.True(c.BeforeSaving(new DataSaveArgs { Dic = new Dictionary<string, object>() }).Cancel);
+            }
+        }
     }
 }

@@ -508,7 +508,7 @@ namespace Customize.lorlavia
                 if (!string.IsNullOrWhiteSpace(paymentInfo?.ClientOrder)) 
                 {
                     //支付流水绑定称重单号
-                    var sql = $"UPDATE {weightPaymentBLL.TableName} SET {weightPaymentBLL.IsNull}=@Serial_Number  WHERE paySerialNumber=@paySerialNumber";
+                    var sql = $"UPDATE {weightPaymentBLL.TableName} SET Serial_Number=@Serial_Number  WHERE paySerialNumber=@paySerialNumber";
                     WeightPaymentEntity entity = new WeightPaymentEntity() {
                         paySerialNumber= paymentInfo?.ClientOrder, Serial_Number=id};
                     weightPaymentBLL.Dapper.ExecuteBySql(sql, entity);

@@ -38,5 +38,16 @@ namespace Weighing.Entity
         public int pay_status { get; set; }
 
         public decimal? perpayment { get; set; }
+
+        /// <summary>
+        /// 新增前给主键 Id 一个新值（已有的不变）
+        /// </summary>
+        public override void Create()
+        {
+            if (string.IsNullOrEmpty(Id))
+            {
+                Id = Guid.NewGuid().ToString("N");
+            }
+        }
     }
 }
