@@ -10,12 +10,12 @@ namespace Customize.dalrira
     public static class MesOrderExt
     {
         /// <summary>
-        /// 把订单中与称重记录同名的属性（非空值）写到记录上，主键 id 除外
+        /// 把订单中与称重记录同名的属性（非空值）写到记录上，主键 id 与状态 data_status 除外（后续记录保持待提交）
         /// </summary>
         public static void ToObject(this MesOrderEntity order, weight_informationEntity entity)
         {
             if (order == null || entity == null) return;
-            var targets = typeof(weight_informationEntity).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite && p.Name != "id").ToDictionary(p => p.Name);
+            var targets = typeof(weight_informationEntity).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite && p.Name != "id" && p.Name != "data_status").ToDictionary(p => p.Name);
             foreach (var source in typeof(MesOrderEntity).GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (!targets.TryGetValue(source.Name, out var target)) continue;

@@ -208,5 +208,54 @@ namespace Weighing.Tests
                 Assert.True(c.BeforeSaving(new DataSaveArgs { Dic = new Dictionary<string, object>() }).Cancel);
             }
         }
+
+        class MesSettings : IOptions
+        {
+            [Option("DordadorXny_ApiServiceEnabled")] public bool ApiServiceEnabled { get; set; }
+        }
+
+        [Fact]
+        public void MesCustomizerTakesOrdersOnItsApiHoldsUnmatchedTrucksAndClosesTheWeighedLine()
+        {
+            // dalrira: the MES posts an order to the local API; a truck with an order but no batch number is
+            // held; the finished weighing of an order line closes that line and opens the follow-up pass.
+            Settings(new MesSettings(), s => s.ApiServiceEnabled = true);
+            var ini = new IniFile(GlobalVar.IniPath);
+            var oldPort = ini.Read("Config", "WebApiPort");
+            var port = FreePort();
+            ini.Write("Config", "WebApiPort", port);
+            try
+            {
+                var c = Load("576E7EB7-ED8C-40B5-8906-FC87DDAB4247");
+                ApiHelper.Instance.Start();
+                using (var http = new System.Net.Http.HttpClient())
+                {
+                    var order = "{\"docNumber\":\"MES-C4\",\"carNumber\":\"闽J60001\",\"spcType\":\"Busi_miscWeightRd\",\"stationid\":\"S1\",\"list\":[{\"docLineNumber\":\"1\",\"materialCode\":\"M1\"}]}";
+                    var reply = http.PostAsync($"http://127.0.0.1:{port}/MesWeight/MesOrder", new System.Net.Http.StringContent(order)).Result.Content.ReadAsStringAsync().Result;
+                    Assert.Contains("已创建记录1条", reply);
+                }
+                var lines = global::Customize.dalrira.MesOrderBLL.Instance;
+                Assert.Equal("M1", lines.GetOrderById("MES-C41").materialCode);
+
+                var main = new MainWindow(c);
+                main.Fields["car_number"] = "闽J60001";
+                var held = c.BeforeSaving(new DataSaveArgs { Dic = new Dictionary<string, object>(), IsFirst = true });
+                Assert.True(held.Cancel);
+                Assert.Equal("闽J60001未获取批次号", held.Led);
+
+                var sn = SaveRecord(r => { r.car_number = "闽J60001"; r.data_status = "complete"; r.memo11 = "MES-C4"; r.memo17 = "Busi_miscWeightRd"; r.order_serial = "MES-C41"; r.second_weight_value = 12000; r.second_weighing_time = "2026-01-02 03:04:05"; });
+                c.AfterSaved(sn);
+                Assert.Equal(1, lines.GetOrderById("MES-C41").data_status);
+                var follow = Assert.Single(weight_informationBLL.Instance.GetList(w => w.car_number == "闽J60001" && w.data_status == "unfinished"));
+                Assert.Equal(12000m, follow.gross_weight);
+                Assert.Equal("S1", follow.stationid);
+                Assert.Equal("MES-C4", follow.memo11);
+            }
+            finally
+            {
+                ApiHelper.Instance.Stop();
+                ini.Write("Config", "WebApiPort", oldPort);
+            }
+        }
     }
 }

@@ -489,8 +489,7 @@ namespace Customize.dalrira
             {
                 // 车牌精确匹配
                 car = $"{car}";
-                // Whatever IsNull expands to is placed straight before the comparison.
-                string sql = $"car_number = @car and expired_time {IsNull} >= @now";
+                string sql = "carNumber = @0 and expired_time >= @1";
                 models = GetList(sql, car, now);
             }
             return models;
