@@ -257,5 +257,39 @@ namespace Weighing.Tests
                 ini.Write("Config", "WebApiPort", oldPort);
             }
         }
+
+        class UploadSettings : IOptions
+        {
+            [Option("UploadWeightUrl")] public string UploadWeightUrl { get; set; }
+        }
+
+        [Fact]
+        public void UploadCustomizerSettingsFormSavesTheAddressesItsTokenRequestUses()
+        {
+            // elrolix: the settings form (the host's SettingForm) saves the addresses and account, then drops the
+            // cached token, so the next token comes from the saved token address with the saved account.
+            using (var platform = new Platform("{\"code\":200,\"token\":\"tk-c4\"}"))
+            {
+                var c = (global::Customize.elrolix.MinoDex)Load("A64D72D4-A948-490B-BF7E-8575F78B8388");
+                using (var form = c.SettingForm)
+                {
+                    form.Show();
+                    System.Windows.Forms.Control Find(string name) => form.Controls.Find(name, true)[0];
+                    Find("TxtTokenUrl").Text = platform.Root + "/Api/gettoken";
+                    Find("TxtUploadUrl").Text = platform.Root + "/Api/AddWeightInformation";
+                    Find("TxtAppUuid").Text = "app-c4";
+                    Find("TxtAdminMob").Text = "13900000004";
+                    ((System.Windows.Forms.Button)Find("BtnSubmit")).PerformClick();
+                }
+                var saved = new UploadSettings();
+                saved.Load();
+                Assert.Equal(platform.Root + "/Api/AddWeightInformation", saved.UploadWeightUrl);
+                Assert.Equal("tk-c4", c.Token);
+                var request = platform.Next();
+                Assert.StartsWith("/Api/gettoken ", request);
+                Assert.Contains("\"appUuid\":\"app-c4\"", request);
+                Assert.Contains("\"adminmob\":\"13900000004\"", request);
+            }
+        }
     }
 }
