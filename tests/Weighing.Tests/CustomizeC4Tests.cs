@@ -224,6 +224,7 @@ namespace Weighing.Tests
             var oldPort = ini.Read("Config", "WebApiPort");
             var port = FreePort();
             ini.Write("Config", "WebApiPort", port);
+            using (new ServicesTests.KeptOptions())
             try
             {
                 var c = Load("576E7EB7-ED8C-40B5-8906-FC87DDAB4247");
@@ -243,6 +244,8 @@ namespace Weighing.Tests
                 Assert.True(held.Cancel);
                 Assert.Equal("闽J60001未获取批次号", held.Led);
 
+                // A lane of its own, so the follow-up's generated serial cannot meet other tests' serials of today.
+                SysOptions.Instance.LaneNum = "C4";
                 var sn = SaveRecord(r => { r.car_number = "闽J60001"; r.data_status = "complete"; r.memo11 = "MES-C4"; r.memo17 = "Busi_miscWeightRd"; r.order_serial = "MES-C41"; r.second_weight_value = 12000; r.second_weighing_time = "2026-01-02 03:04:05"; });
                 c.AfterSaved(sn);
                 Assert.Equal(1, lines.GetOrderById("MES-C41").data_status);
