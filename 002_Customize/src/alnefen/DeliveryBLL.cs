@@ -98,7 +98,7 @@ namespace Customize.alnefen
                 int status = isUsed ? 1 : 0;
                 // Only rows whose status, read through IsNull, is 0 are changed. A row already at
                 // 1 gives 0 affected rows and is not set back.
-                string sql = $"UPDATE {TableName} SET data_status=@status WHERE id=@id AND data_status{IsNull}0";
+                string sql = $"UPDATE {TableName} SET data_status=@status WHERE id=@id AND {IsNull}(data_status,0)=0";
                 var obj = new { id, status };
                 r = db.ExecuteBySql(sql, obj);
             }

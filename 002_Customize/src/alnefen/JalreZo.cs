@@ -293,7 +293,7 @@ namespace Customize.alnefen
                 LogHelper.Customize($@"AfterSaved: sn={sn}, car_number={entity.car_number}, gross_weight={entity?.gross_weight}, tare_weight={entity?.tare_weight}, net_weight={entity.net_weight}");
 
                 string orderNumber = entity.order_serial; //称重凭证号是订单编号
-                bool isWeighComplete = entity.data_status == nameof(enumWeightStatus.称量完成);
+                bool isWeighComplete = entity.data_status == weight_statusEnum.complete;
 
                 if (!string.IsNullOrWhiteSpace(orderNumber) && isWeighComplete)
                 {
@@ -401,7 +401,7 @@ namespace Customize.alnefen
 
             try
             {
-                if (wi?.data_status != nameof(enumWeightStatus.称量完成))
+                if (wi?.data_status != weight_statusEnum.complete)
                 {
                     return;
                 }

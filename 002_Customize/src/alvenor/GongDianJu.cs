@@ -99,8 +99,9 @@ namespace Customize.alvenor
                 String variety = IMain.GetFieldText("variety");
 
                 // True for an inbound (IN) save; only inbound saves add to the order totals, and
-                // the overweight check differs by mode.
-                bool isInSaved = args.Dic["weighingmode"]?.ToString() == WeighingMode.IN.ToString();
+                // the overweight check differs by mode. The host's dictionary has no mode, which
+                // counts as not inbound instead of throwing and skipping every check below.
+                bool isInSaved = args.Dic.TryGetValue("weighingmode", out var mode) && mode?.ToString() == WeighingMode.IN.ToString();
 
                 if (!string.IsNullOrWhiteSpace(serial_number))
                 {

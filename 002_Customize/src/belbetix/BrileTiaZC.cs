@@ -192,9 +192,9 @@ namespace Customize.belbetix
             {
                 weight_informationEntity e = bll.GetModelByNo(sn);
 
-                // Only records whose status is 保存 are sent. A null record also fails this
-                // comparison and returns without changing the upload state.
-                if (e?.data_status != ((int)DataStatus.保存).ToString()) //如果是作废表里的记录 则不上传
+                // Only completed records are sent, the ones ReUpload selects. A null record also
+                // fails this comparison and returns without changing the upload state.
+                if (e?.data_status != weight_statusEnum.complete) //如果是作废表里的记录 则不上传
                 {
                     return;
 				}
