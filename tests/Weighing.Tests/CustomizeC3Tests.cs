@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Windows.Forms;
+using Customize;
 using Weighing.BLL;
 using Weighing.Entity;
 using Xunit;
@@ -26,6 +28,117 @@ namespace Weighing.Tests
         static string DateDir(string root, string sn) =>
             Directory.CreateDirectory(Path.Combine(root, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8))).FullName;
 
+        /// <summary>The main window shown without its start (services, plug-in), so customizers find it as IMain.</summary>
+        class MainWindow : MainForm
+        {
+            public MainWindow() : base(null) { }
+
+            protected override void OnLoad(EventArgs e) => Initialize();
+        }
+
+        static void WithMainWindow(Action<MainForm> run)
+        {
+            using (var main = new MainWindow())
+            {
+                main.Show();
+                run(main);
+            }
+        }
+
+        /// <summary>Clicks a form's save button, closing the message box it shows.</summary>
+        static void ClickSave(Form form, string button)
+        {
+            var closer = new Timer { Interval = 200 };
+            closer.Tick += (s, e) => { foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) f.Close(); };
+            closer.Start();
+            ((Button)form.Controls.Find(button, true)[0]).PerformClick();
+            closer.Stop();
+        }
+
+        /// <summary>The stand-in got a request on this path whose body holds every one of the fields.</summary>
+        static void Posted(string request, string path, params string[] fields)
+        {
+            Assert.StartsWith(path + " ", request ?? string.Empty);
+            Assert.All(fields, f => Assert.Contains(f, request));
+        }
+
+        class PortSettings : IOptions
+        {
+            [Option("GARDAVIOApiDomain")] public string ApiDomain { get; set; }
+        }
+
+        [Fact]
+        public void BigScaleCustomizerLooksUpTheReservationOfARecognisedPlate()
+        {
+            // abc: loaded while the main window is open (its constructor reaches IMain), a recognised plate is looked
+            // up at /scanCardNo with the bridge number; an allowed reservation lets it through and fills the fields.
+            if (WeighbridgeSettingBLL.Instance.Get(w => w.WeighbridgeNum == 1) == null)
+            {
+                WeighbridgeSettingBLL.Instance.Save(new WeighbridgeSettingEntity { WeighbridgeNum = 1, Morethan = "500" });
+            }
+            WithMainWindow(main =>
+            {
+                using (var platform = new Customize2Tests.Platform("{\"data\":{\"status\":0,\"data\":{\"checkWeigh\":\"1\",\"reserveNumber\":\"R-9\"}}}"))
+                {
+                    var scale = (global::Customize.abc.RalroRoBigScale)Customize2Tests.Load("0A654B73-AA0F-4F7E-B639-13F0DAA64C10");
+                    scale.ApiDomain = platform.Root;
+                    scale.ApiWeighbridgeNumber = "DB1";
+                    var response = scale.BeforeTheProcess(new PlateInfo { Plate = "浙A90001" });
+                    Posted(platform.Next(), "/scanCardNo", "\"plateNumber\":\"浙A90001\"", "\"weighbridgeNumber\":\"DB1\"");
+                    Assert.False(response.Cancel);
+                    Assert.Equal("R-9", main.GetFieldText("预约单号"));
+                }
+            });
+        }
+
+        [Fact]
+        public void OrderCustomizerRefusesASaveWithoutAnOrderNumberWhenOrdersAreRequired()
+        {
+            // alvenor: with orders required, saving from the main window without an order number is refused.
+            WithMainWindow(main =>
+            {
+                var orders = (global::Customize.alvenor.GongDianJu)Customize2Tests.Load("D4569DC0-38BD-4B4E-819F-D63CE08FDB6D");
+                orders.IsOrderRequired = true;
+                try
+                {
+                    var response = orders.BeforeSaving(new DataSaveArgs { Dic = main.GetFieldValues(), IsFirst = true });
+                    Assert.True(response.Cancel);
+                    Assert.Equal("订单编号不能为空", response.Notify);
+                }
+                finally
+                {
+                    orders.IsOrderRequired = false;
+                }
+            });
+        }
+
+        [Fact]
+        public void PortCustomizerSettingsFormSavesThePlatformItsUploadReaches()
+        {
+            // albevex: the settings form saves the platform and account; the upload (no host hook calls it) logs in,
+            // then posts the record's plate, gross weight and axles ("6G" gives 6) there.
+            var sn = Customize2Tests.SaveRecord(r => { r.car_number = "粤S10001"; r.gross_weight = 42000; r.memo4 = "6G"; });
+            using (var platform = new Customize2Tests.Platform("{\"code\":0,\"message\":\"ok\"}"))
+            {
+                var port = (global::Customize.albevex.TelraRo)Customize2Tests.Load("6F4F3E5E-7874-4857-AE17-5FAF1AEC4117");
+                using (var form = port.SettingForm)
+                {
+                    form.Show();
+                    foreach (var (box, text) in new[] { ("txtApiDomain", platform.Root), ("txtApiLogin", "/login"), ("txtApiWeightUpload", "/weight"), ("txt_uname", "u1"), ("txtpwd", "p1"), ("txtCreditCode", "CC1") })
+                    {
+                        form.Controls.Find(box, true)[0].Text = text;
+                    }
+                    ClickSave(form, "btnSave");
+                }
+                var saved = new PortSettings();
+                saved.Load();
+                Assert.Equal(platform.Root, saved.ApiDomain);
+                Assert.Equal(0, port.GetDataUpload(weight_informationBLL.Instance.GetModelByNo(sn)).code);
+                Assert.Equal("/login {\"userName\":\"u1\",\"passWord\":\"p1\"}", platform.Next());
+                Posted(platform.Next(), "/weight", "\"carNum\":\"粤S10001\"", "\"carWeight\":42000", "\"axle\":6", "\"code\":\"CC1\"");
+            }
+        }
+
         [Fact]
         public void RoadInspectionCustomizerReUploadsTheVideoThenTheCompletedRecord()
         {
@@ -49,15 +162,8 @@ namespace Weighing.Tests
                 {
                     upload.LZZCUploadEnable = false;
                 }
-                var video = platform.Next();
-                Assert.StartsWith("/api/upload ", video);
-                Assert.Contains(sn + "_1.mp4", video);
-                var data = platform.Next();
-                Assert.StartsWith("/api/zcdb ", data);
-                Assert.Contains("\"checkId\":\"" + sn + "\"", data);
-                Assert.Contains("\"axleSum\":6", data);
-                Assert.Contains("\"carimage\":\"http://p/1.jpg\"", data);
-                Assert.Contains("\"vehiclevidio\":\"http://p/v.mp4\"", data);
+                Posted(platform.Next(), "/api/upload", sn + "_1.mp4");
+                Posted(platform.Next(), "/api/zcdb", "\"checkId\":\"" + sn + "\"", "\"axleSum\":6", "\"carimage\":\"http://p/1.jpg\"", "\"vehiclevidio\":\"http://p/v.mp4\"");
                 var saved = weight_informationBLL.Instance.GetModelByNo(sn);
                 Assert.Equal(1, saved.uploadZcState);
                 Assert.Equal("http://p/v.mp4", saved.memo40);
@@ -105,11 +211,8 @@ namespace Weighing.Tests
                 wms.StationId = "S1";
                 wms.Token = null;
                 wms.ReUpload();
-                Assert.StartsWith("/wms-yeah-web/third-party/getToken ", platform.Next());
-                var upload = platform.Next();
-                Assert.StartsWith("/wms-yeah-web/third-party/backUploadTicketDetail ", upload);
-                Assert.Contains("\"serialNumber\":\"S1" + sn + "\"", upload);
-                Assert.Contains("\"orderNumber\":\"" + order + "\"", upload);
+                Posted(platform.Next(), "/wms-yeah-web/third-party/getToken");
+                Posted(platform.Next(), "/wms-yeah-web/third-party/backUploadTicketDetail", "\"serialNumber\":\"S1" + sn + "\"", "\"orderNumber\":\"" + order + "\"");
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
             }
         }
