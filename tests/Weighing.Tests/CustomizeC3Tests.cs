@@ -11,7 +11,7 @@ using Xunit;
 namespace Weighing.Tests
 {
     /// <summary>
-    /// Customizers of abc, albevex, alnefen and belbetix loaded by key from Plugins/Customize.dll and driven through
+    /// Customizers of abc, albevex, alnefen, alvenor and belbetix loaded by key from Plugins/Customize.dll and driven through
     /// the host's hooks against local stand-ins.
     /// </summary>
     public class CustomizeC3Tests
@@ -94,13 +94,20 @@ namespace Weighing.Tests
         [Fact]
         public void OrderCustomizerRefusesASaveWithoutAnOrderNumberWhenOrdersAreRequired()
         {
-            // alvenor: with orders required, saving from the main window without an order number is refused.
+            // alvenor: with orders required in its settings form, saving from the main window without an order
+            // number is refused.
             WithMainWindow(main =>
             {
                 var orders = (global::Customize.alvenor.GongDianJu)Customize2Tests.Load("D4569DC0-38BD-4B4E-819F-D63CE08FDB6D");
-                orders.IsOrderRequired = true;
                 try
                 {
+                    using (var form = orders.SettingForm)
+                    {
+                        form.Show();
+                        ((CheckBox)form.Controls.Find("checkBox1", true)[0]).Checked = true;
+                        ((Button)form.Controls.Find("button1", true)[0]).PerformClick();
+                    }
+                    Assert.True(orders.IsOrderRequired);
                     var response = orders.BeforeSaving(new DataSaveArgs { Dic = main.GetFieldValues(), IsFirst = true });
                     Assert.True(response.Cancel);
                     Assert.Equal("订单编号不能为空", response.Notify);
@@ -108,6 +115,7 @@ namespace Weighing.Tests
                 finally
                 {
                     orders.IsOrderRequired = false;
+                    OptionsHelper.Save(orders);
                 }
             });
         }
@@ -174,7 +182,8 @@ namespace Weighing.Tests
         public void WarehouseCustomizerTakesDeliveriesAndUploadsTheCompletedWeighing()
         {
             // alnefen: the WMS posts a delivery to the local API; a completed weighing of its order marks it used,
-            // and the re-upload pass sends the weighing with a fresh token; code 200 marks it uploaded.
+            // and the re-upload pass sends the weighing with a fresh token to the WMS set in the settings form;
+            // code 200 marks it uploaded.
             var order = "PO" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var ini = new IniFile(GlobalVar.IniPath);
             var oldPort = ini.Read("Config", "WebApiPort");
@@ -207,8 +216,13 @@ namespace Weighing.Tests
 
             using (var platform = new Customize2Tests.Platform("{\"accessToken\":\"tok\",\"code\":200}"))
             {
-                wms.WmsDomain = platform.Root;
-                wms.StationId = "S1";
+                using (var form = wms.SettingForm)
+                {
+                    form.Show();
+                    form.Controls.Find("txtWmsDomain", true)[0].Text = platform.Root;
+                    form.Controls.Find("txtStationId", true)[0].Text = " S1 ";
+                    ClickSave(form, "btnSave");
+                }
                 wms.Token = null;
                 wms.ReUpload();
                 Posted(platform.Next(), "/wms-yeah-web/third-party/getToken");
