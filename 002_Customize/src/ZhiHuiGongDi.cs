@@ -211,8 +211,9 @@ namespace Customize
                     var entity = bllWeightInfo.GetModelByNo(sn);
 
                     // The null-conditional also catches a missing record. A null entity compares
-                    // unequal to "D", so it is skipped and its state is left unchanged.
-                    if (entity?.data_status != "D")
+                    // unequal to complete (the host's finished weighing), so it is skipped and its
+                    // state is left unchanged.
+                    if (entity?.data_status != Weighing.weight_statusEnum.complete)
                     {
                         Weighing.LogHelper.Customize($"{sn}未完成称重,无法上传数据");
 
@@ -246,7 +247,7 @@ namespace Customize
                         ratio = entity.coefficient ?? 0,
                         unit = entity.unit1,
                         part = string.Empty,
-                        status = entity.data_status == "D" ? "15" : "1",
+                        status = entity.data_status == Weighing.weight_statusEnum.complete ? "15" : "1",
                     };
 
                     // This copy is serialized before the photo is attached, so the upload log at

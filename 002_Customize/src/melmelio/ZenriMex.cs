@@ -81,9 +81,10 @@ namespace Customize.melmelio
             try
             {
                 var data = bll.GetModelByNo(sn);
-                // Skips missing records and any status other than 正常, so the 废弃 branch further
-                // down is never reached from here.
-                if (data?.data_status != DataStatus.正常.ToString())
+                // Skips missing records and any status other than complete (the status the host
+                // saves a finished weighing with), so the 废弃 branch further down is never
+                // reached from here.
+                if (data?.data_status != weight_statusEnum.complete)
                 {
                     return;
                 }

@@ -144,7 +144,7 @@ namespace Customize.norrenia
                     LogHelper.Customize(sn + " 尚未满15秒不上传间称信息");
                     return;
                 }
-                if (model?.data_status?.ToLower() == "y")
+                if (model?.data_status?.ToLower() == weight_statusEnum.complete)
                 {
                     if (model?.net_weight > 0)
                     {

@@ -178,7 +178,7 @@ namespace Customize.obdevio
             #region 一次过磅
 
             // First weighing binds the card to the truck with a preset row (Field1 = card, Field2
-            // = plate) and copies the card into memo9 of the weighing record.
+            // = plate) and copies the card into memo10 of the weighing record.
             if (isFirst)
             {
                 // 车辆是否已经预约了
@@ -206,7 +206,7 @@ namespace Customize.obdevio
                     else
                     {
                         // 插入
-                        remoteType[Keys.memo9] = cardId;
+                        remoteType[Keys.memo10] = cardId;
                         info1 = new PresetInfo10Entity()
                         {
                             Field1 = cardId,
@@ -401,8 +401,8 @@ namespace Customize.obdevio
             weight_informationEntity result = null;
             try
             {
-                // Only the newest record for the card is taken, ordered by weight_time.
-                return _weightBLL.Get("where memo10 = @0 Order By weight_time desc limit 1", cardId, " is  null");
+                // Only the newest record for the card is taken, ordered by weighing_time.
+                return _weightBLL.Get("where memo10 = @0 Order By weighing_time desc limit 1", cardId, " is  null");
             }
             catch (Exception e)
             {

@@ -43,9 +43,10 @@ namespace Customize.renmerix {
 		public string ApiToken { get; set; } = "";
 
 		/// <summary>
-		/// Stays null until SaveClientTicketId runs, and CheckOption refuses every upload while it
-		/// is blank.
+		/// The system code (系统编码) of this weighbridge PC, a setting; CheckOption refuses every
+		/// upload while it is blank.
 		/// </summary>
+		[OptionAttribute("SYTARIXApiClientTicketId")]
 		public string ApiClientTicketId { get; private set; } = null;
 
 		private void SaveClientTicketId(string cid) {
@@ -119,8 +120,8 @@ namespace Customize.renmerix {
 			}
 
 			var wi = wib.GetModelByNo(sn);
-			// Only records whose status reads "success", in any letter case, are sent.
-			if(wi?.data_status?.ToLower() != "success")
+			// Only finished records (status complete, in any letter case) are sent.
+			if(wi?.data_status?.ToLower() != weight_statusEnum.complete)
 				return;
 
 			var data = ToUploadData(wi);
@@ -217,7 +218,7 @@ namespace Customize.renmerix {
 					};
 
 					var rqJson = Weighing.Json.ToJson(rq, "正在发送请求");
-					res = HttpHelper.PostText(url, rqJson, "正在发送请求...", null, null);
+					res = HttpHelper.PostText(url, rqJson, HttpContentType.app_json, null, null);
 
 					//日志中禁止显示图片，图片用标识代替
 					var picItems = items as IEnumerable<ElratroPictureData>;
@@ -266,7 +267,7 @@ namespace Customize.renmerix {
 
 			string sn = weight?.serial_number;
 
-			if(weight?.data_status == "success") {
+			if(weight?.data_status == weight_statusEnum.complete) {
 				try {
 					// Serial number is assumed to start with yyyyMMdd, e.g. "20240105001" gives
 					// "2024/01/05/20240105001"; a shorter one throws, is logged, and null is

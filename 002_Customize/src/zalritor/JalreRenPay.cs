@@ -87,9 +87,9 @@ namespace Customize.zalritor
                     response.Cancel = false;
                     return response;
                 }
-                // Only tickets waiting to finish are checked. A missing ticket or any other status
+                // Only finished tickets (second weighing saved) are checked. A missing ticket or any other status
                 // falls through and is not blocked.
-                if (model?.data_status == "等待结束")
+                if (model?.data_status == weight_statusEnum.complete)
                 {
                     var flag = IsPaid(sn);
                     response.Cancel = !flag;

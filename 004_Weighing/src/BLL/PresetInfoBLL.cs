@@ -30,6 +30,8 @@ namespace Weighing.BLL
         public PresetInfoBLL(PresetType presetType)
         {
             tableName = this.GetTableName(presetType);
+            // The base class's expression queries (Get, GetList, Delete) read the same table.
+            dbSet.TableName = tableName;
         }
 
         #region 公开方法

@@ -1908,7 +1908,8 @@ namespace Weighing.BLL
         public IEnumerable<string> GetZcUploadSerialNumbers(int cnt = 100, bool completedOnly = false, bool hasNetWeight = false)
         {
             List<string> whereSqlList = new List<string>();
-            whereSqlList.Add($"{IsNull}uploadZcState");
+            // Pending: never uploaded (null) or put back to 0 by ResetErrorZcUploadState.
+            whereSqlList.Add($"{IsNull}(uploadZcState,0)=0");
             if (completedOnly)
             {
                 whereSqlList.Add("data_status='complete'");

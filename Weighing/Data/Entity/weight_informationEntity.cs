@@ -123,6 +123,11 @@ namespace Weighing.Entity
 
         public int uploadZcState2 { get; set; }
 
+        /// <summary>Picture and video upload states that GetZcUploadPicetures/GetZcUploadVideos select on.</summary>
+        public int? uploadZcPicture { get; set; }
+
+        public int? uploadZcVideo { get; set; }
+
         public int upload_count { get; set; }
 
         public string variety { get; set; }
