@@ -46,12 +46,14 @@ namespace Weighing.Tests
                 r.gross_weight_time = TwoMinutesAgo; r.tare_weight_time = DateTime.Now.AddMinutes(-10).ToString("yyyy-MM-dd HH:mm:ss");
             });
             // The record's picture folder (yyyy/yyyyMM/yyyyMMdd from the serial) exists, as after a weighing with cameras.
+            var pictures = SysOptions.Instance.PicturePath;
             SysOptions.Instance.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "pictures");
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(SysOptions.Instance.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8)));
             using (var platform = new Platform("{\"code\":1}"))
             {
                 upload.ApiUpload = platform.Root + "/api/wbupload";
                 upload.ReUpload();
+                SysOptions.Instance.PicturePath = pictures;
                 var got = Sent(platform, sn);
                 Assert.StartsWith("/api/wbupload ", got);
                 Assert.Contains("\"deviceCode\":\"" + upload.DeviceCode + "\"", got);
@@ -182,9 +184,11 @@ namespace Weighing.Tests
             // veldaria: the retry pass fetches a token, then sends an "SG" record with the plan and oids of its order
             // in the third-party view (here a SQLite file); code 1 marks it uploaded.
             var opt = SysOptions.Instance;
+            var (type, name) = (opt.OverloadLimitDbType, opt.OverloadLimitDbName);
             opt.OverloadLimitDbType = "SQLite";
             opt.OverloadLimitDbName = System.IO.Path.Combine(TestDatabases.Folder, "erp");
             var upload = (global::Customize.veldaria.GalroLor)Load("0C741A99-17D6-4F39-9529-F30A3D7DBDD5");
+            (opt.OverloadLimitDbType, opt.OverloadLimitDbName) = (type, name);
             var view = global::Customize.veldaria.OrderInfoViewBLL.Instance;
             view.Execute("CREATE TABLE IF NOT EXISTS view_order_info (order_id TEXT, order_oid TEXT, plan_number TEXT, variety TEXT, variety_oid TEXT, consignee TEXT, consigner TEXT)");
             view.Execute("INSERT INTO view_order_info (order_id, order_oid, plan_number, variety_oid) VALUES (@0, @1, @2, @3)", "O-1", "OID-1", "PLAN-1", "VOID-1");
