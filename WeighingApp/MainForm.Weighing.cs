@@ -261,6 +261,7 @@ namespace Weighing
             else
             {
                 sn = open.serial_number;
+                dic["serial_number"] = sn;
                 decimal first = Convert.ToDecimal((object)open.gross_weight ?? 0m);
                 decimal gross = Math.Max(first, weight), tare = Math.Min(first, weight);
                 dic["gross_weight"] = gross;
