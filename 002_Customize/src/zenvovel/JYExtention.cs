@@ -10,7 +10,7 @@ namespace Customize.zenvovel
 	public static class JYExtention
 	{
 		/// <summary>
-		/// Returns null unless data_status is exactly lowercase "y". ToVehicleBang accepts any
+		/// Returns null unless data_status is exactly lowercase "complete". ToVehicleBang accepts any
 		/// case, so the two can disagree.
 		/// </summary>
 		public static Dictionary<string, object> ToFirstWeighFieldDic(this weight_informationEntity wi)
@@ -18,7 +18,7 @@ namespace Customize.zenvovel
 			Dictionary<string, object> dictionary = null;
 			try
 			{
-				if (wi?.data_status == "y")
+				if (wi?.data_status == "complete")
 				{
 					dictionary = new Dictionary<string, object>();
 					dictionary["capacity"] = wi.capacity?.ToString();
@@ -100,7 +100,7 @@ namespace Customize.zenvovel
 		}
 
 		/// <summary>
-		/// Returns null when data_status is not "y" in any case, or when a conversion throws. The
+		/// Returns null when data_status is not "complete" in any case, or when a conversion throws. The
 		/// error is logged only. Most memo fields carry fixed meanings here, for example memo4 is
 		/// the old yield id.
 		/// </summary>
@@ -109,7 +109,7 @@ namespace Customize.zenvovel
 			VehicleBang vehicleBang = null;
 			try
 			{
-				if (wi?.data_status?.ToLower() == "y")
+				if (wi?.data_status?.ToLower() == "complete")
 				{
 					vehicleBang = new VehicleBang
 					{

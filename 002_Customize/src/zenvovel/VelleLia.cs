@@ -61,8 +61,8 @@ namespace Customize.zenvovel
 
         #region 属性
         private const string API_SAVE_LINE = "/Shortran/weight/saveWeightLog.do"; // 地磅日志上传 
-        private const string API_GET_VEHICLE = "Shortran/weight/vehicleid.do"; // 车辆二维码风机查询
-        private const string API_GET_YIELD = "Shortran/weight/query/outtask.do"; // 车辆开单查询
+        private const string API_GET_VEHICLE = "/Shortran/weight/vehicleid.do"; // 车辆二维码风机查询
+        private const string API_GET_YIELD = "/Shortran/weight/query/outtask.do"; // 车辆开单查询
         private const string API_SAVE_VEHICLE_BANG = "/Shortran/weight/log.do"; // 称重记录上传
         private const string API_UPDATE_TARE_WEIGHT = "/Shortran/weight/updaVehicleBack.do"; // 更新回空皮重
         #endregion
@@ -266,7 +266,7 @@ namespace Customize.zenvovel
             var wi = wibll.GetModelByNo(serialNumber);
             if (wi != null)
             {
-                if (wi.data_status?.ToLower() == "completed")
+                if (wi.data_status?.ToLower() == "complete")
                 {
                     Task.Run(() =>
                     {
@@ -613,7 +613,7 @@ namespace Customize.zenvovel
                 {
                     var sn = wi.serial_number;
                     int updateResult = 0;
-                    if (wi.data_status?.ToLower() == "completed")
+                    if (wi.data_status?.ToLower() == "complete")
                     {
                         if (SaveBangEnable)
                         {
@@ -902,7 +902,7 @@ namespace Customize.zenvovel
                     {
                         var sn = row.Cells["id"].Value?.ToString();
                         var wi = wibll.GetModelByNo(sn);
-                        if (wi.data_status == "completed")
+                        if (wi.data_status == "complete")
                         {
                             var sr = SaveLine(wi.vin_number);
                             MessageBox.Show(sr?.msg);
@@ -942,7 +942,7 @@ namespace Customize.zenvovel
                     var wi = wibll.GetModelByNo(sn);
                     if (wi != null)
                     {
-                        if (wi.data_status != "completed")
+                        if (wi.data_status != "complete")
                         {
                             MessageBox.Show($"{sn}称重未完成，不满足数据上传条件");
                             return;
