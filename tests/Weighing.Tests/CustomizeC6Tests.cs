@@ -86,5 +86,38 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        [Fact]
+        public void DriverCardFetchesItsJobWithTheStationsDeviceId()
+        {
+            // 青海墨纳翡丽石油化工 (belvitor): a driver's card is checked with the job service under this station's
+            // device id (Weighing.ini [Config] IMEI); the job's tractor becomes the plate and its goods fill the form.
+            // The saved record is then reported with the job id.
+            new IniFile(GlobalVar.IniPath).Write("Config", "IMEI", "860000000000042");
+            var card = "D" + DateTime.Now.ToString("HHmmssfff");
+            var job = "{\"Stat\":\"200\",\"Job\":{\"DriverUId\":\"" + card + "\",\"TractorId\":\"青A50001\",\"JobId\":\"J42\",\"GoodsName\":\"柴油\"}}";
+            using (var platform = new Customize2Tests.Platform(job))
+            {
+                var p = (global::Customize.belvitor.PelneTec)Customize2Tests.Load("48C79D6F-0F2B-451E-B527-54D79BB1A6BE");
+                p.ApiUrl = platform.Root + "/";
+                using (var main = Open(p))
+                {
+                    main.OnCardReceived(card);
+                    var check = platform.Next();
+                    Assert.StartsWith("/drvchk ", check);
+                    Assert.Contains("\"DeviceId\":\"860000000000042\"", check);
+                    Assert.Equal("青A50001", main.GetFieldText(MainForm.FieldCarNumber));
+                    Assert.Equal("柴油", main.GetFieldText("DGoodsName"));
+                    Assert.Equal("J42", main.Job.JobId);
+
+                    var sn = Customize2Tests.SaveRecord(r => { r.car_number = "青A50001"; r.memo16 = "J42"; r.first_weight_value = 30000; });
+                    p.AfterSaved(sn);
+                    var weight = platform.Next();
+                    Assert.StartsWith("/crswgt ", weight);
+                    Assert.Contains("\"JobId\":\"J42\"", weight);
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                }
+            }
+        }
     }
 }
