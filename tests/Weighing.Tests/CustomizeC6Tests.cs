@@ -53,8 +53,9 @@ namespace Weighing.Tests
         [Fact]
         public void ConcreteStationKeepsTheTareAndUploadsTheFinishedWeighing()
         {
-            // 佛山三水建友混凝土 (zenvovel): the 设置皮重 button keeps the bridge weight as the car's tare and sends it to
-            // the platform; a finished record goes to the platform after its save; a plate QR code corrects the plate.
+            // 佛山三水建友混凝土 (zenvovel): the 设置皮重 button keeps the bridge weight as the car's tare, sends it to the
+            // platform and weighs again; a finished record goes to the platform after its save; a plate QR code
+            // corrects the plate.
             var plate = "粤E" + DateTime.Now.ToString("HHmmss");
             using (var platform = new Customize2Tests.Platform("{\"code\":200,\"msg\":\"ok\"}"))
             {
@@ -68,6 +69,8 @@ namespace Weighing.Tests
                     v.BtnSetTare_Click();
                     var update = platform.Next();
                     Assert.StartsWith("/Shortran/weight/updaVehicleBack.do {\"plate\":\"" + plate + "\",\"weight\":15000", update);
+                    // the accepted tare weighs again: the host's weighing asks the platform for the car first
+                    Assert.Equal("/Shortran/weight/vehicleid.do {\"plate\":\"" + plate + "\"}", platform.Next());
                     var tare = TareFileBLL.Instance.GetValidTare(plate);
                     Assert.Equal(15000m, tare.Tare);
                     Assert.Equal("-1", tare.vehicleid);
