@@ -296,13 +296,15 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Cloud picture upload through OSS (the same 60 s pass with pictures on and OSS upload
-        /// chosen): the station asks the cloud platform for an OSS token, puts the ticket's
-        /// picture into the bucket under the station and serial number with the token's keys,
-        /// records the signed download address and marks the ticket (upload_flag 0).
+        /// Cloud picture and video upload through OSS (the same 60 s pass with pictures or videos
+        /// on and OSS upload chosen): the station asks the cloud platform for an OSS token, puts
+        /// the ticket's file into the bucket under the station and serial number with the token's
+        /// keys, records the signed download address and marks the ticket (upload_flag 0).
         /// </summary>
-        [Fact]
-        public void CloudUploadPutsTicketPictureIntoOss()
+        [Theory]
+        [InlineData(false, "plant_picture")]
+        [InlineData(true, "plant_video")]
+        public void CloudUploadPutsTicketFileIntoOss(bool video, string folder)
         {
             using (new ServicesTests.KeptOptions())
             using (var server = new PlatformServer())
@@ -313,23 +315,23 @@ namespace Weighing.Tests
                 opt.DordadorURL = opt.DordadorImageURL = opt.OssEndpoint = server.BaseUrl;
                 opt.DordadorStationId = "ST09";
                 opt.DordadorUpLoadData = false;
-                opt.DordadorUpLoadPicture = true;
-                opt.DordadorUpLoadVideo = false;
+                opt.DordadorUpLoadPicture = !video;
+                opt.DordadorUpLoadVideo = video;
                 opt.EnableOssUpload = true;
-                opt.UploadCenterWeight = false;
-                opt.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "cloudpic") + "/";
+                opt.IsUploadVideoDelay = opt.UploadCenterWeight = false;
+                opt.PicturePath = opt.VideoPath = System.IO.Path.Combine(TestDatabases.Folder, "cloudfiles") + "/";
                 var sn = SaveTicket("粤C60006", r => r.upload_flag = 1).serial_number;
-                StoreFile(opt.PicturePath, sn, sn + "#扫描##1.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+                StoreFile(opt.PicturePath, sn, sn + (video ? "#1##1.mp4" : "#扫描##1.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
 
                 UploadServices.CloudUpload();
 
                 var put = server.Received.FirstOrDefault(r => r.Method == "PUT");
                 Assert.NotNull(put);
-                Assert.StartsWith("syspicture/plant_picture/ST09/" + sn + "/", put.Path);
+                Assert.StartsWith("syspicture/" + folder + "/ST09/" + sn + "/", put.Path);
                 Assert.StartsWith("OSS AK1:", put.Headers["Authorization"]);
                 Assert.Equal("ST1", put.Headers["x-oss-security-token"]);
                 var record = Sys_UploadBLL.Instance.Get(e => e.F_SerialNumber == sn);
-                Assert.StartsWith(server.BaseUrl + "syspicture/plant_picture/ST09/" + sn + "/", record.F_DownloadUrl);
+                Assert.StartsWith(server.BaseUrl + "syspicture/" + folder + "/ST09/" + sn + "/", record.F_DownloadUrl);
                 Assert.Equal(0, weight_informationBLL.Instance.GetModelByNo(sn).upload_flag);
             }
         }
