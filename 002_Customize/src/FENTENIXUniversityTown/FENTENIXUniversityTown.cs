@@ -174,7 +174,7 @@ namespace Customize.FENTENIXUniversityTown
                         pushSecondWeigh.weightTab = 1;
                     }
 
-                    List<string> images = PictureManager.GetPicturesBySerialNumber(wi.serial_number).ToList();
+                    List<string> images = (PictureManager.GetPicturesBySerialNumber(wi.serial_number) ?? new string[0]).ToList();
 
                     // A photo is matched when its name contains the photo type; if several match,
                     // the last one in the list is sent.

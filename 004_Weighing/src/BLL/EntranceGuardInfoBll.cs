@@ -95,7 +95,11 @@ namespace Weighing.BLL
             string where = completedOnly ? " and End_process=1 " : string.Empty;
             // Ordered so records waiting longest since their last upload come first; the Access
             // branch uses its own date syntax and placeholder order.
-            string sql = string.Format("Select Top {1} serial_number From entrance_guard_info Where upload_status=1 {0} Order By datediff(second,event_upload_time,%%NOW_FUNC%%) desc,create_time desc", where, cnt);
+            string sql = string.Format("Select Top {1} serial_number From entrance_guard_info Where upload_status=1 {0} Order By datediff(second,event_upload_time,getdate()) desc,create_time desc", where, cnt);
+            if (dbSet.DbType == DatabaseType.SQLite || dbSet.DbType == DatabaseType.MySQL)
+            {
+                sql = string.Format("Select serial_number From entrance_guard_info Where upload_status=1 {1} Order By event_upload_time,create_time desc Limit {0}", cnt, where);
+            }
             if (dbSet.DbType == DatabaseType.Access)
             {
                 sql = string.Format("Select Top {0} serial_number From entrance_guard_info Where upload_status=1 {1} Order By DateDiff('s',event_upload_time,Now()) desc,create_time desc", cnt, where);

@@ -1908,7 +1908,7 @@ namespace Weighing.BLL
         public IEnumerable<string> GetZcUploadSerialNumbers(int cnt = 100, bool completedOnly = false, bool hasNetWeight = false)
         {
             List<string> whereSqlList = new List<string>();
-            whereSqlList.Add($"{IsNull}uploadZcState");
+            whereSqlList.Add($"{IsNull}(uploadZcState,0)=0");
             if (completedOnly)
             {
                 whereSqlList.Add("data_status='complete'");
@@ -1989,7 +1989,7 @@ namespace Weighing.BLL
         {
             var dataCompleted = (completedOnly ? " and data_status='complete'" : string.Empty);
 
-            var sql = $"select {TOP(cnt)} serial_number from {TableName} where {IsNull}uploadZc_state2{dataCompleted} order by id desc {LIMIT(cnt)}";
+            var sql = $"select {TOP(cnt)} serial_number from {TableName} where {IsNull}(uploadZcState2,0)=0{dataCompleted} order by id desc {LIMIT(cnt)}";
 
             return db.Query<string>(sql);
         }
