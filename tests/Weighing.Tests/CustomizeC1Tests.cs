@@ -122,5 +122,63 @@ namespace Weighing.Tests
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
             }
         }
+
+        [Fact]
+        public void CardCustomizerSignalsThePendingOrderOfTheCardsVehicle()
+        {
+            // HeNanIxleVel: a card whose preset plate is the vehicle on the scale posts the pending order number of
+            // the customer's table (a SQLite file here) to the signal URL; a card of another vehicle is refused.
+            using (new ServicesTests.KeptOptions())
+            using (var platform = new Platform("{}"))
+            {
+                SysOptions.Instance.OverloadLimitDbType = "SQLite";
+                SysOptions.Instance.OverloadLimitDbName = System.IO.Path.Combine(TestDatabases.Folder, "customer");
+                var orders = new ThirdPartyDB<global::Customize.HeNanIxleVel.HeNanIxleVelWeight>();
+                orders.Execute("create table if not exists HeNanIxleVelWeight (DanHao text, Lisence text, Status integer)");
+                orders.Execute("insert into HeNanIxleVelWeight values ('DH-1', '豫A30001', 1), ('DH-2', '豫A30001', 0)");
+                new PresetInfo<PresetInfo10Entity>().Save(new PresetInfo10Entity { Field1 = "C3001", Field2 = "豫A30001" }, null);
+                var card = (global::Customize.HeNanIxleVel.HeNanIxleVel)Load("A02B90AB-A173-45A9-80D7-218AB6F70E53");
+                card.IxleVelUrl = platform.Root + "/signal";
+                card.CurrentCarInfo = new CarInfo { CarNumber = "豫A30001" };
+                Assert.False(card.AfterCardReceived("C3001").Cancel);
+                Assert.Equal("/signal {\"danhao\":\"DH-2\"}", platform.Next());
+                card.CurrentCarInfo = new CarInfo { CarNumber = "豫A30002" };
+                Assert.True(card.AfterCardReceived("C3001").Cancel);
+                Assert.True(card.AfterCardReceived("C9999").Cancel);
+            }
+        }
+
+        [Fact]
+        public void PortalCustomizerLetsAReservedTruckInAndSendsItsGateRecord()
+        {
+            // MellaVik: a recognised plate with a reservation asks the portal with the reserved plate (Field21); its
+            // answer lets the truck queue with the portal's message and is written to the site's weighing table. The
+            // re-upload pass sends an allowed gate record with the material and carrier codes and marks it sent.
+            weight_informationBLL.Instance.Execute("create table if not exists WQzzZZ_weight_information (field6 text, field16 text, field64 text)");
+            weight_informationBLL.Instance.Execute("insert into WQzzZZ_weight_information (field64) values ('豫J40001')");
+            var reservations = new PresetInfo<PresetInfo10Entity>();
+            reservations.Save(new PresetInfo10Entity { Field2 = "豫J40001", Field21 = "豫J40001挂", Field6 = "煤", Field4 = "顺达" }, null);
+            new PresetInfo<PresetInfo3Entity>().Save(new PresetInfo3Entity { Field2 = "煤", Field3 = "M01" }, null);
+            new PresetInfo<PresetInfo1Entity>().Save(new PresetInfo1Entity { Field2 = "顺达", Field3 = "V07" }, null);
+            var portal = (global::Customize.MellaVik.MellaVik)Load("0DBBEDE8-941A-40AB-9A74-E6913AB172B4");
+            using (var platform = new Platform("{\"code\":200,\"data\":{\"businessId\":5,\"message\":\"请排队\"}}"))
+            {
+                portal.ApiUrl = platform.Root + "/";
+                var response = portal.AfterNewPlate(new PlateInfo { Plate = "豫J40001" });
+                Sent(platform.Next(), "/proc/validProcessMethodUsableStatus/validProcessMethodUsableStatus", "豫J40001挂");
+                Assert.False(response.Cancel);
+                Assert.Equal("豫J40001,可进入磅房等待叫号请排队", response.Led);
+                Assert.Equal(1L, weight_informationBLL.Instance.ExecuteScalar("select count(1) from WQzzZZ_weight_information where field64 = '请排队'"));
+            }
+            var sn = "EG" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            EntranceGuardInfoBLL.Instance.Save(new EntranceGuardInfoEntity { ID = new Random().Next(100000, int.MaxValue), serial_number = sn, in_carnumber = "豫J40001", upload_status = 0, create_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, null);
+            using (var platform = new Platform("{\"code\":200,\"data\":[{\"businessId\":6,\"processMethodId\":\"PM9\"}]}"))
+            {
+                portal.ApiUrl = platform.Root;
+                portal.ReUpload();
+                Sent(NextFor(platform, sn), "/proc/addApprovalNote/addApprovalNote", "\"prodCode\":\"M01\"", "\"vendorCode\":\"V07\"", "\"licensePlate\":\"豫J40001\"");
+                Assert.Equal(1, EntranceGuardInfoBLL.Instance.Get(e => e.serial_number == sn).upload_status);
+            }
+        }
     }
 }

@@ -369,7 +369,7 @@ namespace Customize.MellaVik
                                         // plate no longer matches these rows.
                                         string sql = $"Update WQzzZZ_weight_information set field64 = '{EscapeSql(result.GetMessage())}' where field64 = '{EscapeSql(carNumber)}' and field6 is null";
                                         weight_informationBLL.Instance.Execute(sql);
-                                        return Success("发送过磅信息成功", result.GetMessage());
+                                        return Success("发送过磅信息成功", message);
                                     }
                                     return Error(returnResult?.message);
                                 }
