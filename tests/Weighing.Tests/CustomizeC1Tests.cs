@@ -180,5 +180,35 @@ namespace Weighing.Tests
                 Assert.Equal(1, EntranceGuardInfoBLL.Instance.Get(e => e.serial_number == sn).upload_status);
             }
         }
+
+        [Fact]
+        public void AppointmentCustomizerDownloadsPlansAndReportsAPurchaseArrivalToMes()
+        {
+            // velvinex: the timer pass takes a token from the secure centre and saves the day's appointments as car
+            // plans; a driven-away weighing of a purchase plan that asks for it goes to MES (supplier and material
+            // after their '-'), and MES code 200 sets the record's MES state 1.
+            var appointments = "{\"code\":\"0\",\"data\":{\"access_token\":\"T1\",\"total\":1,\"pageNo\":1,\"list\":[{\"invoiceId\":\"INV7\",\"visitorId\":\"V7\",\"visitPurpose\":\"采购\",\"plateNo\":\"浙A50001\",\"visitorStatus\":1,"
+                + "\"extensions\":{\"sfsccgdhd\":\"是\",\"hwmcjbh\":\"01-矿石\",\"ghgsmcjbh\":\"G-甲公司\",\"gysph\":\"B7\",\"shsl\":\"30\"}}]}}";
+            using (var centre = new Platform(appointments))
+            using (var mes = new Platform("{\"code\":200,\"message\":\"ok\"}"))
+            {
+                var plans = (global::Customize.velvinex.TeltaRio)Load("F1E3D978-DD75-418E-AB06-28C646B490AE");
+                plans.SecureCenterIP = "127.0.0.1";
+                plans.SecureCenterPort = new Uri(centre.Root).Port;
+                plans.SecureCenterIsHttps = false;
+                plans.ApiMesUrl = mes.Root;
+                Ticking(plans, () =>
+                {
+                    Sent(centre.Next(), "/artemis/api/tvs/v1/oauth/token");
+                    Sent(centre.Next(), "/artemis/api/tvs/v1/visitor/page", "\"pageNo\":1");
+                    Assert.True(SpinWait.SpinUntil(() => car_planBLL.Instance.GetPlanById("INV7V7") != null, 10000));
+                });
+                Assert.Equal("审核通过", car_planBLL.Instance.GetPlanById("INV7V7").status);
+                var sn = SaveRecord(r => { r.car_number = "浙A50001"; r.data_status = "4"; r.car_serial = "INV7V7"; });
+                Assert.Null(plans.AfterSaved(sn));
+                Sent(mes.Next(), "/api/TransferRegister/AdmissionList", "\"supplierName\":\"甲公司\"", "\"materialName\":\"矿石\"", "\"quantity\":\"30\"", "\"vehicleNo\":\"浙A50001\"");
+                Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState2);
+            }
+        }
     }
 }

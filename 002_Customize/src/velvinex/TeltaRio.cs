@@ -846,14 +846,14 @@ namespace Customize.velvinex
                 // write state 2. Only code 200 writes 1.
                 if (string.IsNullOrEmpty(mes_resp))
                 {
-                    this.weight_informationBLL.SetZcUploadState(w.serial_number, 2, "false", string.Empty);
+                    this.weight_informationBLL.SetZcUploadState(w.serial_number, 2, "uploadZcState2", string.Empty);
                     LogHelper.Error($"请求错误，MES无法返回信息" + w.serial_number);
                     return;
                 }
                 var mes_data = Json.ToObject<MesResponse>(mes_resp);
                 if (mes_data == null)
                 {
-                    this.weight_informationBLL.SetZcUploadState(w.serial_number, 2, "false", string.Empty);
+                    this.weight_informationBLL.SetZcUploadState(w.serial_number, 2, "uploadZcState2", string.Empty);
                     LogHelper.Error($"[{w.serial_number}],MES返回内容无法解析：[{mes_resp}]");
                     return;
                 }
@@ -861,19 +861,19 @@ namespace Customize.velvinex
                 if (mes_data.code == 200)
                 {
 
-                    this.weight_informationBLL.SetZcUploadState(w.serial_number, 1, "false", string.Empty);
+                    this.weight_informationBLL.SetZcUploadState(w.serial_number, 1, "uploadZcState2", string.Empty);
                     LogHelper.Trace($"[{w.serial_number}]到港信息MES回传结果：[成功][{mes_data.message}]");
                 }
                 else
                 {
-                    this.weight_informationBLL.SetZcUploadState(w.serial_number, 2, "false", string.Empty);
+                    this.weight_informationBLL.SetZcUploadState(w.serial_number, 2, "uploadZcState2", string.Empty);
                     LogHelper.Error($"[{w.serial_number}]到港信息MES回传：[失败][返回Code：{mes_data.code}][错误信息：{mes_data.message}]");
                 }
 
             }
             catch (Exception ex)
             {
-                this.weight_informationBLL.SetZcUploadState(w.serial_number, 2, "false", string.Empty);
+                this.weight_informationBLL.SetZcUploadState(w.serial_number, 2, "uploadZcState2", string.Empty);
                 LogHelper.Error($"[{w.serial_number}]到港信息MES回传错误:{ex.Message},{ex.StackTrace}");
             }
 
