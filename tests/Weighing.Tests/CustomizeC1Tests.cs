@@ -210,5 +210,50 @@ namespace Weighing.Tests
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState2);
             }
         }
+
+        [Fact]
+        public void ZhejiangCustomizerPublishesTheWeighingWithItsUploadedPlatePicture()
+        {
+            // FenlaVia: the timer pass gets a key for the auth code, logs in with it, uploads the record's plate
+            // picture and publishes the weighing with the platform's file path over MQTT (mosquitto here); the record
+            // is then marked uploaded.
+            if (!ServicesTests.Mosquitto.Available) return;
+            using (new ServicesTests.KeptOptions())
+            using (var broker = new ServicesTests.Mosquitto())
+            using (var platform = new Platform("{\"code\":0,\"msg\":\"ok\",\"data\":{\"key\":\"K1\",\"access_token\":\"T1\",\"file_path\":\"/pa/1.jpg\"}}"))
+            {
+                var opt = SysOptions.Instance;
+                opt.MqttUrl = "127.0.0.1";
+                opt.MqttPort = broker.Port;
+                opt.MqttUserName = "";
+                opt.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "pictures");
+                var sn = DateTime.Now.ToString("yyyyMMdd") + new Random().Next(100000, 999999);
+                var day = System.IO.Path.Combine(opt.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
+                System.IO.Directory.CreateDirectory(day);
+                System.IO.File.WriteAllText(System.IO.Path.Combine(day, sn + ".jpg"), "jpg");
+                SaveRecord(r => { r.id = "z" + r.id; r.serial_number = sn; r.car_number = "浙B60001"; r.gross_weight = 41000; r.second_weighing_time = r.weighing_time; });
+                var listener = new MqttHelper { Ip = "127.0.0.1", Port = broker.Port, ClientId = "c1-listener" };
+                var published = new System.Collections.Concurrent.BlockingCollection<string>();
+                listener.Received += (s, e) => published.Add(((MqttMessage)e.Object).Payload);
+                listener.Start();
+                Assert.True(SpinWait.SpinUntil(() => listener.IsConnected, 5000));
+                listener.Subscribe("pa_internet_topic");
+                var zhejiang = (global::Customize.FenlaVia.FenlaVia)Load("9666193E-1E5C-4A4E-AC30-ABD4886801F7");
+                zhejiang.ProdApiUrl = platform.Root;
+                zhejiang.WeighbridgeId = "WB9";
+                Ticking(zhejiang, () =>
+                {
+                    Sent(platform.Next(), "/api/2.0/app/systemConnect/paConnect", "\"system_no\":\"FT001\"");
+                    Sent(platform.Next(), "/api/2.0/app/sys/login", "\"login_type\":\"PA\"");
+                    Sent(platform.Next(), "/api/app/paBaseSearch/uploadFile", "pic_file_apk");
+                    string message = null;
+                    Assert.True(SpinWait.SpinUntil(() => published.TryTake(out message) && message.Contains("浙B60001"), 10000));
+                    Assert.Contains("\"pic\":\"/pa/1.jpg\"", message);
+                    Assert.Contains("\"equip_no\":\"WB9\"", message);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
+                });
+                listener.Stop();
+            }
+        }
     }
 }

@@ -189,6 +189,7 @@ namespace Customize.FenlaVia
             // module's broker settings.
             InitMqttOptions();
             // MQTT已启用，注册主题以便接收回复（如果需要）
+            Weighing.BLL.MqttBuilder.Instance.Start();
             Weighing.BLL.MqttBuilder.Instance.Subscribe(SubscribedTopic);
         }
         protected override void OnTimer()
@@ -523,10 +524,6 @@ namespace Customize.FenlaVia
 
             // 更新上传状态
             SetZcUploadState(sn, 1);
-            // After a successful publish the state is written three times in a row, ending at 2;
-            // only the last value stays on the record.
-            SetZcUploadState(sn, 3);
-            SetZcUploadState(sn, 2);
         }
 
         #endregion
