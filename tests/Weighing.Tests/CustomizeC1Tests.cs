@@ -55,7 +55,7 @@ namespace Weighing.Tests
         public void QueueCustomizerTurnsAwayAPlateWithoutPlanSlipOrQueueEntry()
         {
             // DRATENEX: with the queue check on, a plate with no preset plan, open slip or queue entry is sent off the
-            // scale; one in the queue passes, whether recognised or read from a plan QR code.
+            // scale; one in the queue or with a rail plan passes, whether recognised or read from a plan QR code.
             var queue = (global::Customize.DRATENEX.DRATENEX)Load("43cd7aae-b6bd-4fce-b15b-bcf4807c673b");
             queue.HYJCISChekQueue = true;
             QueueInfoBLL.Instance.Save(new QueueInfoEntity { CarNumber = "粤D70001", CompleteStatus = 0 }, null);
@@ -63,6 +63,8 @@ namespace Weighing.Tests
             Assert.True(refused.Cancel);
             Assert.Equal("粤D70002请你下磅", refused.Voice);
             Assert.False(queue.AfterNewPlate(new PlateInfo { Plate = "粤D70001" }).Cancel);
+            new PresetInfoBLL(PresetType.铁路计划运输计划单).Save(new PresetInfoEntity { Field1 = "粤D70003" }, "Field1", "粤D70003");
+            Assert.False(queue.AfterNewPlate(new PlateInfo { Plate = "粤D70003" }).Cancel);
             Assert.False(queue.OnQRCodeReceived("\uFEFF{\"carNumber\":\"粤D70001\"}").Cancel);
             Assert.True(queue.OnQRCodeReceived("{\"carNumber\":\"粤D70002\"}").Cancel);
         }
@@ -253,6 +255,33 @@ namespace Weighing.Tests
                     Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
                 });
                 listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void UnloadCustomizerHoldsATruckUntilItsUnloadIsConfirmed()
+        {
+            // EvriDex: with unload confirmation on, a truck back with an unfinished ticket is held; the main window
+            // takes its pictures and the confirmation request is recorded by serial number (here the cloud token is
+            // missing, so the upload is recorded as failed with the reason).
+            using (new ServicesTests.KeptOptions())
+            {
+                SysOptions.Instance.DordadorIsFixedToken = true;
+                SysOptions.Instance.DordadorFixedTokenString = "";
+                KdYunUpload.Instance.ResetTokenV1();
+                var sn = SaveRecord(r => { r.car_number = "鲁C70001"; r.data_status = "unfinished"; r.variety = "玉米"; r.create_time = r.weighing_time; });
+                var unload = (global::Customize.EvriDex.EvriDex)Load("02e141b6-b126-468f-a16f-86a41c0362ee");
+                var main = new DeviceTests.MainRecorder();
+                typeof(Customizer).GetField("mainform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(unload, main.Main);
+                unload.UnloadCheckFlag = true;
+                var held = unload.AfterNewPlate(new PlateInfo { Plate = "鲁C70001" });
+                Assert.True(held.Cancel);
+                Assert.Equal("鲁C70001未卸货确认", held.Led);
+                Assert.Contains(main.Calls, c => c.StartsWith("GetPicture(鲁C70001," + sn + ","));
+                var request = new PresetInfoBLL(PresetType.NORVEVEL).Get(p => p.Field1 == sn);
+                Assert.Equal("鲁C70001", request.Field2);
+                Assert.Equal("N", request.Field4);
+                Assert.Equal("获取云平台token失败", request.Field5);
             }
         }
     }

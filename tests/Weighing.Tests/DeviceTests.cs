@@ -180,7 +180,7 @@ namespace Weighing.Tests
         }
 
         /// <summary>An IMain that records the calls made on it (the main window is not needed here).</summary>
-        private sealed class MainRecorder : System.Runtime.Remoting.Proxies.RealProxy
+        internal sealed class MainRecorder : System.Runtime.Remoting.Proxies.RealProxy
         {
             public readonly List<string> Calls = new List<string>();
             public MainRecorder() : base(typeof(IMain)) { }

@@ -30,6 +30,8 @@ namespace Weighing.BLL
         public PresetInfoBLL(PresetType presetType)
         {
             tableName = this.GetTableName(presetType);
+            // Get/GetList/Delete by expression read the table named in dbSet, so it names this type's table too.
+            dbSet.TableName = tableName;
         }
 
         #region 公开方法
