@@ -30,7 +30,7 @@ namespace Weighing.BLL
         public PresetInfoBLL(PresetType presetType)
         {
             tableName = this.GetTableName(presetType);
-            // Get/GetList/Delete by expression read the table named in dbSet, so it names this type's table too.
+            // The base class's expression queries (Get, GetList, Delete) read the same table.
             dbSet.TableName = tableName;
         }
 
