@@ -22,7 +22,8 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// The requests a platform got until one names the serial number (a timer pass also sends other pending records).
+        /// The requests a platform got until one names the serial number (a pass also sends other pending records;
+        /// ids starting with '~' put this test's records first in the passes' newest-id-first order).
         /// </summary>
         static string NextFor(Platform platform, string sn)
         {
@@ -74,7 +75,7 @@ namespace Weighing.Tests
         {
             // GarviTra: a saved tare ticket updates the vehicle's tare preset; the timer pass pushes pending records
             // (state 1 for a tare) and code 200 marks them uploaded.
-            var sn = SaveRecord(r => { r.id = "z" + r.id; r.car_number = "粤E80001"; r.pound_type = "Tare"; r.tare_weight = 8000; r.tare_weight_time = r.weighing_time; });
+            var sn = SaveRecord(r => { r.id = "~" + r.id; r.car_number = "粤E80001"; r.pound_type = "Tare"; r.tare_weight = 8000; r.tare_weight_time = r.weighing_time; });
             using (var platform = new Platform("{\"code\":200,\"msg\":\"ok\"}"))
             {
                 var push = (global::Customize.GarviTra.GarviTra)Load("3D556720-30C2-43D0-92AD-2B5B896A902A");
@@ -94,7 +95,7 @@ namespace Weighing.Tests
         {
             // FENTENIXUniversityTown: a completed record not yet sent goes out as two weighings (entry, exit) with the
             // token; both accepted mark its second upload state 1.
-            var sn = SaveRecord(r => { r.id = "z" + r.id; r.car_number = "粤F90001"; r.data_status = "complete"; r.first_weight_value = 30000; r.second_weight_value = 10000; r.gross_weight = 30000; r.second_weighing_time = r.weighing_time; });
+            var sn = SaveRecord(r => { r.id = "~" + r.id; r.car_number = "粤F90001"; r.data_status = "complete"; r.first_weight_value = 30000; r.second_weight_value = 10000; r.gross_weight = 30000; r.second_weighing_time = r.weighing_time; });
             using (var platform = new Platform("{\"status\":true,\"info\":{\"result\":true}}"))
             {
                 var push = (global::Customize.FENTENIXUniversityTown.FENTENIXUniversityTown)Load("96e12ca8-acc4-4f83-af19-f6269ae22c2e");
@@ -113,7 +114,7 @@ namespace Weighing.Tests
         {
             // GardaNix: the re-upload pass sends a pending record to the LF platform (axles without 轴, weights in
             // tonnes, plate type code); code 200 marks it uploaded.
-            var sn = SaveRecord(r => { r.id = "z" + r.id; r.car_number = "粤G10001"; r.memo1 = "临时牌"; r.memo2 = "6轴"; r.memo3 = "49000"; r.gross_weight = 55000; });
+            var sn = SaveRecord(r => { r.id = "~" + r.id; r.car_number = "粤G10001"; r.memo1 = "临时牌"; r.memo2 = "6轴"; r.memo3 = "49000"; r.gross_weight = 55000; });
             using (var platform = new Platform("{\"Code\":200,\"Data\":[{\"illegalCode\":\"IL1\"}]}"))
             {
                 var upload = (global::Customize.GardaNix.GardaNix)Load("51C47C90-FA5B-4115-A79E-2C4A6C3765F0");
@@ -233,7 +234,7 @@ namespace Weighing.Tests
                 var day = System.IO.Path.Combine(opt.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
                 System.IO.Directory.CreateDirectory(day);
                 System.IO.File.WriteAllText(System.IO.Path.Combine(day, sn + ".jpg"), "jpg");
-                SaveRecord(r => { r.id = "z" + r.id; r.serial_number = sn; r.car_number = "浙B60001"; r.gross_weight = 41000; r.second_weighing_time = r.weighing_time; });
+                SaveRecord(r => { r.id = "~" + r.id; r.serial_number = sn; r.car_number = "浙B60001"; r.gross_weight = 41000; r.second_weighing_time = r.weighing_time; });
                 var listener = new MqttHelper { Ip = "127.0.0.1", Port = broker.Port, ClientId = "c1-listener" };
                 var published = new System.Collections.Concurrent.BlockingCollection<string>();
                 listener.Received += (s, e) => published.Add(((MqttMessage)e.Object).Payload);
@@ -247,7 +248,7 @@ namespace Weighing.Tests
                 {
                     Sent(platform.Next(), "/api/2.0/app/systemConnect/paConnect", "\"system_no\":\"FT001\"");
                     Sent(platform.Next(), "/api/2.0/app/sys/login", "\"login_type\":\"PA\"");
-                    Sent(platform.Next(), "/api/app/paBaseSearch/uploadFile", "pic_file_apk");
+                    Sent(NextFor(platform, sn), "/api/app/paBaseSearch/uploadFile", "pic_file_apk");
                     string message = null;
                     Assert.True(SpinWait.SpinUntil(() => published.TryTake(out message) && message.Contains("浙B60001"), 10000));
                     Assert.Contains("\"pic\":\"/pa/1.jpg\"", message);
