@@ -102,6 +102,7 @@ namespace Weighing.Tests
                 push.ApiDomain = platform.Root;
                 push.ApiPushWeighBill = "/api/pushWeighBill";
                 push.ApiToken = "tk";
+                push.ReuploadEnable = false; // its timer would push the suite's later records to the closed stand-in
                 push.ReUpload();
                 Sent(NextFor(platform, "粤F90001"), "/api/pushWeighBill", "\"direction\":\"进\"", "\"weightTab\":1");
                 Sent(NextFor(platform, "粤F90001"), "/api/pushWeighBill", "\"direction\":\"出\"", "\"weight\":10000");
@@ -120,6 +121,7 @@ namespace Weighing.Tests
                 var upload = (global::Customize.GardaNix.GardaNix)Load("51C47C90-FA5B-4115-A79E-2C4A6C3765F0");
                 upload.ApiDomain = platform.Root;
                 upload.Token = "tok";
+                upload.ReuploadEnable = false;
                 upload.ReUpload();
                 Sent(NextFor(platform, "粤G10001"), "/api/illegalData/saveIllegalData", "\"plateType\":\"07\"", "\"carAxleCount\":\"6\"", "\"carryWeight\":\"49\"", "\"nowWeight\":\"55\"");
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
