@@ -336,8 +336,8 @@ namespace Customize.GardaNix
                                 else
                                 {
                                     img_count_Succ++;
-                                    count++;
                                 }
+                                count++;
                             }
                         }
                     }
