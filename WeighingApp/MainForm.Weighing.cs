@@ -287,6 +287,7 @@ namespace Weighing
                 plate, weight, BridgeUnit, dic.TryGetValue("net_weight", out var net) ? net : null));
 
             var saved = customizer?.AfterSaved(sn);
+            UploadServices.Saved(sn, isFirst);
             Tell(saved);
             if (saved?.OpenGate == true || (customizer?.IsOpenGateAfterSaved(sn) ?? true))
             {

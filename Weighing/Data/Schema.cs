@@ -140,6 +140,11 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW vw_RechangeInfo_His AS SELECT *, RechangeValue AS CashValue, 0 AS consumption, CreateTime AS save_date FROM RechangeInfoHis");
                 }
+                // 程投中心上传（UpLoadRalvolinData）读的称重记录：其字段名对应到 weight_information（UploadServices.Saved 按类名 v_<类名> 取行）
+                if (!db.ExistView("v_UpLoadRalvolinData") && !db.ExistTable("v_UpLoadRalvolinData") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadRalvolinData AS SELECT serial_number, weighing_time AS checkTime, variety AS Loads, car_number AS CarNum, NULL AS CarNum_Color, NULL AS AxleType, NULL AS LimitWeight, gross_weight AS Weigh, NULL AS OverWeight, NULL AS TyreNum, NULL AS XDW, serial_number AS sh, first_weighing_time AS checkDataTime, second_weighing_time AS CarInTime FROM weight_information");
+                }
             }
         }
 

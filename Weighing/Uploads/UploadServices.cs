@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using Weighing.BLL;
@@ -103,6 +104,23 @@ namespace Weighing
             {
                 System.Threading.Interlocked.Exchange(ref cloudUploading, 0);
             }
+        }
+
+        /// <summary>
+        /// Hands a saved weighing record to the running platform uploader that takes records one by
+        /// one: UpLoadDataThread(DataRow) after the first weigh (the entry check), and
+        /// UpLoadOutVehicleDataThread(DataRow) after the second (the truck leaves). The row comes
+        /// from the view v_&lt;uploader class&gt;, which names the record's columns as that uploader
+        /// reads them; without such a view nothing is handed on.
+        /// </summary>
+        public static void Saved(string sn, bool isFirst)
+        {
+            var uploader = Uploader;
+            var method = uploader?.GetType().GetMethod(isFirst ? "UpLoadDataThread" : "UpLoadOutVehicleDataThread", new[] { typeof(DataRow) });
+            string view = "v_" + uploader?.GetType().Name;
+            if (method == null || !weight_informationBLL.Instance.ExistView(view)) return;
+            var table = weight_informationBLL.Instance.GetDataTable("select * from " + view + " where serial_number=@0", sn);
+            if (table.Rows.Count > 0) method.Invoke(uploader, new object[] { table.Rows[0] });
         }
 
         /// <summary>Creates and starts the uploader class named by <paramref name="className"/>.</summary>

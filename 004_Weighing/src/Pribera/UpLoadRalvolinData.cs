@@ -716,8 +716,8 @@ namespace Weighing.Pribera
                             // the success.
                             if (success.rscode != 500)
                             {
-                                sql = @"UPDATE weight_information SET ec_sh=N'" + SqlEscape(sn) + @"'
-                         WHERE sh=N'" + SqlEscape(sh) + @"'";
+                                sql = @"UPDATE weight_information SET ec_sh='" + SqlEscape(sn) + @"'
+                         WHERE sh='" + SqlEscape(sh) + @"'";
                                 weight_informationBLL.Instance.Execute(sql, new object[] { });
                             }
                             return true;
@@ -780,14 +780,14 @@ namespace Weighing.Pribera
             try
             {
                 // The folder comes from the first 4, 6 and 8 characters of the serial number. For
-                // example, serial "12345678001" under picPath "D:\\pic\\" gives
-                // "D:\\pic\\1234\\123456\\12345678\\". A serial shorter than 8 characters makes
+                // example, serial "12345678001" under picPath "D:/pic" gives
+                // "D:/pic/1234/123456/12345678". A serial shorter than 8 characters makes
                 // Substring throw, which the catch below turns into false.
-                string date = serialNumber.Substring(0, 4) + "\\" +
-                              serialNumber.Substring(0, 6) + "\\" +
-                              serialNumber.Substring(0, 8) + "\\";
+                string date = Path.Combine(serialNumber.Substring(0, 4),
+                              serialNumber.Substring(0, 6),
+                              serialNumber.Substring(0, 8));
 
-                string path = picPath + date;
+                string path = Path.Combine(picPath, date);
                 if (!Directory.Exists(path))
                 {
                     LogHelper.Error("图片文件夹不存在: " + path);
@@ -908,7 +908,7 @@ namespace Weighing.Pribera
 
 
                 //视频文件
-                string vPath0 = vPath + date;
+                string vPath0 = Path.Combine(vPath, date);
                 // A missing video folder returns false even when images were found.
                 if (!Directory.Exists(vPath0))
                 {

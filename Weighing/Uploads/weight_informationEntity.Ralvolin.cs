@@ -1,0 +1,27 @@
+namespace Weighing.Entity
+{
+    /// <summary>
+    /// The upload state columns UpLoadRalvolinData writes on weight_information: the result of the
+    /// weighing (广东高速非现场执法, gd_*) and out-vehicle (外廓尺寸检测&amp;预警, ec_*) uploads ('Y'
+    /// when done, the status text and its time), the entry record's serial (sh) and the out
+    /// record's serial linked to it (ec_sh).
+    /// </summary>
+    public partial class weight_informationEntity
+    {
+        public string gd_result_data { get; set; }
+
+        public string gd_result_time { get; set; }
+
+        public string gd_data_result_data { get; set; }
+
+        public string ec_result_data { get; set; }
+
+        public string ec_result_time { get; set; }
+
+        public string ec_data_result_data { get; set; }
+
+        public string sh { get; set; }
+
+        public string ec_sh { get; set; }
+    }
+}

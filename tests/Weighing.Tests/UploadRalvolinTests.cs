@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using Stubs.Platform;
+using Weighing.BLL;
+using Weighing.Entity;
+using Xunit;
+
+namespace Weighing.Tests
+{
+    /// <summary>The 程投中心 uploaders (UpLoadRalvolinData and its family) against the stand-in platform server.</summary>
+    public class UploadRalvolinTests
+    {
+        public UploadRalvolinTests()
+        {
+            TestDatabases.Use();
+        }
+
+        /// <summary>
+        /// UpLoadRalvolinData chosen by CzUploadPlatform: the record saved at the first weigh goes
+        /// out as the weighing (entry check) data with its picture and video, built from the
+        /// record, and is marked uploaded (gd_result_data 'Y'); after the second weigh the
+        /// out-vehicle data carries the entry record's id and the exit status is written.
+        /// </summary>
+        [Fact]
+        public void RalvolinSendsSavedRecordAtEntryAndExit()
+        {
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("weighing", "authorizedId", "request");
+                server.Require("outVehicle", "authorizedId", "request");
+                var opt = SysOptions.Instance;
+                opt.WeighingUrl = server.BaseUrl + "weighing";
+                opt.OutVehicleUrl = server.BaseUrl + "outVehicle";
+                opt.SendHeartbeatUrl = server.BaseUrl + "alive";
+                opt.ZCAuthorizeId = "AUTH-1";
+                opt.PriberaId = "P44";
+                var media = Path.Combine(TestDatabases.Folder, "ralvolin");
+                opt.PicturePath = opt.EFPicturePath = Path.Combine(media, "pic");
+                opt.VideoPath = opt.EFVideoPath = Path.Combine(media, "video");
+                opt.CzUploadPlatform = "UpLoadRalvolinData";
+                // A past date: GenSerialNumber continues from any serial containing today's date.
+                var sn = "20200101" + new Random().Next(100000, 999999);
+                foreach (var root in new[] { opt.PicturePath, opt.VideoPath })
+                {
+                    var dir = Path.Combine(root, "2020", "202001", "20200101");
+                    Directory.CreateDirectory(dir);
+                    File.WriteAllBytes(Path.Combine(dir, sn + (root == opt.PicturePath ? "_C_1.jpg" : ".mp4")), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+                }
+                weight_informationBLL.Instance.Save(new weight_informationEntity
+                {
+                    serial_number = sn, car_number = "粤A12345", variety = "钢材", gross_weight = 45000m,
+                    weighing_time = "2020-01-01 08:00:00", first_weighing_time = "2020-01-01 08:00:00", data_status = "unfinished"
+                });
+                try
+                {
+                    UploadServices.Start();
+                    UploadServices.Saved(sn, true);
+
+                    var entry = server.WaitFor("weighing");
+                    Assert.Equal("AUTH-1", entry.Fields["authorizedId"]);
+                    var data = Request(entry);
+                    Assert.Equal("P44" + sn, (string)data["dataId"]);
+                    Assert.Equal("粤A12345", (string)data["plateNo"]);
+                    Assert.Equal("钢材", (string)data["goodsType"]);
+                    Assert.Equal(45000d, (double)data["vehicleWeight"]);
+                    Assert.Equal(sn + "_C_1.jpg", (string)data["imageArray"][0]["imageName"]);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).gd_result_data == "Y", 5000));
+
+                    weight_informationBLL.Instance.UpdateField(sn, "second_weighing_time", "2020-01-01 08:40:00");
+                    UploadServices.Saved(sn, false);
+                    var exit = Request(server.WaitFor("outVehicle"));
+                    Assert.Equal("P44" + sn, (string)exit["checkDataId"]);
+                    Assert.Equal(1, (int)exit["isOverTime"]);
+                    Thread.Sleep(500);
+                    Assert.Equal("视频图片处理中", weight_informationBLL.Instance.GetModelByNo(sn).ec_data_result_data);
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                    opt.CzUploadPlatform = string.Empty;
+                }
+            }
+        }
+
+        // The Base64 request; the stand-in reads the body as a form, so a '+' arrives as a space.
+        private static JObject Request(PlatformServer.Request request)
+        {
+            return JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(request.Fields["request"].Replace(' ', '+'))));
+        }
+    }
+}
