@@ -145,6 +145,10 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW v_UpLoadRalvolinData AS SELECT serial_number, weighing_time AS checkTime, variety AS Loads, car_number AS CarNum, NULL AS CarNum_Color, NULL AS AxleType, NULL AS LimitWeight, gross_weight AS Weigh, NULL AS OverWeight, NULL AS TyreNum, NULL AS XDW, serial_number AS sh, first_weighing_time AS checkDataTime, second_weighing_time AS CarInTime FROM weight_information");
                 }
+                if (!db.ExistView("v_UpLoadRalvolinData_SZ") && !db.ExistTable("v_UpLoadRalvolinData_SZ") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadRalvolinData_SZ AS SELECT serial_number, serial_number AS CheckDataID, weighing_time AS WeighingDate, variety AS vehicle_class, car_number AS WeighingCode, NULL AS vehicle_plate_color, NULL AS vehicle_common, NULL AS vehicle_limit, gross_weight AS vehicle_TotalkQuality, NULL AS vehicle_over_limit, NULL AS maxWeight, NULL AS overWeight, NULL AS WheelsNumber, NULL AS isSync, serial_number AS OutCheckDataID, second_weighing_time AS OutWeightDate, car_number AS OutWeighingCode, first_weighing_time AS InWeightDate FROM weight_information");
+                }
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -38,23 +39,8 @@ namespace Weighing.Tests
                 opt.SendHeartbeatUrl = server.BaseUrl + "alive";
                 opt.ZCAuthorizeId = "AUTH-1";
                 opt.PriberaId = "P44";
-                var media = Path.Combine(TestDatabases.Folder, "ralvolin");
-                opt.PicturePath = opt.EFPicturePath = Path.Combine(media, "pic");
-                opt.VideoPath = opt.EFVideoPath = Path.Combine(media, "video");
                 opt.CzUploadPlatform = "UpLoadRalvolinData";
-                // A past date: GenSerialNumber continues from any serial containing today's date.
-                var sn = "20200101" + new Random().Next(100000, 999999);
-                foreach (var root in new[] { opt.PicturePath, opt.VideoPath })
-                {
-                    var dir = Path.Combine(root, "2020", "202001", "20200101");
-                    Directory.CreateDirectory(dir);
-                    File.WriteAllBytes(Path.Combine(dir, sn + (root == opt.PicturePath ? "_C_1.jpg" : ".mp4")), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
-                }
-                weight_informationBLL.Instance.Save(new weight_informationEntity
-                {
-                    serial_number = sn, car_number = "粤A12345", variety = "钢材", gross_weight = 45000m,
-                    weighing_time = "2020-01-01 08:00:00", first_weighing_time = "2020-01-01 08:00:00", data_status = "unfinished"
-                });
+                var sn = SaveRecordWithMedia("_C_1.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, ".mp4");
                 try
                 {
                     UploadServices.Start();
@@ -84,6 +70,81 @@ namespace Weighing.Tests
                     opt.CzUploadPlatform = string.Empty;
                 }
             }
+        }
+
+        /// <summary>
+        /// UpLoadRalvolinData_SZ (深圳): the record saved at the first weigh goes out with its
+        /// picture (stored as gzip of the Base64 text) and video under the authorization header,
+        /// built from the record, and the record is marked uploaded (uploadZcState 1).
+        /// </summary>
+        [Fact]
+        public void ShenzhenSendsSavedRecordAndMarksIt()
+        {
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("weighing", "inforContent");
+                var opt = SysOptions.Instance;
+                opt.WeighingUrl = server.BaseUrl + "weighing";
+                opt.ZCAuthorizeId = "AUTH-SZ";
+                opt.CzUploadPlatform = "UpLoadRalvolinData_SZ";
+                byte[] picture;
+                using (var packed = new MemoryStream())
+                {
+                    using (var gzip = new GZipStream(packed, CompressionMode.Compress))
+                    {
+                        var text = Encoding.UTF8.GetBytes(Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }));
+                        gzip.Write(text, 0, text.Length);
+                    }
+                    picture = packed.ToArray();
+                }
+                var sn = SaveRecordWithMedia("-F1.jpg", picture, ".avi");
+                try
+                {
+                    UploadServices.Start();
+                    UploadServices.Saved(sn, true);
+
+                    var request = server.WaitFor("weighing");
+                    Assert.Equal("AUTH-SZ", request.Headers["X-IMID-Authorize"]);
+                    var data = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(request.Fields["inforContent"].Replace(' ', '+'))));
+                    Assert.Equal(sn, (string)data["dataId"]);
+                    Assert.Equal("粤A12345", (string)data["plateNo"]);
+                    Assert.Equal(45000d, (double)data["vehicleWeight"]);
+                    Assert.Equal("PLATE_SMALL", (string)data["imageArray"][0]["imageFeature"]);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 5000));
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                    opt.CzUploadPlatform = string.Empty;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Saves a first-weigh record of 粤A12345 (45000, 钢材) with a picture and a video under the
+        /// entry and exit folders the settings name (yyyy/yyyyMM/yyyyMMdd of the serial).
+        /// </summary>
+        private static string SaveRecordWithMedia(string pictureSuffix, byte[] picture, string videoSuffix)
+        {
+            var opt = SysOptions.Instance;
+            var media = Path.Combine(TestDatabases.Folder, "ralvolin");
+            opt.PicturePath = opt.EFPicturePath = Path.Combine(media, "pic");
+            opt.VideoPath = opt.EFVideoPath = Path.Combine(media, "video");
+            // A past date: GenSerialNumber continues from any serial containing today's date.
+            var sn = "20200101" + new Random().Next(100000, 999999);
+            foreach (var root in new[] { opt.PicturePath, opt.VideoPath })
+            {
+                var dir = Path.Combine(root, "2020", "202001", "20200101");
+                Directory.CreateDirectory(dir);
+                File.WriteAllBytes(Path.Combine(dir, sn + (root == opt.PicturePath ? pictureSuffix : videoSuffix)), root == opt.PicturePath ? picture : new byte[] { 1, 2, 3 });
+            }
+            weight_informationBLL.Instance.Save(new weight_informationEntity
+            {
+                serial_number = sn, car_number = "粤A12345", variety = "钢材", gross_weight = 45000m,
+                weighing_time = "2020-01-01 08:00:00", first_weighing_time = "2020-01-01 08:00:00", data_status = "unfinished"
+            });
+            return sn;
         }
 
         // The Base64 request; the stand-in reads the body as a form, so a '+' arrives as a space.

@@ -16,7 +16,7 @@ namespace Weighing.Pribera
     /// 广东省(深圳)-国地互联
     /// </summary>
     [Aop]
-    public class UpLoadRalvolinData_SZ : PostBase
+    public partial class UpLoadRalvolinData_SZ : PostBase
     {
         #region 变量
 
@@ -541,7 +541,7 @@ namespace Weighing.Pribera
                 }
 
                 //计算对应文件地址
-                string imageVideoDir = imageVideoAddress + weighingDataID.Substring(0, 4) + "\\" + weighingDataID.Substring(0, 6) + "\\" + weighingDataID.Substring(0, 8) + "\\";
+                string imageVideoDir = Path.Combine(imageVideoAddress, weighingDataID.Substring(0, 4), weighingDataID.Substring(0, 6), weighingDataID.Substring(0, 8));
 
                 if (!Directory.Exists(imageVideoDir))
                 {
@@ -624,7 +624,7 @@ namespace Weighing.Pribera
                     }
                 }
 
-                string videoDir = fileaddressnew + weighingDataID.Substring(0, 4) + "\\" + weighingDataID.Substring(0, 6) + "\\" + weighingDataID.Substring(0, 8) + "\\";
+                string videoDir = Path.Combine(fileaddressnew, weighingDataID.Substring(0, 4), weighingDataID.Substring(0, 6), weighingDataID.Substring(0, 8));
                 if (!Directory.Exists(videoDir))
                 {
                     return false;
