@@ -149,6 +149,10 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW v_UpLoadRalvolinData_SZ AS SELECT serial_number, serial_number AS CheckDataID, weighing_time AS WeighingDate, variety AS vehicle_class, car_number AS WeighingCode, NULL AS vehicle_plate_color, NULL AS vehicle_common, NULL AS vehicle_limit, gross_weight AS vehicle_TotalkQuality, NULL AS vehicle_over_limit, NULL AS maxWeight, NULL AS overWeight, NULL AS WheelsNumber, NULL AS isSync, serial_number AS OutCheckDataID, second_weighing_time AS OutWeightDate, car_number AS OutWeighingCode, first_weighing_time AS InWeightDate FROM weight_information");
                 }
+                if (!db.ExistView("v_UpLoadGdData_YaZhuYun") && !db.ExistTable("v_UpLoadGdData_YaZhuYun") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadGdData_YaZhuYun AS SELECT serial_number, serial_number AS SerialNumber, stationid AS ProjectCode, stationname AS ProjectName, car_number AS CarNumber, consigner AS SupplierName, NULL AS Brand, variety AS MaterialName, specification AS Specifications, gross_weight AS GrossWeight, tare_weight AS Tare, net_weight AS NetWeight, unit1 AS Unit, gross_weight_time AS GrossWeightTime, tare_weight_time AS TareTime, remarks AS Remarks FROM weight_information");
+                }
             }
         }
 

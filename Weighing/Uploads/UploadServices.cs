@@ -108,15 +108,18 @@ namespace Weighing
 
         /// <summary>
         /// Hands a saved weighing record to the running platform uploader that takes records one by
-        /// one: UpLoadDataThread(DataRow) after the first weigh (the entry check), and
-        /// UpLoadOutVehicleDataThread(DataRow) after the second (the truck leaves). The row comes
-        /// from the view v_&lt;uploader class&gt;, which names the record's columns as that uploader
-        /// reads them; without such a view nothing is handed on.
+        /// one: an uploader with entry and exit data gets UpLoadDataThread(DataRow) after the first
+        /// weigh (the entry check) and UpLoadOutVehicleDataThread(DataRow) after the second (the
+        /// truck leaves); one with UpLoadDataThread only gets the completed ticket after the second
+        /// weigh. The row comes from the view v_&lt;uploader class&gt;, which names the record's
+        /// columns as that uploader reads them; without such a view nothing is handed on.
         /// </summary>
         public static void Saved(string sn, bool isFirst)
         {
             var uploader = Uploader;
-            var method = uploader?.GetType().GetMethod(isFirst ? "UpLoadDataThread" : "UpLoadOutVehicleDataThread", new[] { typeof(DataRow) });
+            var entry = uploader?.GetType().GetMethod("UpLoadDataThread", new[] { typeof(DataRow) });
+            var exit = uploader?.GetType().GetMethod("UpLoadOutVehicleDataThread", new[] { typeof(DataRow) });
+            var method = isFirst ? (exit == null ? null : entry) : exit ?? entry;
             string view = "v_" + uploader?.GetType().Name;
             if (method == null || !weight_informationBLL.Instance.ExistView(view)) return;
             var table = weight_informationBLL.Instance.GetDataTable("select * from " + view + " where serial_number=@0", sn);

@@ -122,6 +122,56 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// UpLoadGdData_YaZhuYun (压铸云; it reads its address and sign code from the stored
+        /// settings): nothing goes out at the first weigh; the completed ticket goes out after the
+        /// second, built from the record, and is marked uploaded once the platform answers Code 200.
+        /// </summary>
+        [Fact]
+        public void YaZhuYunSendsCompletedTicketAndMarksIt()
+        {
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("yzy", "messageID", "SignCode", "Data");
+                server.Answer("yzy", "{\"Code\":200,\"Message\":\"ok\"}");
+                var opt = SysOptions.Instance;
+                opt.ApiAddress = server.BaseUrl + "yzy";
+                opt.SignCode = "SIGN-1";
+                opt.Save();
+                opt.CzUploadPlatform = "UpLoadGdData_YaZhuYun";
+                var sn = "20200102" + new Random().Next(100000, 999999);
+                weight_informationBLL.Instance.Save(new weight_informationEntity
+                {
+                    serial_number = sn, car_number = "粤B22222", variety = "铝锭", consigner = "供料商A",
+                    gross_weight = 45000m, tare_weight = 15000m, net_weight = 30000m, unit1 = "kg",
+                    gross_weight_time = "2020-01-02 08:00:00", tare_weight_time = "2020-01-02 08:30:00", data_status = "complete"
+                });
+                try
+                {
+                    UploadServices.Start();
+                    UploadServices.Saved(sn, true);
+                    UploadServices.Saved(sn, false);
+
+                    var body = JObject.Parse(server.WaitFor("yzy").Body);
+                    Assert.Equal(sn, (string)body["messageID"]);
+                    Assert.Equal("SIGN-1", (string)body["SignCode"]);
+                    Assert.Equal("粤B22222", (string)body["Data"]["CarNumber"]);
+                    Assert.Equal("供料商A", (string)body["Data"]["SupplierName"]);
+                    Assert.Equal(30000m, (decimal)body["Data"]["NetWeight"]);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 5000));
+                    Assert.Single(server.Received, r => r.Path == "yzy");
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                    opt.CzUploadPlatform = string.Empty;
+                    opt.ApiAddress = string.Empty;
+                    opt.Save();
+                }
+            }
+        }
+
+        /// <summary>
         /// Saves a first-weigh record of 粤A12345 (45000, 钢材) with a picture and a video under the
         /// entry and exit folders the settings name (yyyy/yyyyMM/yyyyMMdd of the serial).
         /// </summary>

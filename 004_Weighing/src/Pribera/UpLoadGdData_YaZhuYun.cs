@@ -72,8 +72,7 @@ namespace Weighing.Pribera
                 apiAddress = _sysOptions.ApiAddress;
                 signCode = _sysOptions.SignCode;
                 apiDownAddress = _sysOptions.ApiDownAddress;
-                // Picture folder paths are built by plain concatenation, so this setting must end
-                // with a path separator.
+                // The picture folders (yyyy/yyyyMM/yyyyMMdd of the serial) sit under this setting.
                 picPath = ConfigHelper.Get("MediaPathSetting");// 电脑本地图片地址
 
                 noPlatLogger = LogManager.GetLogger("noPlatLogger");
@@ -212,10 +211,10 @@ namespace Weighing.Pribera
 
                 string[] arr;
                 // The folder is nested by serial-number prefix of 4, 6 and 8 characters, for
-                // example serial 2023051700012 gives picPath\2023\202305\20230517\. A serial
+                // example serial 2023051700012 gives picPath/2023/202305/20230517. A serial
                 // shorter than 8 characters makes Substring throw, and the catch turns that into
                 // false.
-                string picDspath = picPath + serialNumber.Substring(0, 4) + "\\" + serialNumber.Substring(0, 6) + "\\" + serialNumber.Substring(0, 8) + "\\";
+                string picDspath = Path.Combine(picPath, serialNumber.Substring(0, 4), serialNumber.Substring(0, 6), serialNumber.Substring(0, 8));
 
                 if (!Directory.Exists(picDspath))
                     return false;
