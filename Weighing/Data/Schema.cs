@@ -153,6 +153,10 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW v_UpLoadGdData_YaZhuYun AS SELECT serial_number, serial_number AS SerialNumber, stationid AS ProjectCode, stationname AS ProjectName, car_number AS CarNumber, consigner AS SupplierName, NULL AS Brand, variety AS MaterialName, specification AS Specifications, gross_weight AS GrossWeight, tare_weight AS Tare, net_weight AS NetWeight, unit1 AS Unit, gross_weight_time AS GrossWeightTime, tare_weight_time AS TareTime, remarks AS Remarks FROM weight_information");
                 }
+                if (!db.ExistView("v_UpLoadRalvolinData_JY") && !db.ExistTable("v_UpLoadRalvolinData_JY") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadRalvolinData_JY AS SELECT serial_number, 0 AS ID, serial_number AS WeighID, weighing_time AS WeightUpDateTime, car_number AS Plate, NULL AS NumberOut, NULL AS NumberNoOut, tare_weight AS AccountNo, net_weight AS WeightJZ, gross_weight AS WeightIn, gross_weight AS WeightOut, NULL AS WeightTotal, NULL AS Remard2, NULL AS OrderNo, 0 AS ShareNo FROM weight_information");
+                }
             }
         }
 

@@ -4,7 +4,8 @@ namespace Weighing.Entity
     /// The upload state columns UpLoadRalvolinData writes on weight_information: the result of the
     /// weighing (广东高速非现场执法, gd_*) and out-vehicle (外廓尺寸检测&amp;预警, ec_*) uploads ('Y'
     /// when done, the status text and its time), the entry record's serial (sh) and the out
-    /// record's serial linked to it (ec_sh).
+    /// record's serial linked to it (ec_sh); UpLoadRalvolinData_JY stamps ZCUploadTime on the
+    /// row of its ticket number (WeighID).
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -23,5 +24,9 @@ namespace Weighing.Entity
         public string sh { get; set; }
 
         public string ec_sh { get; set; }
+
+        public string ZCUploadTime { get; set; }
+
+        public string WeighID { get; set; }
     }
 }

@@ -88,17 +88,7 @@ namespace Weighing.Tests
                 opt.WeighingUrl = server.BaseUrl + "weighing";
                 opt.ZCAuthorizeId = "AUTH-SZ";
                 opt.CzUploadPlatform = "UpLoadRalvolinData_SZ";
-                byte[] picture;
-                using (var packed = new MemoryStream())
-                {
-                    using (var gzip = new GZipStream(packed, CompressionMode.Compress))
-                    {
-                        var text = Encoding.UTF8.GetBytes(Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }));
-                        gzip.Write(text, 0, text.Length);
-                    }
-                    picture = packed.ToArray();
-                }
-                var sn = SaveRecordWithMedia("-F1.jpg", picture, ".avi");
+                var sn = SaveRecordWithMedia("-F1.jpg", PackedPicture(), ".avi");
                 try
                 {
                     UploadServices.Start();
@@ -168,6 +158,62 @@ namespace Weighing.Tests
                     opt.ApiAddress = string.Empty;
                     opt.Save();
                 }
+            }
+        }
+
+        /// <summary>
+        /// UpLoadRalvolinData_JY: the record saved at the first weigh goes out as the entry data,
+        /// built from the record, under the cx-auth key and the signature (MD5 of the secret and
+        /// the timestamp), and is marked uploaded (uploadZcState 1).
+        /// </summary>
+        [Fact]
+        public void JySendsSignedEntryDataAndMarksIt()
+        {
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("weighing", "EXIT_ID", "PLATE", "IMAGE_ARRAY");
+                var opt = SysOptions.Instance;
+                opt.WeighingUrl = server.BaseUrl + "weighing";
+                opt.JYSystemid = "SYS";
+                opt.JYSiteid = "SITE";
+                opt.JYAuthAppKey = "APPKEY";
+                opt.JYSecrectKey = "SECRET";
+                opt.CzUploadPlatform = "UpLoadRalvolinData_JY";
+                var sn = SaveRecordWithMedia("_front.jpg", PackedPicture(), ".mp4");
+                try
+                {
+                    UploadServices.Start();
+                    UploadServices.Saved(sn, true);
+
+                    var request = server.WaitFor("weighing");
+                    Assert.Equal("SYSSITE" + sn, request.Fields["EXIT_ID"]);
+                    Assert.Equal("粤A12345", request.Fields["PLATE"]);
+                    Assert.Equal(45000d, double.Parse(request.Fields["TOTAL_NET_FULL"]));
+                    Assert.Equal("APPKEY", request.Headers["cx-auth-appkey"]);
+                    Assert.Equal(Weighing.Comm.Md5Helper.Md5("SECRET" + request.Headers["cx-auth-timestamp"]), request.Headers["cx-auth-signature"]);
+                    Assert.Equal("FRONT_IMAGE", (string)JObject.Parse(request.Body)["IMAGE_ARRAY"][0]["imgFeature"]);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 5000));
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                    opt.CzUploadPlatform = string.Empty;
+                }
+            }
+        }
+
+        /// <summary>A picture file as SZ and JY find them stored: gzip of the picture's Base64 text.</summary>
+        private static byte[] PackedPicture()
+        {
+            using (var packed = new MemoryStream())
+            {
+                using (var gzip = new GZipStream(packed, CompressionMode.Compress))
+                {
+                    var text = Encoding.UTF8.GetBytes(Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }));
+                    gzip.Write(text, 0, text.Length);
+                }
+                return packed.ToArray();
             }
         }
 

@@ -275,9 +275,9 @@ namespace Weighing.Pribera
             {
                 // Files sit under year, year-month and date folders built from the ticket's
                 // leading characters. For a ticket that starts with yyyyMMdd, the path is
-                // path\yyyy\yyyyMM\yyyyMMdd\. A ticket shorter than 8 characters throws here,
+                // path/yyyy/yyyyMM/yyyyMMdd. A ticket shorter than 8 characters throws here,
                 // which is caught and yields an empty list.
-                string dir = path + eticketNo.Substring(0, 4) + @"\" + eticketNo.Substring(0, 6) + @"\" + eticketNo.Substring(0, 8) + @"\";
+                string dir = Path.Combine(path, eticketNo.Substring(0, 4), eticketNo.Substring(0, 6), eticketNo.Substring(0, 8));
                 string pattern = "*";
                 if (isVideo)
                 {
