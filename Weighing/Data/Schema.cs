@@ -157,6 +157,10 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW v_UpLoadRalvolinData_JY AS SELECT serial_number, 0 AS ID, serial_number AS WeighID, weighing_time AS WeightUpDateTime, car_number AS Plate, NULL AS NumberOut, NULL AS NumberNoOut, tare_weight AS AccountNo, net_weight AS WeightJZ, gross_weight AS WeightIn, gross_weight AS WeightOut, NULL AS WeightTotal, NULL AS Remard2, NULL AS OrderNo, 0 AS ShareNo FROM weight_information");
                 }
+                if (!db.ExistView("v_UpLoadFszcData") && !db.ExistTable("v_UpLoadFszcData") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadFszcData AS SELECT serial_number, serial_number AS neworderno, serial_number AS attachprocessid, weighing_time AS tare_time, first_weighing_time AS first_join_time, second_weighing_time AS second_join_time, NULL AS vehicletype, car_number AS vehicle_number2, NULL AS color, NULL AS planzhs, gross_weight AS tare, NULL AS approvedload, NULL AS overload, NULL AS overrun, NULL AS overrunlimit, NULL AS LengthLimits, NULL AS WidthLimits, NULL AS HeightLimits, NULL AS planhbys, variety AS cargotypenamm, variety AS goodstype, NULL AS planlts, NULL AS beiyong1, NULL AS roadname FROM weight_information");
+                }
             }
         }
 

@@ -106,13 +106,19 @@ namespace Weighing
             }
         }
 
+        /// <summary>The column an uploader's own SQL finds the record by, where it is not serial_number.</summary>
+        private static readonly System.Collections.Generic.Dictionary<string, string> RecordNumberColumns =
+            new System.Collections.Generic.Dictionary<string, string> { { "UpLoadFszcData", "neworderno" }, { "UpLoadRalvolinData_JY", "WeighID" } };
+
         /// <summary>
         /// Hands a saved weighing record to the running platform uploader that takes records one by
         /// one: an uploader with entry and exit data gets UpLoadDataThread(DataRow) after the first
         /// weigh (the entry check) and UpLoadOutVehicleDataThread(DataRow) after the second (the
         /// truck leaves); one with UpLoadDataThread only gets the completed ticket after the second
         /// weigh. The row comes from the view v_&lt;uploader class&gt;, which names the record's
-        /// columns as that uploader reads them; without such a view nothing is handed on.
+        /// columns as that uploader reads them; without such a view nothing is handed on. An
+        /// uploader whose own SQL finds the record by another column (RecordNumberColumns) gets the
+        /// record's number written into that column first.
         /// </summary>
         public static void Saved(string sn, bool isFirst)
         {
@@ -122,6 +128,7 @@ namespace Weighing
             var method = isFirst ? (exit == null ? null : entry) : exit ?? entry;
             string view = "v_" + uploader?.GetType().Name;
             if (method == null || !weight_informationBLL.Instance.ExistView(view)) return;
+            if (RecordNumberColumns.TryGetValue(uploader.GetType().Name, out var column)) weight_informationBLL.Instance.UpdateField(sn, column, sn);
             var table = weight_informationBLL.Instance.GetDataTable("select * from " + view + " where serial_number=@0", sn);
             if (table.Rows.Count > 0) method.Invoke(uploader, new object[] { table.Rows[0] });
         }

@@ -5,7 +5,9 @@ namespace Weighing.Entity
     /// weighing (广东高速非现场执法, gd_*) and out-vehicle (外廓尺寸检测&amp;预警, ec_*) uploads ('Y'
     /// when done, the status text and its time), the entry record's serial (sh) and the out
     /// record's serial linked to it (ec_sh); UpLoadRalvolinData_JY stamps ZCUploadTime on the
-    /// row of its ticket number (WeighID).
+    /// row of its ticket number (WeighID). UpLoadFszcData finds the record by its order number
+    /// (neworderno) and writes upload_ym_status (1 sent, 3 exit sent, 4 ready/retry, 11/12 no
+    /// picture or video), its message and a miss count.
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -28,5 +30,13 @@ namespace Weighing.Entity
         public string ZCUploadTime { get; set; }
 
         public string WeighID { get; set; }
+
+        public string neworderno { get; set; }
+
+        public int upload_ym_status { get; set; }
+
+        public string upload_ym_msg { get; set; }
+
+        public int upload_ym_count { get; set; }
     }
 }

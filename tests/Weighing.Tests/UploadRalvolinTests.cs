@@ -112,6 +112,47 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// UpLoadFszcData (佛山超限超载, on the 程投中心 base): the record saved at the first weigh goes
+        /// out as the entry check data built from the record, and the record found by its order
+        /// number is marked sent (upload_ym_status 1).
+        /// </summary>
+        [Fact]
+        public void FoshanSendsEntryCheckAndMarksOrder()
+        {
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("fszc", "authorizeId", "data");
+                var opt = SysOptions.Instance;
+                opt.CzUploadUrl = server.BaseUrl + "fszc";
+                opt.SendHeartbeatUrl = server.BaseUrl + "alive";
+                opt.ZCAuthorizeId = "AUTH-FS";
+                opt.PriberaId = "P44";
+                opt.CzUploadPlatform = "UpLoadFszcData";
+                var sn = SaveRecordWithMedia("_C_1.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, ".mp4");
+                try
+                {
+                    UploadServices.Start();
+                    UploadServices.Saved(sn, true);
+
+                    var request = server.WaitFor("fszc");
+                    Assert.Equal("AUTH-FS", request.Fields["authorizeId"]);
+                    var data = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(request.Fields["data"])));
+                    Assert.Equal("P44" + sn, (string)data["dataId"]);
+                    Assert.Equal("粤A12345", (string)data["plateNo"]);
+                    Assert.Equal(45000d, (double)data["vehicleWeight"]);
+                    Assert.Equal("IN", (string)data["isDirect"]);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).upload_ym_status == 1, 5000));
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                    opt.CzUploadPlatform = string.Empty;
+                }
+            }
+        }
+
+        /// <summary>
         /// UpLoadGdData_YaZhuYun (压铸云; it reads its address and sign code from the stored
         /// settings): nothing goes out at the first weigh; the completed ticket goes out after the
         /// second, built from the record, and is marked uploaded once the platform answers Code 200.
@@ -164,7 +205,7 @@ namespace Weighing.Tests
         /// <summary>
         /// UpLoadRalvolinData_JY: the record saved at the first weigh goes out as the entry data,
         /// built from the record, under the cx-auth key and the signature (MD5 of the secret and
-        /// the timestamp), and is marked uploaded (uploadZcState 1).
+        /// the timestamp), and is marked uploaded (uploadZcState 1) and stamped (ZCUploadTime).
         /// </summary>
         [Fact]
         public void JySendsSignedEntryDataAndMarksIt()
@@ -194,6 +235,8 @@ namespace Weighing.Tests
                     Assert.Equal(Weighing.Comm.Md5Helper.Md5("SECRET" + request.Headers["cx-auth-timestamp"]), request.Headers["cx-auth-signature"]);
                     Assert.Equal("FRONT_IMAGE", (string)JObject.Parse(request.Body)["IMAGE_ARRAY"][0]["imgFeature"]);
                     Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 5000));
+                    // No net weight yet at the first weigh: the ticket is stamped for the picture/video collection.
+                    Assert.NotNull(weight_informationBLL.Instance.GetModelByNo(sn).ZCUploadTime);
                 }
                 finally
                 {

@@ -106,7 +106,7 @@ namespace Weighing.Pribera
         private static object _signerEf2 = new object();
         private static int _prevFzCzUploadOkCount = 0;
         private static int _prevEfFzCzUploadOkCount = 0;
-        private string[] _wzxx = null;
+        private string[] _wzxx = new string[0];
 
         /// <summary>
         /// Doubles single quotes so an order number can sit inside a quoted SQL literal. Null
