@@ -161,6 +161,10 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW v_UpLoadFszcData AS SELECT serial_number, serial_number AS neworderno, serial_number AS attachprocessid, weighing_time AS tare_time, first_weighing_time AS first_join_time, second_weighing_time AS second_join_time, NULL AS vehicletype, car_number AS vehicle_number2, NULL AS color, NULL AS planzhs, gross_weight AS tare, NULL AS approvedload, NULL AS overload, NULL AS overrun, NULL AS overrunlimit, NULL AS LengthLimits, NULL AS WidthLimits, NULL AS HeightLimits, NULL AS planhbys, variety AS cargotypenamm, variety AS goodstype, NULL AS planlts, NULL AS beiyong1, NULL AS roadname FROM weight_information");
                 }
+                if (!db.ExistView("v_UpLoadHDWzcData") && !db.ExistTable("v_UpLoadHDWzcData") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadHDWzcData AS SELECT serial_number, serial_number AS wNumber, weighing_time AS sMeaDate, car_number AS LicenseNo, NULL AS PlateTypeText, NULL AS Axis, gross_weight AS Weight, NULL AS maxWeight, NULL AS Width, NULL AS Heigth, NULL AS Length, NULL AS UnitFlag FROM weight_information");
+                }
             }
         }
 

@@ -7,7 +7,9 @@ namespace Weighing.Entity
     /// record's serial linked to it (ec_sh); UpLoadRalvolinData_JY stamps ZCUploadTime on the
     /// row of its ticket number (WeighID). UpLoadFszcData finds the record by its order number
     /// (neworderno) and writes upload_ym_status (1 sent, 3 exit sent, 4 ready/retry, 11/12 no
-    /// picture or video), its message and a miss count.
+    /// picture or video), its message and a miss count. UpLoadHDWzcData finds it by its number
+    /// (wNumber) and writes uploadstatus (1 sent, 2 failed or in progress), uploadtime and the
+    /// signature timestamp of the accepted upload (uploadcode).
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -38,5 +40,13 @@ namespace Weighing.Entity
         public string upload_ym_msg { get; set; }
 
         public int upload_ym_count { get; set; }
+
+        public string wNumber { get; set; }
+
+        public int uploadstatus { get; set; }
+
+        public string uploadtime { get; set; }
+
+        public string uploadcode { get; set; }
     }
 }

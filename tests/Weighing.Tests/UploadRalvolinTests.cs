@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Stubs.Platform;
 using Weighing.BLL;
 using Weighing.Entity;
+using Weighing.Pribera;
 using Xunit;
 
 namespace Weighing.Tests
@@ -97,6 +99,41 @@ namespace Weighing.Tests
             Assert.Equal(45000d, (double)data["vehicleWeight"]);
             Assert.Equal("IN", (string)data["isDirect"]);
             Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).upload_ym_status == 1, 5000));
+        }
+
+        /// <summary>
+        /// UpLoadHDWzcData (恒大微服务, on the 程投中心 base): the record goes out as JSON with the
+        /// site code, plate, weight and picture; on the platform's positive count the record found
+        /// by its number is marked sent (uploadstatus 1) with the signature timestamp.
+        /// </summary>
+        [Fact]
+        public void HdwSendsRecordAndMarksIt()
+        {
+            server.Require("weighing", "sDetectCode", "sPlateName", "sBase64HeadData");
+            server.Answer("weighing", "1");
+            opt.LaneNum = "1";
+            // Its site type is the index code as a number; the process-wide one here is "P4402".
+            var indexCode = typeof(UpLoadRalvolinData).GetField("_indexCode", BindingFlags.NonPublic | BindingFlags.Static);
+            var saved = indexCode.GetValue(null);
+            indexCode.SetValue(null, "4402");
+            try
+            {
+                var sn = StartAndSave("UpLoadHDWzcData", "_C_1.jpg", Jpeg, ".mp4");
+
+                var request = server.WaitFor("weighing");
+                Assert.StartsWith("P44", request.Fields["sDetectCode"]);
+                Assert.EndsWith(sn.Substring(sn.Length - 4), request.Fields["sDetectCode"]);
+                Assert.Equal("粤A12345", request.Fields["sPlateName"]);
+                Assert.Equal("45000", request.Fields["nTotalWeight"]);
+                Assert.Equal(Convert.ToBase64String(Jpeg), request.Fields["sBase64HeadData"]);
+                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadstatus == 1, 5000));
+                Assert.NotNull(weight_informationBLL.Instance.GetModelByNo(sn).uploadcode);
+            }
+            finally
+            {
+                indexCode.SetValue(null, saved);
+                opt.LaneNum = string.Empty;
+            }
         }
 
         /// <summary>
