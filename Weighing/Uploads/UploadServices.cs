@@ -108,7 +108,7 @@ namespace Weighing
 
         /// <summary>The column an uploader's own SQL finds the record by, where it is not serial_number.</summary>
         private static readonly System.Collections.Generic.Dictionary<string, string> RecordNumberColumns =
-            new System.Collections.Generic.Dictionary<string, string> { { "UpLoadFszcData", "neworderno" }, { "UpLoadRalvolinData_JY", "WeighID" }, { "UpLoadHDWzcData", "wNumber" } };
+            new System.Collections.Generic.Dictionary<string, string> { { "UpLoadFszcData", "neworderno" }, { "UpLoadRalvolinData_JY", "WeighID" }, { "UpLoadHDWzcData", "wNumber" }, { "UpLoadRalvolinData_SZ", "CheckDataID" } };
 
         /// <summary>
         /// Hands a saved weighing record to the running platform uploader that takes records one by

@@ -9,7 +9,9 @@ namespace Weighing.Entity
     /// (neworderno) and writes upload_ym_status (1 sent, 3 exit sent, 4 ready/retry, 11/12 no
     /// picture or video), its message and a miss count. UpLoadHDWzcData finds it by its number
     /// (wNumber) and writes uploadstatus (1 sent, 2 failed or in progress), uploadtime and the
-    /// signature timestamp of the accepted upload (uploadcode).
+    /// signature timestamp of the accepted upload (uploadcode). UpLoadRalvolinData_SZ finds the
+    /// exit record by its id (CheckDataID) and writes OutUploadState (OutUploadState values), the
+    /// fingerprint (OutUdp) and its times.
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -48,5 +50,15 @@ namespace Weighing.Entity
         public string uploadtime { get; set; }
 
         public string uploadcode { get; set; }
+
+        public string CheckDataID { get; set; }
+
+        public int OutUploadState { get; set; }
+
+        public string OutUdp { get; set; }
+
+        public string OutPreUploadTime { get; set; }
+
+        public string OutUploadTime { get; set; }
     }
 }

@@ -139,7 +139,8 @@ namespace Weighing.Tests
         /// <summary>
         /// UpLoadRalvolinData_SZ (深圳): the record goes out with its picture (stored as gzip of the
         /// Base64 text) and video under the authorization header and is marked uploaded
-        /// (uploadZcState 1).
+        /// (uploadZcState 1); after the second weigh the exit data refers to it and the exit state
+        /// is marked (OutUploadState 1).
         /// </summary>
         [Fact]
         public void ShenzhenSendsSavedRecordAndMarksIt()
@@ -155,6 +156,11 @@ namespace Weighing.Tests
             Assert.Equal(45000d, (double)data["vehicleWeight"]);
             Assert.Equal("PLATE_SMALL", (string)data["imageArray"][0]["imageFeature"]);
             Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 5000));
+
+            UploadServices.Saved(sn, false);
+            var exit = Base64Json(server.WaitFor("outVehicle").Fields["inforContent"]);
+            Assert.Equal(sn, (string)exit["checkDataId"]);
+            Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).OutUploadState == 1, 5000));
         }
 
         /// <summary>
