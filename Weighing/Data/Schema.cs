@@ -152,6 +152,31 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW vw_RechangeInfo_His AS SELECT *, RechangeValue AS CashValue, 0 AS consumption, CreateTime AS save_date FROM RechangeInfoHis");
                 }
+                // 程投中心上传（UpLoadRalvolinData）读的称重记录：其字段名对应到 weight_information（UploadServices.Saved 按类名 v_<类名> 取行）
+                if (!db.ExistView("v_UpLoadRalvolinData") && !db.ExistTable("v_UpLoadRalvolinData") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadRalvolinData AS SELECT serial_number, weighing_time AS checkTime, variety AS Loads, car_number AS CarNum, NULL AS CarNum_Color, NULL AS AxleType, NULL AS LimitWeight, gross_weight AS Weigh, NULL AS OverWeight, NULL AS TyreNum, NULL AS XDW, serial_number AS sh, first_weighing_time AS checkDataTime, second_weighing_time AS CarInTime FROM weight_information");
+                }
+                if (!db.ExistView("v_UpLoadRalvolinData_SZ") && !db.ExistTable("v_UpLoadRalvolinData_SZ") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadRalvolinData_SZ AS SELECT serial_number, serial_number AS CheckDataID, weighing_time AS WeighingDate, variety AS vehicle_class, car_number AS WeighingCode, NULL AS vehicle_plate_color, NULL AS vehicle_common, NULL AS vehicle_limit, gross_weight AS vehicle_TotalkQuality, NULL AS vehicle_over_limit, NULL AS maxWeight, NULL AS overWeight, NULL AS WheelsNumber, NULL AS isSync, serial_number AS OutCheckDataID, second_weighing_time AS OutWeightDate, car_number AS OutWeighingCode, first_weighing_time AS InWeightDate FROM weight_information");
+                }
+                if (!db.ExistView("v_UpLoadGdData_YaZhuYun") && !db.ExistTable("v_UpLoadGdData_YaZhuYun") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadGdData_YaZhuYun AS SELECT serial_number, serial_number AS SerialNumber, stationid AS ProjectCode, stationname AS ProjectName, car_number AS CarNumber, consigner AS SupplierName, NULL AS Brand, variety AS MaterialName, specification AS Specifications, gross_weight AS GrossWeight, tare_weight AS Tare, net_weight AS NetWeight, unit1 AS Unit, gross_weight_time AS GrossWeightTime, tare_weight_time AS TareTime, remarks AS Remarks FROM weight_information");
+                }
+                if (!db.ExistView("v_UpLoadRalvolinData_JY") && !db.ExistTable("v_UpLoadRalvolinData_JY") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadRalvolinData_JY AS SELECT serial_number, 0 AS ID, serial_number AS WeighID, weighing_time AS WeightUpDateTime, car_number AS Plate, NULL AS NumberOut, NULL AS NumberNoOut, tare_weight AS AccountNo, net_weight AS WeightJZ, gross_weight AS WeightIn, gross_weight AS WeightOut, NULL AS WeightTotal, NULL AS Remard2, NULL AS OrderNo, 0 AS ShareNo FROM weight_information");
+                }
+                if (!db.ExistView("v_UpLoadFszcData") && !db.ExistTable("v_UpLoadFszcData") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadFszcData AS SELECT serial_number, serial_number AS neworderno, serial_number AS attachprocessid, weighing_time AS tare_time, first_weighing_time AS first_join_time, second_weighing_time AS second_join_time, NULL AS vehicletype, car_number AS vehicle_number2, NULL AS color, NULL AS planzhs, gross_weight AS tare, NULL AS approvedload, NULL AS overload, NULL AS overrun, NULL AS overrunlimit, NULL AS LengthLimits, NULL AS WidthLimits, NULL AS HeightLimits, NULL AS planhbys, variety AS cargotypenamm, variety AS goodstype, NULL AS planlts, NULL AS beiyong1, NULL AS roadname FROM weight_information");
+                }
+                if (!db.ExistView("v_UpLoadHDWzcData") && !db.ExistTable("v_UpLoadHDWzcData") && db.ExistTable("weight_information"))
+                {
+                    db.Execute("CREATE VIEW v_UpLoadHDWzcData AS SELECT serial_number, serial_number AS wNumber, weighing_time AS sMeaDate, car_number AS LicenseNo, NULL AS PlateTypeText, NULL AS Axis, gross_weight AS Weight, NULL AS maxWeight, NULL AS Width, NULL AS Heigth, NULL AS Length, NULL AS UnitFlag FROM weight_information");
+                }
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using Weighing.BLL;
@@ -110,24 +111,46 @@ namespace Weighing
             }
         }
 
+        /// <summary>The column an uploader's own SQL finds the record by, where it is not serial_number.</summary>
+        private static readonly System.Collections.Generic.Dictionary<string, string> RecordNumberColumns =
+            new System.Collections.Generic.Dictionary<string, string> { { "UpLoadFszcData", "neworderno" }, { "UpLoadRalvolinData_JY", "WeighID" }, { "UpLoadHDWzcData", "wNumber" }, { "UpLoadRalvolinData_SZ", "CheckDataID" } };
+
         /// <summary>
-        /// A weighing was saved: the running uploader whose entry nothing else calls gets the
-        /// finished ticket (second weighing): UpLoadHikVisionzcData (its upload thread, by serial
-        /// number) and UpLoadDGCTData (the exit record, read by weight_informationBLL).
+        /// Hands a saved weighing record to the running platform uploader that takes records one by
+        /// one: an uploader with entry and exit data gets UpLoadDataThread(DataRow) after the first
+        /// weigh (the entry check) and UpLoadOutVehicleDataThread(DataRow) after the second (the
+        /// truck leaves); one with UpLoadDataThread only gets the completed ticket after the second
+        /// weigh. The row comes from the view v_&lt;uploader class&gt;, which names the record's
+        /// columns as that uploader reads them; without such a view nothing is handed on. An
+        /// uploader whose own SQL finds the record by another column (RecordNumberColumns) gets the
+        /// record's number written into that column first. UpLoadHikVisionzcData (its upload
+        /// thread, by serial number) and UpLoadDGCTData (the exit record, the ticket's row) get the
+        /// completed ticket after the second weigh.
         /// </summary>
         public static void Saved(string sn, bool isFirst)
         {
-            if (isFirst || string.IsNullOrEmpty(sn)) return;
-            switch (Uploader)
+            var uploader = Uploader;
+            if (!isFirst && !string.IsNullOrEmpty(sn))
             {
-                case Weighing.Pribera.UpLoadHikVisionzcData hik:
-                    hik.UpLoadThread(sn);
-                    break;
-                case Weighing.Pribera.UpLoadDGCTData dgct:
-                    var table = weight_informationBLL.Instance.GetWeightInfo(sn);
-                    if (table.Rows.Count > 0) dgct.AxlesThread(table.Rows[0]);
-                    break;
+                switch (uploader)
+                {
+                    case Weighing.Pribera.UpLoadHikVisionzcData hik:
+                        hik.UpLoadThread(sn);
+                        return;
+                    case Weighing.Pribera.UpLoadDGCTData dgct:
+                        var ticket = weight_informationBLL.Instance.GetWeightInfo(sn);
+                        if (ticket.Rows.Count > 0) dgct.AxlesThread(ticket.Rows[0]);
+                        return;
+                }
             }
+            var entry = uploader?.GetType().GetMethod("UpLoadDataThread", new[] { typeof(DataRow) });
+            var exit = uploader?.GetType().GetMethod("UpLoadOutVehicleDataThread", new[] { typeof(DataRow) });
+            var method = isFirst ? (exit == null ? null : entry) : exit ?? entry;
+            string view = "v_" + uploader?.GetType().Name;
+            if (method == null || !weight_informationBLL.Instance.ExistView(view)) return;
+            if (RecordNumberColumns.TryGetValue(uploader.GetType().Name, out var column)) weight_informationBLL.Instance.UpdateField(sn, column, sn);
+            var table = weight_informationBLL.Instance.GetDataTable("select * from " + view + " where serial_number=@0", sn);
+            if (table.Rows.Count > 0) method.Invoke(uploader, new object[] { table.Rows[0] });
         }
 
         /// <summary>Creates and starts the uploader class named by <paramref name="className"/>.</summary>

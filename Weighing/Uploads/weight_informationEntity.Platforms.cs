@@ -7,7 +7,8 @@ namespace Weighing.Entity
     /// First, Second, Net, FirstWeightTime, SecondWeightTime, OperatorUserID; ReportTime holds its
     /// upload mark: the HltwIsupdate value while waiting, the upload time once sent) and
     /// UpLoadFgzcData (WEIGHINFO, CarName, Weight, cl, WeightDateTime, Station; UploadState 0
-    /// waiting / 1 sent, UploadTime, memo_fgz '2' after a failed upload).
+    /// waiting / 1 sent, memo_fgz '2' after a failed upload; its UploadTime is the column
+    /// uploadtime of weight_informationEntity.Ralvolin.cs).
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -50,8 +51,6 @@ namespace Weighing.Entity
         public string Station { get; set; }
 
         public int? UploadState { get; set; }
-
-        public string UploadTime { get; set; }
 
         public string memo_fgz { get; set; }
     }

@@ -1989,7 +1989,7 @@ namespace Weighing.BLL
         {
             var dataCompleted = (completedOnly ? " and data_status='complete'" : string.Empty);
 
-            var sql = $"select {TOP(cnt)} serial_number from {TableName} where {IsNull}uploadZc_state2{dataCompleted} order by id desc {LIMIT(cnt)}";
+            var sql = $"select {TOP(cnt)} serial_number from {TableName} where {IsNull}(uploadZcState2,0)=0{dataCompleted} order by id desc {LIMIT(cnt)}";
 
             return db.Query<string>(sql);
         }
