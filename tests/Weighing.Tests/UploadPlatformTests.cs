@@ -154,6 +154,18 @@ namespace Weighing.Tests
             }
         }
 
+        /// <summary>
+        /// Starts the upload services and waits for the request on a thread with a message queue,
+        /// as the main window's thread (its message loop ticks the uploaders' Windows Forms timers;
+        /// a timer enabled on a thread without a queue does not start).
+        /// </summary>
+        private static PlatformServer.Request StartAndPumpUntil(PlatformServer server, string path)
+        {
+            System.Windows.Forms.Application.DoEvents();
+            UploadServices.Start();
+            return PumpUntil(server, path);
+        }
+
         /// <summary>Lets the Windows Forms timers of the uploaders tick (as the main window's message loop does) until the request comes.</summary>
         private static PlatformServer.Request PumpUntil(PlatformServer server, string path, int timeoutMs = 10000)
         {
@@ -185,8 +197,7 @@ namespace Weighing.Tests
                 opt.CzUploadPlatform = "UpLoadYsData";
                 try
                 {
-                    UploadServices.Start();
-                    var ask = PumpUntil(server, "dms-api/system/server/sessionIds/YS-AUTH");
+                    var ask = StartAndPumpUntil(server, "dms-api/system/server/sessionIds/YS-AUTH");
                     Assert.NotNull(ask);
                     Assert.True(DateTime.TryParse(ask.Fields["C-DATETIME"], out _));
                 }
@@ -226,8 +237,7 @@ namespace Weighing.Tests
                 });
                 try
                 {
-                    UploadServices.Start();
-                    var sent = PumpUntil(server, "hltw/scale");
+                    var sent = StartAndPumpUntil(server, "hltw/scale");
                     Assert.NotNull(sent);
                     Assert.Equal("hl", server.WaitFor("hltw/login").Fields["username"]);
                     Assert.Equal("Basic hl-token", sent.Headers["Authorization"]);
