@@ -121,10 +121,14 @@ namespace Weighing
         #endregion
 
         #region tokens
-        /// <summary>当前令牌（V1）</summary>
+        /// <summary>当前令牌（V1）；无效时先登录取得</summary>
         private string Token
         {
-            get => TokenV1.Code ?? string.Empty;
+            get
+            {
+                CheckTokenV1();
+                return TokenV1.Code ?? string.Empty;
+            }
             set => TokenV1.Code = value;
         }
 

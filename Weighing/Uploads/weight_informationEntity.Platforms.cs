@@ -8,7 +8,9 @@ namespace Weighing.Entity
     /// upload mark: the HltwIsupdate value while waiting, the upload time once sent) and
     /// UpLoadFgzcData (WEIGHINFO, CarName, Weight, cl, WeightDateTime, Station; UploadState 0
     /// waiting / 1 sent, memo_fgz '2' after a failed upload; its UploadTime is the column
-    /// uploadtime of weight_informationEntity.Ralvolin.cs).
+    /// uploadtime of weight_informationEntity.Ralvolin.cs) and UpLoadSoldalixData (WeightID,
+    /// CarNumber, WeighingType, DeliveryUint, ..., Memo: the ticket as it posts it; its marks are
+    /// in t_weight_infomation).
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -53,5 +55,49 @@ namespace Weighing.Entity
         public int? UploadState { get; set; }
 
         public string memo_fgz { get; set; }
+
+        public string WeightID { get; set; }
+
+        public string CarNumber { get; set; }
+
+        public string WeighingType { get; set; }
+
+        public string DeliveryUint { get; set; }
+
+        public string TakeDeliveryUint { get; set; }
+
+        public string Goods { get; set; }
+
+        public string Spec { get; set; }
+
+        public string CrossWeight { get; set; }
+
+        public string Tare { get; set; }
+
+        public string NetWeigth { get; set; }
+
+        public string DeductWeigth { get; set; }
+
+        public string TrueWeight { get; set; }
+
+        public string UintPrice { get; set; }
+
+        public string Amount { get; set; }
+
+        public string WeighingFee { get; set; }
+
+        public string WeighPerson { get; set; }
+
+        public string CrossWeightTime { get; set; }
+
+        public string TareTime { get; set; }
+
+        public string Statistician { get; set; }
+
+        public string CrossPoundNum { get; set; }
+
+        public string PoundNum { get; set; }
+
+        public string Memo { get; set; }
     }
 }

@@ -375,5 +375,57 @@ namespace Weighing.Tests
                 BalanceBLL.Instance.Execute("delete from t_info_balance where timestamp = @0", stamp);
             }
         }
+
+        /// <summary>
+        /// Soldalix platform uploader (UpLoadSoldalixData, chosen by CzUploadPlatform, settings in
+        /// [GKConfig] of Weighing.ini): its timer's pass takes the lane's ticket that was tared and
+        /// not yet sent from the other program's ticket table, signs in, posts the ticket with the
+        /// token and marks it sent there (SendSuccess 1).
+        /// </summary>
+        [Fact]
+        public void SoldalixUploaderSendsTaredTicketAndMarksIt()
+        {
+            var ini = new IniFile(GlobalVar.IniPath);
+            var settings = new[] { "APIUrl", "Login", "UploadURL", "IsUploadFail", "SecretKey", "UserName", "PassWord" };
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("sd/login", "{\"Code\":0,\"token\":\"sd-token\"}");
+                var values = new[] { server.BaseUrl + "sd", "/login", "/weigh", "true", "SITE7", "sd", "pw" };
+                for (int i = 0; i < settings.Length; i++) ini.Write("GKConfig", "soldalix" + settings[i], values[i]);
+                SysOptions.Instance.LaneNum = "3";
+                SysOptions.Instance.CzUploadPlatform = "UpLoadSoldalixData";
+                var sn = SaveTicket("粤C70007", r =>
+                {
+                    r.WeightID = r.serial_number; r.CarNumber = r.car_number; r.Goods = "碎石"; r.CrossWeight = "46000"; r.Tare = "16000"; r.NetWeigth = "30000";
+                }).serial_number;
+                var tared = DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss");
+                weight_informationBLL.Instance.Execute("insert into t_weight_infomation (WeightID, carleave, laneNumber, CrossWeightTime, TareTime) values (@0, 0, '3', @1, @1)", sn, tared);
+                try
+                {
+                    var sent = StartAndPumpUntil(server, "sd/weigh");
+                    Assert.NotNull(sent);
+                    Assert.Equal("sd", server.WaitFor("sd/login").Fields["username"]);
+                    Assert.Equal("sd-token", sent.Fields["jwt"]);
+                    Assert.Contains("\"Serial\":\"" + sn + "\"", sent.Body);
+                    Assert.Contains("\"CarNumber\":\"粤C70007\"", sent.Body);
+                    Assert.Contains("\"NetWeigth\":30000.0", sent.Body);
+                    Assert.Contains("\"SiteID\":\"SITE7\"", sent.Body);
+                    object state = null;
+                    for (int i = 0; i < 50 && !"1".Equals(state?.ToString()); i++)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                        state = weight_informationBLL.Instance.GetDataTable("select SendSuccess from t_weight_infomation where WeightID = @0", sn).Rows[0][0];
+                    }
+                    Assert.Equal("1", state?.ToString());
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                    foreach (var key in settings) ini.Write("GKConfig", "soldalix" + key, key == "IsUploadFail" ? "false" : string.Empty);
+                }
+            }
+        }
     }
 }

@@ -64,6 +64,7 @@ namespace Weighing.Pribera
             // This value is the starting tick count, not a period. Starting at 0 makes the first
             // tick run a resend straight away.
             NotOutGateRepeatSendTime = Convert.ToInt32(GKConfigFileHelper.GetKeyValue("soldalixNotOutGateRepeatSendTime"));
+            LaneCode = laneNum = Options.LaneNum;
 
             // A Windows Forms timer raises Tick on the UI thread, so the slow upload work is moved
             // to a separate thread.
@@ -206,9 +207,7 @@ namespace Weighing.Pribera
                 {
                     m_Logger.Trace("获取token失败");
                     string UpdateSendSuccess = "update {0} set SendSuccess=2,LastMachineSendTime='{1}' where weightId='{2}'";
-                    // "{0}" is passed back in as its own argument, so the placeholder survives
-                    // this formatting step.
-                    UpdateSendSuccess = string.Format(UpdateSendSuccess, "{0}", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), weightId);
+                    UpdateSendSuccess = string.Format(UpdateSendSuccess, "t_weight_infomation", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), weightId);
                     weight_informationBLL.Instance.Execute(UpdateSendSuccess);
                     return false;
                 }
@@ -277,7 +276,7 @@ namespace Weighing.Pribera
                     if (weightreturn.Code == 0)
                     {
                         string sql = @"update {0} set SendSuccess=1,LastMachineSendTime='{1}' where WeightID='{2}'";
-                        string weightSql = string.Format(sql, "{0}", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), weightId);
+                        string weightSql = string.Format(sql, "t_weight_infomation", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), weightId);
                         if (weight_informationBLL.Instance.Execute(weightSql) > 0)
                         {
                             m_Logger.Trace(string.Format("上传称重数据成功：{0}", weightId));
@@ -300,7 +299,7 @@ namespace Weighing.Pribera
             {
                 m_Logger.Trace(string.Format("单条数据上传发生错误：{0}", e.Message));
             }
-            string usql = string.Format("update {0} set SendSuccess=2,LastMachineSendTime='{1}' where weightId='{2}'", "{0}", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), weightId);
+            string usql = string.Format("update {0} set SendSuccess=2,LastMachineSendTime='{1}' where weightId='{2}'", "t_weight_infomation", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), weightId);
             weight_informationBLL.Instance.Execute(usql);
             return false;
         }
@@ -432,12 +431,12 @@ namespace Weighing.Pribera
 
             if (weightreturn.Code == 0)
             {
-                string updatesql = string.Format("update {0} set ImageSuccess=1,ImageUploadTime='{1}' where WeightID='{2}'", "{0}", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), SN);
+                string updatesql = string.Format("update {0} set ImageSuccess=1,ImageUploadTime='{1}' where WeightID='{2}'", "t_weight_infomation", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), SN);
                 weight_informationBLL.Instance.Execute(updatesql);
             }
             else
             {
-                string updateSql = string.Format(@"update {0} set ImageSuccess=2,ImageUploadTime='{1}' where WeightID='{2}'", "{0}", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), SN);
+                string updateSql = string.Format(@"update {0} set ImageSuccess=2,ImageUploadTime='{1}' where WeightID='{2}'", "t_weight_infomation", DateTime.Now.ToString(Utility.STANDARDTIMESTRING), SN);
                 weight_informationBLL.Instance.Execute(updateSql);
             }
             return weightreturn.Code == 0;
