@@ -70,6 +70,7 @@ namespace Weighing
 		[OptionAttribute(null)] public string DgzcHostName { get; set; } = string.Empty;
 		[OptionAttribute(null)] public bool DgzcIsOpen { get; set; }
 		[OptionAttribute(null)] public string DgzcLocalIP { get; set; } = string.Empty;
+		[OptionAttribute(null)] public string DgzcPictureURL { get; set; } = string.Empty;
 		// 陕西（海康威视）治超平台（UpLoadHikVisionzcData）
 		[OptionAttribute(null)] public string HikVisionImgUrlPath { get; set; } = string.Empty;
 		[OptionAttribute(null)] public string HikVisionTerminalNo { get; set; } = string.Empty;

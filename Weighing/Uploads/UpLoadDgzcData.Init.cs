@@ -2,8 +2,8 @@ namespace Weighing.Pribera
 {
     /// <summary>
     /// The settings and the timer UpLoadDgzcData's constructor sets up (the first commit declares
-    /// them and never assigns them): the Dgzc* options, the program's picture and video folders and
-    /// lane number; the timer ticks once a second (uploads every 60 ticks, connection check every
+    /// them and never assigns them): the Dgzc* options (DgzcPictureURL: the picture upload path
+    /// on the host, its "图片url"), the program's video folder and lane number; the timer ticks once a second (uploads every 60 ticks, connection check every
     /// 180, see _checkConnectTimer_Tick) once Start enables it.
     /// </summary>
     public partial class UpLoadDgzcData
@@ -21,7 +21,7 @@ namespace Weighing.Pribera
             _hostName = Options.DgzcHostName;
             _isOpen = Options.DgzcIsOpen;
             _localIP = Options.DgzcLocalIP;
-            _picturePath = Options.PicturePath;
+            _picturePath = Options.DgzcPictureURL;
             _videoPath = Options.VideoPath;
             laneNum = Options.LaneNum;
             _checkConnectTimer = new System.Windows.Forms.Timer { Interval = 1000 };

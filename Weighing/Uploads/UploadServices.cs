@@ -124,8 +124,9 @@ namespace Weighing
         /// columns as that uploader reads them; without such a view nothing is handed on. An
         /// uploader whose own SQL finds the record by another column (RecordNumberColumns) gets the
         /// record's number written into that column first. UpLoadHikVisionzcData (its upload
-        /// thread, by serial number) and UpLoadDGCTData (the exit record, the ticket's row) get the
-        /// completed ticket after the second weigh.
+        /// thread, by serial number), UpLoadDgzcData (its upload by serial number, on a thread: its
+        /// own scan's query text is missing) and UpLoadDGCTData (the exit record, the ticket's row)
+        /// get the completed ticket after the second weigh.
         /// </summary>
         public static void Saved(string sn, bool isFirst)
         {
@@ -136,6 +137,9 @@ namespace Weighing
                 {
                     case Weighing.Pribera.UpLoadHikVisionzcData hik:
                         hik.UpLoadThread(sn);
+                        return;
+                    case Weighing.Pribera.UpLoadDgzcData dgzc:
+                        new System.Threading.Thread(() => dgzc.UpLoadData(sn)) { IsBackground = true }.Start();
                         return;
                     case Weighing.Pribera.UpLoadDGCTData dgct:
                         var ticket = weight_informationBLL.Instance.GetWeightInfo(sn);

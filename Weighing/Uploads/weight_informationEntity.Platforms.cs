@@ -10,7 +10,9 @@ namespace Weighing.Entity
     /// waiting / 1 sent, memo_fgz '2' after a failed upload; its UploadTime is the column
     /// uploadtime of weight_informationEntity.Ralvolin.cs) and UpLoadSoldalixData (WeightID,
     /// CarNumber, WeighingType, DeliveryUint, ..., Memo: the ticket as it posts it; its marks are
-    /// in t_weight_infomation).
+    /// in t_weight_infomation) and UpLoadDgzcData (SN, Weight, CaptureDateTime, PlateNumbers,
+    /// PlateColor, VehicleAxle, LimitWeight, OverWeither, RatioWeither, RatioWeightLimit_1; its
+    /// marks are in producedata).
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -99,5 +101,21 @@ namespace Weighing.Entity
         public string PoundNum { get; set; }
 
         public string Memo { get; set; }
+
+        public string CaptureDateTime { get; set; }
+
+        public string PlateNumbers { get; set; }
+
+        public string PlateColor { get; set; }
+
+        public string VehicleAxle { get; set; }
+
+        public string LimitWeight { get; set; }
+
+        public string OverWeither { get; set; }
+
+        public string RatioWeither { get; set; }
+
+        public string RatioWeightLimit_1 { get; set; }
     }
 }

@@ -31,6 +31,14 @@ namespace Weighing.Tests
             return record;
         }
 
+        /// <summary>The value read once it is the expected one (uploaders mark records on their own threads), else the last one read within 5 s.</summary>
+        private static string Eventually(string expected, Func<object> read)
+        {
+            string value = null;
+            for (int i = 0; i < 50 && (value = Convert.ToString(read())) != expected; i++) System.Threading.Thread.Sleep(100);
+            return value;
+        }
+
         /// <summary>A stored picture of the ticket: root/yyyy/yyyyMM/yyyyMMdd-style folders from the serial number's first 4, 6 and 8 characters.</summary>
         private static void StoreFile(string root, string sn, string name, byte[] bytes)
         {
@@ -144,8 +152,7 @@ namespace Weighing.Tests
                     Assert.Contains("\"value\":\"陕A30003\"", sent.Fields["vehicleInfo"]);
                     Assert.Contains("\"enterX\":\"610100\"", sent.Fields["vehicleInfo"]);
                     Assert.Contains("\"weight\":46.0", sent.Fields["vehicleInfo"]);
-                    for (int i = 0; i < 50 && weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState != 1; i++) System.Threading.Thread.Sleep(100);
-                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                    Assert.Equal("1", Eventually("1", () => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState));
                 }
                 finally
                 {
@@ -245,8 +252,8 @@ namespace Weighing.Tests
                     Assert.Contains("\"Plate\":\"粤C40004\"", sent.Body);
                     Assert.Contains("\"Wttype\":\"1\"", sent.Body);
                     Assert.Contains("\"Net\":30000.0", sent.Body);
-                    for (int i = 0; i < 50 && weight_informationBLL.Instance.GetModelByNo(ticket.serial_number).ReportTime == "0"; i++) System.Threading.Thread.Sleep(100);
-                    Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), weight_informationBLL.Instance.GetModelByNo(ticket.serial_number).ReportTime);
+                    var today = DateTime.Now.ToString("yyyy-MM-dd");
+                    Assert.Equal(today, Eventually(today, () => weight_informationBLL.Instance.GetModelByNo(ticket.serial_number).ReportTime));
                 }
                 finally
                 {
@@ -412,18 +419,70 @@ namespace Weighing.Tests
                     Assert.Contains("\"CarNumber\":\"粤C70007\"", sent.Body);
                     Assert.Contains("\"NetWeigth\":30000.0", sent.Body);
                     Assert.Contains("\"SiteID\":\"SITE7\"", sent.Body);
-                    object state = null;
-                    for (int i = 0; i < 50 && !"1".Equals(state?.ToString()); i++)
-                    {
-                        System.Threading.Thread.Sleep(100);
-                        state = weight_informationBLL.Instance.GetDataTable("select SendSuccess from t_weight_infomation where WeightID = @0", sn).Rows[0][0];
-                    }
-                    Assert.Equal("1", state?.ToString());
+                    Assert.Equal("1", Eventually("1", () => weight_informationBLL.Instance.GetDataTable("select SendSuccess from t_weight_infomation where WeightID = @0", sn).Rows[0][0]));
                 }
                 finally
                 {
                     UploadServices.Stop();
                     foreach (var key in settings) ini.Write("GKConfig", "soldalix" + key, key == "IsUploadFail" ? "false" : string.Empty);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 大勾尺 overload uploader (UpLoadDgzcData, chosen by CzUploadPlatform): the completed
+        /// ticket handed on after the second weigh is checked in, its close-up picture and video
+        /// are uploaded, then the vehicle record built from the ticket goes out with the session
+        /// id; the capture record is marked sent (producedata.UL_State 1).
+        /// </summary>
+        [Fact]
+        public void DgzcUploaderSendsTicketWithPictureAndVideoAndMarksIt()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("dgzc/check", "{\"ret\":1}");
+                server.Answer("dgzc/login", "{\"ret\":1,\"data\":{\"sid\":\"S-1\",\"siteId\":\"SITE1\"}}");
+                server.Answer("dgzc/picture", "{\"ret\":1,\"data\":{\"file\":\"/srv/f1\"}}");
+                server.Answer("dgzc/vehicle", "{\"ret\":1}");
+                var opt = SysOptions.Instance;
+                opt.DgzcHost = server.BaseUrl + "dgzc";
+                opt.DgzcCheckConnectURL = "check";
+                opt.DgzcLoginRegisterURL = "login";
+                opt.DgzcPictureURL = "picture";
+                opt.DgzcVehiDataURL = "vehicle";
+                opt.DgzcHostID = "H1";
+                opt.DgzcDataPath = System.IO.Path.Combine(TestDatabases.Folder, "dgzcpic") + "/";
+                opt.VideoPath = System.IO.Path.Combine(TestDatabases.Folder, "dgzcvideo") + "/";
+                opt.CzUploadPlatform = "UpLoadDgzcData";
+                var sn = SaveTicket("粤C80008", r =>
+                {
+                    r.SN = r.serial_number; r.CaptureDateTime = DateTime.Now.AddMinutes(-2).ToString("yyyy-MM-dd HH:mm:ss"); r.PlateNumbers = r.car_number;
+                    r.PlateColor = "黄"; r.VehicleAxle = "3轴"; r.Weight = 46000m; r.LimitWeight = "49000";
+                }).serial_number;
+                weight_informationBLL.Instance.Execute("insert into producedata (SN, UL_State) values (@0, '0')", sn);
+                StoreFile(opt.DgzcDataPath, sn, sn + ".CloseUp.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+                StoreFile(opt.VideoPath, sn, sn + ".mp4", new byte[] { 0, 0, 0, 0x18 });
+                try
+                {
+                    UploadServices.Start();
+                    UploadServices.Saved(sn, false);
+
+                    var sent = server.WaitFor("dgzc/vehicle");
+                    Assert.Equal("S-1", sent.Fields["sid"]);
+                    Assert.Contains("\"sPlateName\":\"粤C80008\"", sent.Body);
+                    Assert.Contains("\"nPlateColor\":\"1\"", sent.Body);
+                    Assert.Contains("\"nTotalAxle\":\"3\"", sent.Body);
+                    Assert.Contains("\"dWeight\":\"46", sent.Body);
+                    Assert.Contains("\"sPVImage\":\"" + sn + "_", sent.Body);
+                    Assert.Contains("_Video.mp4\"", sent.Body);
+                    Assert.Equal(2, server.Received.Count(r => r.Path == "dgzc/picture"));
+                    Assert.Equal("1", Eventually("1", () => weight_informationBLL.Instance.GetDataTable("select UL_State from producedata where SN = @0", sn).Rows[0][0]));
+                }
+                finally
+                {
+                    UploadServices.Stop();
                 }
             }
         }
