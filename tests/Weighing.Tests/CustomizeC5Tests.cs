@@ -183,13 +183,11 @@ namespace Weighing.Tests
         {
             // veldaria: the retry pass fetches a token, then sends an "SG" record with the plan and oids of its order
             // in the third-party view (here a SQLite file); code 1 marks it uploaded.
-            var opt = SysOptions.Instance;
-            var (type, name) = (opt.OverloadLimitDbType, opt.OverloadLimitDbName);
-            opt.OverloadLimitDbType = "SQLite";
-            opt.OverloadLimitDbName = System.IO.Path.Combine(TestDatabases.Folder, "erp");
+            using var kept = new ServicesTests.KeptOptions();
+            SysOptions.Instance.OverloadLimitDbType = "SQLite";
+            SysOptions.Instance.OverloadLimitDbName = System.IO.Path.Combine(TestDatabases.Folder, "erp");
             var upload = (global::Customize.veldaria.GalroLor)Load("0C741A99-17D6-4F39-9529-F30A3D7DBDD5");
             var view = global::Customize.veldaria.OrderInfoViewBLL.Instance;
-            (opt.OverloadLimitDbType, opt.OverloadLimitDbName) = (type, name);
             view.Execute("CREATE TABLE IF NOT EXISTS view_order_info (order_id TEXT, order_oid TEXT, plan_number TEXT, variety TEXT, variety_oid TEXT, consignee TEXT, consigner TEXT)");
             view.Execute("INSERT INTO view_order_info (order_id, order_oid, plan_number, variety_oid) VALUES (@0, @1, @2, @3)", "O-1", "OID-1", "PLAN-1", "VOID-1");
             var sn = SaveRecord(r => { r.car_number = "晋A70001"; r.data_status = "SG"; r.order_serial = "O-1"; r.gross_weight = 30000; r.tare_weight = 11000; r.net_weight = 19000; });
