@@ -129,7 +129,7 @@ namespace Weighing.Tests
         [Fact]
         public void EnergyDeptCustomizersSyncPresetsAndPostTheTareWithThePlansCode()
         {
-            // MiveNex: the download pass asks the platform for the five preset lists with the access code; the upload
+            // MiveNex: the download pass asks the platform for the five preset lists with the access code and stores them; the upload
             // posts a weighing's tare with its plan's QR code and marks the record uploaded.
             using (var platform = new Customize2Tests.Platform("{\"ok\":true,\"result\":[{\"Code\":\"MZ7\",\"Name\":\"动力煤\",\"ID\":\"K7\"}]}"))
             {
@@ -140,6 +140,7 @@ namespace Weighing.Tests
                 var lists = Enumerable.Range(0, 5).Select(i => platform.Next()).ToList();
                 Assert.Equal(new[] { "coal_type", "coal_kind", "sale_info", "sale_purpose", "contract" }, lists.Select(q => q.Split('/')[3]));
                 Assert.All(lists, q => Assert.Contains("\"AccessCode\": \"sec\"", q));
+                Assert.Equal("动力煤", new PresetInfoBLL(PresetType.DisplayInput10).GetModel("Field1", "MZ7")?.Field2);
 
                 var planId = "PL" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 car_planBLL.Instance.Save(new car_planEntity { KeyId = planId, id = planId, car_number = "蒙K80001", memo17 = "QR-80001" }, planId);
