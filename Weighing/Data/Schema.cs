@@ -177,8 +177,30 @@ namespace Weighing
                 {
                     db.Execute("CREATE VIEW v_UpLoadHDWzcData AS SELECT serial_number, serial_number AS wNumber, weighing_time AS sMeaDate, car_number AS LicenseNo, NULL AS PlateTypeText, NULL AS Axis, gross_weight AS Weight, NULL AS maxWeight, NULL AS Width, NULL AS Heigth, NULL AS Length, NULL AS UnitFlag FROM weight_information");
                 }
+                // 超限卡控过车记录视图（TalvoLixUploadByCenterWeight 读 v_weight_info，标记写 T_WeightInfo；T_WeightInfo 由其实体建）：
+                // T_WeightInfo 补上上传读的过车记录字段（文本），视图即该表
+                if (!db.ExistView("v_weight_info") && !db.ExistTable("v_weight_info") && db.ExistTable("T_WeightInfo"))
+                {
+                    foreach (var name in OverloadRecordColumns) db.AddColumn("T_WeightInfo", new ColumnInfo { ColumnName = name, ColumnType = ColumnType.StringNText });
+                    db.Execute("CREATE VIEW v_weight_info AS SELECT * FROM T_WeightInfo");
+                }
             }
         }
+
+        /// <summary>
+        /// 超限卡控过车记录（T_WeightInfo / v_weight_info）中 TalvoLixUploadByCenterWeight 上传读的字段
+        /// </summary>
+        private static readonly string[] OverloadRecordColumns =
+        {
+            "fcphm", "fpzsj", "fcpys", "FCHAOZAI", "fleaveweighwuchaijieguo", "fleaveweighchaoguojieguo", "fleaveweighzhouqijieguo",
+            "fzhijiaotuchulichachouqutingzhijineixuanping", "fAxleNumber", "FOverLoadWeightValue", "FOverLoadMaxWeightValue", "FForeWeight",
+            "FExceedWeight", "FWeightCount", "FWeightFxjzzld1", "Fzczl", "fspeed", "fLane", "fleaveweighinputcph", "fweightdirection",
+            "FleaveWeighInputPlanWZ", "fjcsht_wz", "fjcsht_gd", "FoverLoadChieFrate", "FVelcleType", "Fleaveweightime", "Fauditedweighdate",
+            "FEnterTime", "FLeaveTime", "FCreateTime", "FHandleResult", "FUpdateTime", "FChaoZaiLevel", "FleaveWeighYszldcnrz", "vehs",
+            "FoverLoadFee", "FoverLoadSpeedValue", "jhzzl", "FQclxName", "FClxCsz", "Fzhzxz", "FWeighPicPath", "FWeighPicPath2",
+            "FWeighPicPath_TouXiang", "FWeighPicPath_TouXing", "FWeighPicPath_BenDY", "FLiXiangPath", "FWeighingID", "FWeightDeviceNo", "FAnalyserIp",
+            "FOperator", "FRemark", "FFeildId", "FJCSHT_PL"
+        };
 
         private static List<Type> _configTypes, _dataTypes;
         private static int _assemblyCount;

@@ -56,7 +56,7 @@ namespace Stubs.Platform
         {
             HttpPort = FreePort();
             http.Prefixes.Add(BaseUrl);
-            foreach (var login in new[] { "odoo/web/login", "system/login" }) answers[login] = "{\"code\":0,\"msg\":\"ok\",\"data\":\"" + Token + "\"}";
+            foreach (var login in new[] { "odoo/web/login", "system/login", "open-api/weighing/query-device" }) answers[login] = "{\"code\":0,\"msg\":\"ok\",\"data\":\"" + Token + "\"}";
         }
 
         /// <summary>Requests received so far (a copy).</summary>

@@ -486,5 +486,49 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// Cloud upload of the overload-check records (the same 60 s pass with UploadCenterWeight
+        /// set): the pass takes the record not yet sent from T_WeightInfo in the overload database,
+        /// signs in, sends the fields built from its row of v_weight_info and stamps the record
+        /// with the upload time.
+        /// </summary>
+        [Fact]
+        public void CloudUploadSendsOverloadRecordAndStampsIt()
+        {
+            using (new ServicesTests.KeptOptions())
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Require("api/overload", "stationId", "license", "serialNumber");
+                var opt = SysOptions.Instance;
+                opt.DordadorURL = server.BaseUrl;
+                opt.DordadorStationId = "ST09";
+                opt.DordadorUserName = "user9";
+                opt.DordadorApiUploadWeight = "/api/overload";
+                opt.DordadorUpLoadData = opt.UploadCenterWeight = true;
+                // the overload database: here the business database, where the schema makes T_WeightInfo and v_weight_info
+                opt.OverloadLimitDbType = "SQLite";
+                opt.OverloadLimitDbName = System.IO.Path.Combine(TestDatabases.Folder, "data");
+                weight_informationBLL.Instance.GetModelByNo("none"); // the business database's schema is made on its first use
+                var sn = "OL" + Guid.NewGuid().ToString("N").Substring(0, 10);
+                var overload = Weighing.BLL.ThirdParty.TWeightInfoBLL.Instance;
+                overload.Execute("insert into T_WeightInfo (FSerialNumber, fcphm, fAxleNumber, FWeightCount, Fzczl, FChaoZaiLevel, Fleaveweightime) values (@0, @1, '6', '49', '55', @2, @3)",
+                    sn, "粤C90009", "严重超限", "2026-11-30 08:15:30");
+
+                UploadServices.CloudUpload();
+
+                Assert.Equal("user9", server.WaitFor("open-api/weighing/query-device").Fields["account"]);
+                var sent = server.WaitFor("api/overload");
+                Assert.Equal(sn, sent.Fields["serialNumber"]);
+                Assert.Equal("粤C90009", sent.Fields["license"]);
+                Assert.Equal("6", sent.Fields["axisCount"]);
+                Assert.Equal("55", sent.Fields["realTotalWeight"]);
+                Assert.Equal("2", sent.Fields["overLoadLevel"]);
+                Assert.Equal("08:15:30", sent.Fields["weightTime"]);
+                var mark = overload.Get(x => x.FSerialNumber == sn).F_Upload_v_weight_info;
+                Assert.True(DateTime.TryParse(mark, out _), mark);
+            }
+        }
     }
 }

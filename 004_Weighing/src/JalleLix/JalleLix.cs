@@ -45,9 +45,9 @@ namespace JalleLix
                 return dataSet;
             }
             // Both keys are read only so that a missing one throws KeyNotFoundException here;
-            // callers must always pass appKey and secretKey.
-            _ = dic["appKey"];
-            _ = dic["secretKey"];
+            // callers must always pass account and password.
+            _ = dic["account"];
+            _ = dic["password"];
             LogHelper.Download(url + "  " + result);
             // An empty reply also comes back null from deserialization and is reported as a decode
             // failure.

@@ -396,8 +396,8 @@ namespace Weighing.BLL.UpDownLoad
                             LogHelper.UploadCenterWeight("result为null，表格数小于1，第一个表格没有数据  " + SN);
                         }
 
-                        // Only code "1" in the first row of the first table counts as accepted.
-                        if (ds.Tables[0].Rows[0]["code"].ToString() == "1")
+                        // Only the client's "result" table (platform code 0) counts as accepted.
+                        if (ds.Tables.Contains("result"))
                         {
                             LogHelper.UploadCenterWeight("上传称重数据成功 SN=" + SN);
                             // The success value is the current local time as text. Since it is
@@ -414,7 +414,7 @@ namespace Weighing.BLL.UpDownLoad
                         // Any code other than "1" marks the row '1' as failed.
                         LogHelper.UploadCenterWeight("BAD 车牌" + SN + "没有url返回");
                         sql = "update T_WeightInfo set " + upstate + "='1' where fserialnumber = @serial_number";
-                        if (weight_informationBLL.Instance.Execute(sql, SN) < 1)
+                        if (TWeightInfoBLL.Instance.Execute(sql, SN) < 1)
                         {
                             LogHelper.UploadCenterWeight("更新表：" + upstate + "，失败，" + sql);
                         }
@@ -433,7 +433,7 @@ namespace Weighing.BLL.UpDownLoad
             // Every path that reaches this point, including exceptions and a null response, marks
             // the row '1' and reports failure.
             sql = "update T_WeightInfo set " + upstate + "='1' where fserialnumber = @serial_number";
-            weight_informationBLL.Instance.Execute(sql, SN);
+            TWeightInfoBLL.Instance.Execute(sql, SN);
             return false;
         }
 
