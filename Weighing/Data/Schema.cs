@@ -124,6 +124,12 @@ namespace Weighing
             }
             if (!isConfig && newDatabase)
             {
+                // 视图不存在（也没有同名表）而其来源表存在时才建
+                bool IsNewView(string view, string table) => !db.ExistView(view) && !db.ExistTable(view) && db.ExistTable(table);
+                void CreateView(string view, string columns, string table = "weight_information")
+                {
+                    if (IsNewView(view, table)) db.Execute($"CREATE VIEW {view} AS SELECT {columns} FROM {table}");
+                }
                 // 每种预设类型一张 PresetInfoN 表，字段同 PresetInfoEntity
                 var presetCols = Columns(PocoData.ForType(typeof(PresetInfoEntity)), set.DbType);
                 foreach (PresetType pt in Enum.GetValues(typeof(PresetType)))
@@ -131,55 +137,28 @@ namespace Weighing
                     string name = PresetTypeTable.TableName(pt);
                     if (!db.ExistTable(name)) db.CreateTable(name, presetCols);
                 }
-                if (!db.ExistView("vweight_information") && !db.ExistTable("vweight_information") && db.ExistTable("weight_information"))
-                {
-                    db.Execute("CREATE VIEW vweight_information AS SELECT * FROM weight_information");
-                }
+                CreateView("vweight_information", "*");
                 // 云平台上传视图（KdYunUpload 按平台字段名读过磅单）：磅单各列加上平台用的字段名
-                if (!db.ExistView("view_weight_information_platform") && !db.ExistTable("view_weight_information_platform") && db.ExistTable("weight_information"))
-                {
-                    db.Execute("CREATE VIEW view_weight_information_platform AS SELECT *, weighing_type AS business_type, remarks AS C_REMARK, 0 AS IsChecked, "
+                CreateView("view_weight_information_platform", "*, weighing_type AS business_type, remarks AS C_REMARK, 0 AS IsChecked, "
                         + "car_number AS c_licence, '' AS check_name, consignee AS consignee_name, '' AS consignee_number, deduction_weight AS deduct_weight, "
                         + "create_time AS import_time, first_weighing_time AS inttime, '' AS material_code, variety AS material_name, '' AS name_photo, "
                         + "second_weighing_time AS outtime, '' AS plant_id, consigner AS seller_name, '' AS seller_number, gross_weight AS sggross, "
                         + "net_weight AS sgnetto, tare_weight AS sgtare, '' AS t_name, '' AS transport_name, '' AS transport_number, "
                         + "first_weighing_time AS weibegintime, gross_weighman AS weigh1_name, tare_weighman AS weigh2_name, gross_weight AS weigh_gross, "
                         + "tare_weight AS weigh_tare, '' AS weigh_isgross, '' AS weigh_issgross, '' AS weigh_taremediate, gross_weight AS weighing_weight, "
-                        + "tare_weight AS weighing_tare, net_weight AS weighing_netto, '' AS ysign3img, '' AS ysign4img FROM weight_information");
-                }
+                        + "tare_weight AS weighing_tare, net_weight AS weighing_netto, '' AS ysign3img, '' AS ysign4img");
                 // 充值记录视图（RechangeInfoHisBLL 查余额）：充值额为 CashValue，充值时间为 save_date
-                if (!db.ExistView("vw_RechangeInfo_His") && !db.ExistTable("vw_RechangeInfo_His") && db.ExistTable("RechangeInfoHis"))
-                {
-                    db.Execute("CREATE VIEW vw_RechangeInfo_His AS SELECT *, RechangeValue AS CashValue, 0 AS consumption, CreateTime AS save_date FROM RechangeInfoHis");
-                }
+                CreateView("vw_RechangeInfo_His", "*, RechangeValue AS CashValue, 0 AS consumption, CreateTime AS save_date", "RechangeInfoHis");
                 // 程投中心上传（UpLoadRalvolinData）读的称重记录：其字段名对应到 weight_information（UploadServices.Saved 按类名 v_<类名> 取行）
-                if (!db.ExistView("v_UpLoadRalvolinData") && !db.ExistTable("v_UpLoadRalvolinData") && db.ExistTable("weight_information"))
-                {
-                    db.Execute("CREATE VIEW v_UpLoadRalvolinData AS SELECT serial_number, weighing_time AS checkTime, variety AS Loads, car_number AS CarNum, NULL AS CarNum_Color, NULL AS AxleType, NULL AS LimitWeight, gross_weight AS Weigh, NULL AS OverWeight, NULL AS TyreNum, NULL AS XDW, serial_number AS sh, first_weighing_time AS checkDataTime, second_weighing_time AS CarInTime FROM weight_information");
-                }
-                if (!db.ExistView("v_UpLoadRalvolinData_SZ") && !db.ExistTable("v_UpLoadRalvolinData_SZ") && db.ExistTable("weight_information"))
-                {
-                    db.Execute("CREATE VIEW v_UpLoadRalvolinData_SZ AS SELECT serial_number, serial_number AS CheckDataID, weighing_time AS WeighingDate, variety AS vehicle_class, car_number AS WeighingCode, NULL AS vehicle_plate_color, NULL AS vehicle_common, NULL AS vehicle_limit, gross_weight AS vehicle_TotalkQuality, NULL AS vehicle_over_limit, NULL AS maxWeight, NULL AS overWeight, NULL AS WheelsNumber, NULL AS isSync, serial_number AS OutCheckDataID, second_weighing_time AS OutWeightDate, car_number AS OutWeighingCode, first_weighing_time AS InWeightDate FROM weight_information");
-                }
-                if (!db.ExistView("v_UpLoadGdData_YaZhuYun") && !db.ExistTable("v_UpLoadGdData_YaZhuYun") && db.ExistTable("weight_information"))
-                {
-                    db.Execute("CREATE VIEW v_UpLoadGdData_YaZhuYun AS SELECT serial_number, serial_number AS SerialNumber, stationid AS ProjectCode, stationname AS ProjectName, car_number AS CarNumber, consigner AS SupplierName, NULL AS Brand, variety AS MaterialName, specification AS Specifications, gross_weight AS GrossWeight, tare_weight AS Tare, net_weight AS NetWeight, unit1 AS Unit, gross_weight_time AS GrossWeightTime, tare_weight_time AS TareTime, remarks AS Remarks FROM weight_information");
-                }
-                if (!db.ExistView("v_UpLoadRalvolinData_JY") && !db.ExistTable("v_UpLoadRalvolinData_JY") && db.ExistTable("weight_information"))
-                {
-                    db.Execute("CREATE VIEW v_UpLoadRalvolinData_JY AS SELECT serial_number, 0 AS ID, serial_number AS WeighID, weighing_time AS WeightUpDateTime, car_number AS Plate, NULL AS NumberOut, NULL AS NumberNoOut, tare_weight AS AccountNo, net_weight AS WeightJZ, gross_weight AS WeightIn, gross_weight AS WeightOut, NULL AS WeightTotal, NULL AS Remard2, NULL AS OrderNo, 0 AS ShareNo FROM weight_information");
-                }
-                if (!db.ExistView("v_UpLoadFszcData") && !db.ExistTable("v_UpLoadFszcData") && db.ExistTable("weight_information"))
-                {
-                    db.Execute("CREATE VIEW v_UpLoadFszcData AS SELECT serial_number, serial_number AS neworderno, serial_number AS attachprocessid, weighing_time AS tare_time, first_weighing_time AS first_join_time, second_weighing_time AS second_join_time, NULL AS vehicletype, car_number AS vehicle_number2, NULL AS color, NULL AS planzhs, gross_weight AS tare, NULL AS approvedload, NULL AS overload, NULL AS overrun, NULL AS overrunlimit, NULL AS LengthLimits, NULL AS WidthLimits, NULL AS HeightLimits, NULL AS planhbys, variety AS cargotypenamm, variety AS goodstype, NULL AS planlts, NULL AS beiyong1, NULL AS roadname FROM weight_information");
-                }
-                if (!db.ExistView("v_UpLoadHDWzcData") && !db.ExistTable("v_UpLoadHDWzcData") && db.ExistTable("weight_information"))
-                {
-                    db.Execute("CREATE VIEW v_UpLoadHDWzcData AS SELECT serial_number, serial_number AS wNumber, weighing_time AS sMeaDate, car_number AS LicenseNo, NULL AS PlateTypeText, NULL AS Axis, gross_weight AS Weight, NULL AS maxWeight, NULL AS Width, NULL AS Heigth, NULL AS Length, NULL AS UnitFlag FROM weight_information");
-                }
+                CreateView("v_UpLoadRalvolinData", "serial_number, weighing_time AS checkTime, variety AS Loads, car_number AS CarNum, NULL AS CarNum_Color, NULL AS AxleType, NULL AS LimitWeight, gross_weight AS Weigh, NULL AS OverWeight, NULL AS TyreNum, NULL AS XDW, serial_number AS sh, first_weighing_time AS checkDataTime, second_weighing_time AS CarInTime");
+                CreateView("v_UpLoadRalvolinData_SZ", "serial_number, serial_number AS CheckDataID, weighing_time AS WeighingDate, variety AS vehicle_class, car_number AS WeighingCode, NULL AS vehicle_plate_color, NULL AS vehicle_common, NULL AS vehicle_limit, gross_weight AS vehicle_TotalkQuality, NULL AS vehicle_over_limit, NULL AS maxWeight, NULL AS overWeight, NULL AS WheelsNumber, NULL AS isSync, serial_number AS OutCheckDataID, second_weighing_time AS OutWeightDate, car_number AS OutWeighingCode, first_weighing_time AS InWeightDate");
+                CreateView("v_UpLoadGdData_YaZhuYun", "serial_number, serial_number AS SerialNumber, stationid AS ProjectCode, stationname AS ProjectName, car_number AS CarNumber, consigner AS SupplierName, NULL AS Brand, variety AS MaterialName, specification AS Specifications, gross_weight AS GrossWeight, tare_weight AS Tare, net_weight AS NetWeight, unit1 AS Unit, gross_weight_time AS GrossWeightTime, tare_weight_time AS TareTime, remarks AS Remarks");
+                CreateView("v_UpLoadRalvolinData_JY", "serial_number, 0 AS ID, serial_number AS WeighID, weighing_time AS WeightUpDateTime, car_number AS Plate, NULL AS NumberOut, NULL AS NumberNoOut, tare_weight AS AccountNo, net_weight AS WeightJZ, gross_weight AS WeightIn, gross_weight AS WeightOut, NULL AS WeightTotal, NULL AS Remard2, NULL AS OrderNo, 0 AS ShareNo");
+                CreateView("v_UpLoadFszcData", "serial_number, serial_number AS neworderno, serial_number AS attachprocessid, weighing_time AS tare_time, first_weighing_time AS first_join_time, second_weighing_time AS second_join_time, NULL AS vehicletype, car_number AS vehicle_number2, NULL AS color, NULL AS planzhs, gross_weight AS tare, NULL AS approvedload, NULL AS overload, NULL AS overrun, NULL AS overrunlimit, NULL AS LengthLimits, NULL AS WidthLimits, NULL AS HeightLimits, NULL AS planhbys, variety AS cargotypenamm, variety AS goodstype, NULL AS planlts, NULL AS beiyong1, NULL AS roadname");
+                CreateView("v_UpLoadHDWzcData", "serial_number, serial_number AS wNumber, weighing_time AS sMeaDate, car_number AS LicenseNo, NULL AS PlateTypeText, NULL AS Axis, gross_weight AS Weight, NULL AS maxWeight, NULL AS Width, NULL AS Heigth, NULL AS Length, NULL AS UnitFlag");
                 // 超限卡控过车记录视图（TalvoLixUploadByCenterWeight 读 v_weight_info，标记写 T_WeightInfo；T_WeightInfo 由其实体建）：
                 // T_WeightInfo 补上上传读的过车记录字段（文本），视图即该表
-                if (!db.ExistView("v_weight_info") && !db.ExistTable("v_weight_info") && db.ExistTable("T_WeightInfo"))
+                if (IsNewView("v_weight_info", "T_WeightInfo"))
                 {
                     foreach (var name in OverloadRecordColumns) db.AddColumn("T_WeightInfo", new ColumnInfo { ColumnName = name, ColumnType = ColumnType.StringNText });
                     db.Execute("CREATE VIEW v_weight_info AS SELECT * FROM T_WeightInfo");
