@@ -262,7 +262,7 @@ namespace Weighing
             }
             // 命名参数配简单值（如 "… updatedate=@updatedate WHERE serial_number = @serial_number", now, sn）：
             // 按名称在 SQL 中首次出现的顺序依次取值
-            var names = positional ? null : rxNamedAt.Matches(sql).Cast<Match>().Select(m => m.Groups[1].Value).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+            List<string> names = null;
             int next = 0;
             for (int i = 0; i < args.Length; i++)
             {
@@ -275,7 +275,7 @@ namespace Weighing
                 {
                     dp.Add("p" + i, MapValue(a));
                 }
-                else if (next < names.Count)
+                else if (next < (names ??= rxNamedAt.Matches(sql).Cast<Match>().Select(m => m.Groups[1].Value).Distinct(StringComparer.OrdinalIgnoreCase).ToList()).Count)
                 {
                     dp.Add(names[next++], MapValue(a));
                 }
