@@ -73,9 +73,7 @@ namespace Weighing.BLL
             var model = GetTare(carNumber) ?? new TareFileEntity { CarNumber = carNumber, vehicleid = "-1" };
             model.Tare = tare;
             model.UpdateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            return model.ID > 0
-                ? db.Execute($"update {TableOrView} set Tare=@0, UpdateTime=@1 where ID=@2", model.Tare, model.UpdateTime, model.ID) > 0
-                : db.Insert(model) > 0;
+            return Save(model, model.ID > 0 ? (object)model.ID : null) > 0;
         }
 
         /// <summary>
@@ -83,7 +81,7 @@ namespace Weighing.BLL
         /// </summary>
         public int UpdateVehicleId(string carNumber, string vehicleId)
         {
-            return db.Execute($"update {TableOrView} set vehicleid=@0 where CarNumber=@1", vehicleId, carNumber);
+            return Update(new Dictionary<string, object> { { "vehicleid", vehicleId } }, x => x.CarNumber == carNumber);
         }
     }
 }
