@@ -69,6 +69,15 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// A request ("path body") went to the path and carries each of the fields.
+        /// </summary>
+        internal static void Sent(string request, string path, params string[] fields)
+        {
+            Assert.StartsWith(path + " ", request ?? string.Empty);
+            Assert.All(fields, f => Assert.Contains(f, request));
+        }
+
+        /// <summary>
         /// Writes settings before a customizer's singleton reads them in its constructor (Load adds the rows,
         /// Save updates them).
         /// </summary>

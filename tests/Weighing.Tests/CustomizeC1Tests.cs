@@ -33,15 +33,6 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// A request went to the path and carries each of the fields.
-        /// </summary>
-        static void Sent(string request, string path, params string[] fields)
-        {
-            Assert.StartsWith(path + " ", request);
-            foreach (var field in fields) Assert.Contains(field, request);
-        }
-
-        /// <summary>
         /// Lets the customizer's own timer run its pass (as the program does, every TimerInterval seconds), then
         /// slows it again so it does not touch other tests' records.
         /// </summary>

@@ -55,13 +55,6 @@ namespace Weighing.Tests
             closer.Stop();
         }
 
-        /// <summary>The stand-in got a request on this path whose body holds every one of the fields.</summary>
-        static void Posted(string request, string path, params string[] fields)
-        {
-            Assert.StartsWith(path + " ", request ?? string.Empty);
-            Assert.All(fields, f => Assert.Contains(f, request));
-        }
-
         class PortSettings : IOptions
         {
             [Option("GARDAVIOApiDomain")] public string ApiDomain { get; set; }
@@ -84,7 +77,7 @@ namespace Weighing.Tests
                     scale.ApiDomain = platform.Root;
                     scale.ApiWeighbridgeNumber = "DB1";
                     var response = scale.BeforeTheProcess(new PlateInfo { Plate = "浙A90001" });
-                    Posted(platform.Next(), "/scanCardNo", "\"plateNumber\":\"浙A90001\"", "\"weighbridgeNumber\":\"DB1\"");
+                    Customize2Tests.Sent(platform.Next(), "/scanCardNo", "\"plateNumber\":\"浙A90001\"", "\"weighbridgeNumber\":\"DB1\"");
                     Assert.False(response.Cancel);
                     Assert.Equal("R-9", main.GetFieldText("预约单号"));
                 }
@@ -143,7 +136,7 @@ namespace Weighing.Tests
                 Assert.Equal(platform.Root, saved.ApiDomain);
                 Assert.Equal(0, port.GetDataUpload(weight_informationBLL.Instance.GetModelByNo(sn)).code);
                 Assert.Equal("/login {\"userName\":\"u1\",\"passWord\":\"p1\"}", platform.Next());
-                Posted(platform.Next(), "/weight", "\"carNum\":\"粤S10001\"", "\"carWeight\":42000", "\"axle\":6", "\"code\":\"CC1\"");
+                Customize2Tests.Sent(platform.Next(), "/weight", "\"carNum\":\"粤S10001\"", "\"carWeight\":42000", "\"axle\":6", "\"code\":\"CC1\"");
             }
         }
 
@@ -170,8 +163,8 @@ namespace Weighing.Tests
                 {
                     upload.LZZCUploadEnable = false;
                 }
-                Posted(platform.Next(), "/api/upload", sn + "_1.mp4");
-                Posted(platform.Next(), "/api/zcdb", "\"checkId\":\"" + sn + "\"", "\"axleSum\":6", "\"carimage\":\"http://p/1.jpg\"", "\"vehiclevidio\":\"http://p/v.mp4\"");
+                Customize2Tests.Sent(platform.Next(), "/api/upload", sn + "_1.mp4");
+                Customize2Tests.Sent(platform.Next(), "/api/zcdb", "\"checkId\":\"" + sn + "\"", "\"axleSum\":6", "\"carimage\":\"http://p/1.jpg\"", "\"vehiclevidio\":\"http://p/v.mp4\"");
                 var saved = weight_informationBLL.Instance.GetModelByNo(sn);
                 Assert.Equal(1, saved.uploadZcState);
                 Assert.Equal("http://p/v.mp4", saved.memo40);
@@ -225,8 +218,8 @@ namespace Weighing.Tests
                 }
                 wms.Token = null;
                 wms.ReUpload();
-                Posted(platform.Next(), "/wms-yeah-web/third-party/getToken");
-                Posted(platform.Next(), "/wms-yeah-web/third-party/backUploadTicketDetail", "\"serialNumber\":\"S1" + sn + "\"", "\"orderNumber\":\"" + order + "\"");
+                Customize2Tests.Sent(platform.Next(), "/wms-yeah-web/third-party/getToken");
+                Customize2Tests.Sent(platform.Next(), "/wms-yeah-web/third-party/backUploadTicketDetail", "\"serialNumber\":\"S1" + sn + "\"", "\"orderNumber\":\"" + order + "\"");
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
             }
         }
