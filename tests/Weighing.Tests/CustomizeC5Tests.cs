@@ -178,6 +178,18 @@ namespace Weighing.Tests
             }
         }
 
+        /// <summary>
+        /// The view's singleton takes its connection when it is made; kept out of the test method so that Mono does
+        /// not make it (with the settings of the moment) when it compiles the test method.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static void AddOrderToThirdPartyView()
+        {
+            var view = global::Customize.veldaria.OrderInfoViewBLL.Instance;
+            view.Execute("CREATE TABLE IF NOT EXISTS view_order_info (order_id TEXT, order_oid TEXT, plan_number TEXT, variety TEXT, variety_oid TEXT, consignee TEXT, consigner TEXT)");
+            view.Execute("INSERT INTO view_order_info (order_id, order_oid, plan_number, variety_oid) VALUES (@0, @1, @2, @3)", "O-1", "OID-1", "PLAN-1", "VOID-1");
+        }
+
         [Fact]
         public void ErpUploadSendsAnSgRecordWithItsOrderFromTheThirdPartyView()
         {
@@ -187,9 +199,7 @@ namespace Weighing.Tests
             SysOptions.Instance.OverloadLimitDbType = "SQLite";
             SysOptions.Instance.OverloadLimitDbName = System.IO.Path.Combine(TestDatabases.Folder, "erp");
             var upload = (global::Customize.veldaria.GalroLor)Load("0C741A99-17D6-4F39-9529-F30A3D7DBDD5");
-            var view = global::Customize.veldaria.OrderInfoViewBLL.Instance;
-            view.Execute("CREATE TABLE IF NOT EXISTS view_order_info (order_id TEXT, order_oid TEXT, plan_number TEXT, variety TEXT, variety_oid TEXT, consignee TEXT, consigner TEXT)");
-            view.Execute("INSERT INTO view_order_info (order_id, order_oid, plan_number, variety_oid) VALUES (@0, @1, @2, @3)", "O-1", "OID-1", "PLAN-1", "VOID-1");
+            AddOrderToThirdPartyView();
             var sn = SaveRecord(r => { r.car_number = "晋A70001"; r.data_status = "SG"; r.order_serial = "O-1"; r.gross_weight = 30000; r.tare_weight = 11000; r.net_weight = 19000; });
             using (var platform = new Platform("{\"code\":1,\"data\":\"tk\"}"))
             {
