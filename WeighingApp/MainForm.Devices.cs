@@ -155,6 +155,21 @@ namespace Weighing
             hostDevices.ShowLed(lines, color, ledShowColorType);
         }
 
+        /// <summary>
+        /// The LED screens' text of a weighing step (1 first weigh, 2 second weigh, 3 leaving) filled with the record's
+        /// values; with SpeakEnble the step's SpeakStr1..3 is spoken, filled the same way.
+        /// </summary>
+        void ShowStep(int step, IDictionary<string, object> record)
+        {
+            var values = hostDevices.ShowStep(step, record);
+            var opt = SysOptions.Instance;
+            var voice = step == 1 ? opt.SpeakStr1 : step == 2 ? opt.SpeakStr2 : opt.SpeakStr3;
+            if (opt.SpeakEnable && !string.IsNullOrWhiteSpace(voice))
+            {
+                Speak(Weighing.Devices.LedScreen.Fill(voice, values));
+            }
+        }
+
         public void LedSpeak(string msg)
         {
             LedDisplay(msg);
@@ -192,6 +207,16 @@ namespace Weighing
             hostDevices.OpenGate(openGate1, openGate2);
         }
 
+        /// <summary>A plate received opens gate 1 (RecognitionPlateOpenGate), or both gates without weighing (OpenGateWithNoWeighing).</summary>
+        void OpenGateOnPlate(string plate)
+        {
+            var opt = SysOptions.Instance;
+            if (!string.IsNullOrWhiteSpace(plate) && (opt.RecognitionPlateOpenGate || opt.OpenGateWithNoWeighing))
+            {
+                OpenGate(true, opt.OpenGateWithNoWeighing);
+            }
+        }
+
         public void ControlProcessGate(int step, int dir)
         {
             LogHelper.Trace($"流程道闸 步骤:{step} 方向:{dir}");
@@ -219,7 +244,7 @@ namespace Weighing
         public void GetPicture(string carNumber, string sn, bool isGross, bool first, string tempTicks)
         {
             LogHelper.Trace($"抓拍 {carNumber} {sn} 毛重:{isGross} 首次:{first}");
-            hostDevices.Snap(0, sn + "_" + (isGross ? "gross" : "tare") + (string.IsNullOrEmpty(tempTicks) ? string.Empty : "_" + tempTicks));
+            hostDevices.Snap(1, sn + "_" + (isGross ? "gross" : "tare") + (string.IsNullOrEmpty(tempTicks) ? string.Empty : "_" + tempTicks));
         }
 
         public byte[] CaptureByWeighbridge(int weighbridgeNum, string serialNumber, string carNumber)

@@ -30,6 +30,7 @@ namespace Weighing
         {
             if (string.IsNullOrWhiteSpace(plate) || customizer == null)
             {
+                OpenGateOnPlate(plate);
                 return;
             }
             var pi = new PlateInfo { Plate = plate.Trim() };
@@ -43,6 +44,7 @@ namespace Weighing
             r = customizer.AfterNewPlate(pi);
             Tell(r);
             ApplyPlate(r);
+            OpenGateOnPlate(plate);
         }
 
         /// <summary>A card read: AfterCardReceived may give the plate; else the unfinished record of the card does.</summary>
@@ -97,6 +99,7 @@ namespace Weighing
         {
             Ui(() =>
             {
+                hostDevices.SetMeterWeight(weight.ToString());
                 if (weight < bridges[index].GoUpWeight)
                 {
                     return;
@@ -115,6 +118,10 @@ namespace Weighing
             {
                 if (Step > 0)
                 {
+                    if (Step == 2)
+                    {
+                        ShowStep(3, null);
+                    }
                     if (!string.IsNullOrEmpty(LastSerialNumber))
                     {
                         Tell(customizer?.BeforeLeaving(LastSerialNumber));
@@ -276,6 +283,10 @@ namespace Weighing
             dic["weighing_time"] = now;
             dic["update_time"] = now;
             dic["update_user"] = UserLoginManager.UserName;
+            if (hostDevices.LastAxleNum is int axles)
+            {
+                dic["VehicleAxle"] = axles.ToString();
+            }
 
             if (customizer != null)
             {
@@ -290,6 +301,7 @@ namespace Weighing
             Save(dic, sn, isFirst);
             LastSerialNumber = sn;
             Step = isFirst ? 1 : 2;
+            ShowStep(Step, dic);
             if (!isFirst && payment != null && Dec(dic, "money") > 0)
             {
                 payment.BeginPayment(new WeightPaymentModel { serial_number = sn, price = Dec(dic, "price"), weight = Dec(dic, "net_weight"), amount = Dec(dic, "money") });
@@ -375,6 +387,7 @@ namespace Weighing
             {
                 Step = 0;
                 LastSerialNumber = null;
+                hostDevices.ResetAxles();
                 SaveClickCounter = 0;
                 if (!SysOptions.Instance.KeepFieldTextAfterSaved)
                 {

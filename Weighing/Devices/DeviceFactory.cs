@@ -40,6 +40,12 @@ namespace Weighing.Devices
             return ok;
         }
 
+        /// <summary>交通灯方式的屏在“重量”区域显示重量。</summary>
+        public void SetMeterWeight(string weight)
+        {
+            foreach (var led in Leds) led.SetMeterWeight(weight);
+        }
+
         /// <summary>所有交通灯方式的屏同时红或绿。</summary>
         public void SetTrafficLight(bool isRed)
         {

@@ -94,16 +94,23 @@ namespace Weighing.Devices
         public IList<string> StepLines(int step, IDictionary<string, string> values)
         {
             var text = step == 1 ? Row.F_Step1Text : step == 2 ? Row.F_Step2Text : step == 3 ? Row.F_Step3Text : null;
-            var lines = (text ?? string.Empty).Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
+            var lines = Fill(text ?? string.Empty, values).Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
             // AppendLine 写入的文本以换行结束，末尾多出一个空行
             while (lines.Count > 0 && lines[lines.Count - 1].Length == 0) lines.RemoveAt(lines.Count - 1);
+            return lines;
+        }
+
+        /// <summary>
+        /// 模板文本中的 {字段} 换成 values 中的值，{time} 默认为当前时间（步骤文本和步骤语音共用）。
+        /// </summary>
+        public static string Fill(string text, IDictionary<string, string> values)
+        {
             var dict = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) { { "time", DateTime.Now.ToString("yyyy-MM-dd HH:mm") } };
             if (values != null)
                 foreach (var kv in values) dict[kv.Key] = kv.Value;
-            for (int i = 0; i < lines.Count; i++)
-                foreach (var kv in dict)
-                    lines[i] = lines[i].Replace("{" + kv.Key + "}", kv.Value ?? string.Empty);
-            return lines;
+            foreach (var kv in dict)
+                text = text.Replace("{" + kv.Key + "}", kv.Value ?? string.Empty);
+            return text;
         }
 
         public bool DisplayStep(int step, IDictionary<string, string> values)

@@ -18,7 +18,7 @@ namespace Weighing.Tests
             return Encoding.ASCII.GetBytes("\u0002" + body + hex(x >> 4) + hex(x & 15) + "\u0003");
         }
 
-        static void Send(MeterReader meter, int weight, int times)
+        internal static void Send(MeterReader meter, int weight, int times)
         {
             for (int i = 0; i < times; i++)
             {
@@ -27,8 +27,8 @@ namespace Weighing.Tests
             }
         }
 
-        [Fact]
-        public void TruckWeighedTwiceIsSavedWithItsNetWeight()
+        /// <summary>Logs the operator in; a stable weight is taken at once and no car plan is needed.</summary>
+        internal static void LogIn()
         {
             TestDatabases.Use();
             UsersBLL.Instance.Save(new UsersEntity { UserID = Guid.NewGuid().ToString(), UserName = "op", Password = LicenseManage.Encode("1") }, null);
@@ -36,6 +36,12 @@ namespace Weighing.Tests
             SysOptions.Instance.StableTime = 0;
             SysOptions.Instance.DownloadCarPlan = false;
             SysOptions.Instance.CarPlanWeighOnly = false;
+        }
+
+        [Fact]
+        public void TruckWeighedTwiceIsSavedWithItsNetWeight()
+        {
+            LogIn();
             var meter = new MeterReader("12", "02", "03", "0", "A", "0", "7", true);
             using (var main = new MainForm(null))
             {
@@ -70,15 +76,10 @@ namespace Weighing.Tests
         [Fact]
         public void SecondWeighWithAnAmountWaitsForTheScannedCodeAndStaysUnpaid()
         {
-            TestDatabases.Use();
-            UsersBLL.Instance.Save(new UsersEntity { UserID = Guid.NewGuid().ToString(), UserName = "op", Password = LicenseManage.Encode("1") }, null);
-            Assert.NotNull(LoginForm.Login("op", "1"));
+            LogIn();
             using (var gateway = new Stubs.Payment.PayGatewayStandIn())
             {
                 var opt = SysOptions.Instance;
-                opt.StableTime = 0;
-                opt.DownloadCarPlan = false;
-                opt.CarPlanWeighOnly = false;
                 opt.PaymentEnabled = true;
                 var lane = opt.LaneNum;
                 opt.LaneNum = "9";            // serials of its own lane: the other tests' serials do not count
