@@ -12,8 +12,23 @@ using Xunit;
 namespace Weighing.Tests
 {
     /// <summary>The devices of the settings rows at the main window's weighing steps.</summary>
-    public class DeviceJobsTests
+    public class DeviceJobsTests : IDisposable
     {
+        readonly string lane;
+
+        /// <summary>
+        /// Serials of its own lane: GenSerialNumber counts on from the highest serial that contains the day and lane,
+        /// another lane's too, so more records of the default lane can make another test's weighing draw a serial they hold.
+        /// </summary>
+        public DeviceJobsTests()
+        {
+            TestDatabases.Use();
+            lane = SysOptions.Instance.LaneNum;
+            SysOptions.Instance.LaneNum = "7";
+        }
+
+        public void Dispose() => SysOptions.Instance.LaneNum = lane;
+
         static MainForm Start(out MeterReader meter)
         {
             MainWindowTests.LogIn();
