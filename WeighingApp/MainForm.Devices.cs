@@ -207,7 +207,7 @@ namespace Weighing
             hostDevices.OpenGate(openGate1, openGate2);
         }
 
-        /// <summary>A plate received opens gate 1 (RecognitionPlateOpenGate), or both gates without weighing (OpenGateWithNoWeighing).</summary>
+        /// <summary>A plate received opens gate 1 (RecognitionPlateOpenGate), or both gates (OpenGateWithNoWeighing, the mode without a weighbridge house).</summary>
         void OpenGateOnPlate(string plate)
         {
             var opt = SysOptions.Instance;
