@@ -53,8 +53,14 @@ namespace Weighing
                     }
                 }
 
-                // 6./7. The main window starts the services and loads the plug-in.
-                Application.Run(new MainForm(null));
+                // 6./7. The main window starts the services and loads the plug-in. Mono hands a Windows Forms
+                // timer's exception to no ThreadException: it leaves Application.Run, so it is logged and the window runs on.
+                var main = new MainForm(null);
+                while (!main.IsDisposed)
+                {
+                    try { Application.Run(main); }
+                    catch (Exception ex) { LogHelper.Error(ex); }
+                }
             }
             catch (Exception ex)
             {

@@ -221,10 +221,11 @@ namespace Weighing
         private void dfy() => dgz();
         private void dgw() => DownloadCarNumber();
         private void dhp() => UpdateServerCheckStatus();
-        /// <summary>发货方价格下载线程</summary>
-        private void dfh() => dgy();
+        /// <summary>发货方价格下载线程（两个下载线程的 catch 查隐藏字符串表，查不到时抛出：在此记下，不让后台线程结束程序）</summary>
+        private void dfh() => Logged(dgy);
         /// <summary>收货方价格下载线程</summary>
-        private void dfg() => dha();
+        private void dfg() => Logged(dha);
+        private static void Logged(Action pass) { try { pass(); } catch (Exception e) { LogHelper.Error(e); } }
         private void ddw(DownSignList signList) => SetPresetInfoUpdate(signList);
         private void ddw(OrderSummaryDto dto) => up_order_summary(dto);
         private bool ddv(AlarmTypeEnum type, string wiNo, List<AlarmFileModel> files) => UploadAlarmData(type, wiNo, files);

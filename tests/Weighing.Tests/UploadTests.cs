@@ -19,7 +19,8 @@ namespace Weighing.Tests
         /// <summary>
         /// Cloud download (DownloadData started by UploadServices): the scheduler logs in, asks for
         /// the consignees changed since the last download, stores the one the platform sends into
-        /// the consignee table and acknowledges it.
+        /// the consignee table and acknowledges it. The price download beside it stops at its
+        /// hidden strings on its thread; that must not end the program.
         /// </summary>
         [Fact]
         public void DownloadDataStoresAndAcknowledgesConsignees()
@@ -39,7 +40,7 @@ namespace Weighing.Tests
                 opt.DordadorURL = server.BaseUrl;
                 opt.DordadorStationId = "ST01";
                 opt.ConsignerDownlaodStartTime = "2026-01-01 00:00:00";
-                opt.DownloadConsignee = true;
+                opt.DownloadConsignee = opt.DownloadCustomerGoodsPrice = true;
                 opt.DordadorEnable = true;
                 try
                 {
@@ -61,7 +62,7 @@ namespace Weighing.Tests
                 finally
                 {
                     UploadServices.Stop();
-                    opt.DownloadConsignee = false;
+                    opt.DownloadConsignee = opt.DownloadCustomerGoodsPrice = false;
                     opt.DordadorURL = string.Empty;
                 }
             }
