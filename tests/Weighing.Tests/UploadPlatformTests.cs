@@ -174,7 +174,7 @@ namespace Weighing.Tests
         }
 
         /// <summary>Lets the Windows Forms timers of the uploaders tick (as the main window's message loop does) until the request comes.</summary>
-        private static PlatformServer.Request PumpUntil(PlatformServer server, string path, int timeoutMs = 10000)
+        internal static PlatformServer.Request PumpUntil(PlatformServer server, string path, int timeoutMs = 10000)
         {
             var end = DateTime.Now.AddMilliseconds(timeoutMs);
             PlatformServer.Request request;
@@ -263,8 +263,8 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Fuzhou overload uploader (UpLoadFgzcData, chosen by CzUploadPlatform): its first scan at
-        /// start picks the station's waiting ticket of today, uploads its picture, then the vehicle
+        /// Fuzhou overload uploader (UpLoadFgzcData, chosen by CzUploadPlatform): its timer's scan
+        /// picks the station's waiting ticket of today, uploads its picture, then the vehicle
         /// record built from the ticket (plate, weight, axles, lane, picture address); the
         /// platform's "000000" marks it uploaded (UploadState 1).
         /// </summary>
@@ -280,24 +280,26 @@ namespace Weighing.Tests
                 var opt = SysOptions.Instance;
                 opt.CzUploadUrl = server.BaseUrl + "fgzc/data";
                 opt.CzUploadUrlFile = server.BaseUrl + "fgzc/picture";
-                opt.stationid = "7";
+                opt.stationid = "ST07";
                 opt.LaneNum = "2";
                 opt.IsUpLoadData = true;
                 opt.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "fgzc") + "/";
                 opt.CzUploadPlatform = "UpLoadFgzcData";
-                var ticket = SaveTicket("闽A50005", r =>
-                {
-                    r.WEIGHINFO = r.serial_number; r.CarName = r.car_number; r.Weight = 46000m; r.cl = "3轴";
-                    r.WeightDateTime = r.weighing_time; r.Station = "7"; r.UploadState = 0; r.memo_fgz = "0";
-                });
-                var sn = ticket.serial_number;
-                StoreFile(opt.PicturePath, sn, sn + ".CloseUp.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
                 try
                 {
+                    System.Windows.Forms.Application.DoEvents();
                     UploadServices.Start();
+                    var ticket = SaveTicket("闽A50005", r =>
+                    {
+                        r.WEIGHINFO = r.serial_number; r.CarName = r.car_number; r.Weight = 46000m; r.cl = "3轴";
+                        r.WeightDateTime = r.weighing_time; r.Station = "ST07"; r.UploadState = 0; r.memo_fgz = "0";
+                    });
+                    var sn = ticket.serial_number;
+                    StoreFile(opt.PicturePath, sn, sn + ".CloseUp.jpg", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+                    Weighing.Pribera.PublicUploadDataCommClass.count = 0; // the pass runs once a minute: its turn now
 
+                    var sent = PumpUntil(server, "fgzc/data");
                     Assert.Equal(sn + "_CloseUp.jpg", server.WaitFor("fgzc/picture").Fields["fileName"]);
-                    var sent = server.WaitFor("fgzc/data");
                     Assert.Contains("\"carPlateNum\":\"闽A50005\"", sent.Fields["requestParameter"]);
                     Assert.Contains("\"weight\":46000.0", sent.Fields["requestParameter"]);
                     Assert.Contains("\"axle\":3", sent.Fields["requestParameter"]);

@@ -23,6 +23,7 @@ namespace Weighing.BLL.UpDownLoad
             timer = new System.Windows.Forms.Timer();
             timer.Tick += new EventHandler(Timer_Tick);
             timer.Interval = 1000;
+            timer.Enabled = true;
             this.LoadDate();
         }
 
@@ -64,16 +65,16 @@ namespace Weighing.BLL.UpDownLoad
                     // SQL Server and the default case take the pending records weighed today. The
                     // ODBC cases take every pending record, whatever its time. Newest records go
                     // first.
-                    select = "select * from weight_information where WeightDateTime> '" + DateTime.Now.ToString("yyyy-MM-dd") + "' and UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
+                    select = "select * from weight_information where WeightDateTime> '" + DateTime.Now.ToString("yyyy-MM-dd") + "' and UploadState = 0 and memo_fgz!='1' and Station ='" + PublicUploadDataCommClass.stationId + "' order by WeightDateTime desc";
                     break;
                 case DatabaseType.ODBC_KDW:
-                    select = "select * from weight_information where UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
+                    select = "select * from weight_information where UploadState = 0 and memo_fgz!='1' and Station ='" + PublicUploadDataCommClass.stationId + "' order by WeightDateTime desc";
                     break;
                 case DatabaseType.ODBC_MYSQL:
-                    select = "select * from weight_information where UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
+                    select = "select * from weight_information where UploadState = 0 and memo_fgz!='1' and Station ='" + PublicUploadDataCommClass.stationId + "' order by WeightDateTime desc";
                     break;
                 default:
-                    select = "select * from weight_information where WeightDateTime> '" + DateTime.Now.ToString("yyyy-MM-dd") + "' and UploadState = 0 and memo_fgz!='1' and Station =" + PublicUploadDataCommClass.stationId + " order by WeightDateTime desc";
+                    select = "select * from weight_information where WeightDateTime> '" + DateTime.Now.ToString("yyyy-MM-dd") + "' and UploadState = 0 and memo_fgz!='1' and Station ='" + PublicUploadDataCommClass.stationId + "' order by WeightDateTime desc";
                     break;
             }
             var dt = weight_informationBLL.Instance.GetDataTable(select);
