@@ -3,10 +3,17 @@ namespace Weighing.Pribera
     /// <summary>
     /// The addresses and codes of the Shaanxi (Hikvision) platform that UpLoadHikVisionzcData
     /// reads: the HikVision* options (HikVisionImgUrlPath, HikVisionGetVehiclePicPostDataUrl, ...),
-    /// taken when its single instance is created.
+    /// taken when its single instance is created; and its start: sign-in, then the keep-alive.
     /// </summary>
     public partial class UpLoadHikVisionzcData
     {
+        private System.Threading.Timer aliveTimer;
+
+        /// <summary>Signs in to the platform on a thread, then keeps alive at once and every minute (PostAlive signs in again when refused).</summary>
+        public void Start() => new System.Threading.Thread(() => { PostAuth(); aliveTimer = new System.Threading.Timer(_ => PostAlive(), null, 0, 60 * 1000); }) { IsBackground = true }.Start();
+
+        public void Stop() => aliveTimer?.Dispose();
+
         private static string imgUrlPath => SysOptions.Instance.HikVisionImgUrlPath;
         private static string terminalNo => SysOptions.Instance.HikVisionTerminalNo;
         private static string countryCode => SysOptions.Instance.HikVisionCountryCode;

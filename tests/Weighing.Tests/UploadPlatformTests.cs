@@ -121,9 +121,10 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Shaanxi (Hikvision) uploader: the finished ticket goes out as the multipart vehicle
-        /// record (recognition result built from the ticket, plus its stored pictures); the
-        /// platform's success marks it uploaded (uploadZcState 1).
+        /// Shaanxi (Hikvision) uploader: started, it signs in with the terminal number and keeps
+        /// alive with the cookie the platform hands out; the finished ticket goes out as the
+        /// multipart vehicle record (recognition result built from the ticket, plus its stored
+        /// pictures); the platform's success marks it uploaded (uploadZcState 1).
         /// </summary>
         [Fact]
         public void HikVisionUploaderSendsTicketWithPicturesAndMarksIt()
@@ -133,8 +134,13 @@ namespace Weighing.Tests
             {
                 server.Start();
                 server.Answer("hik/vehiclePic", "{\"success\":\"true\",\"errCode\":\"0\"}");
+                server.Answer("hik/auth", "{\"success\":\"true\",\"pauload\":{\"Cookie\":\"HIK-C1\"}}");
+                server.Answer("hik/alive", "{\"errCode\":\"0\"}");
                 var dir = System.IO.Path.Combine(TestDatabases.Folder, "hikimg") + "/";
                 var opt = SysOptions.Instance;
+                opt.HikVisionImgUrlPath = server.BaseUrl + "hik/auth";
+                opt.HikVisionAliveUrlPath = server.BaseUrl + "hik/alive";
+                opt.HikVisionTerminalNo = "T-61";
                 opt.HikVisionGetVehiclePicPostDataUrl = server.BaseUrl + "hik/vehiclePic";
                 opt.HikVisionImgBaseDir = dir;
                 opt.HikVisionCountryCode = "610100";
@@ -146,6 +152,8 @@ namespace Weighing.Tests
                 try
                 {
                     UploadServices.Start();
+                    Assert.Equal("T-61", server.WaitFor("hik/auth").Fields["terminalNo"]);
+                    Assert.Equal("HIK-C1", server.WaitFor("hik/alive").Headers["Cookie"]);
                     UploadServices.Saved(sn, false);
 
                     var sent = server.WaitFor("hik/vehiclePic");

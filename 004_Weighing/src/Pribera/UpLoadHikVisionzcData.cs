@@ -225,7 +225,7 @@ namespace Weighing.Pribera
                 LogHelper.Pribera("认证token已生成");
                 using (var clientSoket = new HttpClient(new HttpClientHandler { AutomaticDecompression = DecompressionMethods.GZip }))
                 {
-                    clientSoket.DefaultRequestHeaders.Add("Authorization", token);
+                    clientSoket.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", token); // the token has no scheme: Add refuses it
                     StringContent contentSoket = new StringContent(keyJson);
                     contentSoket.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
                     responseAuth = clientSoket.PostAsync(url, contentSoket).Result; //获取返回值
