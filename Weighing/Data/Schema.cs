@@ -286,6 +286,7 @@ namespace Weighing
                 else if (t == typeof(DateTime) || t == typeof(DateTimeOffset)) ci.ColumnType = ColumnType.DateTime;
                 else if (t == typeof(Guid)) ci.ColumnType = ColumnType.Guid;
                 else ci.ColumnType = ColumnType.StringNText;
+                ci.DefaultValue = c.PropertyInfo.GetCustomAttribute<System.ComponentModel.DefaultValueAttribute>(true)?.Value;
                 if (isPk)
                 {
                     ci.IsPk = true;

@@ -6,8 +6,9 @@ namespace Weighing.Entity
     /// when done, the status text and its time), the entry record's serial (sh) and the out
     /// record's serial linked to it (ec_sh); UpLoadRalvolinData_JY stamps ZCUploadTime on the
     /// row of its ticket number (WeighID). UpLoadFszcData finds the record by its order number
-    /// (neworderno) and writes upload_ym_status (1 sent, 3 exit sent, 4 ready/retry, 11/12 no
-    /// picture or video), its message and a miss count. UpLoadHDWzcData finds it by its number
+    /// (neworderno) and writes upload_ym_status (0 new, the column's default: its marks match only
+    /// a value; 1 sent, 3 exit sent, 4 ready/retry, 11/12 no picture or video), its message and a
+    /// miss count. UpLoadHDWzcData finds it by its number
     /// (wNumber) and writes uploadstatus (1 sent, 2 failed or in progress), uploadtime and the
     /// signature timestamp of the accepted upload (uploadcode). UpLoadRalvolinData_SZ finds the
     /// exit record by its id (CheckDataID) and writes OutUploadState (OutUploadState values), the
@@ -37,6 +38,7 @@ namespace Weighing.Entity
 
         public string neworderno { get; set; }
 
+        [System.ComponentModel.DefaultValue(0)]
         public int upload_ym_status { get; set; }
 
         public string upload_ym_msg { get; set; }

@@ -233,7 +233,7 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Chooses the uploader, saves a first-weigh record of 粤A12345 (45000, 钢材) with a picture
+        /// Chooses the uploader, saves a first-weigh record of 粤A12345 (45000, 钢材) as the main window does, with a picture
         /// and a video in the folders the settings name (yyyy/yyyyMM/yyyyMMdd of the serial),
         /// starts the uploads and hands the record on as after the first weigh.
         /// </summary>
@@ -248,10 +248,11 @@ namespace Weighing.Tests
                 Directory.CreateDirectory(dir);
                 File.WriteAllBytes(Path.Combine(dir, sn + (root == opt.PicturePath ? pictureSuffix : videoSuffix)), root == opt.PicturePath ? picture : new byte[] { 1, 2, 3 });
             }
-            weight_informationBLL.Instance.Save(new weight_informationEntity
+            // saved as the main window saves a weighing: only the fields it has
+            weight_informationBLL.Instance.SaveDict(new System.Collections.Generic.Dictionary<string, object>
             {
-                serial_number = sn, car_number = "粤A12345", variety = "钢材", gross_weight = 45000m,
-                weighing_time = "2020-01-01 08:00:00", first_weighing_time = "2020-01-01 08:00:00", data_status = "unfinished"
+                ["serial_number"] = sn, ["car_number"] = "粤A12345", ["variety"] = "钢材", ["gross_weight"] = 45000m,
+                ["weighing_time"] = "2020-01-01 08:00:00", ["first_weighing_time"] = "2020-01-01 08:00:00", ["data_status"] = "unfinished"
             });
             UploadServices.Start();
             UploadServices.Saved(sn, true);
