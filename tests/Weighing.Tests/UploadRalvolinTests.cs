@@ -152,6 +152,7 @@ namespace Weighing.Tests
             Assert.Equal("AUTH-1", request.Headers["X-IMID-Authorize"]);
             var data = Base64Json(request.Fields["inforContent"]);
             Assert.Equal(sn, (string)data["dataId"]);
+            Assert.Equal("P44", (string)data["checkId"]);
             Assert.Equal("粤A12345", (string)data["plateNo"]);
             Assert.Equal(45000d, (double)data["vehicleWeight"]);
             Assert.Equal("PLATE_SMALL", (string)data["imageArray"][0]["imageFeature"]);

@@ -24,7 +24,7 @@ namespace Weighing.Pribera
         private string UpLoadOutVehicleDataUrl;
         private string HeartBeatUrl;
         private string AuthorizeId;
-        private static string checkId { get; } = "YOUR_CHECK_ID";
+        private static string checkId { get; } = SysOptions.Instance.PriberaId;
         private static string indexCode { get; set; } = checkId + "001001";
         private static string dataId { get; set; } = string.Empty;
         private static string priberaImageVideoGetPath = string.Empty;
