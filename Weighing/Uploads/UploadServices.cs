@@ -126,7 +126,8 @@ namespace Weighing
         /// record's number written into that column first. UpLoadHikVisionzcData (its upload
         /// thread, by serial number), UpLoadDgzcData (its upload by serial number, on a thread: its
         /// own scan's query text is missing) and UpLoadDGCTData (the exit record, the ticket's row)
-        /// get the completed ticket after the second weigh.
+        /// get the completed ticket after the second weigh. UpLoadJyptData scans for its station's tickets: the completed ticket
+        /// gets the station id (JyptStationId).
         /// </summary>
         public static void Saved(string sn, bool isFirst)
         {
@@ -144,6 +145,9 @@ namespace Weighing
                     case Weighing.Pribera.UpLoadDGCTData dgct:
                         var ticket = weight_informationBLL.Instance.GetWeightInfo(sn);
                         if (ticket.Rows.Count > 0) dgct.AxlesThread(ticket.Rows[0]);
+                        return;
+                    case Weighing.Pribera.UpLoadJyptData _:
+                        weight_informationBLL.Instance.UpdateField(sn, "stationid", SysOptions.Instance.JyptStationId);
                         return;
                 }
             }

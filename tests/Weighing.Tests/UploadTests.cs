@@ -188,8 +188,8 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Transport-platform uploader (UpLoadJyptData, chosen by CzUploadPlatform): its first scan
-        /// picks the station's saved ticket that is waiting, signs in, checks the waybill of the
+        /// Transport-platform uploader (UpLoadJyptData, chosen by CzUploadPlatform): the completed
+        /// ticket gets the station's id, so the timer's scan picks it as waiting, signs in, checks the waybill of the
         /// truck and sends the ticket built from the record under the token; the record is then
         /// marked uploaded (uploadZcState 1).
         /// </summary>
@@ -248,7 +248,7 @@ namespace Weighing.Tests
             }
         }
 
-        /// <summary>Saves a waiting ticket of station JY01 and starts UpLoadJyptData against the server.</summary>
+        /// <summary>Starts UpLoadJyptData of station JY01 against the server, saves a completed ticket as the main window does and lets the timer scan.</summary>
         private static string StartJyptWithTicket(PlatformServer server, string plate)
         {
             TestDatabases.Use();
@@ -262,13 +262,15 @@ namespace Weighing.Tests
             opt.JyptIsOpenUpLoadData = true;
             opt.CzUploadPlatform = "UpLoadJyptData";
             var sn = "JY-" + Guid.NewGuid().ToString("N").Substring(0, 10); // no date in it: GenSerialNumber continues from any serial containing today's date
-            weight_informationBLL.Instance.Save(new Weighing.Entity.weight_informationEntity
-            {
-                serial_number = sn, car_number = plate, stationid = "JY01", variety = "河砂",
-                gross_weight = 45000m, tare_weight = 15000m, net_weight = 30000m,
-                weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), data_status = "complete"
-            });
+            System.Windows.Forms.Application.DoEvents();
             UploadServices.Start();
+            weight_informationBLL.Instance.SaveDict(new System.Collections.Generic.Dictionary<string, object>
+            {
+                ["serial_number"] = sn, ["car_number"] = plate, ["variety"] = "河砂", ["gross_weight"] = 45000m, ["tare_weight"] = 15000m,
+                ["net_weight"] = 30000m, ["weighing_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["data_status"] = "complete"
+            });
+            UploadServices.Saved(sn, false);
+            UploadPlatformTests.PumpUntil(server, "checkWayBill");
             return sn;
         }
 
