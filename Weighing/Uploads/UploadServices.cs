@@ -126,7 +126,9 @@ namespace Weighing
         /// record's number written into that column first. UpLoadHikVisionzcData (its upload
         /// thread, by serial number), UpLoadDgzcData (its upload by serial number, on a thread: its
         /// own scan's query text is missing) and UpLoadDGCTData (the exit record, the ticket's row)
-        /// get the completed ticket after the second weigh. UpLoadJyptData scans for its station's tickets: the completed ticket
+        /// get the completed ticket after the second weigh. UpLoadZZData (its exit upload does
+        /// nothing) gets the completed ticket, queued in its status table UploadState, whose row
+        /// its marks write. UpLoadJyptData scans for its station's tickets: the completed ticket
         /// gets the station id (JyptStationId).
         /// </summary>
         public static void Saved(string sn, bool isFirst)
@@ -152,11 +154,12 @@ namespace Weighing
                 }
             }
             var entry = uploader?.GetType().GetMethod("UpLoadDataThread", new[] { typeof(DataRow) });
-            var exit = uploader?.GetType().GetMethod("UpLoadOutVehicleDataThread", new[] { typeof(DataRow) });
+            var exit = uploader is Weighing.Pribera.UpLoadZZData ? null : uploader?.GetType().GetMethod("UpLoadOutVehicleDataThread", new[] { typeof(DataRow) });
             var method = isFirst ? (exit == null ? null : entry) : exit ?? entry;
             string view = "v_" + uploader?.GetType().Name;
             if (method == null || !weight_informationBLL.Instance.ExistView(view)) return;
             if (RecordNumberColumns.TryGetValue(uploader.GetType().Name, out var column)) weight_informationBLL.Instance.UpdateField(sn, column, sn);
+            if (uploader is Weighing.Pribera.UpLoadZZData) weight_informationBLL.Instance.Execute("insert into UploadState (serialNumber, uploadState) values (@0, 0)", sn);
             var table = weight_informationBLL.Instance.GetDataTable("select * from " + view + " where serial_number=@0", sn);
             if (table.Rows.Count > 0) method.Invoke(uploader, new object[] { table.Rows[0] });
         }

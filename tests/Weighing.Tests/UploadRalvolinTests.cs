@@ -168,6 +168,8 @@ namespace Weighing.Tests
         /// UpLoadRalvolinData_JY: the entry data built from the record goes out under the cx-auth
         /// key and signature (MD5 of the secret and the timestamp); the ticket is marked uploaded
         /// (uploadZcState 1) and, having no net weight yet, stamped for collection (ZCUploadTime).
+        /// After the second weigh the exit data of the ticket's gate order (order_number) goes out
+        /// with the order's exit picture, and the order's upload state is written with that request.
         /// </summary>
         [Fact]
         public void JySendsSignedEntryDataAndMarksIt()
@@ -188,6 +190,18 @@ namespace Weighing.Tests
             Assert.Equal("FRONT_IMAGE", (string)JObject.Parse(request.Body)["IMAGE_ARRAY"][0]["imgFeature"]);
             Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 5000));
             Assert.NotNull(weight_informationBLL.Instance.GetModelByNo(sn).ZCUploadTime);
+
+            var order = "2020010109" + sn.Substring(8);
+            weight_informationBLL.Instance.UpdateField(sn, "order_number", order);
+            EntranceGuardInfoBLL.Instance.Save(new EntranceGuardInfoEntity { ID = new Random().Next(100000, int.MaxValue), serial_number = order, in_carnumber = "粤A12345", upload_status = 0 }, null);
+            var exitPictures = Path.Combine(opt.EFPicturePath, "2020", "202001", "20200101");
+            Directory.CreateDirectory(exitPictures);
+            File.WriteAllBytes(Path.Combine(exitPictures, order + "_front.jpg"), PackedPicture());
+            UploadServices.Saved(sn, false);
+            var exit = server.WaitFor("outVehicle");
+            Assert.Equal("SYSSITE" + sn, exit.Fields["EXIT_ID"]);
+            Assert.Equal("粤A12345", exit.Fields["PLATE"]);
+            Assert.True(SpinWait.SpinUntil(() => EntranceGuardInfoBLL.Instance.Get(e => e.serial_number == order).upload_time == exit.Headers["cx-auth-timestamp"], 5000));
         }
 
         /// <summary>
