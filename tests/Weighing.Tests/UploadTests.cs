@@ -286,7 +286,8 @@ namespace Weighing.Tests
         /// Video evidence (GDZCVideoService), started by the program's start with GDZCVideoEnabled: it logs in to the
         /// recorder and to the video platform over TCP with the point, card and auth id in a CRC16 frame, takes the token
         /// from the platform's framed reply, lists the recorder's files of the asked time span, and for a file request
-        /// downloads the recording, uploads it with its MD5 and answers with that MD5.
+        /// downloads the recording, uploads it with its MD5 and answers with that MD5. When the platform closes the link,
+        /// the service stops reading it and its timer logs in again on a new link.
         /// </summary>
         [Fact]
         public void VideoServiceUploadsTheRecordingThePlatformAsksFor()
@@ -333,6 +334,13 @@ namespace Weighing.Tests
                         Assert.Contains("recorded frames", upload.Body);
                         Assert.Equal("TK01", upload.Fields["taskID"]);
                         Assert.Equal("ABF30000" + entry + upload.Fields["fileMD5"] + "TK01", answer);
+                    }
+                    var again = peer.AcceptTcpClientAsync();
+                    Assert.True(again.Wait(15000));
+                    using (var client = again.Result)
+                    {
+                        client.GetStream().ReadTimeout = 5000;
+                        Assert.Equal("ABFDP01C02A03", ReadVideoFrame(client.GetStream()));
                     }
                 }
                 finally

@@ -473,8 +473,8 @@ namespace Weighing.BLL
         /// </summary>
         private void ReceiveRun()
         {
-            // The loop ends only after isConnected is cleared. A Receive error is logged to the
-            // console and retried after 1 s.
+            // The loop ends when isConnected is cleared or the platform closes the link. A Receive
+            // error is logged to the console and retried after 1 s.
             while (isConnected)
             {
                 try
@@ -482,6 +482,7 @@ namespace Weighing.BLL
                     platformInfo.Trace("Thread Receiving ...");
                     byte[] recBuff = new byte[2048];
                     int size = mSocket.Receive(recBuff);
+                    if (size == 0) { CloseSmcService(); isConnected = false; break; } // the platform closed the link: the timer connects again
                     // Each chunk is handed to the pool as-is, so frames are not reassembled across
                     // reads or split when several arrive together.
                     byte[] recData = recBuff.Take(size).ToArray();
