@@ -52,9 +52,10 @@ namespace Stubs.Platform
         /// <summary>Reply bytes of the TCP side (hex text).</summary>
         public string TcpReplyHex { get; set; } = "AA5500";
 
-        public PlatformServer()
+        /// <summary>On a free port, or on the given one (a try of the program: the settings name the address).</summary>
+        public PlatformServer(int port = 0)
         {
-            HttpPort = FreePort();
+            HttpPort = port > 0 ? port : FreePort();
             http.Prefixes.Add(BaseUrl);
             foreach (var login in new[] { "odoo/web/login", "system/login", "open-api/weighing/query-device" }) answers[login] = "{\"code\":0,\"msg\":\"ok\",\"data\":\"" + Token + "\"}";
         }
