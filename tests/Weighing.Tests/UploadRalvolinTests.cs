@@ -152,6 +152,7 @@ namespace Weighing.Tests
             Assert.Equal("AUTH-1", request.Headers["X-IMID-Authorize"]);
             var data = Base64Json(request.Fields["inforContent"]);
             Assert.Equal(sn, (string)data["dataId"]);
+            Assert.Equal("P44", (string)data["checkId"]);
             Assert.Equal("粤A12345", (string)data["plateNo"]);
             Assert.Equal(45000d, (double)data["vehicleWeight"]);
             Assert.Equal("PLATE_SMALL", (string)data["imageArray"][0]["imageFeature"]);
@@ -167,6 +168,8 @@ namespace Weighing.Tests
         /// UpLoadRalvolinData_JY: the entry data built from the record goes out under the cx-auth
         /// key and signature (MD5 of the secret and the timestamp); the ticket is marked uploaded
         /// (uploadZcState 1) and, having no net weight yet, stamped for collection (ZCUploadTime).
+        /// After the second weigh the exit data of the ticket's gate order (order_number) goes out
+        /// with the order's exit picture, and the order's upload state is written with that request.
         /// </summary>
         [Fact]
         public void JySendsSignedEntryDataAndMarksIt()
@@ -187,6 +190,18 @@ namespace Weighing.Tests
             Assert.Equal("FRONT_IMAGE", (string)JObject.Parse(request.Body)["IMAGE_ARRAY"][0]["imgFeature"]);
             Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 5000));
             Assert.NotNull(weight_informationBLL.Instance.GetModelByNo(sn).ZCUploadTime);
+
+            var order = "2020010109" + sn.Substring(8);
+            weight_informationBLL.Instance.UpdateField(sn, "order_number", order);
+            EntranceGuardInfoBLL.Instance.Save(new EntranceGuardInfoEntity { ID = new Random().Next(100000, int.MaxValue), serial_number = order, in_carnumber = "粤A12345", upload_status = 0 }, null);
+            var exitPictures = Path.Combine(opt.EFPicturePath, "2020", "202001", "20200101");
+            Directory.CreateDirectory(exitPictures);
+            File.WriteAllBytes(Path.Combine(exitPictures, order + "_front.jpg"), PackedPicture());
+            UploadServices.Saved(sn, false);
+            var exit = server.WaitFor("outVehicle");
+            Assert.Equal("SYSSITE" + sn, exit.Fields["EXIT_ID"]);
+            Assert.Equal("粤A12345", exit.Fields["PLATE"]);
+            Assert.True(SpinWait.SpinUntil(() => EntranceGuardInfoBLL.Instance.Get(e => e.serial_number == order).upload_time == exit.Headers["cx-auth-timestamp"], 5000));
         }
 
         /// <summary>
@@ -233,7 +248,7 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Chooses the uploader, saves a first-weigh record of 粤A12345 (45000, 钢材) with a picture
+        /// Chooses the uploader, saves a first-weigh record of 粤A12345 (45000, 钢材) as the main window does, with a picture
         /// and a video in the folders the settings name (yyyy/yyyyMM/yyyyMMdd of the serial),
         /// starts the uploads and hands the record on as after the first weigh.
         /// </summary>
@@ -248,10 +263,11 @@ namespace Weighing.Tests
                 Directory.CreateDirectory(dir);
                 File.WriteAllBytes(Path.Combine(dir, sn + (root == opt.PicturePath ? pictureSuffix : videoSuffix)), root == opt.PicturePath ? picture : new byte[] { 1, 2, 3 });
             }
-            weight_informationBLL.Instance.Save(new weight_informationEntity
+            // saved as the main window saves a weighing: only the fields it has
+            weight_informationBLL.Instance.SaveDict(new System.Collections.Generic.Dictionary<string, object>
             {
-                serial_number = sn, car_number = "粤A12345", variety = "钢材", gross_weight = 45000m,
-                weighing_time = "2020-01-01 08:00:00", first_weighing_time = "2020-01-01 08:00:00", data_status = "unfinished"
+                ["serial_number"] = sn, ["car_number"] = "粤A12345", ["variety"] = "钢材", ["gross_weight"] = 45000m,
+                ["weighing_time"] = "2020-01-01 08:00:00", ["first_weighing_time"] = "2020-01-01 08:00:00", ["data_status"] = "unfinished"
             });
             UploadServices.Start();
             UploadServices.Saved(sn, true);

@@ -19,7 +19,8 @@ namespace Weighing.Tests
         /// <summary>
         /// Cloud download (DownloadData started by UploadServices): the scheduler logs in, asks for
         /// the consignees changed since the last download, stores the one the platform sends into
-        /// the consignee table and acknowledges it.
+        /// the consignee table and acknowledges it. The price download beside it stops at its
+        /// hidden strings on its thread; that must not end the program.
         /// </summary>
         [Fact]
         public void DownloadDataStoresAndAcknowledgesConsignees()
@@ -39,7 +40,7 @@ namespace Weighing.Tests
                 opt.DordadorURL = server.BaseUrl;
                 opt.DordadorStationId = "ST01";
                 opt.ConsignerDownlaodStartTime = "2026-01-01 00:00:00";
-                opt.DownloadConsignee = true;
+                opt.DownloadConsignee = opt.DownloadCustomerGoodsPrice = true;
                 opt.DordadorEnable = true;
                 try
                 {
@@ -61,7 +62,7 @@ namespace Weighing.Tests
                 finally
                 {
                     UploadServices.Stop();
-                    opt.DownloadConsignee = false;
+                    opt.DownloadConsignee = opt.DownloadCustomerGoodsPrice = false;
                     opt.DordadorURL = string.Empty;
                 }
             }
@@ -187,8 +188,8 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Transport-platform uploader (UpLoadJyptData, chosen by CzUploadPlatform): its first scan
-        /// picks the station's saved ticket that is waiting, signs in, checks the waybill of the
+        /// Transport-platform uploader (UpLoadJyptData, chosen by CzUploadPlatform): the completed
+        /// ticket gets the station's id, so the timer's scan picks it as waiting, signs in, checks the waybill of the
         /// truck and sends the ticket built from the record under the token; the record is then
         /// marked uploaded (uploadZcState 1).
         /// </summary>
@@ -247,7 +248,7 @@ namespace Weighing.Tests
             }
         }
 
-        /// <summary>Saves a waiting ticket of station JY01 and starts UpLoadJyptData against the server.</summary>
+        /// <summary>Starts UpLoadJyptData of station JY01 against the server, saves a completed ticket as the main window does and lets the timer scan.</summary>
         private static string StartJyptWithTicket(PlatformServer server, string plate)
         {
             TestDatabases.Use();
@@ -261,13 +262,15 @@ namespace Weighing.Tests
             opt.JyptIsOpenUpLoadData = true;
             opt.CzUploadPlatform = "UpLoadJyptData";
             var sn = "JY-" + Guid.NewGuid().ToString("N").Substring(0, 10); // no date in it: GenSerialNumber continues from any serial containing today's date
-            weight_informationBLL.Instance.Save(new Weighing.Entity.weight_informationEntity
-            {
-                serial_number = sn, car_number = plate, stationid = "JY01", variety = "河砂",
-                gross_weight = 45000m, tare_weight = 15000m, net_weight = 30000m,
-                weighing_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), data_status = "complete"
-            });
+            System.Windows.Forms.Application.DoEvents();
             UploadServices.Start();
+            weight_informationBLL.Instance.SaveDict(new System.Collections.Generic.Dictionary<string, object>
+            {
+                ["serial_number"] = sn, ["car_number"] = plate, ["variety"] = "河砂", ["gross_weight"] = 45000m, ["tare_weight"] = 15000m,
+                ["net_weight"] = 30000m, ["weighing_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["data_status"] = "complete"
+            });
+            UploadServices.Saved(sn, false);
+            UploadPlatformTests.PumpUntil(server, "checkWayBill");
             return sn;
         }
 
@@ -283,7 +286,8 @@ namespace Weighing.Tests
         /// Video evidence (GDZCVideoService), started by the program's start with GDZCVideoEnabled: it logs in to the
         /// recorder and to the video platform over TCP with the point, card and auth id in a CRC16 frame, takes the token
         /// from the platform's framed reply, lists the recorder's files of the asked time span, and for a file request
-        /// downloads the recording, uploads it with its MD5 and answers with that MD5.
+        /// downloads the recording, uploads it with its MD5 and answers with that MD5. When the platform closes the link,
+        /// the service stops reading it and its timer logs in again on a new link.
         /// </summary>
         [Fact]
         public void VideoServiceUploadsTheRecordingThePlatformAsksFor()
@@ -330,6 +334,13 @@ namespace Weighing.Tests
                         Assert.Contains("recorded frames", upload.Body);
                         Assert.Equal("TK01", upload.Fields["taskID"]);
                         Assert.Equal("ABF30000" + entry + upload.Fields["fileMD5"] + "TK01", answer);
+                    }
+                    var again = peer.AcceptTcpClientAsync();
+                    Assert.True(again.Wait(15000));
+                    using (var client = again.Result)
+                    {
+                        client.GetStream().ReadTimeout = 5000;
+                        Assert.Equal("ABFDP01C02A03", ReadVideoFrame(client.GetStream()));
                     }
                 }
                 finally
