@@ -33,6 +33,12 @@ namespace Weighing
                 return;
             }
             var pi = new PlateInfo { Plate = plate.Trim() };
+            hookedPlate = pi.Plate;
+            plateRefused = false;
+            if (customizer.CurrentCarInfo != null)
+            {
+                customizer.CurrentCarInfo.CarNumber = customizer.CurrentCarInfo.Plate = pi.Plate;
+            }
             var r = customizer.BeforeTheProcess(pi);
             Tell(r);
             if (r?.Cancel == true)
@@ -42,8 +48,13 @@ namespace Weighing
             ApplyPlate(r);
             r = customizer.AfterNewPlate(pi);
             Tell(r);
+            plateRefused = r?.Cancel == true;
             ApplyPlate(r);
         }
+
+        /// <summary>The plate the plate hooks were last asked about, and whether AfterNewPlate refused it (the weighing then refuses it too).</summary>
+        string hookedPlate;
+        bool plateRefused;
 
         /// <summary>A card read: AfterCardReceived may give the plate; else the unfinished record of the card does.</summary>
         public void OnCardReceived(string cardId)
@@ -54,6 +65,7 @@ namespace Weighing
             {
                 return;
             }
+            SetFieldText("card_id", string.IsNullOrWhiteSpace(r?.CardNumber) ? cardId : r.CardNumber);
             if (!string.IsNullOrWhiteSpace(r?.CarPlate))
             {
                 ApplyPlate(r);
@@ -198,6 +210,16 @@ namespace Weighing
                 ShowMsg(MultiLanguage.Instance.Trans("请输入车号"));
                 return false;
             }
+            if (customizer != null && plate != hookedPlate)
+            {
+                // A plate typed and weighed without leaving its field has not been through the plate hooks yet.
+                OnPlateTyped(plate);
+                plate = GetFieldText(FieldCarNumber)?.Trim();
+            }
+            if (plateRefused)
+            {
+                return false;
+            }
             float? reading = manual ? (takenWeight ?? GetCurrentWeight(0)) : opt.StableToSave ? GetStableWeight(0) : GetCurrentWeight(0);
             if (reading == null)
             {
@@ -239,6 +261,15 @@ namespace Weighing
 
             var now = DateTime.Now.ToString(Consts.DateTimeFormat);
             var dic = GetFieldValues();
+            // The plug-in's order data ("column" or "column>caption"; "id" is its plan's id) fills what the fields leave empty.
+            foreach (var kv in customizer?.OrderInfo ?? Enumerable.Empty<KeyValuePair<string, object>>())
+            {
+                var column = kv.Key == "id" ? "car_serial" : kv.Key.Split('>')[0];
+                if (string.IsNullOrEmpty(dic.TryGetValue(column, out var v) ? Convert.ToString(v) : null))
+                {
+                    dic[column] = kv.Value;
+                }
+            }
             dic[FieldCarNumber] = plate;
             string sn;
             if (isFirst)
@@ -248,6 +279,8 @@ namespace Weighing
                 dic["serial_number"] = sn;
                 dic["gross_weight"] = weight;
                 dic["gross_weight_time"] = now;
+                dic["first_weight_value"] = weight;
+                dic["gross_pound_number"] = opt.LaneNum;
                 dic["first_weighing_time"] = now;
                 dic["create_time"] = now;
                 dic["gross_weighman"] = UserLoginManager.UserName;
@@ -269,8 +302,13 @@ namespace Weighing
                 dic["net_weight"] = gross - tare;
                 dic["tare_weight_time"] = now;
                 dic["second_weighing_time"] = now;
+                dic["second_weight_value"] = weight;
+                dic["tare_pound_number"] = opt.LaneNum;
                 dic["tare_weighman"] = UserLoginManager.UserName;
                 dic["data_status"] = StatusComplete;
+                // The completed ticket is due again for the plug-ins' uploads that sent the first weigh (as SaveSplitBill does).
+                dic["uploadZcState"] = dic["reupload"] = 0;
+                SetFieldText("net_weight", gross - tare);
                 WeightInfoHelper.CalculateFormula(dic);
             }
             dic["weighing_time"] = now;
@@ -302,7 +340,12 @@ namespace Weighing
             var saved = customizer?.AfterSaved(sn);
             UploadServices.Saved(sn, isFirst);
             Tell(saved);
-            if (saved?.OpenGate == true || (customizer?.IsOpenGateAfterSaved(sn) ?? true))
+            if (IsGateOpenDelay)
+            {
+                gateHeldFor = sn;
+                AskLeaving();
+            }
+            else if (saved?.OpenGate == true || (customizer?.IsOpenGateAfterSaved(sn) ?? true))
             {
                 OpenGate(true, true);
             }
@@ -316,6 +359,24 @@ namespace Weighing
             }
             RefreshGridData();
             return true;
+        }
+
+        /// <summary>With IsGateOpenDelay the gate stays shut after a save until BeforeLeaving lets the truck go (asked again every 2 s).</summary>
+        readonly Timer leaveTimer = new Timer { Interval = 2000 };
+        string gateHeldFor;
+
+        void AskLeaving()
+        {
+            var r = customizer?.BeforeLeaving(gateHeldFor);
+            Tell(r);
+            if (r?.Cancel == true)
+            {
+                leaveTimer.Start();
+                return;
+            }
+            leaveTimer.Stop();
+            gateHeldFor = null;
+            OpenGate(true, true);
         }
 
         /// <summary>Writes the record: a new row at the first weigh, the second weigh's columns into it at the second.</summary>
@@ -375,6 +436,9 @@ namespace Weighing
             {
                 Step = 0;
                 LastSerialNumber = null;
+                hookedPlate = gateHeldFor = null;
+                plateRefused = false;
+                leaveTimer.Stop();
                 SaveClickCounter = 0;
                 if (!SysOptions.Instance.KeepFieldTextAfterSaved)
                 {

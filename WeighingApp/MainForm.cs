@@ -68,6 +68,7 @@ namespace Weighing
             menu.Items.Add(MultiLanguage.Instance.Trans("手动上传"), null, (s, e) => UploadSelected());
             grid.ContextMenuStrip = menu;
             uiTimer.Tick += (s, e) => ShowWeight();
+            leaveTimer.Tick += (s, e) => AskLeaving();
         }
 
         /// <summary>Grid columns shown when ShowFieldsView names none.</summary>
