@@ -195,7 +195,7 @@ namespace Weighing.Tests
         {
             // calbedor: with HTTP on, leaving asks the platform (path 4) about the stored order; its refusal keeps
             // the gate shut and shows the platform's reason.
-            var sn = SaveRecord(r => { r.car_number = "闽C20001"; r.data_status = "1"; r.memo28 = "ORD-7"; });
+            var sn = SaveRecord(r => { r.car_number = "闽C20001"; r.data_status = "complete"; r.memo28 = "ORD-7"; });
             using (var platform = new Platform("{\"code\":0,\"msg\":\"ok\",\"data\":{\"matched\":true,\"allowOpenGate\":false,\"reason\":\"未缴费\"}}"))
             {
                 var gate = (global::Customize.calbedor.LanteRix)Load("A1B2C3D4-5E6F-7890-ABCD-EF1234567890");
@@ -284,17 +284,23 @@ namespace Weighing.Tests
         [Fact]
         public void SocketCustomizerRecordsTheClientsUploadResults()
         {
-            // welvovio: the customizer's TCP server takes the HY client's upload results; code 0 marks the record
-            // uploaded, any other code marks it failed.
+            // welvovio: the customizer's TCP server sends the client the pending records (newest id first) and takes
+            // its upload results; code 0 marks the record uploaded, any other code marks it failed.
             int port = FreePort();
             Settings(new SocketSettings(), s => { s.SocketHost = "127.0.0.1"; s.SocketPort = port; s.QueryInterval = 60; s.SendingInterval = 0; });
-            var ok = SaveRecord(r => { r.car_number = "粤G30001"; r.net_weight = 8000; });
+            var ok = SaveRecord(r => { r.id = "~" + r.id; r.car_number = "粤G30001"; r.net_weight = 8000; });
             var refused = SaveRecord(r => { r.car_number = "粤G30002"; r.net_weight = 9000; });
             Load("29B9FBC1-25E3-4DB0-98E0-D2BA841A5C64");
             using (var client = new TcpClient())
             {
                 Assert.True(SpinWait.SpinUntil(() => { try { client.Connect(IPAddress.Loopback, port); return true; } catch (SocketException) { return false; } }, 10000));
                 var stream = client.GetStream();
+                var sent = new StringBuilder();
+                var buffer = new byte[65536];
+                stream.ReadTimeout = 10000;
+                for (int n = 1; n > 0 && !sent.ToString().Contains("\"serial_number\":\"" + ok + "\""); sent.Append(Encoding.UTF8.GetString(buffer, 0, n)))
+                    n = stream.Read(buffer, 0, buffer.Length);
+                Assert.Contains("\"serial_number\":\"" + ok + "\",\"plate_number\":\"粤G30001\"", sent.ToString());
                 foreach (var (sn, code) in new[] { (ok, 0), (refused, 7) })
                 {
                     var result = Encoding.UTF8.GetBytes("{\"Path\":\"/wireless_hyht/toll_station_info/uploadstatus\",\"SerialNumber\":\"" + sn + "\",\"Code\":" + code + "}");

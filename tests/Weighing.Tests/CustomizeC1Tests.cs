@@ -122,8 +122,9 @@ namespace Weighing.Tests
         [Fact]
         public void CardCustomizerSignalsThePendingOrderOfTheCardsVehicle()
         {
-            // HeNanIxleVel: a card whose preset plate is the vehicle on the scale posts the pending order number of
-            // the customer's table (a SQLite file here) to the signal URL; a card of another vehicle is refused.
+            // HeNanIxleVel: a card whose preset plate is the plate typed for the vehicle on the scale posts the pending
+            // order number of the customer's table (a SQLite file here) to the signal URL; a card of another vehicle is
+            // refused.
             using (new ServicesTests.KeptOptions())
             using (var platform = new Platform("{}"))
             {
@@ -135,12 +136,17 @@ namespace Weighing.Tests
                 new PresetInfo<PresetInfo10Entity>().Save(new PresetInfo10Entity { Field1 = "C3001", Field2 = "豫A30001" }, null);
                 var card = (global::Customize.HeNanIxleVel.HeNanIxleVel)Load("A02B90AB-A173-45A9-80D7-218AB6F70E53");
                 card.IxleVelUrl = platform.Root + "/signal";
-                card.CurrentCarInfo = new CarInfo { CarNumber = "豫A30001" };
-                Assert.False(card.AfterCardReceived("C3001").Cancel);
-                Assert.Equal("/signal {\"danhao\":\"DH-2\"}", platform.Next());
-                card.CurrentCarInfo = new CarInfo { CarNumber = "豫A30002" };
-                Assert.True(card.AfterCardReceived("C3001").Cancel);
-                Assert.True(card.AfterCardReceived("C9999").Cancel);
+                using (var main = CustomizeC6Tests.Open(card))
+                {
+                    // the plate typed in the main window is the vehicle on the scale; an accepted card goes into the form
+                    main.OnPlateTyped("豫A30001");
+                    main.OnCardReceived("C3001");
+                    Assert.Equal("/signal {\"danhao\":\"DH-2\"}", platform.Next());
+                    Assert.Equal("C3001", main.GetFieldText("card_id"));
+                    main.OnPlateTyped("豫A30002");
+                    Assert.True(card.AfterCardReceived("C3001").Cancel);
+                    Assert.True(card.AfterCardReceived("C9999").Cancel);
+                }
             }
         }
 
@@ -181,7 +187,7 @@ namespace Weighing.Tests
         public void AppointmentCustomizerDownloadsPlansAndReportsAPurchaseArrivalToMes()
         {
             // velvinex: the timer pass takes a token from the secure centre and saves the day's appointments as car
-            // plans; a driven-away weighing of a purchase plan that asks for it goes to MES (supplier and material
+            // plans; a complete weighing of a purchase plan that asks for it goes to MES (supplier and material
             // after their '-'), and MES code 200 sets the record's MES state 1.
             var appointments = "{\"code\":\"0\",\"data\":{\"access_token\":\"T1\",\"total\":1,\"pageNo\":1,\"list\":[{\"invoiceId\":\"INV7\",\"visitorId\":\"V7\",\"visitPurpose\":\"采购\",\"plateNo\":\"浙A50001\",\"visitorStatus\":1,"
                 + "\"extensions\":{\"sfsccgdhd\":\"是\",\"hwmcjbh\":\"01-矿石\",\"ghgsmcjbh\":\"G-甲公司\",\"gysph\":\"B7\",\"shsl\":\"30\"}}]}}";
@@ -200,7 +206,7 @@ namespace Weighing.Tests
                     Assert.True(SpinWait.SpinUntil(() => car_planBLL.Instance.GetPlanById("INV7V7") != null, 10000));
                 });
                 Assert.Equal("审核通过", car_planBLL.Instance.GetPlanById("INV7V7").status);
-                var sn = SaveRecord(r => { r.car_number = "浙A50001"; r.data_status = "4"; r.car_serial = "INV7V7"; });
+                var sn = SaveRecord(r => { r.car_number = "浙A50001"; r.data_status = "complete"; r.car_serial = "INV7V7"; });
                 Assert.Null(plans.AfterSaved(sn));
                 Sent(mes.Next(), "/api/TransferRegister/AdmissionList", "\"supplierName\":\"甲公司\"", "\"materialName\":\"矿石\"", "\"quantity\":\"30\"", "\"vehicleNo\":\"浙A50001\"");
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState2);

@@ -98,7 +98,7 @@ namespace Weighing.Tests
                 tms.Next();
                 Assert.Single(car_planBLL.Instance.GetList(p => p.id == "WB-C4-1"));
 
-                var sn = SaveRecord(r => { r.car_number = "鲁B10001"; r.car_serial = "WB-C4-1"; r.data_status = "1"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
+                var sn = SaveRecord(r => { r.car_number = "鲁B10001"; r.car_serial = "WB-C4-1"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
                 c.AfterSaved(sn);
                 var upload = tms.Next();
                 Assert.StartsWith("/api/voucher/query/lanvaniaWZWebAPI ", upload);
@@ -108,7 +108,7 @@ namespace Weighing.Tests
             }
         }
 
-        static car_planEntity Plan(string plate, Action<car_planEntity> fill)
+        internal static car_planEntity Plan(string plate, Action<car_planEntity> fill)
         {
             var plan = new car_planEntity { id = "P" + Guid.NewGuid().ToString("N").Substring(0, 10), car_number = plate, pound_type = "1", status = "1", created_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
             fill(plan);

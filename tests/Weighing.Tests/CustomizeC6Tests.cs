@@ -22,7 +22,7 @@ namespace Weighing.Tests
         /// The main window with its fields and weighbridges as the plug-in's IMain (the program's plug-in finds the
         /// shown window among the open forms; the window is not shown here so that it starts no services).
         /// </summary>
-        static MainForm Open(Customizer customizer)
+        internal static MainForm Open(Customizer customizer)
         {
             var main = new MainForm(customizer);
             main.Initialize();
@@ -40,12 +40,12 @@ namespace Weighing.Tests
             var c = Customize2Tests.Load("5833EEBD-4413-4287-AFA0-0A6A3371B9E6");
             using (var main = Open(c))
             {
-                main.SetFieldText("TxtCarNumber", "粤C60001");
+                main.SetFieldText(MainForm.FieldCarNumber, "粤C60001");
                 main.OnCardReceived(card);
-                Assert.Equal("碎石", main.GetFieldText("TxtGoods"));
-                Assert.Equal("甲厂", main.GetFieldText("TxtSupplier"));
-                Assert.Equal("乙司", main.GetFieldText("TxtCustomer"));
-                Assert.Null(main.GetFieldText("TxtSpecs"));
+                Assert.Equal("碎石", main.GetFieldText("variety"));
+                Assert.Equal("甲厂", main.GetFieldText("consigner"));
+                Assert.Equal("乙司", main.GetFieldText("consignee"));
+                Assert.Null(main.GetFieldText("specification"));
                 Assert.Equal("未找到的卡：C6-none", c.AfterCardReceived("C6-none").Notify);
             }
         }
@@ -57,14 +57,16 @@ namespace Weighing.Tests
             // platform and weighs again; a finished record goes to the platform after its save; a plate QR code
             // corrects the plate.
             var plate = "粤E" + DateTime.Now.ToString("HHmmss");
+            using (new ServicesTests.KeptOptions())
             using (var platform = new Customize2Tests.Platform("{\"code\":200,\"msg\":\"ok\"}"))
             {
+                SysOptions.Instance.StableToSave = false; // the weighing the button starts takes the reading as it is
                 var v = (global::Customize.zenvovel.VelleLia)Customize2Tests.Load("D0278DFD-477D-4F68-ABEB-C1EDF10E1912");
                 v.ApiDomain = platform.Root;
                 v.SaveBangEnable = true;
                 using (var main = Open(v))
                 {
-                    main.SetFieldText("cph", plate);
+                    main.SetFieldText(MainForm.FieldCarNumber, plate);
                     main.OnMeterWeight(0, new MeterWeightChangedArgs { Weight = 15000 });
                     v.BtnSetTare_Click();
                     var update = platform.Next();

@@ -276,7 +276,7 @@ namespace Weighing.Tests
                 Assert.StartsWith("/order ", platform.Requests.Next());
                 Assert.StartsWith("/pay ", platform.Requests.Next());
 
-                var args = new DataSaveArgs { Dic = new System.Collections.Generic.Dictionary<string, object> { ["Weight"] = 12345.6m, ["PlateNumber"] = "粤H10001", ["Code"] = "A7" } };
+                var args = new DataSaveArgs { Dic = new System.Collections.Generic.Dictionary<string, object> { ["gross_weight"] = 12345.6m, ["car_number"] = "粤H10001", ["serial_number"] = "A7" } };
                 var r = c.BeforeSaving(args);
                 var push = platform.Requests.Next();
                 Assert.StartsWith("/push poundId=" + global::Customize.莞香二维码.EvnoNix.currentPoundId + "&carNumber=粤H10001&authCode=A7&", push);

@@ -37,15 +37,15 @@ namespace Customize.刷卡带货品
                     // A filled plate field means a weighing form is open, so the record's values
                     // go straight into it; otherwise they are kept in OrderInfo for the next
                     // order.
-                    if (!string.IsNullOrWhiteSpace(IMain.GetFieldText("TxtCarNumber")))
+                    if (!string.IsNullOrWhiteSpace(IMain.GetFieldText("car_number")))
                     {
                         res.Cancel = true;
                         Dictionary<string, object> dataDic = new Dictionary<string, object>
                         {
-                            ["TxtSupplier"] = plateNumber.Supplier,
-                            ["TxtCustomer"] = plateNumber.Customer,
-                            ["TxtGoods"] = plateNumber.Goods,
-                            ["TxtSpecs"] = plateNumber.Specs,
+                            ["consigner"] = plateNumber.Supplier,
+                            ["consignee"] = plateNumber.Customer,
+                            ["variety"] = plateNumber.Goods,
+                            ["specification"] = plateNumber.Specs,
                         };
                         // Blank or null values are dropped so they never overwrite text already on
                         // the form; x.Value + "" turns a null into an empty string first.
@@ -56,10 +56,10 @@ namespace Customize.刷卡带货品
                     else
                     {
                         // Unlike the form path, blank values are stored here as they are.
-                        OrderInfo["TxtSupplier"] = plateNumber.Supplier;
-                        OrderInfo["TxtCustomer"] = plateNumber.Customer;
-                        OrderInfo["TxtGoods"] = plateNumber.Goods;
-                        OrderInfo["TxtSpecs"] = plateNumber.Specs;
+                        OrderInfo["consigner"] = plateNumber.Supplier;
+                        OrderInfo["consignee"] = plateNumber.Customer;
+                        OrderInfo["variety"] = plateNumber.Goods;
+                        OrderInfo["specification"] = plateNumber.Specs;
                     }
                 }
                 else

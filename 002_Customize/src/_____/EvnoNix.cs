@@ -127,7 +127,7 @@ namespace Customize.莞香二维码
         public override CustomizeResponse BeforeSaving(DataSaveArgs args)
         {
             var res = new CustomizeResponse();
-            if (!args.Dic.ContainsKey("Weight") || Weighing.BaseTypeExt.ToDouble(args.Dic["Weight"]) <= 0)
+            if (!args.Dic.ContainsKey("gross_weight") || Weighing.BaseTypeExt.ToDouble(args.Dic["gross_weight"]) <= 0)
             {
                 res.Cancel = true;
                 res.Notify = $"请压磅确保重量大于0方可打印";
@@ -136,7 +136,7 @@ namespace Customize.莞香二维码
                 return res;
             }
             // 车牌检测
-            if (Weighing.BaseTypeExt.ToDouble(CheckDic(args.Dic, "CDate")) < 0)
+            if (Weighing.BaseTypeExt.ToDouble(CheckDic(args.Dic, "weighing_time")) < 0)
             {
                 res.Cancel = true;
                 res.Notify = "车牌号码不能为空";
@@ -152,14 +152,14 @@ namespace Customize.莞香二维码
                 var url = this.PushWeightInfoUrl;
                 var jdata = new Dictionary<string, object> {
                         { "poundId",Weighing.BaseTypeExt.ToInt64(currentPoundId)},
-                        { "carNumber",CheckDic(args.Dic,"PlateNumber")},
-                        { "authCode",CheckDic(args.Dic,"Code")},
-                        { "poundTime",CheckDic(args.Dic,"CDate")},
+                        { "carNumber",CheckDic(args.Dic,"car_number")},
+                        { "authCode",CheckDic(args.Dic,"serial_number")},
+                        { "poundTime",CheckDic(args.Dic,"weighing_time")},
                         { "vcpAppType",WeighbridId},//(实际对接称重台的标识，便于日志分析)
                          };
                 // Weight is rounded half away from zero, then sent times 100 as a string: 12345.6
                 // gives 12346, sent as "1234600".
-                decimal cont = Math.Round(Weighing.BaseTypeExt.ToDecimal(CheckDic(args.Dic, "Weight")), MidpointRounding.AwayFromZero);
+                decimal cont = Math.Round(Weighing.BaseTypeExt.ToDecimal(CheckDic(args.Dic, "gross_weight")), MidpointRounding.AwayFromZero);
                 jdata.Add("amount", (Weighing.BaseTypeExt.ToInt32(cont*100)).ToString());
                 var json = this.Post(url, jdata, false);
                 Weighing.LogHelper.Customize("推送数据[url=" + url + "][data=" + Weighing.Json.ToJson(jdata) + "],result：" + json);

@@ -440,7 +440,7 @@ namespace Customize.calbedor
                 }
 
                 // 只允许出站 (0x1)
-                if (entity.data_status != "1") return null;
+                if (entity.data_status != weight_statusEnum.complete) return null;
 
                 // 5 秒防重击
                 if (lastQueryTime.AddSeconds(5) > DateTime.Now) return new CustomizeResponse { Cancel = true };
@@ -501,9 +501,9 @@ namespace Customize.calbedor
                 return;
             }
 
-            // Only outbound records (data_status "1") are reported. Other statuses are skipped and
+            // Only outbound (complete) records are reported. Other statuses are skipped and
             // their upload state is left unchanged.
-            if (entity.data_status != "1")
+            if (entity.data_status != weight_statusEnum.complete)
             {
                 LogHelper.Customize($"[calbedor] 磅单 {sn} 状态非出站，跳过上报");
                 return;

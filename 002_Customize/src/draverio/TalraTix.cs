@@ -437,8 +437,8 @@ namespace Customize.draverio
                 var info = weight.GetModelByNo(sn);
 
                 // A missing record has a null status and returns here, so info is not null below.
-                // Only statuses "1" and "3" are uploaded.
-                if (info?.data_status != "1" && info?.data_status != "3") return;
+                // Only statuses complete and "3" are uploaded.
+                if (info?.data_status != weight_statusEnum.complete && info?.data_status != "3") return;
 
                 var plan = carPlanBLL.GetPlanById(info.car_serial);
 

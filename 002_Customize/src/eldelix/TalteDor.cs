@@ -215,7 +215,7 @@ namespace Customize.eldelix
             // NeedCardId set, the save is refused.
             if (OrderInfo.ContainsKey("CardId"))
             {
-                saveDic["CardId"] = OrderInfo["CardId"];
+                saveDic["card_id"] = OrderInfo["CardId"];
             }
             else if (NeedCardId)
             {

@@ -283,7 +283,7 @@ namespace Customize.elronex
                     // serial number; a new one goes as "insert".
                     var isOverload = wEntity?.is_upload == recodeflag;
                     //如果数据合法
-                    if (wEntity is not null && wEntity.data_status == "1")
+                    if (wEntity is not null && wEntity.data_status == weight_statusEnum.complete)
                     {
                         var json = ConvertToJson(wEntity);
 

@@ -231,7 +231,7 @@ public class CyneRex : Customizer
                         }
                         if (notTimeout)
                         {
-                            info = weight_informationBLL.Instance.GetModelByNo(no);
+                            info = weight_informationBLL.Instance.GetModelByNo(row.Cells["serial_number"].Value?.ToString());
                             if (info?.data_status == "正常") //状态正常的
                             {
                                 var car_number = info.car_number;

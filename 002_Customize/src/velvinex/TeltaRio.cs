@@ -261,9 +261,9 @@ namespace Customize.velvinex
                     return null;
                 }
 
-                // Status "3" (complete) marks the appointment as used and sends the visitor
-                // sign-off. Status "4" (driven away) sends the arrival to MES instead.
-                if (info.data_status == "3")//完成
+                // A complete record marks the appointment as used and sends the visitor
+                // sign-off (sales plans), and sends the arrival to MES (purchase plans).
+                if (info.data_status == weight_statusEnum.complete)//完成
                 {
                     LogHelper.Trace("销售回传签退状态：进站预约单号");
                     string carSerial = info.car_serial;
@@ -289,7 +289,7 @@ namespace Customize.velvinex
                     }
 
                 }
-                else if (info.data_status == "4")//驶离
+                if (info.data_status == weight_statusEnum.complete)//驶离
                 {
                     LogHelper.Trace("进厂预约单回传签退状态：直接传serial_number给系统回调，我tm不会偷懒");
                     Upload(info);

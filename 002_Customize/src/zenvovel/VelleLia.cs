@@ -96,7 +96,7 @@ namespace Customize.zenvovel
             var direction = e.Direction;
 
             // 车牌
-            var plate = IMain.GetFieldText("cph");//车牌字段cph
+            var plate = IMain.GetFieldText("car_number");//车牌字段
             if (!(string.IsNullOrWhiteSpace(plate)))
             {
                 // 根据车牌读取车辆信息 code 0成功，400失败
@@ -204,7 +204,7 @@ namespace Customize.zenvovel
             var result = new CustomizeResponse();
             try
             {
-                var plate = IMain.GetFieldText("cph");//车牌字段cph
+                var plate = IMain.GetFieldText("car_number");//车牌字段
                 var limitControl = IMain.GetFieldControl("qdlsj");
                 if (!string.IsNullOrWhiteSpace(plate) && limitControl != null)
                 {
@@ -784,7 +784,7 @@ namespace Customize.zenvovel
             string notify;
             try
             {
-                var plate = IMain.GetFieldText("cph");
+                var plate = IMain.GetFieldText("car_number");
                 var tare = IMain.BridgeWeight.ToDecimal();
                 if (string.IsNullOrWhiteSpace(plate))
                 {
