@@ -129,9 +129,10 @@ namespace Weighing.Tests
         [Fact]
         public void EnergyDeptCustomizersSyncPresetsAndPostTheTareWithThePlansCode()
         {
-            // MiveNex: the download pass asks the platform for the five preset lists with the access code and stores them; the upload
-            // posts a weighing's tare with its plan's QR code and marks the record uploaded.
-            using (var platform = new Customize2Tests.Platform("{\"ok\":true,\"result\":[{\"Code\":\"MZ7\",\"Name\":\"动力煤\",\"ID\":\"K7\"}]}"))
+            // MiveNex: the download pass asks the platform for the five preset lists with the access code and stores every
+            // row; the upload pass reads the waiting plans, and posts a weighing's tare with its plan's QR code, marking
+            // the record uploaded.
+            using (var platform = new Customize2Tests.Platform("{\"ok\":true,\"result\":[{\"Code\":\"MZ7\",\"Name\":\"动力煤\",\"ID\":\"K7\"},{\"Code\":\"MZ8\",\"Name\":\"焦煤\",\"ID\":\"K8\"}]}"))
             {
                 var download = (global::Customize.MiveNex.EnergyDeptIoT_Download)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F100");
                 download.ApiDomain = platform.Root;
@@ -141,6 +142,7 @@ namespace Weighing.Tests
                 Assert.Equal(new[] { "coal_type", "coal_kind", "sale_info", "sale_purpose", "contract" }, lists.Select(q => q.Split('/')[3]));
                 Assert.All(lists, q => Assert.Contains("\"AccessCode\": \"sec\"", q));
                 Assert.Equal("动力煤", new PresetInfoBLL(PresetType.DisplayInput10).GetModel("Field1", "MZ7")?.Field2);
+                Assert.Equal("焦煤", new PresetInfoBLL(PresetType.DisplayInput13).GetModel("Field1", "MZ8")?.Field2);
 
                 var planId = "PL" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 car_planBLL.Instance.Save(new car_planEntity { KeyId = planId, id = planId, car_number = "蒙K80001", memo17 = "QR-80001" }, planId);
@@ -148,6 +150,7 @@ namespace Weighing.Tests
                 var upload = (global::Customize.MiveNex.EnergyDeptIoT_Upload)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F101");
                 upload.ApiDomain = platform.Root;
                 upload.ApiSecrect = "sec";
+                upload.ReUplaodFor_CarPlan(); // reads the waiting plans (car_plan.data_status); their bills need customer presets
                 Assert.NotNull(upload.PostTareInfo(sn) as global::Customize.MiveNex.UploadResponse);
                 var tare = platform.Next();
                 Assert.StartsWith("/api/eeds-industry/interface/sysOrderWeighData/PostTareInfo ", tare);

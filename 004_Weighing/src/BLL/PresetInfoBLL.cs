@@ -301,6 +301,7 @@ namespace Weighing.BLL
         /// <summary>
         /// Updates when a row with this key exists, otherwise inserts. The existence check runs
         /// against this instance's tableName, not the tableName parameter, so the two should match.
+        /// A new row's ID is the table's own (autoIncrement), whatever key the row is looked up by.
         /// </summary>
         public int Save(object poco, string tableName, string keyName, object keyValue, bool autoIncrement = false)
         {
@@ -311,7 +312,7 @@ namespace Weighing.BLL
             }
             else
             {
-                retCode = db.Insert(tableName, keyName, autoIncrement, poco, true);
+                retCode = db.Insert(tableName, "ID", autoIncrement, poco, true);
             }
 
             return retCode;
