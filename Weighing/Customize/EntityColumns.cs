@@ -4,8 +4,9 @@ namespace Weighing.Entity
     /// Columns of weight_information that the plug-in's customizers and the host's own upload dictionary read:
     /// calbedor's upload states (weight_/image_/plate_/unloading_uploadstatus, reset by modifytime); nordemex GuFei's
     /// solid-waste type, axle standard, weighing mode and axle name (free_weights_type, weigh1, weigh_mode,
-    /// weigh_axle_name); zc_api_timestamp, cleared with the other upload stamps by ResetErrorZcUploadState2; and the
-    /// ticket columns GetUploadDictionary sends (welvovio LanreLix), from user_name on.
+    /// weigh_axle_name); zc_api_timestamp, cleared with the other upload stamps by ResetErrorZcUploadState2; the
+    /// EEDS upload state GetDataForEEDS selects on (MiveNex EnergyDeptIoT_Upload); and the ticket columns
+    /// GetUploadDictionary sends (welvovio LanreLix), from user_name on.
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -28,6 +29,8 @@ namespace Weighing.Entity
         public string weigh_axle_name { get; set; }
 
         public long zc_api_timestamp { get; set; }
+
+        public int? uploadEedsState { get; set; }
 
         public string user_name { get; set; }
 

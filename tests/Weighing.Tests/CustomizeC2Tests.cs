@@ -130,8 +130,8 @@ namespace Weighing.Tests
         public void EnergyDeptCustomizersSyncPresetsAndPostTheTareWithThePlansCode()
         {
             // MiveNex: the download pass asks the platform for the five preset lists with the access code and stores every
-            // row; the upload pass reads the waiting plans, and posts a weighing's tare with its plan's QR code, marking
-            // the record uploaded.
+            // row; the upload pass reads the waiting plans and weighings without failing, and posts a weighing's tare with
+            // its plan's QR code, marking the record uploaded.
             using (var platform = new Customize2Tests.Platform("{\"ok\":true,\"result\":[{\"Code\":\"MZ7\",\"Name\":\"动力煤\",\"ID\":\"K7\"},{\"Code\":\"MZ8\",\"Name\":\"焦煤\",\"ID\":\"K8\"}]}"))
             {
                 var download = (global::Customize.MiveNex.EnergyDeptIoT_Download)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F100");
@@ -150,7 +150,7 @@ namespace Weighing.Tests
                 var upload = (global::Customize.MiveNex.EnergyDeptIoT_Upload)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F101");
                 upload.ApiDomain = platform.Root;
                 upload.ApiSecrect = "sec";
-                upload.ReUplaodFor_CarPlan(); // reads the waiting plans (car_plan.data_status); their bills need customer presets
+                upload.ReUploadAll(); // the pass after the UKey/GPS read: waiting plans (their bills need customer presets), then weighings
                 Assert.NotNull(upload.PostTareInfo(sn) as global::Customize.MiveNex.UploadResponse);
                 var tare = platform.Next();
                 Assert.StartsWith("/api/eeds-industry/interface/sysOrderWeighData/PostTareInfo ", tare);

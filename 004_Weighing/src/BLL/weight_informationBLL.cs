@@ -1957,8 +1957,8 @@ namespace Weighing.BLL
                 and = "or";
             }
 
-            var sql = $"select {TOP(cnt)} * from {TableName} where {IsNull}net_weight and {IsNull}uploadEedsState " +
-                      $"{and} data_status = 'complete' and {IsNull}net_weight > 0 and serial_number like @0 order by id desc {LIMIT(cnt)}";
+            var sql = $"select {TOP(cnt)} * from {TableName} where {IsNull}(net_weight,0)=0 and {IsNull}(uploadEedsState,0)=0 " +
+                      $"{and} data_status = 'complete' and {IsNull}(net_weight,0) > 0 and serial_number like @0 order by id desc {LIMIT(cnt)}";
 
             LogHelper.Customize("获取EEDS数据" + sql);
             return db.Fetch<weight_informationEntity>(sql, whereSql);
