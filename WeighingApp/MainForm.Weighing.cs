@@ -52,7 +52,7 @@ namespace Weighing
             ApplyPlate(r);
         }
 
-        /// <summary>The plate the plate hooks were last asked about, and whether AfterNewPlate refused it (the weighing then refuses it too).</summary>
+        /// <summary>The plate the plate hooks were last asked about (or a hook gave), and whether AfterNewPlate refused it (the weighing then refuses it too).</summary>
         string hookedPlate;
         bool plateRefused;
 
@@ -102,6 +102,7 @@ namespace Weighing
             if (!string.IsNullOrWhiteSpace(r?.CarPlate))
             {
                 CorrectPlate(r.CarPlate);
+                hookedPlate = r.CarPlate.Trim();
             }
         }
 

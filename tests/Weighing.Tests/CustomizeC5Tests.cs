@@ -252,19 +252,41 @@ namespace Weighing.Tests
         [Fact]
         public void PaymentCustomizerHoldsAnUnpaidFinishedTicketAtTheExit()
         {
-            // zalritor: loading it sets the host's delayed gate opening; an automatically weighed finished ticket
-            // leaves only when its successful payments cover its amount.
+            // zalritor: loading it sets the host's delayed gate opening; after an automatic second weigh the main window
+            // keeps the gate shut while BeforeLeaving finds the ticket unpaid, and opens it once successful payments
+            // cover its amount (the gate openings are the window's 开闸 log lines).
+            var gates = new NLog.Targets.MemoryTarget { Layout = "${message}" };
+            var config = NLog.LogManager.Configuration ?? new NLog.Config.LoggingConfiguration();
+            config.LoggingRules.Insert(0, new NLog.Config.LoggingRule("File", NLog.LogLevel.Trace, gates));
+            NLog.LogManager.Configuration = config;
+            int Opened() => gates.Logs.Count(l => l.StartsWith("开闸"));
+            using (new ServicesTests.KeptOptions())
             using (var main = new MainForm(null))
+            try
             {
+                PluginHooksTests.Weighbridge();
                 main.Show();
                 var pay = (global::Customize.zalritor.JalreRenPay)Load("E5A0900D-E5A0-4917-9622-572B6B280939");
                 Assert.True(main.IsGateOpenDelay);
+                // the window holds the plug-in it loaded (OnLoad, by CustomizerKey)
+                typeof(MainForm).GetField("customizer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(main, pay);
                 main.IsAutoWeighing = true;
-                pay.BeforeSaving(new DataSaveArgs { Dic = new Dictionary<string, object>() });
-                var sn = SaveRecord(r => { r.car_number = "闽A90001"; r.data_status = "complete"; r.money = 100; });
-                Assert.True(pay.BeforeLeaving(sn).Cancel);
+                var plate = "闽A" + DateTime.Now.ToString("HHmmss");
+                PluginHooksTests.Weigh(main, plate, 26000);
+                Assert.Equal(1, Opened());
+                PluginHooksTests.DriveOff(main);
+                main.SetFieldText("money", 100);
+                PluginHooksTests.Weigh(main, plate, 11000);
+                var sn = main.LastSerialNumber;
+                Assert.Equal("complete", weight_informationBLL.Instance.GetModelByNo(sn).data_status);
+                Assert.Equal(1, Opened());
                 WeightPaymentBLL.Instance.Save(new WeightPaymentEntity { Id = Guid.NewGuid().ToString("N"), Serial_Number = sn, pay_status = 2, perpayment = 100 });
-                Assert.False(pay.BeforeLeaving(sn).Cancel);
+                Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return Opened() == 2; }, 10000));
+            }
+            finally
+            {
+                config.LoggingRules.RemoveAt(0);
+                NLog.LogManager.Configuration = config;
             }
         }
     }

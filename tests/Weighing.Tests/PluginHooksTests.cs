@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
-using System.Windows.Forms;
 using Customize;
 using Weighing.BLL;
 using Weighing.Entity;
@@ -22,7 +20,7 @@ namespace Weighing.Tests
         }
 
         /// <summary>The truck of the plate stands on the scale until its weight is stable, then 称重 (F2) is pressed unless the window weighs by itself.</summary>
-        static bool Weigh(MainForm main, string plate, int kg)
+        internal static bool Weigh(MainForm main, string plate, int kg)
         {
             main.SetFieldText(MainForm.FieldCarNumber, plate);
             for (int i = 0; i <= SysOptions.Instance.StableMinTimes; i++)
@@ -30,16 +28,17 @@ namespace Weighing.Tests
             return main.IsAutoWeighing || main.Wighing();
         }
 
-        static void DriveOff(MainForm main)
+        internal static void DriveOff(MainForm main)
         {
             for (int i = 0; i < 3; i++)
                 main.OnMeterWeight(0, new MeterWeightChangedArgs { Weight = 0 });
         }
 
-        /// <summary>Weighing options of these tests (kept and restored by the caller's KeptOptions).</summary>
-        static void Weighbridge()
+        /// <summary>Weighing options of these tests (kept and restored by the caller's KeptOptions); serials of their own lane.</summary>
+        internal static void Weighbridge()
         {
             SysOptions.Instance.StableTime = 0;
+            SysOptions.Instance.LaneNum = "P";
             SysOptions.Instance.DownloadCarPlan = SysOptions.Instance.CarPlanWeighOnly = false;
         }
 
@@ -141,53 +140,6 @@ namespace Weighing.Tests
                     var saved = weight_informationBLL.Instance.GetModelByNo(main.LastSerialNumber);
                     Assert.Equal(new[] { "0", "预报38", "预报37", card }, new[] { saved.free_weights_type, saved.memo38, saved.memo37, saved.card_id });
                 }
-            }
-        }
-
-        [Fact]
-        public void UnpaidTicketHoldsTheGateUntilItsPaymentArrives()
-        {
-            // zalritor JalreRenPay: its constructor asks the program's window for the delayed gate (IsGateOpenDelay);
-            // after the automatic second weigh the gate stays shut while BeforeLeaving finds the ticket unpaid and
-            // opens once a payment covers its amount.
-            var gates = new NLog.Targets.MemoryTarget { Layout = "${message}" };
-            var config = NLog.LogManager.Configuration ?? new NLog.Config.LoggingConfiguration();
-            config.LoggingRules.Insert(0, new NLog.Config.LoggingRule("File", NLog.LogLevel.Trace, gates));
-            NLog.LogManager.Configuration = config;
-            int Opened() => gates.Logs.Count(l => l.StartsWith("开闸"));
-            using (new ServicesTests.KeptOptions())
-            try
-            {
-                Weighbridge();
-                Customizer pay;
-                // its type is made while a program window is shown (CustomizeC5Tests checks what it sets there)
-                using (var window = new MainForm(null))
-                {
-                    window.Show();
-                    pay = Load("E5A0900D-E5A0-4917-9622-572B6B280939");
-                }
-                using (var main = CustomizeC6Tests.Open(pay))
-                {
-                    main.IsGateOpenDelay = true; // as the plug-in sets it on the program's one window
-                    main.IsAutoWeighing = true;
-                    var plate = "闽B" + DateTime.Now.ToString("HHmmss");
-                    Weigh(main, plate, 26000);
-                    Assert.Equal(1, Opened());
-                    DriveOff(main);
-                    main.SetFieldText("money", 100);
-                    Weigh(main, plate, 11000);
-                    var sn = main.LastSerialNumber;
-                    Assert.Equal("complete", weight_informationBLL.Instance.GetModelByNo(sn).data_status);
-                    Assert.Equal(1, Opened());
-
-                    WeightPaymentBLL.Instance.Save(new WeightPaymentEntity { Id = Guid.NewGuid().ToString("N"), Serial_Number = sn, pay_status = 2, perpayment = 100 });
-                    Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return Opened() == 2; }, 10000));
-                }
-            }
-            finally
-            {
-                config.LoggingRules.RemoveAt(0);
-                NLog.LogManager.Configuration = config;
             }
         }
     }
