@@ -58,7 +58,7 @@ namespace Weighing.Tests
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             _process = Process.Start(new ProcessStartInfo(Daemon,
-                $"--no-defaults --datadir={data} --socket={_folder}/sock --port={Port} --bind-address=127.0.0.1 --user=root --skip-grant-tables --pid-file={_folder}/pid")
+                $"--no-defaults --datadir={data} --socket={_folder}/sock --port={Port} --bind-address=127.0.0.1 --user=root --skip-grant-tables --lower-case-table-names=1 --pid-file={_folder}/pid")
             { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
@@ -74,6 +74,35 @@ namespace Weighing.Tests
                 }
             }
             throw new InvalidOperationException("MariaDB did not start");
+        }
+
+        /// <summary>Runs body with the data database on a new server (MySQL settings), putting the settings back after.</summary>
+        public static void Run(Action body)
+        {
+            if (!Available) return;
+            using (var server = new MariaDbServer())
+            {
+                var saved = new { DatabaseHelper.DbType, DatabaseHelper.DatabaseURL, DatabaseHelper.DatabasePort, DatabaseHelper.DatabaseName, DatabaseHelper.DatabaseUser, DatabaseHelper.DatabasePassword };
+                try
+                {
+                    DatabaseHelper.DbType = DatabaseType.MySQL;
+                    DatabaseHelper.DatabaseURL = "127.0.0.1";
+                    DatabaseHelper.DatabasePort = server.Port.ToString();
+                    DatabaseHelper.DatabaseName = "weighing_test";
+                    DatabaseHelper.DatabaseUser = "root";
+                    DatabaseHelper.DatabasePassword = string.Empty;
+                    body();
+                }
+                finally
+                {
+                    DatabaseHelper.DbType = saved.DbType;
+                    DatabaseHelper.DatabaseURL = saved.DatabaseURL;
+                    DatabaseHelper.DatabasePort = saved.DatabasePort;
+                    DatabaseHelper.DatabaseName = saved.DatabaseName;
+                    DatabaseHelper.DatabaseUser = saved.DatabaseUser;
+                    DatabaseHelper.DatabasePassword = saved.DatabasePassword;
+                }
+            }
         }
 
         private static void Run(string file, string args)
@@ -160,32 +189,9 @@ namespace Weighing.Tests
         [Fact]
         public void WeighingRecordSavedThroughWeightInformationBllIsReadBackOnMariaDb()
         {
-            if (!MariaDbServer.Available) return;
-            using (var server = new MariaDbServer())
-            {
-                var saved = new { DatabaseHelper.DbType, DatabaseHelper.DatabaseURL, DatabaseHelper.DatabasePort, DatabaseHelper.DatabaseName, DatabaseHelper.DatabaseUser, DatabaseHelper.DatabasePassword };
-                try
-                {
-                    DatabaseHelper.DbType = DatabaseType.MySQL;
-                    DatabaseHelper.DatabaseURL = "127.0.0.1";
-                    DatabaseHelper.DatabasePort = server.Port.ToString();
-                    DatabaseHelper.DatabaseName = "weighing_test";
-                    DatabaseHelper.DatabaseUser = "root";
-                    DatabaseHelper.DatabasePassword = string.Empty;
-                    // The new database is created with its tables on first use. The singleton is bound
-                    // to the SQLite settings, so a second weight_informationBLL is made for MariaDB.
-                    SaveAndReadBack((weight_informationBLL)Activator.CreateInstance(typeof(weight_informationBLL), true));
-                }
-                finally
-                {
-                    DatabaseHelper.DbType = saved.DbType;
-                    DatabaseHelper.DatabaseURL = saved.DatabaseURL;
-                    DatabaseHelper.DatabasePort = saved.DatabasePort;
-                    DatabaseHelper.DatabaseName = saved.DatabaseName;
-                    DatabaseHelper.DatabaseUser = saved.DatabaseUser;
-                    DatabaseHelper.DatabasePassword = saved.DatabasePassword;
-                }
-            }
+            // The new database is created with its tables on first use. The singleton is bound
+            // to the SQLite settings, so a second weight_informationBLL is made for MariaDB.
+            MariaDbServer.Run(() => SaveAndReadBack((weight_informationBLL)Activator.CreateInstance(typeof(weight_informationBLL), true)));
         }
 
         private static void SaveAndReadBack(weight_informationBLL bll)

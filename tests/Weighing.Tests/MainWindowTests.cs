@@ -18,7 +18,7 @@ namespace Weighing.Tests
             return Encoding.ASCII.GetBytes("\u0002" + body + hex(x >> 4) + hex(x & 15) + "\u0003");
         }
 
-        static void Send(MeterReader meter, int weight, int times)
+        internal static void Send(MeterReader meter, int weight, int times)
         {
             for (int i = 0; i < times; i++)
             {
@@ -27,8 +27,8 @@ namespace Weighing.Tests
             }
         }
 
-        [Fact]
-        public void TruckWeighedTwiceIsSavedWithItsNetWeight()
+        /// <summary>The main window as user op opens it, fed by the test's indicator (not shown, so it starts no services).</summary>
+        internal static MainForm Open(out MeterReader meter)
         {
             TestDatabases.Use();
             UsersBLL.Instance.Save(new UsersEntity { UserID = Guid.NewGuid().ToString(), UserName = "op", Password = LicenseManage.Encode("1") }, null);
@@ -36,11 +36,18 @@ namespace Weighing.Tests
             SysOptions.Instance.StableTime = 0;
             SysOptions.Instance.DownloadCarPlan = false;
             SysOptions.Instance.CarPlanWeighOnly = false;
-            var meter = new MeterReader("12", "02", "03", "0", "A", "0", "7", true);
-            using (var main = new MainForm(null))
+            var reader = meter = new MeterReader("12", "02", "03", "0", "A", "0", "7", true);
+            var main = new MainForm(null);
+            reader.WeightChanged += (s, e) => main.OnMeterWeight(0, e);
+            main.Initialize();
+            return main;
+        }
+
+        [Fact]
+        public void TruckWeighedTwiceIsSavedWithItsNetWeight()
+        {
+            using (var main = Open(out var meter))
             {
-                meter.WeightChanged += (s, e) => main.OnMeterWeight(0, e);
-                main.Initialize();
                 var plate = "粤B" + DateTime.Now.ToString("HHmmss");
 
                 main.SetFieldText(MainForm.FieldCarNumber, plate);

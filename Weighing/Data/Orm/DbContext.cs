@@ -245,21 +245,38 @@ namespace Weighing
 
         #region 参数
 
-        private static readonly Regex rxPositional = new Regex(@"(?<![@\w])@(\d+)(?!\w)", RegexOptions.Compiled);
+        private static readonly Regex rxPositional = new Regex(@"'(?:[^']|'')*'|(?<![@\w])@(\d+)(?!\w)|(?<![\w?])(\?)(?![\w?])", RegexOptions.Compiled);
         private static readonly Regex rxNamedAt = new Regex(@"(?<![@\w])@([A-Za-z_]\w*)", RegexOptions.Compiled);
+        private static readonly Regex rxCreateIfMissing = new Regex(@"^\s*IF\s*\(\s*OBJECT_ID\s*\(\s*'[^']*'\s*\)\s*IS\s+NULL\s*\)\s*BEGIN\s+CREATE\s+TABLE\s+(.*?)\s*END\s*$", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex rxBracketName = new Regex(@"'(?:[^']|'')*'|\[(\w+)\]", RegexOptions.Compiled);
 
         /// <summary>
-        /// 把位置参数 @n 改为 @pn，并生成 Dapper 参数；参数中的对象/字典提供 @名称 参数
+        /// SQL Server 写法在 SQLite/MySQL 上的等价形式：IF(OBJECT_ID('t') IS NULL) BEGIN CREATE TABLE … END 建表，MySQL 上 [名称] 为 `名称`
+        /// </summary>
+        private string Dialect(string sql)
+        {
+            if (sql == null || (_dbSet.DbType != DatabaseType.SQLite && !IsMySql)) return sql;
+            sql = rxCreateIfMissing.Replace(sql, "CREATE TABLE IF NOT EXISTS $1");
+            return IsMySql ? rxBracketName.Replace(sql, m => m.Groups[1].Success ? "`" + m.Groups[1].Value + "`" : m.Value) : sql;
+        }
+
+        /// <summary>
+        /// 把位置参数 @n 和 ?（取前面最大序号加一，同 SQLite）改为 @pn，并生成 Dapper 参数；参数中的对象/字典提供 @名称 参数
         /// </summary>
         internal object BuildParams(ref string sql, object[] args)
         {
+            sql = Dialect(sql);
             if (args == null || args.Length == 0) return null;
             var dp = new DynamicParameters();
-            bool positional = rxPositional.IsMatch(sql);
-            if (positional)
+            bool positional = false;
+            int last = -1;
+            sql = rxPositional.Replace(sql, m =>
             {
-                sql = rxPositional.Replace(sql, m => "@p" + m.Groups[1].Value);
-            }
+                if (!m.Groups[1].Success && !m.Groups[2].Success) return m.Value;
+                positional = true;
+                last = m.Groups[1].Success ? Math.Max(last, int.Parse(m.Groups[1].Value)) : last + 1;
+                return "@p" + (m.Groups[1].Success ? m.Groups[1].Value : last.ToString());
+            });
             // 命名参数配简单值（如 "… updatedate=@updatedate WHERE serial_number = @serial_number", now, sn）：
             // 按名称在 SQL 中首次出现的顺序依次取值
             List<string> names = null;
