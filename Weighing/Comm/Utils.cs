@@ -112,10 +112,10 @@ namespace Weighing
             return millisecond ? offset.ToUnixTimeMilliseconds() : offset.ToUnixTimeSeconds();
         }
 
-        /// <summary>Unix time of a local date in milliseconds.</summary>
+        /// <summary>Unix time of a local date in seconds (the period closings' timestamp, which the balance report compares with UNIX_TIMESTAMP).</summary>
         public static long GetTimestamp(DateTime time)
         {
-            return new DateTimeOffset(time.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(time, DateTimeKind.Local) : time).ToUnixTimeMilliseconds();
+            return new DateTimeOffset(time.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(time, DateTimeKind.Local) : time).ToUnixTimeSeconds();
         }
 
         /// <summary>The time as ISO 8601 with the local offset, e.g. 2024-01-02T03:04:05.000+08:00.</summary>

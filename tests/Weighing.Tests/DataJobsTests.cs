@@ -80,5 +80,28 @@ namespace Weighing.Tests
                 UserPrivilegesHelper.RefreshCurrent();
             }
         }
+
+        [Fact]
+        public void BalanceReportAddsTheTransactionsSinceTheLastClosing()
+        {
+            void Check(BalanceBLL bll)
+            {
+                var cust = "C" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                var closed = Utils.GetTimestamp(new DateTime(2001, 1, 1));
+                bll.Save(new BalanceEntity { balance_number = "20010101", balance_time = new DateTime(2001, 1, 1), timestamp = closed });
+                bll.Execute("INSERT INTO t_info_balance_data (cust_name, cust_code, amount, timestamp) VALUES (@0, @1, 100, @2)", "客户" + cust, cust, closed);
+                // recharge 50, sale 30; a cancelled sale, and transactions before the closing or after the report's end, do not count
+                foreach (var t in new[] { new[] { 2, 50, 1, 60 }, new[] { 1, 30, 1, 120 }, new[] { 1, 20, 3, 180 }, new[] { 2, 900, 1, -60 }, new[] { 2, 900, 1, 2 * 86400 } })
+                {
+                    bll.Execute("INSERT INTO t_info_transaction (cust_name, cust_number, tr_type, tr_amount, opera_type, state, tr_end_time, timestamp) VALUES (@0, @1, @2, @3, @4, 1, '2001-01-01 10:00:00', @5)",
+                        "客户" + cust, cust, t[0], t[1], t[2], closed + t[3]);
+                }
+                var row = bll.GetBalance(closed.ToString(), "2001-01-02 00:00:00", "客户" + cust).Rows.Cast<System.Data.DataRow>().Single();
+                Assert.Equal(cust, row["cust_number"]);
+                Assert.Equal(new[] { 50m, 30m, 120m }, new[] { "recharge", "sale_amount", "remain" }.Select(c => Convert.ToDecimal(row[c])));
+            }
+            Check(BalanceBLL.Instance);
+            MariaDbServer.Run(() => Check(new BalanceBLL()));
+        }
     }
 }

@@ -292,7 +292,7 @@ namespace Weighing.BLL
 	                        select t1.cust_name,t1.cust_number,round(sum(t1.initial),2) initial,round(sum(t1.balance),2) balance,round(sum(t1.recharge),2) recharge,round(sum(t1.sale_amount),2) sale_amount from (
 	                        select d1.cust_name,d1.cust_code cust_number,d1.amount initial,0 balance,0 recharge,0 sale_amount  from t_info_balance_data d1 where timestamp = (select MAX(timestamp) from t_info_balance where timestamp<=@0)
 	                        union all
-	                        select d2.cust_name,d2.cust_code cust_number,0 initial,0 balance,if(tr_type=2,d2.tr_amount,0) recharge,(if(tr_type=1,tr_amount,0) - if(opera_type=3,tr_amount,0)) sale_amount from t_info_transaction d2 
+	                        select d2.cust_name,d2.cust_number,0 initial,0 balance,if(tr_type=2,d2.tr_amount,0) recharge,(if(tr_type=1,tr_amount,0) - if(opera_type=3,tr_amount,0)) sale_amount from t_info_transaction d2 
 	                        where opera_type!=3 and state = 1 and IFNULL(tr_end_time,'')<>'' and timestamp>(select MAX(timestamp) from t_info_balance where timestamp<=@0) and timestamp<=UNIX_TIMESTAMP(@1)
 	                        ) t1	GROUP BY t1.cust_name,t1.cust_number
 	                        ) t2  where 1=1 { itemFilter }order by cust_name";

@@ -27,6 +27,7 @@ namespace Weighing.Entity
 
         public string tr_end_time { get; set; }
 
-        public DateTime timestamp { get; set; }
+        /// <summary>Unix time in seconds (the balance report bounds it by the last closing and UNIX_TIMESTAMP)</summary>
+        public long timestamp { get; set; }
     }
 }

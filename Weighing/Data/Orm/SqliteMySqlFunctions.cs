@@ -5,8 +5,8 @@ using Mono.Data.Sqlite;
 namespace Weighing
 {
     /// <summary>
-    /// The MySQL functions the given SQL of the cloud upload uses (NOW(), DATE_FORMAT(d, '%Y-%m-%d'))
-    /// made available on SQLite, so the same statements run on both databases. Registered once,
+    /// The MySQL functions the given SQL of the cloud upload and the balance report uses (NOW(),
+    /// DATE_FORMAT(d, '%Y-%m-%d'), IF(c, a, b), UNIX_TIMESTAMP(d)) made available on SQLite, so the same statements run on both databases. Registered once,
     /// before the first SQLite connection is opened.
     /// </summary>
     internal static class SqliteMySqlFunctions
@@ -19,6 +19,8 @@ namespace Weighing
             registered = true;
             SqliteFunction.RegisterFunction(typeof(Now));
             SqliteFunction.RegisterFunction(typeof(DateFormat));
+            SqliteFunction.RegisterFunction(typeof(If));
+            SqliteFunction.RegisterFunction(typeof(UnixTimestamp));
         }
 
         /// <summary>NOW(): the local time as text, like the program writes its time columns.</summary>
@@ -41,6 +43,21 @@ namespace Weighing
                     .Replace("%Y", time.ToString("yyyy")).Replace("%m", time.ToString("MM")).Replace("%d", time.ToString("dd"))
                     .Replace("%H", time.ToString("HH")).Replace("%i", time.ToString("mm")).Replace("%s", time.ToString("ss"));
             }
+        }
+
+        /// <summary>IF(condition, then, else): a true condition is a non-zero number.</summary>
+        [SqliteFunction(Name = "IF", Arguments = 3, FuncType = FunctionType.Scalar)]
+        private class If : SqliteFunction
+        {
+            public override object Invoke(object[] args) => args[0] != null && !(args[0] is DBNull) && Convert.ToDouble(args[0], CultureInfo.InvariantCulture) != 0 ? args[1] : args[2];
+        }
+
+        /// <summary>UNIX_TIMESTAMP(time): the seconds since 1970 of a local time given as text.</summary>
+        [SqliteFunction(Name = "UNIX_TIMESTAMP", Arguments = 1, FuncType = FunctionType.Scalar)]
+        private class UnixTimestamp : SqliteFunction
+        {
+            public override object Invoke(object[] args) => DateTime.TryParse(Convert.ToString(args[0], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out var time)
+                ? new DateTimeOffset(time).ToUnixTimeSeconds() : (object)null;
         }
     }
 }
