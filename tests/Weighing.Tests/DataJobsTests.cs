@@ -82,6 +82,17 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void ReportedQuantityIsStoredOnTheOpenTicketOfThePlan()
+        {
+            var plan = "P" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            weight_informationBLL.Instance.Save(new weight_informationEntity { serial_number = "S" + plan, car_number = "粤G12345", car_serial = plan, data_status = "unfinished", create_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+
+            var resp = PkyBLL.Instance.ReportInfo(Json.ToJson(new { planId = plan, carNumber = "粤G12345", completedQuantity = 12.5m }));
+            Assert.Equal(200, resp.code);
+            Assert.Equal(12.5m, weight_informationBLL.Instance.GetUndoneByPlanId(plan).completed_quantity);
+        }
+
+        [Fact]
         public void BalanceReportAddsTheTransactionsSinceTheLastClosing()
         {
             void Check(BalanceBLL bll)

@@ -69,11 +69,6 @@ namespace Weighing.Tests
         {
             TestDatabases.Use();
             var db = Weighing.BLL.weight_informationBLL.Instance;
-            // Customer prices arrive from the platform with these columns.
-            foreach (var column in new[] { "custname TEXT", "goodsname TEXT", "custattribute INTEGER", "goodsattribute INTEGER", "status INTEGER", "StopStatus INTEGER", "CustPrice NUMERIC", "createdate DATETIME" })
-            {
-                if (!db.ExistColumn("custgoodsinfo", column.Split(' ')[0])) db.Execute($"ALTER TABLE custgoodsinfo ADD COLUMN {column}");
-            }
             db.Execute("INSERT INTO custgoodsinfo (custname, goodsname, custattribute, goodsattribute, status, StopStatus, CustPrice, createdate, syncversion) VALUES ('客户A', '碎石', 1, 1, 0, 0, 12.5, @0, '5')", DateTime.Now);
 
             var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "formula-" + Guid.NewGuid().ToString("N") + ".js");
@@ -440,19 +435,14 @@ namespace Weighing.Tests
                 opt.IsBackupWeighingData = true;
                 opt.BackupWeighingMonth = 2;
                 var db = Weighing.BLL.weight_informationBLL.Instance;
-                // The gate records come from another part of the site; car_plan and order_info carry No and PDT there.
-                db.Execute("CREATE TABLE IF NOT EXISTS t_car_in_out_records (fd_id TEXT PRIMARY KEY, createTime TEXT)");
-                foreach (var table in new[] { "car_plan", "order_info" })
-                {
-                    if (!db.ExistColumn(table, "No")) db.Execute($"ALTER TABLE {table} ADD COLUMN No TEXT");
-                    if (!db.ExistColumn(table, "PDT")) db.Execute($"ALTER TABLE {table} ADD COLUMN PDT TEXT");
-                }
                 var old = DateTime.Now.AddMonths(-2).ToString("yyyy-MM") + "-15 08:00:00";
                 db.Execute("INSERT INTO t_car_in_out_records (fd_id, createTime) VALUES (@0, @1), (@2, @3)", "901", old, "902", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                Weighing.BLL.car_planBLL.Instance.Save(new Weighing.Entity.car_planEntity { No = "903", PDT = old });
 
                 Maintenance.Backup();
                 Assert.Equal(new[] { "902" }, db.GetFieldDistinct("t_car_in_out_records", "fd_id"));
                 Assert.Contains("901", db.GetFieldDistinct("t_car_in_out_records_09", "fd_id"));
+                Assert.Contains("903", db.GetFieldDistinct("car_plan_09", "No"));
 
                 Maintenance.LocalDBBackup();
                 Assert.True(System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBBak", "WeighingRecordSys_" + DateTime.Today.ToString("yyyyMMdd") + ".db")));

@@ -89,6 +89,13 @@ namespace Weighing.Entity
         public string variety { get; set; }
 
         /// <summary>
+        /// 有效数据备份（Maintenance.Backup）的键与日期字段：PDT 在备份月份的行按 No 移入 car_plan_09
+        /// </summary>
+        public string No { get; set; }
+
+        public string PDT { get; set; }
+
+        /// <summary>
         /// 新增前给主键 KeyId 一个新值（已有的不变）
         /// </summary>
         public override void Create()

@@ -88,5 +88,12 @@ namespace Weighing.Entity
         public string memo14 { get; set; }
 
         public string memo15 { get; set; }
+
+        /// <summary>
+        /// 有效数据备份（Maintenance.Backup）的键与日期字段：PDT 在备份月份的行按 No 移入 order_info_09
+        /// </summary>
+        public string No { get; set; }
+
+        public string PDT { get; set; }
     }
 }

@@ -33,6 +33,10 @@ namespace Weighing.Entity
 
         public decimal? coefficient { get; set; }
 
+        /// <summary>
+        /// 完成量（pky/reportInfo 写 CompletedQuantity）
+        /// </summary>
+        [Column("CompletedQuantity")]
         public decimal? completed_quantity { get; set; }
 
         public string consignee { get; set; }
