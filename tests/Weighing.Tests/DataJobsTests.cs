@@ -27,8 +27,10 @@ namespace Weighing.Tests
                 money.is_UsingFormula = true;
                 money.Formula = "[net_weight]*[price]/1000";
                 FieldDefinitionBLL.Instance.Update(money, PoundTypes.静态称量);
+                using (new ServicesTests.KeptOptions())
                 using (var main = MainWindowTests.Open(out var meter))
                 {
+                    SysOptions.Instance.LaneNum = "F";   // serials of its own lane: the other tests' serials do not count
                     var plate = "粤F" + DateTime.Now.ToString("HHmmss");
                     main.SetFieldText(MainForm.FieldCarNumber, plate);
                     MainWindowTests.Send(meter, 25000, SysOptions.Instance.StableMinTimes + 1);
