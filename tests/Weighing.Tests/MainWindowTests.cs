@@ -38,15 +38,22 @@ namespace Weighing.Tests
             SysOptions.Instance.CarPlanWeighOnly = false;
         }
 
+        /// <summary>The main window as user op opens it, fed by the test's indicator (not shown, so it starts no services).</summary>
+        internal static MainForm Open(out MeterReader meter)
+        {
+            LogIn();
+            var reader = meter = new MeterReader("12", "02", "03", "0", "A", "0", "7", true);
+            var main = new MainForm(null);
+            reader.WeightChanged += (s, e) => main.OnMeterWeight(0, e);
+            main.Initialize();
+            return main;
+        }
+
         [Fact]
         public void TruckWeighedTwiceIsSavedWithItsNetWeight()
         {
-            LogIn();
-            var meter = new MeterReader("12", "02", "03", "0", "A", "0", "7", true);
-            using (var main = new MainForm(null))
+            using (var main = Open(out var meter))
             {
-                meter.WeightChanged += (s, e) => main.OnMeterWeight(0, e);
-                main.Initialize();
                 var plate = "粤B" + DateTime.Now.ToString("HHmmss");
 
                 main.SetFieldText(MainForm.FieldCarNumber, plate);
