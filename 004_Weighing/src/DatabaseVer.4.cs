@@ -205,8 +205,9 @@ namespace Weighing
             try
             {
                 // Tables and views are prepared first, so the field and card steps after it can
-                // read the current table's columns.
-                EnsureSplitTables();
+                // read the current table's columns. The MySQL split tables name a site's year tables and
+                // end in views with no query; their failure is logged and the field steps still run.
+                try { EnsureSplitTables(); } catch (System.Exception ex) { LogHelper.Error("EnsureSplitTables", new object[] { ex }); }
                 LoadFieldRename();
                 CheckWeightinformationField();
                 weight_informationBLL.Instance.FixCharacterset();
