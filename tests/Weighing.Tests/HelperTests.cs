@@ -82,6 +82,9 @@ namespace Weighing.Tests
             var rows = Weighing.BLL.Sys_MenuBLL.Instance.GetList();
             Assert.Contains(rows, r => r.F_MenuType == "LeftMenu" && r.F_MenuCode == nameof(PrivilegeButton.DataQuery) && r.F_MenuName == "数据查询");
             Assert.Contains(rows, r => r.F_MenuType == "TopMenu" && r.F_Id == "SystemModule" && r.F_ParentId == "0");
+            // Each start rebuilds its own rows: the next one adds none.
+            Weighing.BLL.Sys_MenuBLL.Instance.InitMenu();
+            Assert.Equal(rows.Count, Weighing.BLL.Sys_MenuBLL.Instance.GetList().Count);
         }
     }
 }

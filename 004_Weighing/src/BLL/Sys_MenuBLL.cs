@@ -59,6 +59,7 @@ namespace Weighing.BLL
                     var menuEntity = new Sys_MenuEntity()
                     {
                         F_MenuType = "LeftMenu",
+                        F_SystemId = F_SystemId,
                         F_MenuCode = prop.Name,
                         F_MenuName = attrLocalPrivilege.Name,
                         F_SortCode = attrLocalPrivilege.OrderId
@@ -78,6 +79,7 @@ namespace Weighing.BLL
                     var menuEntity = new Sys_MenuEntity()
                     {
                         F_MenuType = "TopMenu",
+                        F_SystemId = F_SystemId,
                         F_MenuCode = prop.Name,
                         F_MenuName = attrModule.Name,
                         F_ParentId = attrModule.ParentId,
@@ -88,8 +90,6 @@ namespace Weighing.BLL
                     menuList.Add(menuEntity);
                 }
             }
-            // The new rows are not given F_SystemId here, so the next run's delete reaches them
-            // only if Create sets it.
             var insertCount = this.InsertByList(menuList);
             LogHelper.Trace("加载菜单到菜单表,共加入菜单：" + insertCount);
         }
