@@ -210,7 +210,7 @@ namespace Weighing
                         return result;
                     }
                     // 方法公开公开，使用反射获取并于WebApi的实例进行绑定，传入指定的参数执行
-                    var retValue = info.Method.Invoke(info.Instance, new object[] { content });
+                    var retValue = info.Method.Invoke(info.Instance, Arguments(info, content));
                     if (retValue != null)
                     {
                         if (retValue.GetType().IsPrimitive || retValue is string)

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using HslCommunication.Reflection;
+using Newtonsoft.Json.Linq;
 using Weighing.Comm;
 
 namespace Weighing
@@ -42,6 +43,18 @@ namespace Weighing
                 count++;
             }
             return count > 0;
+        }
+
+        /// <summary>
+        /// The arguments of a call in the form the method is written: a method of one parameter gets the request text,
+        /// one of several gets each parameter from the request's JSON object by its name (its default when missing).
+        /// </summary>
+        private static object[] Arguments(ApiInfo info, string content)
+        {
+            if (info.ParameterInfos.Count == 1) return new object[] { content };
+            var json = string.IsNullOrWhiteSpace(content) ? new JObject() : JObject.Parse(content);
+            return info.ParameterInfos.Select(p => json.TryGetValue(p.Name, StringComparison.OrdinalIgnoreCase, out var value) ? value.ToObject(p.ParameterType)
+                : p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
         }
     }
 }
