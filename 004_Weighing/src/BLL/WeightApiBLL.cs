@@ -216,6 +216,11 @@ namespace Weighing.BLL
                     writeOk = TrySaveWeight(dict, captureTimeStr);
                     LogHelper.Trace(string.Format("{0} 地磅[{1}] 重量 {2} 序号 {3} 写入 weight_information {4}",
                         "上传称重数据", weighNo, grosWeight, serialNo, writeOk ? "success" : "fail"));
+                    // The saved record is shown in the main window's records.
+                    if (writeOk)
+                    {
+                        mainForm.RefreshGridData();
+                    }
                 }
 
                 // 俩层去重的缓存
@@ -283,7 +288,7 @@ namespace Weighing.BLL
                 // rather than floats.
                 decimal dec = (decimal)grosWeight;
                 var list = weight_informationBLL.Instance.GetList(
-                    "where weigh_no = @p0 and gros_weight = @p1 order by fstime desc",
+                    "where gross_pound_number = @p0 and gross_weight = @p1 order by fstime desc",
                     weighNo, dec);
 
                 if (list == null || list.Count == 0)
@@ -378,43 +383,31 @@ namespace Weighing.BLL
         {
             SysOptions s = SysOptions.Instance;
             decimal dec = (decimal)grosWeight;
+            // The record's times are in this program's format; fstime keeps yyyyMMddHHmmss for CheckRepeat.
+            string time = DateTime.ParseExact(nowSec, "yyyyMMddHHmmss", null).ToString(Consts.DateTimeFormat);
 
-            // Keys are case-insensitive so later writes such as serial_number or carNumber replace
-            // rather than duplicate an entry.
+            // Keys are case-insensitive so later writes such as serial_number or car_number replace
+            // rather than duplicate an entry. The weighing is the record's first weigh.
             var d = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
             {
-                { "fsid", Guid.NewGuid().ToString() },
+                { "id", Guid.NewGuid().ToString() },
                 { "stationid", s == null ? string.Empty : s.stationid },
                 { "stationName", s == null ? string.Empty : s.StationName },
-                { "weight", weighNo },
-                { "grossNumber", weighNo },
-                { "calcNumber", weighNo },
-                { "grosWeight", dec },
-                { "calcWeight", dec },
+                { "gross_pound_number", weighNo },
+                { "gross_weight", dec },
+                { "first_weight_value", dec },
                 { "fstime", nowSec },
-                { "weightTime", nowSec },
-                { "calculateTime", nowSec },
-                { "firstWeightTime", nowSec },
-                { "type", "车辆地磅" },
-                { "thirdId", "车辆地磅" },
-                { "inOutType", "地磅" },
-                { "deviceClass", (string.IsNullOrWhiteSpace(deviceClass) ? "地磅" : deviceClass.Trim()) },
-                { "flag", true },
-                { "GrossManual", true },
-                { "CalcManual", true },
-                { "recordStatus", true },
-                { "export_flag", 1 },
-                { "zc_upload_flag", 1 },
-                { "prohibit_flag", 1 },
-                { "dictateStatus", 1 },
-                { "units_flag", 1 },
-                { "state_flag", 1 },
-                { "upload_status", 1 }
+                { "weighing_time", time },
+                { "gross_weight_time", time },
+                { "first_weighing_time", time },
+                { "create_time", time },
+                { "weighing_mode", (string.IsNullOrWhiteSpace(deviceClass) ? "地磅" : deviceClass.Trim()) },
+                { "data_status", weight_statusEnum.unfinished }
             };
 
             if (!string.IsNullOrWhiteSpace(plateNumber))
             {
-                d["carNumber"] = plateNumber.Trim();
+                d["car_number"] = plateNumber.Trim();
             }
 
             return d;
