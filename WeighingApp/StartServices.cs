@@ -1,6 +1,7 @@
 using System;
 using Weighing.BLL;
 using Weighing.BLL.Payment;
+using Weighing.Comm;
 
 namespace Weighing
 {
@@ -13,6 +14,7 @@ namespace Weighing
             Run("ApiHelper", () => ApiHelper.Instance.Start());
             if (opt.MqttEnable)
             {
+                MqttBuilder.Instance.Received += OnMqttReceived;
                 Run("MqttBuilder", () => MqttBuilder.Instance.Start());
             }
             if (opt.PaymentEnabled && !(opt.LastCheckIn ?? string.Empty).StartsWith(DateTime.Today.ToString("yyyy-MM-dd")))
@@ -21,13 +23,39 @@ namespace Weighing
             }
             Run("Maintenance", Maintenance.RunStartingTask);
             Run("Uploads", UploadServices.Start);
-            Run("ChangePaperBLL", () => ChangePaperBLL.Instance.PaperAlarm += (s, e) => ShowMsg(string.Format(MultiLanguage.Instance.Trans("打印纸剩余 {0} 张"), e.RemainPapers)));
+            Run("ChangePaperBLL", () => ChangePaperBLL.Instance.PaperAlarm += (s, e) =>
+            {
+                if (opt.EnablePaperNotification)
+                {
+                    ShowMsg(string.Format(MultiLanguage.Instance.Trans("打印纸剩余 {0} 张"), e.RemainPapers));
+                }
+            });
         }
 
         void StopServices()
         {
             Run("ApiHelper", () => ApiHelper.Instance.Stop());
+            MqttBuilder.Instance.Received -= OnMqttReceived;
             Run("Uploads", UploadServices.Stop);
+        }
+
+        /// <summary>A message of the subscribed topics: the screen topic carries a scanned payment code, a device topic goes to the plug-in.</summary>
+        void OnMqttReceived(object sender, MessageArgs e)
+        {
+            if (e.Object is MqttMessage m)
+            {
+                Ui(() =>
+                {
+                    if (m.Topic.EndsWith("/D/screen"))
+                    {
+                        OnQRCodeReceived(m.Payload);
+                    }
+                    else
+                    {
+                        customizer?.HandleMqttMessage(m.Topic, m.Payload);
+                    }
+                });
+            }
         }
 
         static void Run(string name, Action start)
