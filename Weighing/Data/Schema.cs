@@ -156,6 +156,13 @@ namespace Weighing
                 CreateView("v_UpLoadRalvolinData_JY", "serial_number, 0 AS ID, serial_number AS WeighID, weighing_time AS WeightUpDateTime, car_number AS Plate, NULL AS NumberOut, NULL AS NumberNoOut, tare_weight AS AccountNo, net_weight AS WeightJZ, gross_weight AS WeightIn, gross_weight AS WeightOut, NULL AS WeightTotal, NULL AS Remard2, NULL AS OrderNo, 0 AS ShareNo");
                 CreateView("v_UpLoadFszcData", "serial_number, serial_number AS neworderno, serial_number AS attachprocessid, weighing_time AS tare_time, first_weighing_time AS first_join_time, second_weighing_time AS second_join_time, NULL AS vehicletype, car_number AS vehicle_number2, NULL AS color, NULL AS planzhs, gross_weight AS tare, NULL AS approvedload, NULL AS overload, NULL AS overrun, NULL AS overrunlimit, NULL AS LengthLimits, NULL AS WidthLimits, NULL AS HeightLimits, NULL AS planhbys, variety AS cargotypenamm, variety AS goodstype, NULL AS planlts, NULL AS beiyong1, NULL AS roadname");
                 CreateView("v_UpLoadHDWzcData", "serial_number, serial_number AS wNumber, weighing_time AS sMeaDate, car_number AS LicenseNo, NULL AS PlateTypeText, NULL AS Axis, gross_weight AS Weight, NULL AS maxWeight, NULL AS Width, NULL AS Heigth, NULL AS Length, NULL AS UnitFlag");
+                // 按名称取客户价格（CustGoodsInfoBLL.GetCustGoodsPriceByName，公式的 Formula.GetPrice）读的价格字段，及其退而取的品类基价表 goodsinfo
+                foreach (var c in new[] { ("custname", ColumnType.String), ("goodsname", ColumnType.String), ("custattribute", ColumnType.Int), ("goodsattribute", ColumnType.Int),
+                    ("status", ColumnType.Int), ("StopStatus", ColumnType.Int), ("CustPrice", ColumnType.Decimal), ("createdate", ColumnType.DateTime) })
+                {
+                    db.AddColumn("CustGoodsInfo", new ColumnInfo { ColumnName = c.Item1, ColumnType = c.Item2, Precision = 4 });
+                }
+                db.CreateTable("goodsinfo", new[] { "GOODSNAME" }.Concat(Enumerable.Range(0, 9).Select(i => "UNITPRICE" + (i == 0 ? "" : i.ToString()))).Select(n => new ColumnInfo { ColumnName = n }).ToList());
                 // 超限卡控过车记录视图（TalvoLixUploadByCenterWeight 读 v_weight_info，标记写 T_WeightInfo；T_WeightInfo 由其实体建）：
                 // T_WeightInfo 补上上传读的过车记录字段（文本），视图即该表
                 if (IsNewView("v_weight_info", "T_WeightInfo"))

@@ -68,18 +68,10 @@ namespace Weighing.Tests
         public void ScriptHelperRunsTheFileAndEvaluatesAFormulaWithPluginFunctions()
         {
             TestDatabases.Use();
-            var db = Weighing.BLL.weight_informationBLL.Instance;
-            // Customer prices arrive from the platform with these columns.
-            foreach (var column in new[] { "custname TEXT", "goodsname TEXT", "custattribute INTEGER", "goodsattribute INTEGER", "status INTEGER", "StopStatus INTEGER", "CustPrice NUMERIC", "createdate DATETIME" })
-            {
-                if (!db.ExistColumn("custgoodsinfo", column.Split(' ')[0])) db.Execute($"ALTER TABLE custgoodsinfo ADD COLUMN {column}");
-            }
-            db.Execute("INSERT INTO custgoodsinfo (custname, goodsname, custattribute, goodsattribute, status, StopStatus, CustPrice, createdate, syncversion) VALUES ('客户A', '碎石', 1, 1, 0, 0, 12.5, @0, '5')", DateTime.Now);
-
-            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "formula-" + Guid.NewGuid().ToString("N") + ".js");
-            System.IO.File.WriteAllText(file, "function amount(net, price) { return net * price; }");
+            // A customer price as the platform sends it, in the price columns the schema ships; formula.js is the shipped one.
+            Weighing.BLL.weight_informationBLL.Instance.Execute("INSERT INTO custgoodsinfo (custname, goodsname, custattribute, goodsattribute, status, StopStatus, CustPrice, createdate, syncversion) VALUES ('客户A', '碎石', 1, 1, 0, 0, 12.5, @0, '5')", DateTime.Now);
+            var file = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "formula.js");
             var result = new SydaDor.ScriptEngine.ScriptHelper().Execute("amount(10, Formula.GetPrice('客户A', '碎石')) + '|' + DemoScript.SayHello('x')", file);
-            System.IO.File.Delete(file);
             Assert.Equal("125|hello:x", result);
         }
     
