@@ -33,7 +33,7 @@ namespace Weighing.Tests
         /// The program's main window with the customizer, shown as the program shows it (it starts the local API
         /// server on a free port); the body gets the window (the customizer's IMain) and a poster to that server.
         /// </summary>
-        static void WithMainWindow(Customizer customizer, Action<MainForm, Func<string, string, string>> body)
+        internal static void WithMainWindow(Customizer customizer, Action<MainForm, Func<string, string, string>> body)
         {
             var ini = new IniFile(GlobalVar.IniPath);
             var oldPort = ini.Read("Config", "WebApiPort");
