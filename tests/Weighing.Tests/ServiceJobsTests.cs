@@ -121,15 +121,24 @@ namespace Weighing.Tests
                     Stand(main, 9000);
                     Assert.True(main.Wighing());
 
-                    // The screen publishes the scanned code (again, until the window's subscription has it).
+                    // The screen publishes the scanned code (once a second, until the window's subscription has it).
                     WeightPaymentEntity paid = null;
+                    int polls = 0;
                     Assert.True(Until(() =>
                     {
-                        MqttBuilder.Instance.Publish("WeighingSystem/S167/D/screen", "134567890123456789");
+                        if (polls++ % 10 == 0)
+                        {
+                            MqttBuilder.Instance.Publish("WeighingSystem/S167/D/screen", "134567890123456789");
+                        }
                         return (paid = WeightPaymentBLL.Instance.GetPaymentBySn(sn)?.FirstOrDefault())?.PaidStatus == (int)PaymentStatusEnum.Unknown;
                     }));
                     Assert.Equal(32m, paid.PayBusinessAmount);
                     Assert.False(gateway.IsPaid(paid.paySerialNumber));
+
+                    // Still unpaid, the payment asks for a code again; the window is then released for the next truck.
+                    var retry = MultiLanguage.Instance.Trans("BillPayment2Retry", "查询失败，请重试");
+                    Assert.True(Until(() => Application.OpenForms.Cast<Form>().Any(f => f.Controls.OfType<Label>().Any(l => l.Text == retry))));
+                    main.Reset();
                 });
             }
         }
