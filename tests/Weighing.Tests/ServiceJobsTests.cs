@@ -45,6 +45,7 @@ namespace Weighing.Tests
             using (new ServicesTests.KeptOptions())
             {
                 SysOptions.Instance.StableTime = 0;
+                SysOptions.Instance.LaneNum = "6";            // serials of its own lane: the other tests' serials do not count
                 if (WeighbridgeSettingBLL.Instance.Get(w => w.Name == "API-1") == null)
                 {
                     WeighbridgeSettingBLL.Instance.Save(new WeighbridgeSettingEntity { Name = "API-1", WeighbridgeNum = 1 });
