@@ -162,6 +162,8 @@ namespace Weighing
                 {
                     db.AddColumn("CustGoodsInfo", new ColumnInfo { ColumnName = c, ColumnType = c.EndsWith("price") ? ColumnType.Decimal : c.EndsWith("date") || c.EndsWith("time") ? ColumnType.DateTime : c.EndsWith("name") || c.EndsWith("code") || c.EndsWith("id") ? ColumnType.String : ColumnType.Int, Length = 255, Precision = 4 });
                 }
+                // 按名称取价退而取的品类基价表（CustGoodsInfoBLL.GetCustGoodsPriceByName）
+                db.CreateTable("goodsinfo", new[] { "GOODSNAME" }.Concat(Enumerable.Range(0, 9).Select(i => "UNITPRICE" + (i == 0 ? "" : i.ToString()))).Select(n => new ColumnInfo { ColumnName = n }).ToList());
                 // 超限卡控过车记录视图（TalvoLixUploadByCenterWeight 读 v_weight_info，标记写 T_WeightInfo；T_WeightInfo 由其实体建）：
                 // T_WeightInfo 补上上传读的过车记录字段（文本），视图即该表
                 if (IsNewView("v_weight_info", "T_WeightInfo"))
