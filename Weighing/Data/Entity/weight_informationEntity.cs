@@ -190,6 +190,9 @@ namespace Weighing.Entity
 
         public string PictureTicks { get; set; }
 
+        /// <summary>Time of the picture /api/weigh/weight took with AutoCapture (WeightApiBLL.TrySaveWeight)</summary>
+        public string grossPicUploadTime { get; set; }
+
         /// <summary>
         /// 云平台（KdYunUpload）上传标志：1/10/99 待传，0 已传，99 失败，-1 无可传；in_ 为进厂数据
         /// </summary>
