@@ -190,13 +190,13 @@ namespace Weighing.Tests
                 main.State["BridgeWeight"] = 31000.0;
                 Assert.True(c.OnQRCodeReceived("{\"id\":7,\"carNumber\":\"浙A50001\",\"memo1\":\"泵车\",\"memo5\":\"15\"}").Cancel);
                 Assert.Contains("CorrectPlate(浙A50001)", main.Calls);
-                Assert.Equal("泵车", main.Fields["TiXiBar008Edit"]);
+                Assert.Equal("泵车", main.Fields["memo1"]);
 
-                main.Fields["TiXiBar002Edit"] = "浙A50001";
+                main.Fields["car_number"] = "浙A50001";
                 main.Fields["TiXiBar003Edit"] = "13";
                 var held = c.BeforeSaving(new DataSaveArgs { Dic = new Dictionary<string, object>() });
                 Assert.True(held.Cancel);
-                Assert.Equal(90m, main.Fields["TiXiBar005Edit"]);
+                Assert.Equal(90m, main.Fields["money"]);
                 Assert.Equal("车辆浙A50001未支付90,不能打印磅单", held.Notify);
 
                 main.State["Step"] = 2;

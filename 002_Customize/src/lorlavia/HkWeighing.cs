@@ -142,7 +142,7 @@ namespace Customize.lorlavia
                                 // written.
                                 if (step >= -1 && step <= 2)//-1<=step<3
                                 {
-                                    var carNumOld = ((IDataForm)IMain).GetFieldText("TiXiBar002Edit");
+                                    var carNumOld = ((IDataForm)IMain).GetFieldText("car_number");
                                     IMain.CorrectPlate(plateInput);
                                     // Logs the correction only when the plate actually changed, so
                                     // rescanning the same plan adds no log entry.
@@ -160,22 +160,22 @@ namespace Customize.lorlavia
                                     return res;
                                 }
                             }
-                            ((IDataForm)IMain).SetFieldText("TiXiBar008Edit", model.memo1);
-                            ((IDataForm)IMain).SetFieldText("TiXiBar009Edit", model.memo2);
-                            ((IDataForm)IMain).SetFieldText("TiXiBar010Edit", model.memo3);
-                            ((IDataForm)IMain).SetFieldText("TiXiBar018Edit", model.memo16);
+                            ((IDataForm)IMain).SetFieldText("memo1", model.memo1);
+                            ((IDataForm)IMain).SetFieldText("memo2", model.memo2);
+                            ((IDataForm)IMain).SetFieldText("memo3", model.memo3);
+                            ((IDataForm)IMain).SetFieldText("memo16", model.memo16);
                             decimal money;
                             // If memo5 fails to parse, money is left at 0, so a missing or invalid
                             // fee never overwrites the field.
                             decimal.TryParse(model.memo5, out money);
                             if (money > 0)
                             {
-                                ((IDataForm)IMain).SetFieldText("TiXiBar00Edit", money);
+                                ((IDataForm)IMain).SetFieldText("money", money);
                             }
                             LogHelper.Customize("扫描二维码成功");
                             // Reads the plate back from the form so the LED shows the value now in
                             // the field, whether or not it was corrected.
-                            plateInput = ((IDataForm)IMain).GetFieldText("TiXiBar002Edit");
+                            plateInput = ((IDataForm)IMain).GetFieldText("car_number");
                             res.Led = plateInput + ",欢迎下次光临";
                         }
                         else
@@ -185,7 +185,7 @@ namespace Customize.lorlavia
                     }
                     else
                     {
-                        var plate = ((IDataForm)IMain).GetFieldText("TiXiBar002Edit");
+                        var plate = ((IDataForm)IMain).GetFieldText("car_number");
                         LogHelper.Customize("扫描二维码非计重数据:" + qrCode + ",当前车牌:" + plate);
                         // A non-plan code counts as payment only at step 2 and only while unpaid.
                         // Scans at other steps, or after success, are just logged.
@@ -219,7 +219,7 @@ namespace Customize.lorlavia
             var fee = ComputePrice();
             if (fee.HasValue)
             {
-                ((IDataForm)IMain).SetFieldText("TiXiBar005Edit", fee.Value);
+                ((IDataForm)IMain).SetFieldText("money", fee.Value);
             }
         }
         #endregion
@@ -245,7 +245,7 @@ namespace Customize.lorlavia
                     carComeDateTime = DateTime.Now;
                 }
 
-                var _carnum = ((IDataForm)IMain).GetFieldText("TiXiBar002Edit");
+                var _carnum = ((IDataForm)IMain).GetFieldText("car_number");
                 var carLenInput = ((IDataForm)IMain).GetFieldText("TiXiBar003Edit");
                 HkWeighing_OnReceiveVehicleInfo();
                 if (string.IsNullOrWhiteSpace(carLenInput))
@@ -267,7 +267,7 @@ namespace Customize.lorlavia
                 var fee = ComputePrice();
                 if (fee.HasValue)
                 {
-                    ((IDataForm)IMain).SetFieldText("TiXiBar005Edit", fee.Value);
+                    ((IDataForm)IMain).SetFieldText("money", fee.Value);
                     // Only a Success status from PayByQrCode lets the record be saved.
                     if (paymentStatus != PaymentStatus.Success)
                     {
@@ -401,9 +401,9 @@ namespace Customize.lorlavia
                     LogHelper.Customize("不重复送入二维码支付");
                     return;
                 }
-                var feeInput = ((IDataForm)IMain).GetFieldText("TiXiBar005Edit").ToDecimal();
+                var feeInput = ((IDataForm)IMain).GetFieldText("money").ToDecimal();
                 var weight = IMain.BridgeWeight.ToDecimal();
-                var plateInput = ((IDataForm)IMain).GetFieldText("TiXiBar002Edit");
+                var plateInput = ((IDataForm)IMain).GetFieldText("car_number");
                 // With a fee of zero or less, nothing is recorded or charged.
                 if (feeInput > 0)
                 {
