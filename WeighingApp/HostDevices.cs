@@ -141,9 +141,10 @@ namespace Weighing
 
         /// <summary>
         /// Takes a picture from the camera of a weighbridge (its WeighbridgeSetting row's CameraIp) and saves it as
-        /// PicturePath/yyyy/yyyyMM/yyyyMMdd/&lt;name&gt;.jpg, where the picture readers look; null when none is configured.
+        /// PicturePath/yyyy/yyyyMM/yyyyMMdd/&lt;name&gt;.jpg under each of the names (the picture readers look for
+        /// different names), the first giving the folder; null when none is configured.
         /// </summary>
-        public byte[] Snap(int weighbridge, string name)
+        public byte[] Snap(int weighbridge, params string[] names)
         {
             var camera = WeighbridgeSettingBLL.Instance.GetList().FirstOrDefault(w => w.Enable && w.WeighbridgeNum == weighbridge && !string.IsNullOrWhiteSpace(w.CameraIp));
             if (camera == null)
@@ -151,16 +152,19 @@ namespace Weighing
                 LogHelper.Trace("Camera: no camera configured for weighbridge " + weighbridge);
                 return null;
             }
-            var picture = CameraStandIn.Snap(camera.CameraIp, name);
+            var picture = CameraStandIn.Snap(camera.CameraIp, names[0]);
             var root = SysOptions.Instance.PicturePath;
             if (string.IsNullOrWhiteSpace(root))
             {
                 LogHelper.Trace("Camera: PicturePath is not set, the picture is not saved");
                 return picture;
             }
-            var dir = Path.Combine(root, PictureManager.DateSerialToDirString(name));
+            var dir = Path.Combine(root, PictureManager.DateSerialToDirString(names[0]));
             Directory.CreateDirectory(dir);
-            File.WriteAllBytes(Path.Combine(dir, name + ".jpg"), picture);
+            foreach (var name in names)
+            {
+                File.WriteAllBytes(Path.Combine(dir, name + ".jpg"), picture);
+            }
             return picture;
         }
 

@@ -241,16 +241,21 @@ namespace Weighing
             hostDevices.Snap(0, suffix);
         }
 
+        /// <summary>
+        /// Each weigh's picture is saved as &lt;serial&gt;_gross|tare_&lt;ticks&gt;.jpg for the weighing's picture lookup
+        /// (/weight_information/GetPicture) and as &lt;serial&gt;.jpg, the last weigh's, for the plug-ins' (Customize.PictureManager).
+        /// </summary>
         public void GetPicture(string carNumber, string sn, bool isGross, bool first, string tempTicks)
         {
             LogHelper.Trace($"抓拍 {carNumber} {sn} 毛重:{isGross} 首次:{first}");
-            hostDevices.Snap(1, sn + "_" + (isGross ? "gross" : "tare") + (string.IsNullOrEmpty(tempTicks) ? string.Empty : "_" + tempTicks));
+            hostDevices.Snap(1, sn + "_" + (isGross ? "gross" : "tare") + (string.IsNullOrEmpty(tempTicks) ? string.Empty : "_" + tempTicks), sn);
         }
 
+        /// <summary>The picture of a /api/weigh/weight weigh, saved as &lt;serial&gt;.jpg and &lt;serial&gt;_gross.jpg for the same two lookups.</summary>
         public byte[] CaptureByWeighbridge(int weighbridgeNum, string serialNumber, string carNumber)
         {
             LogHelper.Trace($"磅{weighbridgeNum}抓拍 {serialNumber} {carNumber}");
-            return hostDevices.Snap(weighbridgeNum, serialNumber);
+            return hostDevices.Snap(weighbridgeNum, serialNumber, serialNumber + "_gross");
         }
 
         #endregion

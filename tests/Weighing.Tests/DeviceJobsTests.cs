@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ArcSoft.Pro;
+using Newtonsoft.Json.Linq;
 using Stubs.Devices;
 using Weighing.BLL;
 using Weighing.Entity;
@@ -101,26 +102,56 @@ namespace Weighing.Tests
             }
         }
 
+        /// <summary>
+        /// The camera of weighbridge 1 (its WeighbridgeSetting row's CameraIp) takes a picture at each weigh of the main
+        /// window and at a /api/weigh/weight weigh (AutoCapture); under PicturePath both picture lookups find them by the
+        /// serial: the weighing's (/weight_information/GetPicture, each weigh's) and the plug-ins' (Customize.PictureManager).
+        /// </summary>
         [Fact]
-        public void EachWeighLeavesACameraPictureNamedByTheSerialUnderPicturePath()
+        public void PicturesOfTheMainWindowAndOfTheWeighingApiAreFoundByBothPictureLookups()
         {
-            TestDatabases.Use();
-            var opt = SysOptions.Instance;
-            var root = Path.Combine(TestDatabases.Folder, "pictures");
-            opt.PicturePath = root;
-            WeighbridgeSettingBLL.Instance.Save(new WeighbridgeSettingEntity { ID = 917, Name = "1号磅", WeighbridgeNum = 1, CameraIp = "127.0.0.1", Enable = true }, 917);
-            string sn;
-            using (var main = Start(out var meter))
+            var ini = new IniFile(GlobalVar.IniPath);
+            var autoCapture = ini.Read("WeighApi", "AutoCapture");
+            using (new ServicesTests.KeptOptions())
             {
-                var plate = Plate("粤N");
-                sn = Weigh(main, meter, plate, 25000);
-                Weigh(main, meter, plate, 9000);
+                MainWindowTests.LogIn();
+                SysOptions.Instance.PicturePath = Path.Combine(TestDatabases.Folder, "pictures");
+                ini.Write("WeighApi", "AutoCapture", "true");
+                WeighbridgeSettingBLL.Instance.Save(new WeighbridgeSettingEntity { ID = 917, Name = "1号磅", WeighbridgeNum = 1, CameraIp = "127.0.0.1", Enable = true }, 917);
+                try
+                {
+                    CustomizeC2Tests.WithMainWindow(null, (main, post) =>
+                    {
+                        var plate = Plate("粤N");
+                        string sn = null;
+                        foreach (var weight in new[] { 25000, 9000 })
+                        {
+                            main.Reset();
+                            main.SetFieldText(MainForm.FieldCarNumber, plate);
+                            ServiceJobsTests.Stand(main, weight);
+                            Assert.True(main.Wighing());
+                            sn = sn ?? main.LastSerialNumber;
+                        }
+                        main.Reset();
+                        var apiPlate = Plate("粤R");
+                        ServiceJobsTests.Stand(main, 31000);
+                        Assert.Contains("success", post("/api/weigh/weight", "{\"weighNo\":\"1号磅\",\"plateNumber\":\"" + apiPlate + "\"}"));
+                        var apiSn = weight_informationBLL.Instance.GetIncompletedOrderByCarNumber(apiPlate).serial_number;
+                        foreach (var (serial, weighs) in new[] { (sn, 2), (apiSn, 1) })
+                        {
+                            var found = JObject.Parse(post("/weight_information/GetPicture", serial))["Data"];
+                            Assert.Equal(weighs, found.Count());
+                            Assert.All(found, p => Assert.Equal(new byte[] { 0xFF, 0xD8 }, Convert.FromBase64String((string)p).Take(2)));
+                            Assert.Single(global::Customize.PictureManager.GetPicturesBySerialNumber(serial));
+                        }
+                    });
+                }
+                finally
+                {
+                    WeighbridgeSettingBLL.Instance.Delete(r => r.ID == 917);
+                    ini.Write("WeighApi", "AutoCapture", autoCapture);
+                }
             }
-            WeighbridgeSettingBLL.Instance.Delete(r => r.ID == 917);
-            opt.PicturePath = "";
-            var pictures = PictureManager.GetPicturesBySerialNumber(sn, root);
-            Assert.Equal(2, pictures.Length);
-            Assert.All(pictures, p => Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(p).Take(2)));
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace Weighing.Tests
         }
 
         /// <summary>Readings of weighbridge 1 until it is stable at the weight.</summary>
-        static void Stand(MainForm main, decimal weight)
+        internal static void Stand(MainForm main, decimal weight)
         {
             for (int i = 0; i <= SysOptions.Instance.StableMinTimes; i++)
             {
