@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using Stubs.Platform;
 using Weighing.BLL;
@@ -66,6 +69,57 @@ namespace Weighing.Tests
                 finally
                 {
                     UploadServices.Stop();
+                }
+            }
+        }
+
+        /// <summary>Takes the video service's next sign-in (within its 10 s tick), answers it with the token and closes the link.</summary>
+        private static void SignIn(TcpListener peer, string token)
+        {
+            var signIn = peer.AcceptTcpClientAsync();
+            Assert.True(signIn.Wait(15000));
+            using (var client = signIn.Result)
+            {
+                var stream = client.GetStream();
+                stream.ReadTimeout = 5000;
+                Assert.Equal("ABFDP01C02A03", UploadTests.ReadVideoFrame(stream));
+                UploadTests.WriteVideoFrame(stream, "ABFD0000" + token);
+            }
+        }
+
+        /// <summary>
+        /// GDZCVideoService signs in to the video platform again after each time the platform closes the link, also
+        /// when the close meets its connection check (CheckSmcConnectionState, every sixth tick of its 10 s timer).
+        /// </summary>
+        [Fact]
+        public void VideoServiceSignsInAgainAfterEveryCloseOfThePlatform()
+        {
+            var peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            var opt = SysOptions.Instance;
+            using (new ServicesTests.KeptOptions())
+            {
+                opt.GDZCVideoEnabled = true;
+                opt.GDZCVideoNetIP = opt.GDZCCameraIP = "127.0.0.1";
+                opt.GDZCVideoNetPort = ((IPEndPoint)peer.LocalEndpoint).Port;
+                opt.GDZCVideoPointNo = "P01";
+                opt.GDZCVideoCardNo = "C02";
+                opt.GDZCVideoAuthId = "A03";
+                try
+                {
+                    UploadServices.Start();
+                    for (int close = 0; close < 2; close++)
+                    {
+                        SignIn(peer, "TK0" + close);
+                        Thread.Sleep(500); // the service has read the close
+                        UploadServices.Video.CheckSmcConnectionState();
+                    }
+                    SignIn(peer, "TK09");
+                }
+                finally
+                {
+                    UploadServices.Stop();
+                    peer.Stop();
                 }
             }
         }

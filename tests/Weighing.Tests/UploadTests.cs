@@ -353,7 +353,7 @@ namespace Weighing.Tests
         }
 
         // "68" + length of the hex text (4 hex digits) + payload as hex + CRC16 + "16", as ASCII text.
-        private static string ReadVideoFrame(NetworkStream stream)
+        internal static string ReadVideoFrame(NetworkStream stream)
         {
             var buffer = new byte[2048];
             var text = Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length));
@@ -366,7 +366,7 @@ namespace Weighing.Tests
             return Encoding.ASCII.GetString(payload);
         }
 
-        private static void WriteVideoFrame(NetworkStream stream, string payload)
+        internal static void WriteVideoFrame(NetworkStream stream, string payload)
         {
             var bytes = Encoding.ASCII.GetBytes(payload);
             var hex = string.Concat(bytes.Select(b => b.ToString("X2")));

@@ -264,6 +264,7 @@ namespace Weighing.BLL
                         { }
                     }
                     mSocket.Close();
+                    mSocket = null;
                 }
                 catch (Exception ex)
                 {
