@@ -38,6 +38,16 @@ namespace Weighing
             return defValue;
         }
 
+        /// <summary>
+        /// Reads a month-day-year date as weight_informationBLL.CheckDatetimeStr accepts it ('.', '-', '/' or no
+        /// separators, a 2- or 4-digit year, an optional H:mm or H:mm:ss time), e.g. 12-14-2026 or 12.14.26 9:05.
+        /// </summary>
+        public static DateTime MonthDayYearToDateTime(string str)
+        {
+            var formats = new[] { "M-d-yyyy", "M-d-yy", "MMddyyyy", "MMddyy" }.SelectMany(d => new[] { d, d + " H:m", d + " H:m:s" }).ToArray();
+            return DateTime.ParseExact(str.Trim().Replace('.', '-').Replace('/', '-'), formats, CultureInfo.InvariantCulture, DateTimeStyles.None);
+        }
+
         /// <summary>As <see cref="StrToDateTime(string, DateTime)"/> with the present time as the default.</summary>
         public static DateTime StrToDateTime(string str) => StrToDateTime(str, DateTime.Now);
 

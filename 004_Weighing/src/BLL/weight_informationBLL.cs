@@ -474,7 +474,7 @@ namespace Weighing.BLL
                     Logic = LogicEnum.And,
                     Field = "weighing_time",
                     Operator = OperatorEnum.Between,
-                    Value = startTime + "," + endTime
+                    Value = Utils.MonthDayYearToDateTime(startTime).ToString(Consts.DateTimeFormat) + "," + Utils.MonthDayYearToDateTime(endTime).ToString(Consts.DateTimeFormat)
                 });
             }
 
