@@ -18,7 +18,7 @@ namespace Weighing
         public LoginForm()
         {
             Name = "LoginForm";
-            Text = "用户登录" + (Program.IsTrial ? " (试用版)" : string.Empty);
+            Text = MultiLanguage.Instance.Trans(Name, "用户登录") + (Program.IsTrial ? " (试用版)" : string.Empty);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
             MaximizeBox = MinimizeBox = false;
@@ -42,7 +42,7 @@ namespace Weighing
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            MultiLanguage.Instance.Trans(Name, this);
+            MultiLanguage.Instance.Trans(Name, this, false);   // the title, translated with the trial mark, is set above
             DogCheckedHelper.LoginLoadCheckDogInfo(Text, lblTip.Text);
             try
             {

@@ -34,7 +34,7 @@ namespace Weighing
         {
             this.customizer = customizer;
             Name = "MainForm";
-            Text = (string.IsNullOrWhiteSpace(SysOptions.Instance.MainFormTitle) ? "汽车衡称重系统" : SysOptions.Instance.MainFormTitle)
+            Text = MultiLanguage.Instance.Trans(Name, string.IsNullOrWhiteSpace(SysOptions.Instance.MainFormTitle) ? "汽车衡称重系统" : SysOptions.Instance.MainFormTitle)
                 + "  [" + UserLoginManager.UserName + "]" + (Program.IsTrial ? " (试用版)" : string.Empty);
             StartPosition = FormStartPosition.CenterScreen;
             Size = new Size(1200, 800);
@@ -106,7 +106,7 @@ namespace Weighing
         {
             base.OnLoad(e);
             Initialize();
-            MultiLanguage.Instance.Trans(Name, this);
+            MultiLanguage.Instance.Trans(Name, this, false);   // the title, translated with the user and the trial mark, is set above
             StartServices();
             // The plug-in is loaded once this window is open and the services run: customizers reach IMain and MQTT in their constructors.
             customizer = customizer ?? Customizer.LoadCustomizer(SysOptions.Instance.CustomizerKey);
