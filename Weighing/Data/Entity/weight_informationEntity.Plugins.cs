@@ -106,10 +106,18 @@ namespace Weighing.Entity
     }
 
     /// <summary>
-    /// The plan's upload state that car_planBLL.GetDataForEEDS selects on (null or 0 waiting; MiveNex EnergyDeptIoT_Upload).
+    /// The plan's upload state that car_planBLL.GetDataForEEDS selects on (null or 0 waiting; MiveNex EnergyDeptIoT_Upload),
+    /// and the columns its plan pass writes: state (SetZcUploadState's 1 sent, 2 failed, 3 refused; ResetErrorZcUploadState
+    /// puts 2 back to 1 every 5 minutes), upload_time and isBackWeigth (the platform's order number).
     /// </summary>
     public partial class car_planEntity
     {
         public int? data_status { get; set; }
+
+        public int? state { get; set; }
+
+        public System.DateTime? upload_time { get; set; }
+
+        public string isBackWeigth { get; set; }
     }
 }
