@@ -7,7 +7,8 @@ using Xunit;
 
 namespace Weighing.Tests
 {
-    /// <summary>Jobs that ran into the data layer: `?` placeholders, the T-SQL privilege table, columns read under other names.</summary>
+    /// <summary>Jobs that ran into the data layer: `?` placeholders, the T-SQL privilege table, columns read under other names,
+    /// columns the given SQL writes.</summary>
     public class DataJobsTests
     {
         public DataJobsTests()
@@ -92,6 +93,20 @@ namespace Weighing.Tests
             var resp = PkyBLL.Instance.ReportInfo(Json.ToJson(new { planId = plan, carNumber = "粤G12345", completedQuantity = 12.5m }));
             Assert.Equal(200, resp.code);
             Assert.Equal(12.5m, weight_informationBLL.Instance.GetUndoneByPlanId(plan).completed_quantity);
+        }
+
+        [Fact]
+        public void PlanPassPutsFailedPlanUploadsBack()
+        {
+            // EnergyDeptIoT_Upload's plan pass first resets the car plans whose upload failed (state 2) to 1; a refused one stays.
+            var failed = "PL" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var refused = "PL" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            car_planBLL.Instance.Save(new car_planEntity { KeyId = failed, id = failed, car_number = "蒙K80002", state = 2 }, failed);
+            car_planBLL.Instance.Save(new car_planEntity { KeyId = refused, id = refused, car_number = "蒙K80003", state = 3 }, refused);
+            var upload = (global::Customize.MiveNex.EnergyDeptIoT_Upload)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F101");
+            upload.ResetFailedStateForCarPlan();
+            Assert.Equal(1, car_planBLL.Instance.GetPlanById(failed).state);
+            Assert.Equal(3, car_planBLL.Instance.GetPlanById(refused).state);
         }
 
         [Fact]

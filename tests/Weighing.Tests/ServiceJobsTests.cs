@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
 using Weighing.BLL;
@@ -10,7 +13,7 @@ namespace Weighing.Tests
 {
     /// <summary>
     /// The services the main window starts: the weighing API and its query routes, the payment code on the
-    /// MQTT screen topic, the paper counter's alarm.
+    /// MQTT screen topic, the paper counter's alarm; the windows' titles in another language.
     /// </summary>
     public class ServiceJobsTests
     {
@@ -65,6 +68,84 @@ namespace Weighing.Tests
                     var list = post("/weight_information/GetWeightList", "{\"pagination\":{\"rows\":10,\"page\":1},\"startTime\":\"" + DateTime.Today.ToString("MM-dd-yyyy") + "\",\"carNumber\":\"" + plate + "\"}");
                     Assert.Contains(saved.serial_number, list);
                 });
+            }
+        }
+
+        /// <summary>Runs body with the program's API server on a free port, its [WebApi] classes bound to the present database.</summary>
+        static void WithApi(Action<Func<string, string, string>> body)
+        {
+            var ini = new IniFile(GlobalVar.IniPath);
+            var oldPort = ini.Read("Config", "WebApiPort");
+            var port = Customize2Tests.FreePort();
+            ini.Write("Config", "WebApiPort", port);
+            try
+            {
+                ApiHelper.Instance.Start();
+                using (var http = new HttpClient())
+                {
+                    body((path, json) => http.PostAsync($"http://127.0.0.1:{port}{path}", new StringContent(json)).Result.Content.ReadAsStringAsync().Result);
+                }
+            }
+            finally
+            {
+                ApiHelper.Instance.Stop();
+                ini.Write("Config", "WebApiPort", oldPort);
+            }
+        }
+
+        [Fact]
+        public void WeightListOfADateRangeListsTheTicketsWeighedInIt()
+        {
+            // The range is given month-day-year; weighing_time is saved as yyyy-MM-dd HH:mm:ss.
+            void Check(weight_informationBLL bll) => WithApi(post =>
+            {
+                var station = "ST" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                foreach (var time in new[] { "2026-12-14 08:10:00", "2026-12-14 17:45:00", "2026-12-15 09:00:00" })
+                {
+                    bll.Save(new weight_informationEntity { serial_number = station + time.Substring(8, 5), car_number = "粤H" + time.Substring(11, 2), station_id = station, weighing_time = time, data_status = "complete" });
+                }
+                var list = post("/weight_information/GetWeightList", "{\"pagination\":{\"rows\":10,\"page\":1},\"startTime\":\"12-14-2026\",\"endTime\":\"12-15-2026\",\"stationId\":\"" + station + "\"}");
+                Assert.Contains("\"records\":2,", list);
+            });
+            Check(weight_informationBLL.Instance);
+            MariaDbServer.Run(() => Check((weight_informationBLL)Activator.CreateInstance(typeof(weight_informationBLL), true)));
+        }
+
+        [Fact]
+        public void EnglishTitlesKeepTheUserAndTheTrialMark()
+        {
+            // An English text file with both titles, the language set as the start sets it from the options, a start
+            // without a dongle (a trial).
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            var file = Path.Combine("Languages", "SysLang", "en-US.resx");
+            using (var writer = new ResXResourceWriter(file))
+            {
+                writer.AddResource("LoginForm", "Login");
+                writer.AddResource("MainForm", "Truck scale");
+            }
+            var trial = typeof(MainForm).Assembly.GetType("Weighing.Program").GetProperty("IsTrial");
+            using (new ServicesTests.KeptOptions())
+            {
+                try
+                {
+                    trial.SetValue(null, true);
+                    SysOptions.Instance.LanguageCode = "en-US";
+                    MultiLanguage.Instance.LangCode = SysOptions.Instance.LanguageCode;
+                    using (var login = new LoginForm())
+                    {
+                        login.Show();
+                        Assert.Equal("Login (试用版)", login.Text);
+                    }
+                    MainWindowTests.LogIn();
+                    SysOptions.Instance.MainFormTitle = string.Empty;
+                    CustomizeC2Tests.WithMainWindow(null, (main, post) => Assert.Equal("Truck scale  [op] (试用版)", main.Text));
+                }
+                finally
+                {
+                    trial.SetValue(null, false);
+                    File.Delete(file);
+                    MultiLanguage.Instance.LangCode = "zh-CN";
+                }
             }
         }
 
