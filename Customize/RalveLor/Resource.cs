@@ -2,7 +2,8 @@ namespace Customize.RalveLor
 {
     /// <summary>
     /// RalveLor 的文本与订单字段键. The resource file (.resx) was not shipped, so these are new
-    /// literals: OrderInfo keys are the resource names themselves, messages are written anew.
+    /// literals: OrderInfo keys are the resource names themselves, except the job and node ids, which go to
+    /// memo16 and memo9 where the weight upload reads them; messages are written anew.
     /// </summary>
     internal static class Resource
     {
@@ -22,9 +23,9 @@ namespace Customize.RalveLor
         public const string Field14 = "Field14";
         public const string Field16 = "Field16";
         public const string 原单标识 = "原单标识";
-        public const string 订单号 = "订单号";
+        public const string 订单号 = "memo9>订单号";
         public const string 料槽编号 = "料槽编号";
-        public const string 采购单Id = "采购单Id";
+        public const string 采购单Id = "memo16>采购单Id";
 
         // 流程状态
         public const string 卡磅 = "卡磅";

@@ -130,8 +130,8 @@ namespace Weighing.Tests
         public void EnergyDeptCustomizersSyncPresetsAndPostTheTareWithThePlansCode()
         {
             // MiveNex: the download pass asks the platform for the five preset lists with the access code and stores every
-            // row; the upload pass reads the waiting plans and weighings without failing, and posts a weighing's tare with
-            // its plan's QR code, marking the record uploaded.
+            // row, once however many passes run; the upload pass reads the waiting plans and weighings without failing,
+            // and posts a weighing's tare with its plan's QR code, marking the record uploaded.
             using (var platform = new Customize2Tests.Platform("{\"ok\":true,\"result\":[{\"Code\":\"MZ7\",\"Name\":\"动力煤\",\"ID\":\"K7\"},{\"Code\":\"MZ8\",\"Name\":\"焦煤\",\"ID\":\"K8\"}]}"))
             {
                 var download = (global::Customize.MiveNex.EnergyDeptIoT_Download)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F100");
@@ -143,6 +143,9 @@ namespace Weighing.Tests
                 Assert.All(lists, q => Assert.Contains("\"AccessCode\": \"sec\"", q));
                 Assert.Equal("动力煤", new PresetInfoBLL(PresetType.DisplayInput10).GetModel("Field1", "MZ7")?.Field2);
                 Assert.Equal("焦煤", new PresetInfoBLL(PresetType.DisplayInput13).GetModel("Field1", "MZ8")?.Field2);
+                download.ReUpload();
+                Assert.Equal(5, Enumerable.Range(0, 5).Count(i => platform.Next() != null));
+                Assert.Single(new PresetInfoBLL(PresetType.DisplayInput10).GetList(p => p.Field1 == "MZ7"));
 
                 var planId = "PL" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 car_planBLL.Instance.Save(new car_planEntity { KeyId = planId, id = planId, car_number = "蒙K80001", memo17 = "QR-80001" }, planId);

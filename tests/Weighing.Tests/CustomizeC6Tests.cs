@@ -30,6 +30,30 @@ namespace Weighing.Tests
             return main;
         }
 
+        /// <summary>
+        /// One pass of a truck: the bridge shows its weight, the operator's save button saves it and the truck drives
+        /// off (the cycle ends); gives the ticket's serial number.
+        /// </summary>
+        static string Pass(MainForm main, decimal weight)
+        {
+            main.OnMeterWeight(0, new MeterWeightChangedArgs { Weight = weight });
+            main.ManualSaving();
+            var sn = main.LastSerialNumber;
+            main.OnMeterWeight(0, new MeterWeightChangedArgs { Weight = 0 });
+            return sn;
+        }
+
+        /// <summary>
+        /// Options kept for the test, with serial numbers of a lane of its own: other tests' serials of the day do not
+        /// count (a longer one would give the next weighing a serial already taken).
+        /// </summary>
+        static ServicesTests.KeptOptions OwnLane()
+        {
+            var kept = new ServicesTests.KeptOptions();
+            SysOptions.Instance.LaneNum = "6";
+            return kept;
+        }
+
         [Fact]
         public void CardReadBringsTheGoodsOfItsCarFile()
         {
@@ -122,6 +146,109 @@ namespace Weighing.Tests
                     Assert.Contains("\"JobId\":\"J42\"", weight);
                     Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
                 }
+            }
+        }
+
+        [Fact]
+        public void TmsQrCodeGivesTheTicketThePlanItIsUploadedWith()
+        {
+            // draverio (TalraTix): a plate QR code the TMS releases puts its waybill plan into the weighing; the ticket
+            // completed at the second pass goes to the TMS weight API under that waybill and is marked uploaded.
+            var plate = "鲁C" + DateTime.Now.ToString("HHmmss");
+            var waybill = "WB-C6-" + DateTime.Now.ToString("HHmmssfff");
+            using (OwnLane())
+            using (var tms = new Customize2Tests.Platform("{\"Response\":{\"return\":{\"returnFlag\":\"1\",\"ReleaseFlag\":\"1\",\"waybillNo\":\"" + waybill + "\",\"netWeight\":\"20\"}}}"))
+            {
+                var c = (global::Customize.draverio.TalraTix)Customize2Tests.Load("C12F3E53-3868-11F1-8B01-D017C2D38ADF");
+                c.TMSServerUrl = tms.Root + "/api";
+                using (var main = Open(c))
+                {
+                    main.OnQRCodeReceived(plate);
+                    var sn = Pass(main, 30000);
+                    main.OnQRCodeReceived(plate);
+                    Assert.Equal(sn, Pass(main, 10000));
+                    string upload;
+                    while ((upload = tms.Next()) != null && !upload.StartsWith("/api/voucher/query/lanvaniaWZWebAPI ")) { }
+                    Assert.Contains("\"waybillNo\":\"" + waybill + "\"", upload);
+                    Assert.Contains("\"weightNote\":\"" + sn + "\"", upload);
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                }
+            }
+        }
+
+        [Fact]
+        public void SupplyChainCardGivesTheWeightUploadItsJobAndNode()
+        {
+            // 中控供应链 (RalveLor): a card of the card presets brings its plate, job id and node id into the weighing;
+            // the saved ticket is reported to the gate service with that job and node.
+            var card = "K" + DateTime.Now.ToString("HHmmssfff");
+            var plate = "粤R" + DateTime.Now.ToString("HHmmss");
+            new PresetInfo<PresetInfo10Entity>().Save(new PresetInfo10Entity { Field1 = card, Field2 = plate, Field9 = "N-C6", Field16 = "J-C6" }, null);
+            using (OwnLane())
+            using (var platform = new Customize2Tests.Platform("{\"code\":200}"))
+            {
+                var c = (global::Customize.RalveLor.RalveLor)Customize2Tests.Load("80B9D915-7C9B-4751-985C-0DDD13F823C8");
+                c.WeightUrl = platform.Root + "/weight";
+                using (var main = Open(c))
+                {
+                    main.OnCardReceived(card);
+                    var sn = Pass(main, 30000);
+                    Customize2Tests.Sent(platform.Next(), "/weight", "\"jobId\":\"J-C6\"", "\"nodeId\":\"N-C6\"");
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                }
+            }
+        }
+
+        [Fact]
+        public void AppointmentMatchedByPlateIsReportedToMesAtTheSecondPass()
+        {
+            // velvinex (TeltaRio): with appointments required, a plate matches its purchase plan, whose id the ticket
+            // keeps; the ticket completed at the second pass is reported to MES as the plan's arrival.
+            var plate = "浙C" + DateTime.Now.ToString("HHmmss");
+            var plan = CustomizeC4Tests.Plan(plate, p => { p.pound_type = "2"; p.status = "审核通过"; p.memo14 = "30"; p.memo15 = "是"; p.memo18 = "01-矿石"; p.memo19 = "G-甲公司"; });
+            using (OwnLane())
+            using (var mes = new Customize2Tests.Platform("{\"code\":200,\"message\":\"ok\"}"))
+            {
+                var c = (global::Customize.velvinex.TeltaRio)Customize2Tests.Load("F1E3D978-DD75-418E-AB06-28C646B490AE");
+                c.ApiMesUrl = mes.Root;
+                c.IsAppointmentVeryfy = true;
+                try
+                {
+                    using (var main = Open(c))
+                    {
+                        main.SetFieldText(MainForm.FieldCarNumber, plate);
+                        var sn = Pass(main, 30000);
+                        main.SetFieldText(MainForm.FieldCarNumber, plate);
+                        Assert.Equal(sn, Pass(main, 10000));
+                        Assert.Equal(plan.id, weight_informationBLL.Instance.GetModelByNo(sn).car_serial);
+                        Customize2Tests.Sent(mes.Next(), "/api/TransferRegister/AdmissionList", "\"supplierName\":\"甲公司\"", "\"quantity\":\"30\"", "\"vehicleNo\":\"" + plate + "\"");
+                        Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState2);
+                    }
+                }
+                finally
+                {
+                    c.IsAppointmentVeryfy = false;
+                }
+            }
+        }
+
+        [Fact]
+        public void NcCustomizerMarksTheSentTicketAndSendsItAgainAsAChange()
+        {
+            // elronex (RentaLia): a completed ticket goes to the NC bill service as an insert and is marked sent; sent
+            // again (the re-upload), it goes as an overload of that bill.
+            int port = Customize2Tests.FreePort();
+            using (var nc = new Stubs.Soap.NcBillServiceStandIn($"http://127.0.0.1:{port}/nc/"))
+            {
+                var c = (global::Customize.elronex.RentaLia)Customize2Tests.Load("E8FF8111-C976-41E4-A895-74CDB9640AB8");
+                c.ApiNCWSDL = $"http://127.0.0.1:{port}/nc/service";
+                // the client is built from the address in the constructor, as at a start with the address set
+                typeof(global::Customize.elronex.RentaLia).GetMethod("ConvertApiToWebService", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, null);
+                var sn = Customize2Tests.SaveRecord(r => { r.car_number = "粤N60001"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
+                c.AfterSaved(sn);
+                Assert.True(weight_informationBLL.Instance.GetModelByNo(sn).is_upload);
+                c.AfterSaved(sn);
+                Assert.Equal(new[] { "insert", "overload" }, nc.Bills.Where(b => b.Value.Contains(sn)).Select(b => b.Key));
             }
         }
     }

@@ -169,7 +169,7 @@ namespace Customize.MiveNex
                     Field2 = item.Name
                 });
 
-                CoalTypeBLL.SaveList(list, "HK", true);
+                CoalTypeBLL.SaveList(list, "Field1", true);
 
                 // Logged only after a successful save. A failed request produces only the error
                 // log from GetData.
@@ -190,7 +190,7 @@ namespace Customize.MiveNex
                     Field2 = item.Name
                 });
 
-                CoalKindBLL.SaveList(list, "HK", true);
+                CoalKindBLL.SaveList(list, "Field1", true);
 
                 Weighing.LogHelper.Customize($"{ApiGetCoalKind}数据同步成功");
             }
@@ -207,7 +207,7 @@ namespace Customize.MiveNex
                     Field2 = item.Name
                 });
 
-                SaleInfoBLL.SaveList(list, "HK", true);
+                SaleInfoBLL.SaveList(list, "Field1", true);
 
                 Weighing.LogHelper.Customize($"{ApiGetSaleInfo}数据同步成功");
             }
@@ -224,7 +224,7 @@ namespace Customize.MiveNex
                     Field2 = item.Name
                 });
 
-                SalePurposeBLL.SaveList(list, "HK", true);
+                SalePurposeBLL.SaveList(list, "Field1", true);
 
                 Weighing.LogHelper.Customize($"{ApiGetSalePurpose}数据同步成功");
             }
@@ -263,7 +263,7 @@ namespace Customize.MiveNex
 
                     // Each contract is saved by its own ID, so one contract is written per call,
                     // unlike the whole-list SaveList used for the other tables.
-                    ContractBLL.Save(entity, "HK", contract.ID ,true);
+                    ContractBLL.Save(entity, "Field16", contract.ID ,true);
 
                     // Products are saved per contract inside the loop. A null Product list reaches
                     // ToList, which turns it into an empty list instead of throwing.
@@ -277,7 +277,7 @@ namespace Customize.MiveNex
                         Field5 = item.ID, 
                     });
 
-                    ContractProductBLL.SaveList(list, "HK", true);
+                    ContractProductBLL.SaveList(list, "Field5", true);
                 }
 
              

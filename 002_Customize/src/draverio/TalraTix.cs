@@ -75,7 +75,7 @@ namespace Customize.draverio
             if (WMSEnable && !args.IsFirst)
             {
                 string data = args.Dic["car_number"].ToString();
-                string id = args.Dic["car_plan_id"].ToString();
+                string id = args.Dic["car_serial"].ToString();
                 (string licence, string planId) v = (data, id);
 
                 var releaseQueryResponse = WMSReleaseQuery(id, out var erMsg);
@@ -175,9 +175,9 @@ namespace Customize.draverio
                 if (releaseFlag)
                 {
                     base.IMain.CorrectPlate(vehicleId);
-                    // These plan fields fill the form so that BeforeSaving can read car_plan_id
-                    // and BeforePrint can read memo37.
-                    base.IMain.SetFieldText("car_plan_id", plan.id);
+                    // These plan fields fill the form so that BeforeSaving and the upload can read
+                    // car_serial and BeforePrint can read memo37.
+                    base.IMain.SetFieldText("car_serial", plan.id);
                     base.IMain.SetFieldText("memo37", plan.memo37);
                     base.IMain.SetFieldText("memo38", plan.memo38);
                     base.IMain.SetFieldText("memo39", plan.memo39);
@@ -685,7 +685,7 @@ namespace Customize.draverio
             WMSModel.WeighReleaseNotifyResponse weighReleaseNotifyResponse = null;
             try
             {
-                // The plan is looked up by the car_plan_id form value. An unknown id throws inside
+                // The plan is looked up by the car_serial form value. An unknown id throws inside
                 // the try, is logged, and returns null.
                 var plan = carPlanBLL.GetPlanById(sn);
 

@@ -555,7 +555,7 @@ namespace Customize.elronex
             {
                 //云客过磅+NC上传的SQL
                 _weightInfoService.Execute(
-                    "UPDATE weight_information SET is_upload = 1 WHERE serial_number = {0}",
+                    "UPDATE weight_information SET is_upload = 1 WHERE serial_number = @0",
                     serialNumber);
             }
 

@@ -203,7 +203,7 @@ namespace Customize.velvinex
                 // same response is returned.
                 if (opt.MatchOneWrongNum || opt.MatchTwoWrongNum) //全局数据： 尝试最多匹配1或2个不同车牌
                 {
-                    var icPlate = dt.Rows[0]["pound_plate"].ToString();
+                    var icPlate = dt.Rows[0]["car_number"].ToString();
                     if (plate != icPlate)
                     {
                         if (PresetInfo10BLL.Instance.GetByCar(icPlate) != null) //身份证采集的车牌已是关联过的，使用匹配的车牌
@@ -222,14 +222,14 @@ namespace Customize.velvinex
                 }
 
                 //动态属性赋值，兼容化处理...
-                OrderInfo["carno"] = dt.Rows[0]["carno"].ToString();
-                OrderInfo["serial_number"] = dt.Rows[0]["serial_number"].ToString();
-                OrderInfo["forecast_weight"] = dt.Rows[0]["forecast_weight"].ToString();
-                OrderInfo["pound_plate"] = dt.Rows[0]["pound_plate"].ToString();
-                OrderInfo["驾驶人"] = dt.Rows[0]["consignees"].ToString();
+                OrderInfo["carno"] = dt.Rows[0]["car_number"].ToString();
+                OrderInfo["serial_number"] = dt.Rows[0]["id"].ToString();
+                OrderInfo["forecast_weight"] = dt.Rows[0]["memo14"].ToString();
+                OrderInfo["pound_plate"] = dt.Rows[0]["car_number"].ToString();
+                OrderInfo["驾驶人"] = dt.Rows[0]["driver"].ToString();
                 OrderInfo["memo2"] = dt.Rows[0]["memo2"].ToString();
                 OrderInfo["variety"] = dt.Rows[0]["variety"].ToString();
-                OrderInfo["销售"] = dt.Rows[0]["销售"].ToString();
+                OrderInfo["销售"] = dt.Rows[0]["memo3"].ToString();
                 OrderInfo["car_serial"] = dt.Rows[0]["id"].ToString();
                 OrderInfo["memo10"] = dt.Rows[0]["memo10"].ToString();
             }

@@ -76,8 +76,5 @@ namespace Weighing.Entity
         public string IsCarFile { get; set; }
 
         public string ExpirationTime { get; set; }
-
-        /// <summary>The key a downloaded preset list is saved under (SaveList(list, "HK", …)).</summary>
-        public string HK { get; set; }
     }
 }
