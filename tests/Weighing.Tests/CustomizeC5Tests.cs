@@ -26,6 +26,16 @@ namespace Weighing.Tests
 
         static string Sent(Platform platform, string part) => platform.Requests.ToArray().Single(r => r.Contains(part));
 
+        /// <summary>
+        /// The record's picture folder (yyyy/yyyyMM/yyyyMMdd from the serial) exists under a picture path of the test's own, as
+        /// after a weighing with cameras.
+        /// </summary>
+        static void PictureFolder(string sn)
+        {
+            SysOptions.Instance.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "pictures");
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(SysOptions.Instance.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8)));
+        }
+
         class SmartRoadSettings : IOptions
         {
             [Option("SYTARIXApiClientTicketId")] public string ClientTicketId { get; set; }
@@ -45,10 +55,8 @@ namespace Weighing.Tests
                 r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; r.weighing_time = TwoMinutesAgo;
                 r.gross_weight_time = TwoMinutesAgo; r.tare_weight_time = DateTime.Now.AddMinutes(-10).ToString("yyyy-MM-dd HH:mm:ss");
             });
-            // The record's picture folder (yyyy/yyyyMM/yyyyMMdd from the serial) exists, as after a weighing with cameras.
             var pictures = SysOptions.Instance.PicturePath;
-            SysOptions.Instance.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "pictures");
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(SysOptions.Instance.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8)));
+            PictureFolder(sn);
             using (var platform = new Platform("{\"code\":1}"))
             {
                 upload.ApiUpload = platform.Root + "/api/wbupload";
@@ -174,7 +182,62 @@ namespace Weighing.Tests
                 Assert.StartsWith("/reweigh/add ", got);
                 Assert.Contains("\"serialNumber\":\"" + sn + "\"", got);
                 Assert.Contains("\"variety\":\"钢材\"", got);
-                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
+                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn) is var r && r.uploadZcState == 1 && r.UploadResult == "True", 10000));
+            }
+        }
+
+        [Fact]
+        public void GateCustomizerRetryPassesResendTheDaysFailedUploadAndPublishFinishedTickets()
+        {
+            // calbedor: the HTTP pass puts a failed weight upload back to waiting when the record was modified within
+            // 24 hours (DATE_SUB) and sends it again; once connected to the broker (mosquitto here), the MQTT pass
+            // publishes each finished ticket waiting for upload (uploadZcState 0) and marks it sent (3) under its truckNo.
+            if (!ServicesTests.Mosquitto.Available) return;
+            var sn = SaveRecord(r => { r.car_number = "闽C21001"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; r.weight_uploadstatus = 2; r.modifytime = TwoMinutesAgo; });
+            var old = SaveRecord(r => { r.car_number = "闽C21002"; r.weight_uploadstatus = 2; r.modifytime = DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd HH:mm:ss"); });
+            using (var broker = new ServicesTests.Mosquitto())
+            using (var platform = new Platform("{\"code\":0}"))
+            {
+                var gate = (global::Customize.calbedor.LanteRix)Load("A1B2C3D4-5E6F-7890-ABCD-EF1234567890");
+                gate.HttpEnable = gate.HttpAutoUploadEnabled = gate.Enable = gate.AutoUploadEnabled = true;
+                gate.HttpBaseUrl = platform.Root;
+                gate.MqttUrl = "127.0.0.1";
+                gate.MqttPort = broker.Port;
+                gate.UploadTopic = "calbedor/upload";
+                try
+                {
+                    gate.ReUpload();
+                    Assert.StartsWith("/iot/gate/api/2 ", Sent(platform, sn));
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).weight_uploadstatus);
+                    Assert.Equal(2, weight_informationBLL.Instance.GetModelByNo(old).weight_uploadstatus);
+                    Assert.True(SpinWait.SpinUntil(() => { gate.ReUpload(); return weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 3; }, 10000));
+                    Assert.EndsWith(sn, weight_informationBLL.Instance.GetModelByNo(sn).memo27);
+                }
+                finally
+                {
+                    gate.HttpEnable = gate.HttpAutoUploadEnabled = gate.Enable = gate.AutoUploadEnabled = false;
+                }
+            }
+        }
+
+        [Fact]
+        public void PlateCustomizerStoresTheBalanceWeighingOfAClearedTruck()
+        {
+            // SymeVan: after the second weigh is sent and the platform clears the truck, the heavier and the lighter
+            // weigh, their difference and times go to the record's balance_* columns and the gate opens.
+            var c = (global::Customize.SymeVan.SymeVan)Load("75E24099-F49D-4CCA-8DCD-D4EAC3CEEF4E");
+            var sn = SaveRecord(r => { r.car_number = "粤D31001"; r.first_weight_value = 12000; r.second_weight_value = 35000; r.second_weighing_time = TwoMinutesAgo; });
+            using (new ServicesTests.KeptOptions())
+            using (var platform = new Platform("{\"code\":200,\"result\":{\"response\":\"接收\",\"isCompliant\":1,\"message\":\"合格\"}}"))
+            {
+                c.ApiDomain = platform.Root + "/";
+                PictureFolder(sn);
+                Assert.True(((CustomizeSavedResponse)c.AfterSaved(sn)).OpenGate);
+                var record = weight_informationBLL.Instance.GetModelByNo(sn);
+                Assert.Equal(35000m, record.balance_weight);
+                Assert.Equal(12000m, record.balance_weight_2);
+                Assert.Equal(23000m, record.balance_weighing);
+                Assert.Equal(TwoMinutesAgo, record.balance_weight_time);
             }
         }
 

@@ -206,7 +206,7 @@ namespace Customize.calbedor
 
                         // ---- MQTT：查询需要补传的数据 ----
                         var strings = weight_informationBLL.Instance
-                            .GetList("unloading_uploadstatus=0")
+                            .GetList("uploadZcState=0")
                             .Select(e => e.serial_number);
 
                         // Only records in state 0 are sent. Records in state 3 are waiting for a

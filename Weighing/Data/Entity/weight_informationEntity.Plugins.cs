@@ -2,11 +2,13 @@ namespace Weighing.Entity
 {
     /// <summary>
     /// Columns of weight_information that the plug-in's customizers and the host's own upload dictionary read:
-    /// calbedor's upload states (weight_/image_/plate_/unloading_uploadstatus, reset by modifytime); nordemex GuFei's
+    /// calbedor's HTTP upload states (weight_/image_/plate_uploadstatus, reset when modifytime is within a day); nordemex GuFei's
     /// solid-waste type, axle standard, weighing mode and axle name (free_weights_type, weigh1, weigh_mode,
     /// weigh_axle_name); zc_api_timestamp, cleared with the other upload stamps by ResetErrorZcUploadState2; the
     /// EEDS upload state GetDataForEEDS selects on (MiveNex EnergyDeptIoT_Upload); and the ticket columns
-    /// GetUploadDictionary sends (welvovio LanreLix), from user_name on.
+    /// GetUploadDictionary sends (welvovio LanreLix), from user_name on; SymeVan's balance weighing (the heavier and the
+    /// lighter weigh, their difference and times, the user), written when the platform clears the truck; synenia
+    /// TaltaRio's UploadResult ("True" once the record service answered).
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -15,8 +17,6 @@ namespace Weighing.Entity
         public int? image_uploadstatus { get; set; }
 
         public int? plate_uploadstatus { get; set; }
-
-        public int? unloading_uploadstatus { get; set; }
 
         public string modifytime { get; set; }
 
@@ -103,6 +103,20 @@ namespace Weighing.Entity
         public string weight_modified_reason { get; set; }
 
         public string weight_time_if_zc { get; set; }
+
+        public decimal? balance_weight { get; set; }
+
+        public decimal? balance_weight_2 { get; set; }
+
+        public decimal? balance_weighing { get; set; }
+
+        public string balance_weight_time { get; set; }
+
+        public string balance_weighing_time { get; set; }
+
+        public string balance_weight_user { get; set; }
+
+        public string UploadResult { get; set; }
     }
 
     /// <summary>

@@ -249,15 +249,18 @@ namespace Weighing
         private static readonly Regex rxNamedAt = new Regex(@"(?<![@\w])@([A-Za-z_]\w*)", RegexOptions.Compiled);
         private static readonly Regex rxCreateIfMissing = new Regex(@"^\s*IF\s*\(\s*OBJECT_ID\s*\(\s*'[^']*'\s*\)\s*IS\s+NULL\s*\)\s*BEGIN\s+CREATE\s+TABLE\s+(.*?)\s*END\s*$", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex rxBracketName = new Regex(@"'(?:[^']|'')*'|\[(\w+)\]", RegexOptions.Compiled);
+        private static readonly Regex rxInterval = new Regex(@"'(?:[^']|'')*'|\bINTERVAL\s+(\d+)\s+([A-Za-z]+)\b", RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
         /// <summary>
-        /// SQL Server 写法在 SQLite/MySQL 上的等价形式：IF(OBJECT_ID('t') IS NULL) BEGIN CREATE TABLE … END 建表，MySQL 上 [名称] 为 `名称`
+        /// SQL Server 写法在 SQLite/MySQL 上的等价形式：IF(OBJECT_ID('t') IS NULL) BEGIN CREATE TABLE … END 建表，MySQL 上 [名称] 为 `名称`；
+        /// SQLite 上 MySQL 的 INTERVAL n UNIT 为文本 'n UNIT'（SqliteMySqlFunctions 的 DATE_SUB 读它）
         /// </summary>
         private string Dialect(string sql)
         {
             if (sql == null || (_dbSet.DbType != DatabaseType.SQLite && !IsMySql)) return sql;
             sql = rxCreateIfMissing.Replace(sql, "CREATE TABLE IF NOT EXISTS $1");
-            return IsMySql ? rxBracketName.Replace(sql, m => m.Groups[1].Success ? "`" + m.Groups[1].Value + "`" : m.Value) : sql;
+            return IsMySql ? rxBracketName.Replace(sql, m => m.Groups[1].Success ? "`" + m.Groups[1].Value + "`" : m.Value)
+                : rxInterval.Replace(sql, m => m.Groups[1].Success ? $"'{m.Groups[1].Value} {m.Groups[2].Value}'" : m.Value);
         }
 
         /// <summary>

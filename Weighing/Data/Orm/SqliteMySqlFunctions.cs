@@ -5,8 +5,8 @@ using Mono.Data.Sqlite;
 namespace Weighing
 {
     /// <summary>
-    /// The MySQL functions the given SQL of the cloud upload and the balance report uses (NOW(),
-    /// DATE_FORMAT(d, '%Y-%m-%d'), IF(c, a, b), UNIX_TIMESTAMP(d)) made available on SQLite, so the same statements run on both databases. Registered once,
+    /// The MySQL functions the given SQL of the cloud upload, the balance report and calbedor's retry pass uses (NOW(),
+    /// DATE_FORMAT(d, '%Y-%m-%d'), IF(c, a, b), UNIX_TIMESTAMP(d), DATE_SUB(d, INTERVAL n HOUR)) made available on SQLite, so the same statements run on both databases. Registered once,
     /// before the first SQLite connection is opened.
     /// </summary>
     internal static class SqliteMySqlFunctions
@@ -21,6 +21,7 @@ namespace Weighing
             SqliteFunction.RegisterFunction(typeof(DateFormat));
             SqliteFunction.RegisterFunction(typeof(If));
             SqliteFunction.RegisterFunction(typeof(UnixTimestamp));
+            SqliteFunction.RegisterFunction(typeof(DateSub));
         }
 
         /// <summary>NOW(): the local time as text, like the program writes its time columns.</summary>
@@ -58,6 +59,30 @@ namespace Weighing
         {
             public override object Invoke(object[] args) => DateTime.TryParse(Convert.ToString(args[0], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out var time)
                 ? new DateTimeOffset(time).ToUnixTimeSeconds() : (object)null;
+        }
+
+        /// <summary>
+        /// DATE_SUB(time, INTERVAL n unit) with the units SECOND, MINUTE, HOUR and DAY, as text like NOW(); the data layer
+        /// hands the interval over as the text 'n unit'.
+        /// </summary>
+        [SqliteFunction(Name = "DATE_SUB", Arguments = 2, FuncType = FunctionType.Scalar)]
+        private class DateSub : SqliteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                var interval = Convert.ToString(args[1], CultureInfo.InvariantCulture).Split(' ');
+                if (!DateTime.TryParse(Convert.ToString(args[0], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, DateTimeStyles.None, out var time)
+                    || interval.Length != 2 || !double.TryParse(interval[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out var n)) return null;
+                TimeSpan? span = interval[1].ToUpperInvariant() switch
+                {
+                    "SECOND" => TimeSpan.FromSeconds(n),
+                    "MINUTE" => TimeSpan.FromMinutes(n),
+                    "HOUR" => TimeSpan.FromHours(n),
+                    "DAY" => TimeSpan.FromDays(n),
+                    _ => null
+                };
+                return span.HasValue ? (time - span.Value).ToString("yyyy-MM-dd HH:mm:ss") : null;
+            }
         }
     }
 }
