@@ -66,11 +66,12 @@ namespace Weighing
         {
             var r = customizer?.AfterCardReceived(cardId);
             Tell(r);
+            // A card the plug-in refuses is not saved, nor is the card read before it.
+            SetFieldText("card_id", r?.Cancel == true ? null : string.IsNullOrWhiteSpace(r?.CardNumber) ? cardId : r.CardNumber);
             if (r?.Cancel == true)
             {
                 return;
             }
-            SetFieldText("card_id", string.IsNullOrWhiteSpace(r?.CardNumber) ? cardId : r.CardNumber);
             if (!string.IsNullOrWhiteSpace(r?.CarPlate))
             {
                 ApplyPlate(r);

@@ -142,5 +142,28 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        [Fact]
+        public void CardThePlugInRefusesIsNotSavedNorTheCardReadBeforeIt()
+        {
+            // 刷卡带出货品 (CustCardBindingGoods): an unknown card is taken; the card of the truck's car file brings its
+            // goods and is refused (Cancel), so the truck is saved with its goods and without a card.
+            var plate = "粤G" + DateTime.Now.ToString("HHmmss");
+            var card = "CG" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CarFileBLL.Instance.Save(new CarFileModel { CarNumber = plate, CardId = card, Goods = "碎石" });
+            using (new ServicesTests.KeptOptions())
+            {
+                Weighbridge();
+                using (var main = CustomizeC6Tests.Open(Load("5833EEBD-4413-4287-AFA0-0A6A3371B9E6")))
+                {
+                    main.OnCardReceived("99999999");
+                    main.SetFieldText(MainForm.FieldCarNumber, plate);
+                    main.OnCardReceived(card);
+                    Assert.True(Weigh(main, plate, 20000));
+                    var saved = weight_informationBLL.Instance.GetModelByNo(main.LastSerialNumber);
+                    Assert.Equal(new[] { "碎石", null }, new[] { saved.variety, saved.card_id });
+                }
+            }
+        }
     }
 }
