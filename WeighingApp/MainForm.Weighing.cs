@@ -298,6 +298,8 @@ namespace Weighing
                 dic["gross_weighman"] = UserLoginManager.UserName;
                 dic["data_status"] = StatusUnfinished;
                 dic["create_time"] = now;
+                // The net weight the ticket before left in the fields is not this weigh's.
+                dic.Remove("net_weight");
                 if (poundType != PoundTypes.None)
                 {
                     dic["pound_type"] = poundType.ToString();

@@ -52,8 +52,10 @@ namespace Weighing.Tests
         [Fact]
         public void TruckWeighedTwiceIsSavedWithItsNetWeight()
         {
+            using (new ServicesTests.KeptOptions())
             using (var main = Open(out var meter))
             {
+                SysOptions.Instance.LaneNum = "M";   // serials of its own lane: two first weighs here
                 var plate = "粤B" + DateTime.Now.ToString("HHmmss");
 
                 main.SetFieldText(MainForm.FieldCarNumber, plate);
@@ -76,6 +78,12 @@ namespace Weighing.Tests
                 Assert.Equal(25000m, saved.gross_weight);
                 Assert.Equal(9000m, saved.tare_weight);
                 Assert.Equal(16000m, saved.net_weight);
+
+                // The next truck, weighed before the scale went to zero: its first weigh has no net weight.
+                main.SetFieldText(MainForm.FieldCarNumber, "粤C" + DateTime.Now.ToString("HHmmss"));
+                Send(meter, 26000, SysOptions.Instance.StableMinTimes + 1);
+                Assert.True(main.Wighing());
+                Assert.Null(weight_informationBLL.Instance.GetModelByNo(main.LastSerialNumber).net_weight);
             }
         }
     
