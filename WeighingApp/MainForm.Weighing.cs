@@ -122,7 +122,7 @@ namespace Weighing
                     return;
                 }
                 customizer?.AfterWeightStable(weight, customizer.CurrentCarInfo);
-                if (IsAutoWeighing && Step == 0 && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)))
+                if (IsAutoWeighing && Step < 3 && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)))
                 {
                     Wighing();
                 }
@@ -133,9 +133,9 @@ namespace Weighing
         {
             Ui(() =>
             {
-                if (Step > 0)
+                if (Step != 0)
                 {
-                    if (Step == 2)
+                    if (savedComplete)
                     {
                         ShowStep(3, null);
                     }
@@ -201,9 +201,25 @@ namespace Weighing
             }
         }
 
+        /// <summary>
+        /// The plate of the truck saved in this cycle (Step 3: it is not weighed again before it leaves) and whether
+        /// its save completed the ticket (its leaving then shows LED step 3).
+        /// </summary>
+        string savedPlate;
+        bool savedComplete;
+
+        /// <summary>
+        /// One weigh. Step (IMain.Step, as the plug-ins read it): 0 waiting, -1 a truck being weighed, 1 or 2 once it is
+        /// known to be the first or second weigh (before the hooks are asked; a refused truck stays there), 3 saved
+        /// until the truck leaves (OnGoneDown resets to 0).
+        /// </summary>
         bool WeighCore(bool manual)
         {
             var opt = SysOptions.Instance;
+            if (Step == 0)
+            {
+                Step = -1;
+            }
             var plate = GetFieldText(FieldCarNumber)?.Trim();
             bool asked = string.IsNullOrWhiteSpace(plate) && customizer != null;
             if (asked)
@@ -220,6 +236,11 @@ namespace Weighing
             if (string.IsNullOrWhiteSpace(plate))
             {
                 ShowMsg(MultiLanguage.Instance.Trans("请输入车号"));
+                return false;
+            }
+            if (Step == 3 && plate == savedPlate)
+            {
+                ShowMsg(string.Format(MultiLanguage.Instance.Trans("{0} 已称重，请下磅"), plate));
                 return false;
             }
             if (customizer != null && plate != hookedPlate)
@@ -247,6 +268,7 @@ namespace Weighing
 
             var open = weight_informationBLL.Instance.GetIncompletedOrderByCarNumber(plate);
             bool isFirst = open == null;
+            Step = isFirst ? 1 : 2;
 
             if (Itrafficlightopen1 && customizer != null)
             {
@@ -345,8 +367,10 @@ namespace Weighing
 
             Save(dic, sn, isFirst);
             LastSerialNumber = sn;
-            Step = isFirst ? 1 : 2;
-            ShowStep(Step, dic);
+            savedPlate = plate;
+            savedComplete = !isFirst;
+            Step = 3;
+            ShowStep(isFirst ? 1 : 2, dic);
             if (!isFirst && payment != null && Dec(dic, "money") > 0)
             {
                 payment.BeginPayment(new WeightPaymentModel { serial_number = sn, price = Dec(dic, "price"), weight = Dec(dic, "net_weight"), amount = Dec(dic, "money") });
@@ -456,7 +480,8 @@ namespace Weighing
                 Step = 0;
                 LastSerialNumber = null;
                 hostDevices.ResetAxles();
-                hookedPlate = gateHeldFor = null;
+                hookedPlate = gateHeldFor = savedPlate = null;
+                savedComplete = false;
                 plateRefused = false;
                 leaveTimer.Stop();
                 SaveClickCounter = 0;

@@ -63,7 +63,8 @@ namespace Weighing.Tests
                 Assert.Equal(25000f, main.GetStableWeight(0));
                 Assert.True(main.Wighing());
                 var sn = main.LastSerialNumber;
-                Assert.Equal(1, main.Step);
+                Assert.Equal(3, main.Step);
+                Assert.False(main.Wighing());  // weighed again before it leaves: no second weigh
 
                 Send(meter, 0, 3);            // the truck drives off: the cycle ends
                 Assert.Equal(0, main.Step);

@@ -165,5 +165,70 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        [Fact]
+        public void SaveClickOfARefusedTruckIsGoneWhenItLeaves()
+        {
+            // draverio TalraTix: 称重 alone is held until 保存 is clicked. A truck the TMS refuses, 保存 clicked, drives
+            // off; the next truck's 称重 is held again and its 保存 saves its first weigh.
+            using (new ServicesTests.KeptOptions())
+            using (var refusing = new Platform("{\"Response\":{\"return\":{\"returnFlag\":\"1\",\"ReleaseFlag\":\"0\"}}}"))
+            using (var tms = new Platform("{\"Response\":{\"return\":{\"returnFlag\":\"1\",\"ReleaseFlag\":\"1\",\"waybillNo\":\"WB-PH-1\"}}}"))
+            {
+                Weighbridge();
+                var c = (global::Customize.draverio.TalraTix)Load("C12F3E53-3868-11F1-8B01-D017C2D38ADF");
+                c.TMSServerUrl = refusing.Root + "/api";
+                using (var main = CustomizeC6Tests.Open(c))
+                {
+                    Assert.False(Weigh(main, "鲁A" + DateTime.Now.ToString("HHmmss"), 30000));
+                    main.ManualSaving();
+                    DriveOff(main);
+
+                    c.TMSServerUrl = tms.Root + "/api";
+                    var plate = "鲁B" + DateTime.Now.ToString("HHmmss");
+                    Assert.False(Weigh(main, plate, 28000));
+                    main.ManualSaving();
+                    Assert.Equal(plate, weight_informationBLL.Instance.GetModelByNo(main.LastSerialNumber)?.car_number);
+                }
+            }
+        }
+
+        [Fact]
+        public void ScannedCodeOfATruckHeldAtItsSecondWeighGoesToPayment()
+        {
+            // lorlavia HkWeighing with automatic weighing: the second weigh (IMain.Step 2) is held as unpaid with the
+            // fee of its length; the code scanned then is charged at the gateway, which leaves it unpaid, so the save
+            // stays held.
+            PresetInfo15BLL.Instance.Execute("delete from PresetInfo15");
+            PresetInfo15BLL.Instance.InsertByList(new System.Collections.Generic.List<PresetInfo15Entity> { new PresetInfo15Entity { Field1 = "短栏板", Field2 = "12", Field3 = "90" } });
+            using (new ServicesTests.KeptOptions())
+            using (var gateway = new Stubs.Payment.PayGatewayStandIn())
+            {
+                Weighbridge();
+                var opt = SysOptions.Instance;
+                opt.PaymentApiRoot = gateway.Start();
+                gateway.AddTerminal("T300", "key-3");
+                opt.PaymentApiSN = "T300";
+                opt.PaymentApiSecret = "key-3";
+                var plate = "浙B" + DateTime.Now.ToString("HHmmss");
+                using (var main = CustomizeC6Tests.Open(Load("26D6E271-4BB3-4A6B-8D0A-0431D0CA9DEC")))
+                {
+                    Assert.True(Weigh(main, plate, 9000));
+                    var sn = main.LastSerialNumber;
+                    DriveOff(main);
+
+                    main.IsAutoWeighing = true;
+                    main.SetFieldText("TiXiBar003Edit", "13");
+                    Weigh(main, plate, 31000);
+                    Assert.Equal(2, main.Step);
+                    Assert.Equal("90", main.GetFieldText("money"));
+                    main.OnQRCodeReceived("134567890123456789");
+                    var payment = Assert.Single(WeightPaymentBLL.Instance.GetList(p => p.CarNo == plate));
+                    Assert.Equal(90m, payment.PayAmount);
+                    Assert.False(gateway.IsPaid(payment.paySerialNumber));
+                    Assert.Equal("unfinished", weight_informationBLL.Instance.GetModelByNo(sn).data_status);
+                }
+            }
+        }
     }
 }
