@@ -292,6 +292,7 @@ namespace Weighing
             {
                 return false;
             }
+            customizer?.AfterWeighing((double)weight);
 
             var now = DateTime.Now.ToString(Consts.DateTimeFormat);
             var dic = GetFieldValues();
@@ -376,7 +377,6 @@ namespace Weighing
                 payment.BeginPayment(new WeightPaymentModel { serial_number = sn, price = Dec(dic, "price"), weight = Dec(dic, "net_weight"), amount = Dec(dic, "money") });
             }
             GetPicture(plate, sn, !isFirst || weight >= 0, isFirst, DateTime.Now.Ticks.ToString());
-            customizer?.AfterWeighing((double)weight);
             ShowMsg(string.Format(MultiLanguage.Instance.Trans(isFirst ? "{0} 一次称重 {1}{2} 已保存" : "{0} 二次称重 {1}{2} 已保存，净重 {3}{2}"),
                 plate, weight, BridgeUnit, dic.TryGetValue("net_weight", out var net) ? net : null));
 

@@ -230,5 +230,28 @@ namespace Weighing.Tests
                 }
             }
         }
+
+        [Fact]
+        public void CargoTheAiRecognisesIsSavedWithTheTicket()
+        {
+            // GarmeRenAIShiBie: AfterWeighing, asked once the weight is taken, puts the order code and the AI server's
+            // cargo type and prediction id into the fields, and the save keeps them.
+            using (new ServicesTests.KeptOptions())
+            using (var server = new Platform("{\"code\":\"200\",\"data\":{\"type\":\"煤炭\",\"predictionId\":\"PRED-1\"}}"))
+            {
+                Weighbridge();
+                var ai = (global::Customize.GarmeRenAIShiBieHuoWu.GarmeRenAIShiBie)Load("945E3D17-DBDE-458A-B673-E5B60ACE1040");
+                ai.ServerAddress = server.Root;
+                ai.LaneNumber = "CM101";
+                ai.EnableAIDetection = true;
+                using (var main = CustomizeC6Tests.Open(ai))
+                {
+                    main.SetFieldText("OrderCode", "DD-601");
+                    Assert.True(Weigh(main, "冀E" + DateTime.Now.ToString("HHmmss"), 32000));
+                    var saved = weight_informationBLL.Instance.GetModelByNo(main.LastSerialNumber);
+                    Assert.Equal(new[] { "DD-601", "煤炭", "PRED-1" }, new[] { saved.GarmeRenTaskId, saved.GarmeRenPlateNumber, saved.GarmeRenPredictionId });
+                }
+            }
+        }
     }
 }

@@ -5,8 +5,9 @@ namespace Weighing.Entity
     /// calbedor's upload states (weight_/image_/plate_/unloading_uploadstatus, reset by modifytime); nordemex GuFei's
     /// solid-waste type, axle standard, weighing mode and axle name (free_weights_type, weigh1, weigh_mode,
     /// weigh_axle_name); zc_api_timestamp, cleared with the other upload stamps by ResetErrorZcUploadState2; the
-    /// EEDS upload state GetDataForEEDS selects on (MiveNex EnergyDeptIoT_Upload); and the ticket columns
-    /// GetUploadDictionary sends (welvovio LanreLix), from user_name on.
+    /// EEDS upload state GetDataForEEDS selects on (MiveNex EnergyDeptIoT_Upload); the ticket columns
+    /// GetUploadDictionary sends (welvovio LanreLix), from user_name on; and GarmeRenAIShiBie's order code, AI cargo
+    /// type and prediction id, which its AfterWeighing puts into the fields.
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -103,6 +104,12 @@ namespace Weighing.Entity
         public string weight_modified_reason { get; set; }
 
         public string weight_time_if_zc { get; set; }
+
+        public string GarmeRenTaskId { get; set; }
+
+        public string GarmeRenPlateNumber { get; set; }
+
+        public string GarmeRenPredictionId { get; set; }
     }
 
     /// <summary>
