@@ -66,11 +66,12 @@ namespace Weighing
         {
             var r = customizer?.AfterCardReceived(cardId);
             Tell(r);
+            // A card the plug-in refuses is not saved, nor is the card read before it.
+            SetFieldText("card_id", r?.Cancel == true ? null : string.IsNullOrWhiteSpace(r?.CardNumber) ? cardId : r.CardNumber);
             if (r?.Cancel == true)
             {
                 return;
             }
-            SetFieldText("card_id", string.IsNullOrWhiteSpace(r?.CardNumber) ? cardId : r.CardNumber);
             if (!string.IsNullOrWhiteSpace(r?.CarPlate))
             {
                 ApplyPlate(r);
@@ -121,7 +122,7 @@ namespace Weighing
                     return;
                 }
                 customizer?.AfterWeightStable(weight, customizer.CurrentCarInfo);
-                if (IsAutoWeighing && Step == 0 && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)))
+                if (IsAutoWeighing && Step < 3 && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)))
                 {
                     Wighing();
                 }
@@ -132,9 +133,9 @@ namespace Weighing
         {
             Ui(() =>
             {
-                if (Step > 0)
+                if (Step != 0)
                 {
-                    if (Step == 2)
+                    if (savedComplete)
                     {
                         ShowStep(3, null);
                     }
@@ -200,9 +201,25 @@ namespace Weighing
             }
         }
 
+        /// <summary>
+        /// The plate of the truck saved in this cycle (Step 3: it is not weighed again before it leaves) and whether
+        /// its save completed the ticket (its leaving then shows LED step 3).
+        /// </summary>
+        string savedPlate;
+        bool savedComplete;
+
+        /// <summary>
+        /// One weigh. Step (IMain.Step, as the plug-ins read it): 0 waiting, -1 a truck being weighed, 1 or 2 once it is
+        /// known to be the first or second weigh (before the hooks are asked; a refused truck stays there), 3 saved
+        /// until the truck leaves (OnGoneDown resets to 0).
+        /// </summary>
         bool WeighCore(bool manual)
         {
             var opt = SysOptions.Instance;
+            if (Step == 0)
+            {
+                Step = -1;
+            }
             var plate = GetFieldText(FieldCarNumber)?.Trim();
             bool asked = string.IsNullOrWhiteSpace(plate) && customizer != null;
             if (asked)
@@ -219,6 +236,11 @@ namespace Weighing
             if (string.IsNullOrWhiteSpace(plate))
             {
                 ShowMsg(MultiLanguage.Instance.Trans("请输入车号"));
+                return false;
+            }
+            if (Step == 3 && plate == savedPlate)
+            {
+                ShowMsg(string.Format(MultiLanguage.Instance.Trans("{0} 已称重，请下磅"), plate));
                 return false;
             }
             if (customizer != null && plate != hookedPlate)
@@ -246,6 +268,7 @@ namespace Weighing
 
             var open = weight_informationBLL.Instance.GetIncompletedOrderByCarNumber(plate);
             bool isFirst = open == null;
+            Step = isFirst ? 1 : 2;
 
             if (Itrafficlightopen1 && customizer != null)
             {
@@ -269,6 +292,7 @@ namespace Weighing
             {
                 return false;
             }
+            customizer?.AfterWeighing((double)weight);
 
             var now = DateTime.Now.ToString(Consts.DateTimeFormat);
             var dic = GetFieldValues();
@@ -297,6 +321,8 @@ namespace Weighing
                 dic["gross_weighman"] = UserLoginManager.UserName;
                 dic["data_status"] = StatusUnfinished;
                 dic["create_time"] = now;
+                // The net weight the ticket before left in the fields is not this weigh's.
+                dic.Remove("net_weight");
                 if (poundType != PoundTypes.None)
                 {
                     dic["pound_type"] = poundType.ToString();
@@ -342,14 +368,15 @@ namespace Weighing
 
             Save(dic, sn, isFirst);
             LastSerialNumber = sn;
-            Step = isFirst ? 1 : 2;
-            ShowStep(Step, dic);
+            savedPlate = plate;
+            savedComplete = !isFirst;
+            Step = 3;
+            ShowStep(isFirst ? 1 : 2, dic);
             if (!isFirst && payment != null && Dec(dic, "money") > 0)
             {
                 payment.BeginPayment(new WeightPaymentModel { serial_number = sn, price = Dec(dic, "price"), weight = Dec(dic, "net_weight"), amount = Dec(dic, "money") });
             }
             GetPicture(plate, sn, !isFirst || weight >= 0, isFirst, DateTime.Now.Ticks.ToString());
-            customizer?.AfterWeighing((double)weight);
             ShowMsg(string.Format(MultiLanguage.Instance.Trans(isFirst ? "{0} 一次称重 {1}{2} 已保存" : "{0} 二次称重 {1}{2} 已保存，净重 {3}{2}"),
                 plate, weight, BridgeUnit, dic.TryGetValue("net_weight", out var net) ? net : null));
 
@@ -453,7 +480,8 @@ namespace Weighing
                 Step = 0;
                 LastSerialNumber = null;
                 hostDevices.ResetAxles();
-                hookedPlate = gateHeldFor = null;
+                hookedPlate = gateHeldFor = savedPlate = null;
+                savedComplete = false;
                 plateRefused = false;
                 leaveTimer.Stop();
                 SaveClickCounter = 0;

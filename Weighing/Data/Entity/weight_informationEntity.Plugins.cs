@@ -5,10 +5,11 @@ namespace Weighing.Entity
     /// calbedor's HTTP upload states (weight_/image_/plate_uploadstatus, reset when modifytime is within a day); nordemex GuFei's
     /// solid-waste type, axle standard, weighing mode and axle name (free_weights_type, weigh1, weigh_mode,
     /// weigh_axle_name); zc_api_timestamp, cleared with the other upload stamps by ResetErrorZcUploadState2; the
-    /// EEDS upload state GetDataForEEDS selects on (MiveNex EnergyDeptIoT_Upload); and the ticket columns
+    /// EEDS upload state GetDataForEEDS selects on (MiveNex EnergyDeptIoT_Upload); the ticket columns
     /// GetUploadDictionary sends (welvovio LanreLix), from user_name on; SymeVan's balance weighing (the heavier and the
     /// lighter weigh, their difference and times, the user), written when the platform clears the truck; synenia
-    /// TaltaRio's UploadResult ("True" once the record service answered).
+    /// TaltaRio's UploadResult ("True" once the record service answered); and GarmeRenAIShiBie's order code, AI cargo
+    /// type and prediction id, which its AfterWeighing puts into the fields.
     /// </summary>
     public partial class weight_informationEntity
     {
@@ -117,6 +118,12 @@ namespace Weighing.Entity
         public string balance_weight_user { get; set; }
 
         public string UploadResult { get; set; }
+
+        public string GarmeRenTaskId { get; set; }
+
+        public string GarmeRenPlateNumber { get; set; }
+
+        public string GarmeRenPredictionId { get; set; }
     }
 
     /// <summary>
