@@ -122,11 +122,20 @@ namespace Weighing
                     return;
                 }
                 customizer?.AfterWeightStable(weight, customizer.CurrentCarInfo);
-                if (IsAutoWeighing && Step < 3 && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)))
-                {
-                    Wighing();
-                }
+                AutoWeigh();
             });
+        }
+
+        /// <summary>Automatic weighing; a truck a hook holds (Step 1 or 2, e.g. until it has paid) is weighed again every 2 s while it stands.</summary>
+        readonly Timer autoWeighTimer = new Timer { Interval = 2000 };
+
+        void AutoWeigh()
+        {
+            autoWeighTimer.Stop();
+            if (IsAutoWeighing && Step < 3 && GetStableWeight(0) != null && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)) && !Wighing() && Step > 0)
+            {
+                autoWeighTimer.Start();
+            }
         }
 
         void OnGoneDown(int index)
@@ -349,7 +358,7 @@ namespace Weighing
                 WeightInfoHelper.CalculateFormula(dic);
             }
             dic["weighing_time"] = now;
-            dic["update_time"] = now;
+            dic["update_time"] = dic["modifytime"] = now;
             dic["update_user"] = UserLoginManager.UserName;
             if (hostDevices.LastAxleNum is int axles)
             {
@@ -484,6 +493,7 @@ namespace Weighing
                 savedComplete = false;
                 plateRefused = false;
                 leaveTimer.Stop();
+                autoWeighTimer.Stop();
                 SaveClickCounter = 0;
                 if (!SysOptions.Instance.KeepFieldTextAfterSaved)
                 {

@@ -69,6 +69,7 @@ namespace Weighing
             grid.ContextMenuStrip = menu;
             uiTimer.Tick += (s, e) => ShowWeight();
             leaveTimer.Tick += (s, e) => AskLeaving();
+            autoWeighTimer.Tick += (s, e) => AutoWeigh();
         }
 
         /// <summary>Grid columns shown when ShowFieldsView names none.</summary>

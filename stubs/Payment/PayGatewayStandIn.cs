@@ -3,7 +3,8 @@
 // program makes: api/CheckIn, api/Pay and api/Query. Each request's "Authorization: sn:sign"
 // header is checked (sign = MD5 of the body followed by the terminal key). It is a billing
 // service that never takes money: a new order stays unpaid ("USERPAYING", status IN_PROG);
-// only the owning process (a test) can mark an order paid through MarkPaid.
+// only the owning process (a test) can mark an order paid through MarkPaid, or a code's pay requests
+// through ConfirmCode.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,6 +82,14 @@ namespace Stubs.Payment
             }
         }
 
+        /// <summary>The buyer of a payment code confirms what it is charged (a test's own call): a pay request with it is paid at once.</summary>
+        public void ConfirmCode(string dynamicId)
+        {
+            lock (locker) confirmedCodes.Add(dynamicId);
+        }
+
+        private readonly HashSet<string> confirmedCodes = new HashSet<string>();
+
         private void Serve()
         {
             while (listener.IsListening)
@@ -152,6 +161,10 @@ namespace Stubs.Payment
                             {
                                 order = new Order { TerminalSn = terminalSn, ClientSn = clientSn, Sn = Guid.NewGuid().ToString("N"), TotalAmount = amount };
                                 orders.Add(clientSn, order);
+                            }
+                            if (fields.TryGetValue("dynamic_id", out var code) && confirmedCodes.Contains(code))
+                            {
+                                order.Paid = true;
                             }
                             if (order.Paid)
                             {

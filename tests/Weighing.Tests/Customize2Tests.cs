@@ -201,10 +201,13 @@ namespace Weighing.Tests
                 var gate = (global::Customize.calbedor.LanteRix)Load("A1B2C3D4-5E6F-7890-ABCD-EF1234567890");
                 gate.HttpEnable = true;
                 gate.HttpBaseUrl = platform.Root;
-                // Within 5 s of the last query (the start counts as one) the exit is refused without asking.
+                // Within 5 s of the last query (the start counts as one; the customizer may have started in an earlier
+                // test, so a first exit makes one) the exit is refused without asking.
+                gate.BeforeLeaving(sn);
+                platform.Requests.TryTake(out _, TimeSpan.FromSeconds(1));
                 Assert.True(gate.BeforeLeaving(sn).Cancel);
                 Assert.False(platform.Requests.TryTake(out _, TimeSpan.FromSeconds(1)));
-                Thread.Sleep(4500);
+                Thread.Sleep(5000);
                 var response = gate.BeforeLeaving(sn);
                 var request = platform.Next();
                 Assert.StartsWith("/iot/gate/api/4 ", request);

@@ -98,13 +98,13 @@ namespace Weighing.Tests
         [Fact]
         public void PlanPassPutsFailedPlanUploadsBack()
         {
-            // EnergyDeptIoT_Upload's plan pass first resets the car plans whose upload failed (state 2) to 1; a refused one stays.
+            // EnergyDeptIoT_Upload's plan pass first resets the car plans whose upload failed (state 2) to 1 (ResetErrorZcUploadState); a refused one stays.
             var failed = "PL" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var refused = "PL" + Guid.NewGuid().ToString("N").Substring(0, 8);
             car_planBLL.Instance.Save(new car_planEntity { KeyId = failed, id = failed, car_number = "蒙K80002", state = 2 }, failed);
             car_planBLL.Instance.Save(new car_planEntity { KeyId = refused, id = refused, car_number = "蒙K80003", state = 3 }, refused);
-            var upload = (global::Customize.MiveNex.EnergyDeptIoT_Upload)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F101");
-            upload.ResetFailedStateForCarPlan();
+            // (called itself: the customizer's pass runs it at most every 5 minutes, and an earlier test may have run it)
+            Assert.True(car_planBLL.Instance.ResetErrorZcUploadState() >= 1);
             Assert.Equal(1, car_planBLL.Instance.GetPlanById(failed).state);
             Assert.Equal(3, car_planBLL.Instance.GetPlanById(refused).state);
         }

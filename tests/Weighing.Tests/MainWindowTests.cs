@@ -79,6 +79,7 @@ namespace Weighing.Tests
                 Assert.Equal(25000m, saved.gross_weight);
                 Assert.Equal(9000m, saved.tare_weight);
                 Assert.Equal(16000m, saved.net_weight);
+                Assert.Equal(saved.update_time, saved.modifytime);   // calbedor retries a failed upload for a day after it
 
                 // The next truck, weighed before the scale went to zero: its first weigh has no net weight.
                 main.SetFieldText(MainForm.FieldCarNumber, "粤C" + DateTime.Now.ToString("HHmmss"));

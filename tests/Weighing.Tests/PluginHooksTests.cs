@@ -194,11 +194,11 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void ScannedCodeOfATruckHeldAtItsSecondWeighGoesToPayment()
+        public void ScannedCodeOfATruckHeldAtItsSecondWeighPaysItsFeeAndTheTicketIsSaved()
         {
             // lorlavia HkWeighing with automatic weighing: the second weigh (IMain.Step 2) is held as unpaid with the
-            // fee of its length; the code scanned then is charged at the gateway, which leaves it unpaid, so the save
-            // stays held.
+            // fee of its length; the code scanned then is charged at the gateway (its buyer confirms), and the held
+            // truck, weighed again while it stands, is saved with the fee and the payment bound to its ticket.
             PresetInfo15BLL.Instance.Execute("delete from PresetInfo15");
             PresetInfo15BLL.Instance.InsertByList(new System.Collections.Generic.List<PresetInfo15Entity> { new PresetInfo15Entity { Field1 = "短栏板", Field2 = "12", Field3 = "90" } });
             using (new ServicesTests.KeptOptions())
@@ -222,11 +222,16 @@ namespace Weighing.Tests
                     Weigh(main, plate, 31000);
                     Assert.Equal(2, main.Step);
                     Assert.Equal("90", main.GetFieldText("money"));
+                    Assert.Equal("unfinished", weight_informationBLL.Instance.GetModelByNo(sn).data_status);
+                    gateway.ConfirmCode("134567890123456789");
                     main.OnQRCodeReceived("134567890123456789");
                     var payment = Assert.Single(WeightPaymentBLL.Instance.GetList(p => p.CarNo == plate));
-                    Assert.Equal(90m, payment.PayAmount);
-                    Assert.False(gateway.IsPaid(payment.paySerialNumber));
-                    Assert.Equal("unfinished", weight_informationBLL.Instance.GetModelByNo(sn).data_status);
+                    Assert.True(gateway.IsPaid(payment.paySerialNumber));
+                    Assert.True(System.Threading.SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return main.Step == 3; }, 10000));
+                    var saved = weight_informationBLL.Instance.GetModelByNo(sn);
+                    Assert.Equal("complete", saved.data_status);
+                    Assert.Equal(90m, saved.money);
+                    Assert.Equal(sn, WeightPaymentBLL.Instance.GetList(p => p.CarNo == plate).Single().Serial_Number);
                 }
             }
         }
