@@ -33,6 +33,7 @@ namespace Customize.lorlavia
                 VicService = VICServiceFactory.Create(opt.VehicleProfileModel);
                 VicService.OnReceiveVehicleInfo += VicService_OnReceiveVehicleInfo;
             }
+            init();
         }
         #endregion
         #region 业务接口
