@@ -121,18 +121,22 @@ namespace Weighing
                 {
                     return;
                 }
+                if (Step == 0)
+                {
+                    Step = 1;   // a truck stands on the scale
+                }
                 customizer?.AfterWeightStable(weight, customizer.CurrentCarInfo);
                 AutoWeigh();
             });
         }
 
-        /// <summary>Automatic weighing; a truck a hook holds (Step 1 or 2, e.g. until it has paid) is weighed again every 2 s while it stands.</summary>
+        /// <summary>Automatic weighing; a truck a hook holds at its weigh (Step 2, e.g. until it has paid) is weighed again every 2 s while it stands.</summary>
         readonly Timer autoWeighTimer = new Timer { Interval = 2000 };
 
         void AutoWeigh()
         {
             autoWeighTimer.Stop();
-            if (IsAutoWeighing && Step < 3 && GetStableWeight(0) != null && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)) && !Wighing() && Step > 0)
+            if (IsAutoWeighing && Step < 3 && GetStableWeight(0) != null && !string.IsNullOrWhiteSpace(GetFieldText(FieldCarNumber)) && !Wighing() && Step == 2)
             {
                 autoWeighTimer.Start();
             }
@@ -218,9 +222,9 @@ namespace Weighing
         bool savedComplete;
 
         /// <summary>
-        /// One weigh. Step (IMain.Step, as the plug-ins read it): 0 waiting, -1 a truck being weighed, 1 or 2 once it is
-        /// known to be the first or second weigh (before the hooks are asked; a refused truck stays there), 3 saved
-        /// until the truck leaves (OnGoneDown resets to 0).
+        /// One weigh. Step (IMain.Step, as the plug-ins read it): 0 waiting, 1 a truck standing on the scale, -1 a weigh
+        /// begun without it, 2 once the weigh (first or second) is known, before the hooks are asked (a truck a hook
+        /// refuses stays there), 3 saved until the truck leaves (OnGoneDown resets to 0).
         /// </summary>
         bool WeighCore(bool manual)
         {
@@ -277,7 +281,7 @@ namespace Weighing
 
             var open = weight_informationBLL.Instance.GetIncompletedOrderByCarNumber(plate);
             bool isFirst = open == null;
-            Step = isFirst ? 1 : 2;
+            Step = 2;
 
             if (Itrafficlightopen1 && customizer != null)
             {

@@ -61,6 +61,7 @@ namespace Weighing.Tests
                 main.SetFieldText(MainForm.FieldCarNumber, plate);
                 Send(meter, 25000, SysOptions.Instance.StableMinTimes + 1);
                 Assert.Equal(25000f, main.GetStableWeight(0));
+                Assert.Equal(1, main.Step);   // a truck stands on the scale
                 Assert.True(main.Wighing());
                 var sn = main.LastSerialNumber;
                 Assert.Equal(3, main.Step);
