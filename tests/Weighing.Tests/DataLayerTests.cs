@@ -155,6 +155,8 @@ namespace Weighing.Tests
         [Fact]
         public void OptionSavedThroughSysOptionsIsReadBackAfterRestart()
         {
+            // the options are put back afterwards: IsCalling (叫号) left on would let later tests match only called plans
+            using var kept = new ServicesTests.KeptOptions();
             var opt = SysOptions.Instance;
             string address = "http://127.0.0.1:" + new Random().Next(1000, 9999) + "/api";
             opt.ApiAddress = address;
