@@ -26,7 +26,9 @@ namespace Weighing.Tests
         {
             var main = new MainForm(customizer);
             main.Initialize();
-            typeof(Customizer).GetField("mainform", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(customizer, main);
+            var field = typeof(Customizer).GetField("mainform", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            field.SetValue(customizer, main);
+            main.Disposed += (s, e) => field.SetValue(customizer, null);   // the customizer (one per key) finds the next test's window
             return main;
         }
 
