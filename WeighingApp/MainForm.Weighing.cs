@@ -409,7 +409,7 @@ namespace Weighing
             {
                 TurnGreenLight(true, true);
             }
-            if (saved?.PrintReport == true)
+            if (saved?.PrintReport == true || (opt.WeighingSavePrint && (!isFirst || opt.IsPrintFirstWeighing)))
             {
                 Print(sn);
             }

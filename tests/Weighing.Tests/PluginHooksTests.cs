@@ -198,7 +198,7 @@ namespace Weighing.Tests
         {
             // lorlavia HkWeighing with automatic weighing: the second weigh (IMain.Step 2) is held as unpaid with the
             // fee of its length; the code scanned then is charged at the gateway (its buyer confirms), and the held
-            // truck, weighed again while it stands, is saved with the fee and the payment bound to its ticket.
+            // truck, weighed again while it stands, is saved with the fee and the payment bound to its ticket, and printed.
             PresetInfo15BLL.Instance.Execute("delete from PresetInfo15");
             PresetInfo15BLL.Instance.InsertByList(new System.Collections.Generic.List<PresetInfo15Entity> { new PresetInfo15Entity { Field1 = "短栏板", Field2 = "12", Field3 = "90" } });
             using (new ServicesTests.KeptOptions())
@@ -227,7 +227,15 @@ namespace Weighing.Tests
                     main.OnQRCodeReceived("134567890123456789");
                     var payment = Assert.Single(WeightPaymentBLL.Instance.GetList(p => p.CarNo == plate));
                     Assert.True(gateway.IsPaid(payment.paySerialNumber));
-                    Assert.True(System.Threading.SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return main.Step == 3; }, 10000));
+                    opt.WeighingSavePrint = true;
+                    string shown = null;   // no printer here: the ticket is shown, and closed
+                    using (var closer = new System.Windows.Forms.Timer { Interval = 200 })
+                    {
+                        closer.Tick += (s, e) => { foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList()) { shown = f.Text; f.Close(); } };
+                        closer.Start();
+                        Assert.True(System.Threading.SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return main.Step == 3; }, 10000));
+                    }
+                    Assert.Equal("称重单", shown);
                     var saved = weight_informationBLL.Instance.GetModelByNo(sn);
                     Assert.Equal("complete", saved.data_status);
                     Assert.Equal(90m, saved.money);
