@@ -409,11 +409,11 @@ namespace Weighing
             {
                 TurnGreenLight(true, true);
             }
+            RefreshGridData();
             if (saved?.PrintReport == true || (opt.WeighingSavePrint && (!isFirst || opt.IsPrintFirstWeighing)))
             {
                 Print(sn);
             }
-            RefreshGridData();
             return true;
         }
 
