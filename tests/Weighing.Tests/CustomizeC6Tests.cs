@@ -179,6 +179,37 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void QrCodeCustomizerSavesPaidTrucksAfterItsWindowWasClosed()
+        {
+            // 莞香二维码 (EvnoNix): the QR window a weighing opened is closed when the truck leaves (Reset); each paid
+            // truck after it closes that window again in BeforeSaving and its ticket is saved.
+            using (OwnLane())
+            using (var pay = new Customize2Tests.Platform("{\"code\":0,\"data\":{\"payUrl\":\"" + Guid.NewGuid().ToString("N") + "\",\"isScan\":1,\"payStatus\":1}}"))
+            {
+                var c = (global::Customize.莞香二维码.EvnoNix)Customize2Tests.Load("11F926D3-6865-4FDD-AFEB-AD8975D5927E");
+                c.OrderUrl = pay.Root + "/order";
+                c.PayUrl = pay.Root + "/pay";
+                c.PushWeightInfoUrl = pay.Root + "/push";
+                using (var main = Open(c))
+                {
+                    c.Reset();
+                    c.BeforeWeighing(null);
+                    var field = typeof(global::Customize.莞香二维码.EvnoNix).GetField("QRCode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    System.Windows.Forms.Form qr = null;
+                    for (int i = 0; i < 100 && (qr == null || !qr.Visible); i++, System.Threading.Thread.Sleep(100))
+                        qr = (System.Windows.Forms.Form)field.GetValue(c);
+                    c.Reset();
+                    for (int i = 0; i < 100 && qr.IsHandleCreated; i++) System.Threading.Thread.Sleep(100);
+                    foreach (var plate in new[] { "粤S26001", "粤S26002" })
+                    {
+                        main.SetFieldText(MainForm.FieldCarNumber, plate);
+                        Assert.Equal(plate, weight_informationBLL.Instance.GetModelByNo(Pass(main, 20000))?.car_number);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void SupplyChainCardGivesTheWeightUploadItsJobAndNode()
         {
             // 中控供应链 (RalveLor): a card of the card presets brings its plate, job id and node id into the weighing;

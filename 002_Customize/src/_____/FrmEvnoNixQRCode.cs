@@ -35,8 +35,8 @@ namespace Customize.莞香二维码
         public void CloseForm()
         {
             // CloseForm can be called from a thread other than the UI thread, so the close is
-            // marshalled through Invoke.
-            if (this.InvokeRequired)
+            // marshalled through Invoke; a window already closed has no handle and is left to Close.
+            if (this.IsHandleCreated && this.InvokeRequired)
             {
                 this.Invoke(new Action(CloseWindows));
                 return;
