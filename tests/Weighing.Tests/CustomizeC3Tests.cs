@@ -219,7 +219,9 @@ namespace Weighing.Tests
                 wms.Token = null;
                 wms.ReUpload();
                 Customize2Tests.Sent(platform.Next(), "/wms-yeah-web/third-party/getToken");
-                Customize2Tests.Sent(platform.Next(), "/wms-yeah-web/third-party/backUploadTicketDetail", "\"serialNumber\":\"S1" + sn + "\"", "\"orderNumber\":\"" + order + "\"");
+                string sent;   // other tests' completed records (ids "zz…" too) may be sent before this one
+                while ((sent = platform.Next()) != null && !sent.Contains(sn)) { }
+                Customize2Tests.Sent(sent, "/wms-yeah-web/third-party/backUploadTicketDetail", "\"serialNumber\":\"S1" + sn + "\"", "\"orderNumber\":\"" + order + "\"");
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
             }
         }
