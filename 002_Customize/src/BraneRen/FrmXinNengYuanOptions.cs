@@ -67,8 +67,13 @@ namespace Customize.BraneRen
 			var oldPort = api.Port;
 			// Restart only when both ports are positive and differ; for example 5898 to 5899
 			// restarts, while clearing the box does nothing.
+			if (gotPort > 0)
+			{
+				_iniFile.Write("Options", "ApiServicePort", gotPort.ToString());
+			}
 			if (oldPort > 0 && gotPort > 0 && oldPort != gotPort)
 			{
+				_iniFile.Write("Config", "WebApiPort", gotPort.ToString());
 				api.Restart();
 			}
 		}
