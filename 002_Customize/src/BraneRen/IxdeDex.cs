@@ -162,7 +162,7 @@ namespace Customize.BraneRen
 								m => !Weighing.ApplicationBase.Instance.IsRelatedStation(StationIn.FromString(m.ckbh)));
 							if (orders != null && orders.Count() > 0)
 							{
-								var docNum = orders.Select(i => i.docNumber).Where(d => !string.IsNullOrWhiteSpace(d));
+								var docNum = orders.Select(i => i.docLineNumber).Where(d => !string.IsNullOrWhiteSpace(d));
 								if (docNum.Count() > 0)
 								{
 									comb.SetDropDownList(docNum);
@@ -472,7 +472,7 @@ namespace Customize.BraneRen
 
 		/// <summary>
 		/// Returns null only for a null record; an unknown memo17 gives an empty list, and a
-		/// multi-weigh record already marked Complete in memo21 also gives an empty list, so no
+		/// multi-weigh record already marked Complete in memo20 also gives an empty list, so no
 		/// follow-up weighing is created.
 		/// </summary>
 		private IEnumerable<MesOrderEntity> GetMesOrderByWeightInfo(weight_informationEntity wInfo)
@@ -492,7 +492,7 @@ namespace Customize.BraneRen
 						this.TraceLog($"Memo17 为{orderType}，按订单号查询 MES 系统订单");
 						break;
 					case nameof(CaiGouXiaoShouType.MultiWeigh):
-						if (wInfo.memo21 != MultiWeighState.Complete.ToString())
+						if (wInfo.memo20 != MultiWeighState.Complete.ToString())
 						{
 							orders = MesBiz.GetOrdersByCarNumber(carNumber)
 								.Where(m => !Weighing.ApplicationBase.Instance.IsRelatedStation(StationIn.FromString(m.ckbh))
