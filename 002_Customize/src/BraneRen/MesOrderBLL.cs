@@ -79,8 +79,7 @@ namespace Customize.BraneRen
                 if (!string.IsNullOrWhiteSpace(id))
                 {
                     var sql = "UPDATE " + TableName + " SET data_status = ? WHERE id = ?";
-                    var item = new {id,status};
-                    result = db.ExecuteBySql(sql, item);
+                    result = db.Execute(sql, status, id);
                 }
             }
             catch (Exception ex)
@@ -125,13 +124,13 @@ namespace Customize.BraneRen
             {
                 // Both time bounds are always applied, so an unset BeginTime or EndTime keeps its
                 // default DateTime value and still limits the range.
-                sql.Append("created_time >= ?", param.BeginTime);
-                sql.Append("created_time <= ?", param.EndTime);
+                sql.Append("where created_time >= ?", param.BeginTime);
+                sql.Append("and created_time <= ?", param.EndTime);
                 // A negative data_status skips the status filter, so -1 searches pending and
                 // weighed orders together.
                 if (param.data_status >= 0)
                 {
-                    sql.Append("data_status = ?", param.data_status);
+                    sql.Append("and data_status = ?", param.data_status);
                 }
                 if (!string.IsNullOrWhiteSpace(param.carNumber))
                 {
@@ -171,8 +170,7 @@ namespace Customize.BraneRen
                 // The flag is stored as 1 for used and 0 for unused.
                 var isusedvalue = isUsed ? 1 : 0;
                 var sql = "UPDATE " + TableName + " SET isUsed = ? WHERE " + IsNull + " AND id = ?";
-                var item = new {id, status = isusedvalue};
-                result = db.ExecuteBySql(sql, item);
+                result = db.Execute(sql, isusedvalue, id);
             }
             return result;
         }
