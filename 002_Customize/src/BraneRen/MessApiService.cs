@@ -116,7 +116,7 @@ namespace Customize.BraneRen
             }
             catch (Exception ex)
             {
-                response.message = "服务器内部异常" + ex.Message;
+                response = OrderResponse.Error("服务器内部异常" + ex.Message, strJson);
                 LogHelper.Error("保存采购单异常：" + ex.Message);
             }
 
@@ -151,7 +151,7 @@ namespace Customize.BraneRen
                     // The placeholder numbers follow args.Count, so each filter must append its
                     // value right after extending the where clause. For example, with a line
                     // number and a barcode, the line number binds to @1 and the barcode to @2.
-                    string where = " and fLock = @0";
+                    string where = " and memo11 = @0";
                     if (!string.IsNullOrEmpty(docLineNumber))
                     {
                         docLineNumber = docLineNumber.Trim();
@@ -173,10 +173,10 @@ namespace Customize.BraneRen
                         args.Add(barcodeNumber);
                     }
 
-                    string sql = " select * from [dbo].[weight_information] where status = 1 " + where;
+                    string sql = " select * from [dbo].[weight_information] where status = 1 " + where + " order by car_number";
                     var dataTable = CurBLL.GetDataTable(sql, args.ToArray());
 
-                    string sqlList = " select * from [dbo].[weight_information] where status = 1 " + where;
+                    string sqlList = " select * from [dbo].[weight_information] where status = 1 " + where + " order by car_number";
                     List<weight_informationEntity>? models = CurBLL.GetList(sqlList, args.ToArray());
 
                     // When several weighing records match, the detail fields are taken from the
@@ -199,8 +199,7 @@ namespace Customize.BraneRen
                     {
                         weightInfo.weighing_time = model.weighing_time;
                         // This value comes from row 0 of the separate DataTable query, which is
-                        // not sorted by car_number, so it may belong to a different record than
-                        // the one that supplied the other fields.
+                        // sorted by car_number like the list that supplied the other fields.
                         weightInfo.net_weight = dataTable.Rows[0]["gross"] /*净重*/.ToDecimal();
                         weightInfo.first_weighing_time = model.first_weighing_time;
                         weightInfo.second_weighing_time = model.second_weighing_time;
