@@ -159,11 +159,19 @@ namespace Customize.DalnoTia
                     LogHelper.Customize("未获取到需要上传数据");
                     return;
                 }
-                // Records are uploaded one at a time. The catch sits outside the loop, so one
-                // exception skips every record after it.
+                // Records are uploaded one at a time. Each record has its own catch, so one
+                // exception marks only that record as failed and the rest still upload.
                 foreach (var state in trueState)
                 {
-                    this.UploadWeight(state);
+                    try
+                    {
+                        this.UploadWeight(state);
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.Error(state + "：上传数据 异常：" + ex.Message);
+                        this.SetZcUploadState(state, 2);
+                    }
                 }
 
             }
