@@ -215,7 +215,7 @@ namespace Customize.DorleRix
                         TareDt = wi.tare_weight_time,
                         Netweight = wi.net_weight.Value,
                         DeductNum = wi?.deduction_weight ?? 0,
-                        Plannumber = model.plan_number,
+                        Plannumber = model?.plan_number,
                         InventoryOID = model?.variety_oid,
                         PurchasePlanOID = model?.order_oid,
                     };
