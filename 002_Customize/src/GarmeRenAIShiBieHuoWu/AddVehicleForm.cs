@@ -117,13 +117,13 @@ namespace Customize.GarmeRenAIShiBieHuoWu
         }
 
         /// <summary>
-        /// Clear empties the caller's list before the field is replaced with a fresh one, so after
-        /// an add the caller holds an empty list, not the reloaded rows.
+        /// Clear empties the caller's list and it is refilled in place, so after an add the
+        /// caller holds the reloaded rows.
         /// </summary>
         public void GetTable13Data()
         {
             this.presetInfoEntities.Clear();
-            this.presetInfoEntities = this.presetInfoBll.GetList();
+            this.presetInfoEntities.AddRange(this.presetInfoBll.GetList());
         }
 
         /// <summary>
