@@ -96,7 +96,7 @@ namespace Customize.GarmeRenAIShiBieHuoWu
                 }
 
                 // 进行AI分析
-                ImageAnalysisResponse analysisResponse = AnalyzeImage(taskId, LaneNumber);
+                ImageAnalysisResponse analysisResponse = AnalyzeImage(LaneNumber, taskId);
 
                 // 如果遇到504超时，重试一次
                 if (analysisResponse != null && analysisResponse.Code == "504")
@@ -107,7 +107,7 @@ namespace Customize.GarmeRenAIShiBieHuoWu
 
                     // 重试一次
                     System.Threading.Thread.Sleep(1000); // 等待1秒后重试
-                    analysisResponse = AnalyzeImage(taskId, LaneNumber);
+                    analysisResponse = AnalyzeImage(LaneNumber, taskId);
 
                     // 如果重试后仍然是504，则放弃AI识别
                     if (analysisResponse != null && analysisResponse.Code == "504")
