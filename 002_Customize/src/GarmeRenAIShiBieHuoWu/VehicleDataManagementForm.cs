@@ -188,12 +188,12 @@ namespace Customize.GarmeRenAIShiBieHuoWu
                                     if (isHaveHeader)
                                     {
                                         rowStart = 1;
-                                        // With a header, one column is made per string cell in the
-                                        // first row, named 字段1, 字段2 and so on. The import later
+                                        // With a header, one column is made per cell position in the
+                                        // first row's span, named 字段1, 字段2 and so on. The import later
                                         // reads the 字段1 and 字段2 columns by name.
                                         newDt.Columns.AddRange(
                                             Enumerable
-                                            .Range(1, firstRow.Cells.Where(c => c.CellType == CellType.String).Count())
+                                            .Range(1, cellEnd - cellStart)
                                             .Select(c => new DataColumn { ColumnName = $"字段{c}" })
                                             .ToArray()
                                         );
@@ -216,9 +216,9 @@ namespace Customize.GarmeRenAIShiBieHuoWu
 
                                         if (row != null)
                                         {
-                                            for (int col = cellStart; col < cellEnd; col++)
+                                            for (int col = 0; col < cellEnd - cellStart; col++)
                                             {
-                                                ICell cell = row.GetCell(col);
+                                                ICell cell = row.GetCell(col + cellStart);
                                                 if (cell is null)
                                                 {
                                                     dataRow[col] = string.Empty;
@@ -278,7 +278,7 @@ namespace Customize.GarmeRenAIShiBieHuoWu
                                                         dataRow[col] = cell.BooleanCellValue;
                                                         break;
                                                     case CellType.Error:
-                                                        dataRow[col] = cell.StringCellValue;
+                                                        dataRow[col] = string.Empty;
                                                         break;
                                                     default:
                                                         dataRow[col] = cell.StringCellValue;
@@ -319,11 +319,12 @@ namespace Customize.GarmeRenAIShiBieHuoWu
         /// <returns></returns>
         private async Task<int> BatchImportVehicleDataAsync(DataTable dataTable)
         {
-            // The duplicate check uses the cached list, so it reflects the database as of the last
-            // reload before the import.
+            // The duplicate check reads the current records from the database when the import
+            // starts.
             return await Task.Run(() =>
             {
                 List<PresetInfoEntity> presetInfoEntities = new List<PresetInfoEntity>();
+                List<PresetInfoEntity> existingEntities = PresetInfoBLL.GetList();
 
                 foreach (DataRow dataRow in dataTable.Rows)
                 {
@@ -335,7 +336,7 @@ namespace Customize.GarmeRenAIShiBieHuoWu
 
                     // 查询数据库中的数据，
                     // 相同则跳过
-                    if (_table13DataList.Any(e => e.Field1 is not null && e.Field1.Equals(item.Field1)
+                    if (existingEntities.Any(e => e.Field1 is not null && e.Field1.Equals(item.Field1)
                                                                            && e.Field2 is not null &&
                                                                            e.Field2.Equals(item.Field2))
                              || presetInfoEntities.Any(e => e.Field1 is not null && e.Field1.Equals(item.Field1)
