@@ -573,6 +573,7 @@ namespace Customize.Gddc
             catch (Exception ez)
             {
                 ErrorLog((1558638891).py() + ez.Message);
+                gateData = null;
             }
             return gateData;
         }
