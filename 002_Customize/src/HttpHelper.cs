@@ -48,21 +48,26 @@ namespace Customize
                             request.Headers.Add(kvp.Key, kvp.Value);
                         }
                     }
-                    // The chosen encoding is only defaulted here; the response below is always
-                    // decoded as UTF-8.
+                    // The chosen encoding defaults to UTF-8 and is used to decode the response
+                    // below.
                     if (encoding == null)
                     {
                         encoding = Encoding.UTF8;
                     }
                     // Neither the response nor its stream is disposed apart from the reader, which
                     // closes the stream it wraps.
-                    using (StreamReader reader = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), Encoding.UTF8))
+                    using (StreamReader reader = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), encoding))
                     {
                         result = reader.ReadToEnd();
                     }
                 }
                 catch (Exception ex)
                 {
+                    WebException webEx = ex as WebException;
+                    if (webEx != null && webEx.Response != null)
+                    {
+                        webEx.Response.Close();
+                    }
                     LogHelper.Error("HTTP GET请求失败 [" + url + "]: " + ex.Message);
                 }
             }
