@@ -289,14 +289,14 @@ namespace Customize.IxriLix
                     return;
                 }
                 // DataType "1" means a deletion. The preset whose Field1 equals the order Id is
-                // removed. The order is confirmed only when at least one row was actually deleted.
+                // removed. The order is confirmed even when no local row matched.
                 if (order.DataType == "1")
                 {
                     if (_presetInfoBLL.Delete(o => o.Field1 == order.Id) > 0)
                     {
                         TraceLog($"已删除单号{resNumber}");
-                        ConfirmOrder(order);
                     }
+                    ConfirmOrder(order);
                 }
                 else
                 {
@@ -605,7 +605,7 @@ namespace Customize.IxriLix
         {
             try
             {
-                // Field1 holds the order Id from the sync, but it is matched against memo1 here.
+                // Field3 holds the order number from the sync, and it is matched against memo1 here.
                 // Blank values are skipped.
                 var diList = _presetInfoBLL.GetList().Select(ConvertToOrder);
                 foreach (var di in diList)
@@ -693,7 +693,7 @@ namespace Customize.IxriLix
 
         private static string? ConvertToOrder(PresetInfo15Entity presetInfo15)
         {
-            return presetInfo15.Field1;
+            return presetInfo15.Field3;
         }
 
 
