@@ -27,6 +27,17 @@ namespace Customize.MIMETORBeltScale
 
         private void OnSaveButtonClick(object sender, EventArgs e)
         {
+            var oldEnable = _options.MimetorEnable;
+            var oldCanEditData = _options.MimetorCanEditData;
+            var oldDbIp = _options.MimetorDbIp;
+            var oldDbPort = _options.MimetorDbPort;
+            var oldDbName = _options.MimetorDbName;
+            var oldDbUser = _options.MimetorDbUser;
+            var oldDbPwd = _options.MimetorDbPwd;
+            var oldTableName = _options.MimetorTableName;
+            var oldDbSslMode = _options.MimetorDbSslMode;
+            var oldCreateUser = _options.MimetorCreateUser;
+
             _options.MimetorEnable = _chkEnable.Checked;
             _options.MimetorCanEditData = _chkCanEditData.Checked;
             _options.MimetorDbIp = _txtDbIp.Text.Trim();
@@ -50,6 +61,16 @@ namespace Customize.MIMETORBeltScale
             }
             else
             {
+                _options.MimetorEnable = oldEnable;
+                _options.MimetorCanEditData = oldCanEditData;
+                _options.MimetorDbIp = oldDbIp;
+                _options.MimetorDbPort = oldDbPort;
+                _options.MimetorDbName = oldDbName;
+                _options.MimetorDbUser = oldDbUser;
+                _options.MimetorDbPwd = oldDbPwd;
+                _options.MimetorTableName = oldTableName;
+                _options.MimetorDbSslMode = oldDbSslMode;
+                _options.MimetorCreateUser = oldCreateUser;
                 MessageBox.Show("保存失败：数据库连接错误");
             }
         }
