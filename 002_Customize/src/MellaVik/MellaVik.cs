@@ -199,9 +199,9 @@ namespace Customize.MellaVik
                 customizePlateResponse.Cancel = false;
                 // These texts are the default for a success without a "businessId" payload, or
                 // with a message of exactly "允许". In those cases the gate opens with this prompt.
-                customizePlateResponse.Led = $"{carNumber},不在放行时间";
-                customizePlateResponse.Voice = $"{carNumber}不在放行时间";
-                customizePlateResponse.Notify = $"{carNumber}不在放行时间";
+                customizePlateResponse.Led = $"{carNumber}{",可进入磅房等待叫号"}";
+                customizePlateResponse.Voice = $"{carNumber}{",可进入磅房等待叫号"}";
+                customizePlateResponse.Notify = $"{carNumber}{",可进入磅房等待叫号"}";
 
                 string value = (result as ApiResult).Data.ToString();
                 if (value.Contains("businessId"))
@@ -211,13 +211,14 @@ namespace Customize.MellaVik
                     {
                         LogHelper.Customize($"翔宇一卡通过磅单规则，isfirst : {isFirst}，value: {apiResult.GetMessage()}");
                         promt = apiResult.GetMessage();
-                        // Any message other than "允许" still leaves Cancel false, so the truck may
-                        // proceed, and the message is appended to the prompt.
+                        // Any message other than "允许" sets Cancel, so the gate stays shut, and
+                        // the message is appended to the prompt.
                         if (promt != "允许")
                         {
-                            customizePlateResponse.Led = $"{carNumber}{",可进入磅房等待叫号"}" + promt;
-                            customizePlateResponse.Voice = $"{carNumber}{",可进入磅房等待叫号"}" + promt;
-                            customizePlateResponse.Notify = $"{carNumber}{",可进入磅房等待叫号"}" + promt;
+                            customizePlateResponse.Cancel = true;
+                            customizePlateResponse.Led = $"{carNumber},不在放行时间" + promt;
+                            customizePlateResponse.Voice = $"{carNumber}不在放行时间" + promt;
+                            customizePlateResponse.Notify = $"{carNumber}不在放行时间" + promt;
                             return customizePlateResponse;
                         }
 
