@@ -212,7 +212,7 @@ namespace Customize.MelsaVia
             {
                 var comma = text.IndexOf(",", StringComparison.OrdinalIgnoreCase);
                 if (comma >= 0)
-                    text = text.Substring(comma + 7);
+                    text = text.Substring(comma + 1);
             }
 
             return text.Length == 0 ? null : text;
