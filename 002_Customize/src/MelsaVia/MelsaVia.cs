@@ -600,6 +600,7 @@ namespace Customize.MelsaVia
                 result.Cancel = order is null;
                 if (order is null)
                 {
+                    lastOrderState = null;
                     result.Voice = carNum + "未获取到订单，请核对";
                     result.Notify = carNum + "未获取到订单，请核对";
                 }
@@ -710,6 +711,7 @@ namespace Customize.MelsaVia
                         {
                             OrderInfo["数据来源"] = "暂无订单";
                         }
+                        lastOrderState = order.order.orderState;
                         OrderInfo["车牌号1"] = order.order.wagonNum;
                         OrderInfo["订单号"] = order.order.orderNum;
                         OrderInfo["司机姓名"] = order.order.driverName;
@@ -731,6 +733,7 @@ namespace Customize.MelsaVia
                     }
                     else
                     {
+                        lastOrderState = null;
                         result.Led = "读取订单卡号";
                         result.Voice = "请读取订单卡号" + cardId;
                         result.Notify = "请读取订单卡号" + cardId;
