@@ -141,7 +141,7 @@ internal static class MimetorDatabase
             UserID = (settings.User ?? string.Empty).Trim(),
             Password = (settings.Password ?? string.Empty),
             SslMode = ParseSslMode(settings.SslMode),
-            AllowPublicKeyRetrieval = true,
+            AllowPublicKeyRetrieval = ParseSslMode(settings.SslMode) != MySqlSslMode.None,
             CharacterSet = StringTable.ady(-284254872),
             Pooling = true,
             MinimumPoolSize = 1u,
