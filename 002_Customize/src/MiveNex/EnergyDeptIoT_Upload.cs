@@ -39,6 +39,7 @@ namespace Customize.MiveNex
         private readonly string _ftpServer = "203.0.113.10";
         private readonly string _ftpUser = "ftpuser";
         public DateTime _lastFailureResetTime;
+        private DateTime _lastCarPlanFailureResetTime;
         public static readonly object _lock = new object();
         /// <summary>
         /// Double-checked lock: the outer null test skips locking once the instance exists, and the
@@ -162,9 +163,8 @@ namespace Customize.MiveNex
         /// </summary>
         public void ReUplaodFor_CarPlan()
         {
-            // This runs before the weight-info reset inside ReUploadAll. Both resets share
-            // _lastFailureResetTime, so whichever runs first in a five-minute window moves the
-            // timer for both.
+            // This runs before the weight-info reset inside ReUploadAll. Each reset keeps its
+            // own five-minute timer.
             ResetFailedStateForCarPlan();
             var carPlanInfoList = car_planBLL.Instance.GetDataForEEDS(100);
             if (carPlanInfoList?.Count > 0)
@@ -412,7 +412,7 @@ namespace Customize.MiveNex
         {
             //每5分钟重置一次超时的状态
             var now = DateTime.Now;
-            var timeDiff = (now - _lastFailureResetTime).TotalSeconds;
+            var timeDiff = (now - _lastCarPlanFailureResetTime).TotalSeconds;
             if (timeDiff > (5 * 60))
             {
                 int count = car_planBLL.Instance.ResetErrorZcUploadState();
@@ -420,7 +420,7 @@ namespace Customize.MiveNex
                 {
                     LogHelper.Customize($"{count}条记录的状态被重置");
                 }
-                _lastFailureResetTime = DateTime.Now;
+                _lastCarPlanFailureResetTime = DateTime.Now;
             }
         }
         /// <summary>
