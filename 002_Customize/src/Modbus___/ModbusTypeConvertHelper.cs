@@ -61,10 +61,9 @@ namespace Customize.Modbus取数据
             byte[] bytes = Encoding.UTF8.GetBytes(text);
 
             int index = 0;
-            // This holds one slot per byte, but only about half of them are filled. The trailing
-            // zero registers are written too, which clears the area after the text. Example: 5
-            // bytes fill 3 registers and write 5 in total.
-            ushort[] result = new ushort[bytes.Length];
+            // This holds one register per two bytes, rounded up, so only the text's registers
+            // are written. Example: 5 bytes fill and write 3 registers.
+            ushort[] result = new ushort[(bytes.Length + 1) / 2];
             for (int i = 0; i < bytes.Length; i += 2)
             {
                 byte b1 = bytes[i];
