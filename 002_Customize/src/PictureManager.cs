@@ -93,10 +93,9 @@ namespace Customize
                     var fileinfos = dirinfo.GetFiles();
                     foreach (var file in fileinfos)
                     {
-                        // Only a lower bound is checked: any file written no more than 10 s before
-                        // time, or at any point after it, is included. Example: time 12:00:00
-                        // keeps files from 11:59:50 onward.
-                        if (file.LastWriteTime.AddSeconds(10) >= time)
+                        // Any file written no more than 10 s before or after time is included.
+                        // Example: time 12:00:00 keeps files from 11:59:50 to 12:00:10.
+                        if (file.LastWriteTime.AddSeconds(10) >= time && file.LastWriteTime.AddSeconds(-10) <= time)
                         {
                             var fullname = file.FullName;
                             // The test is on the full path, so a match in a folder name also
