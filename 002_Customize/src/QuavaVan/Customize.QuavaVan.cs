@@ -502,8 +502,9 @@ namespace Customize.QuavaVan
                 var url = ApiDomain + UploadPicture;
                 var dict = new Dictionary<string, string>();
                 var stringJson = string.Empty;
+                var allSucceeded = true;
 
-                // Each file is posted alone. Only the reply to the last file decides the result.
+                // Each file is posted alone. Every reply must report success for the result to be true.
                 // An empty list leaves stringJson empty and the result false.
                 foreach (GetUploadFile g in fileList)
                 {
@@ -520,6 +521,11 @@ namespace Customize.QuavaVan
 
                     stringJson = HttpHelper.PostFormDataCore(url, dict, listFileData, null, null, 100000);
                     LogHelper.Customize("图片返回值" + stringJson);
+                    var reply = stringJson.ToObject<Return>();
+                    if (reply == null || reply.ret != 1)
+                    {
+                        allSucceeded = false;
+                    }
                 }
 
                 // Logs the URL only.
@@ -528,7 +534,7 @@ namespace Customize.QuavaVan
                 var obj = stringJson.ToObject<Return>();
                 if (obj != null)
                 {
-                    if (obj.ret == 1)
+                    if (obj.ret == 1 && allSucceeded)
                     {
                         result = true;
                     }
