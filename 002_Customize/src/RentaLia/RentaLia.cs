@@ -407,6 +407,7 @@ namespace Customize.RentaLia
             catch (Exception ex)
             {
                 TraceLog("制作示例客户称重数据错误: " + ex.Message);
+                throw;
             }
             return ncWeighData;
         }
@@ -469,8 +470,7 @@ namespace Customize.RentaLia
 
         /// <summary>
         /// This makes one line per comma-separated entry in memo4. If memo6 or memo7 has fewer
-        /// entries, the index goes out of range, and the lines built so far are returned after the
-        /// error is logged.
+        /// entries, the index goes out of range, and the error is logged and thrown on.
         /// </summary>
         private List<NCWeighItem> MakeNCWeighItems(weight_informationEntity model)
         {
@@ -499,6 +499,7 @@ namespace Customize.RentaLia
             catch (Exception ex)
             {
                 ErrorLog("MakeNCWeighItems  方法报错：" + ex.Message + " " + model.SerializeObject(false));
+                throw;
 
             }
             return ncList;
