@@ -224,7 +224,7 @@ namespace Customize.SYTARIX
                 else
                 {
                     TraceLog(sn + "图片上传失败，" + responseObj?.msg);
-                    SetZcUploadState(sn, ThirdUploadState.Error);
+                    SetZcUploadState2(sn, ThirdUploadState.Error);
                 }
             }
             else
