@@ -161,7 +161,8 @@ namespace Customize.SerialPacketAdapter
             List<weight_informationEntity> weightListAll = weight_informationBLL.Instance.GetWeighingList(startTime1, endTime1);
             // Each timer tick re-queries every record since the start date, so the query grows
             // with history. The uint range caps the total at 4,294,967,295 in the target unit.
-            totalNetWeight = (uint)weightListAll.Sum(v => ConvertByUnit(v));
+            decimal sumAll = weightListAll.Sum(v => ConvertByUnit(v));
+            totalNetWeight = sumAll <= 0 ? 0u : sumAll >= uint.MaxValue ? uint.MaxValue : (uint)sumAll;
         }
 
 
@@ -271,6 +272,8 @@ namespace Customize.SerialPacketAdapter
         {
             try
             {
+                if (SerialPort.IsOpen)
+                    SerialPort.Close();
                 SerialPort.PortName = SPApt_SerialPort;
                 SerialPort.BaudRate = int.Parse(SPApt_BaudRate);
                 SerialPort.DataBits = int.Parse(SPApt_DataBits);
