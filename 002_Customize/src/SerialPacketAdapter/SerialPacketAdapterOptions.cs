@@ -52,9 +52,10 @@ namespace Customize.SerialPacketAdapter
         {
             InitPortChoice();
             GetSerialParameter();
-            // Apply runs on load, when the text box has not been filled from the instance, so
-            // TimerInterval is set to whatever ToInt32 returns for that text. The box is then
+            // The text box is filled from the instance before Apply runs on load, so the saved
+            // TimerInterval is kept. The box is then
             // refreshed from the result.
+            textBox_Timer.Text = Instance.TimerInterval.ToString();
             Apply();
         }
 
@@ -142,8 +143,8 @@ namespace Customize.SerialPacketAdapter
             }
             else
             {
-                // With no ports found nothing is selected, so pressing Save or Test will throw on
-                // SelectedItem.
+                // With no ports found nothing is selected, so pressing Test will throw on
+                // SelectedItem, and Save asks for a port.
                 comboBox_SerialPort.SelectedIndex = -1;
             }
         }
@@ -228,11 +229,17 @@ namespace Customize.SerialPacketAdapter
         private void Settings()
         {
             //配置
+            if (comboBox_SerialPort.SelectedItem == null)
+            {
+                MessageBox.Show("请选择串口.");
+                return;
+            }
             Instance.SPApt_SerialPort = comboBox_SerialPort.SelectedItem.ToString();
             Instance.SPApt_BaudRate = comboBox_BaudRate.SelectedItem.ToString();
             Instance.SPApt_DataBits = comboBox_DataBits.SelectedItem.ToString();
             Instance.SPApt_StopBits = comboBox_StopBits.SelectedItem.ToString();
             Instance.SPApt_Parity = comboBox_Parity.SelectedItem.ToString();
+            Apply();
             //保存
             OptionsHelper.Save(Instance);
 
