@@ -165,8 +165,8 @@ namespace Customize.SymeVan
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             tableLayoutPanel1.Controls.Add(label1, 0, 1);
             tableLayoutPanel1.Controls.Add(label2, 0, 2);
-            tableLayoutPanel1.Controls.Add(label4, 0, 4);
-            tableLayoutPanel1.Controls.Add(label3, 0, 3);
+            tableLayoutPanel1.Controls.Add(label4, 0, 3);
+            tableLayoutPanel1.Controls.Add(label3, 0, 4);
             tableLayoutPanel1.Controls.Add(apiDomain, 1, 1);
             tableLayoutPanel1.Controls.Add(apiGetInfo, 1, 2);
             tableLayoutPanel1.Controls.Add(apiFirstWeigh, 1, 3);
