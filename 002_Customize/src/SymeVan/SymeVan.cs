@@ -299,11 +299,10 @@ namespace Customize.SymeVan
                             ZENDANEXIsCompliantResponse march_response = null;
                             var dt_wait = DateTime.Now; //等待检查超时
                             _isCheckState = true;
-                            // Polls until the server answers 1 (pass) or 2 (exception), Reset
-                            // clears _isCheckState, or 100 minutes pass. A null response or a 0
-                            // keeps the loop going, so a refusal is never shown from inside the
-                            // loop. The calling thread is blocked for the whole wait.
-                            while (march_response?.result?.isCompliant != 1 && march_response?.result?.isCompliant != 2 && _isCheckState)
+                            // Polls until the server answers 0 (refusal), 1 (pass) or 2 (exception),
+                            // Reset clears _isCheckState, or 100 minutes pass. A null response
+                            // keeps the loop going. The calling thread is blocked for the whole wait.
+                            while (march_response?.result?.isCompliant != 0 && march_response?.result?.isCompliant != 1 && march_response?.result?.isCompliant != 2 && _isCheckState)
                             {
                                 //超时
                                 if((DateTime.Now - dt_wait).TotalMinutes >= 100)
@@ -314,7 +313,7 @@ namespace Customize.SymeVan
                                 Thread.Sleep(500);
                             }
                             // The response shown is the last one received. After a timeout or a
-                            // Reset this is usually a 0 or a null result, which falls through the
+                            // Reset this is usually a null result, which falls through the
                             // switch and leaves response null.
                             if (march_response != null)
                             {
