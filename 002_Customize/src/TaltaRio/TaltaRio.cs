@@ -339,9 +339,8 @@ namespace Customize.TaltaRio
             {
                 var dataStatus = entity.data_status?.ToLower();
                 var rs = ConvertWeighInfo(entity);
-                // This flag is written by SetWasAdded after the platform answers an add, whether
-                // that answer is a success or a rejection, so a rejected add is later retried as
-                // an update and not as a second add.
+                // This flag is written by SetWasAdded after the platform answers an add, and it is
+                // true only when the add succeeded, so a rejected add is later retried as an add.
                 var was = entity.memo19.ToBoolean();
                 // An add is tried first whenever the record is not yet marked as added, whatever
                 // its status is, so a cancel or delete that follows on the same call always finds
@@ -464,11 +463,11 @@ namespace Customize.TaltaRio
                             }
                             else
                             {
-                                // A rejected add still marks the record as added, so the next
-                                // attempt goes through the update path. Only a missing or
-                                // unreadable reply leaves it unmarked.
+                                // A rejected add leaves the record unmarked, so the next
+                                // attempt tries the add again. A missing or unreadable reply
+                                // also leaves it unmarked.
                                 SetUploadState(sn, ThirdUploadState.Fail);
-                                SetWasAdded(sn, true);
+                                SetWasAdded(sn, false);
                                 TraceLog(ay.py(1558588794) + sn + ay.py(1558588700));
                             }
                         }
@@ -681,13 +680,12 @@ namespace Customize.TaltaRio
                     }
                     else
                     {
-                        // After an earlier partial upload, only paths that still exist are kept.
-                        // All remaining pictures are then sent again, not just the missing ones.
-                        // For example, with 2 uploaded and 3 found, all 3 are posted and the count
-                        // becomes 2 + 3 = 5.
+                        // After an earlier partial upload, the pictures already sent are skipped
+                        // and only paths that still exist are kept. For example, with 2 uploaded
+                        // and 3 found, only the third is posted and the count becomes 2 + 1 = 3.
                         if (uploadedCount > 0)
                         {
-                            pics = pics.Where(x => File.Exists(x));
+                            pics = pics.Skip(uploadedCount).Where(x => File.Exists(x));
                             TraceLog(string.Format(ay.py(1558589399), pics?.Count(), pics?.Count()));
                         }
 
