@@ -120,11 +120,11 @@ namespace Customize.TalteDor
                 AutoTicket ticket = null;
                 if (isFirstWeigh)
                 {
-                    ticket = result.Data.FirstOrDefault(x => x.Valid == 1 && x.Closed == 0 && x.ClientPart >= 0 && x.SettlePart >= 0 && x.AttachMethod != "QP");
+                    ticket = result.Data?.FirstOrDefault(x => x.Valid == 1 && x.Closed == 0 && x.ClientPart >= 0 && x.SettlePart >= 0 && x.AttachMethod != "QP");
                 }
                 else
                 {
-                    ticket = result.Data.FirstOrDefault(x => x.Valid == 1 && x.Closed == 0 && x.ClientPart >= 0 && x.SettlePart >= 0 && x.AttachMethod != "MP");
+                    ticket = result.Data?.FirstOrDefault(x => x.Valid == 1 && x.Closed == 0 && x.ClientPart >= 0 && x.SettlePart >= 0 && x.AttachMethod != "MP");
                 }
                 TraceLog(string.Format("IsFirstWeigh==>{0},Ticket==>{1}", isFirstWeigh, ticket?.SerializeObject()));
                 if (ticket != null)
