@@ -1024,7 +1024,7 @@ namespace Customize.VelleLia
             fbz.SetDisplayOrder(defs);
 
             //修改界面中文名称
-            var langDic = defs.ToDictionary(x => x.FieldName, y => y.Fieldaliasname);
+            var langDic = defs.GroupBy(x => x.FieldName).ToDictionary(g => g.Key, g => g.First().Fieldaliasname);
 
             MultiLanguage.Instance.UpdateCustLang(langDic);
         }
