@@ -272,7 +272,7 @@ public class IxriLix : Customizer
         DGOrder dGOrder = null;
         try
         {
-            string url = ApiDomain + ApiGetOpenOrder;
+            string url = Uri.IsWellFormedUriString(ApiGetOpenOrder, UriKind.Absolute) ? ApiGetOpenOrder : ApiDomain + ApiGetOpenOrder;
             // Empty entries are dropped, so "A,,B" queries A and B. No codes at all returns null
             // without any request.
             codes = WarehouseCode?.Split(new char[1] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -312,7 +312,7 @@ public class IxriLix : Customizer
             if (order != null)
             {
                 string id = order.Id;
-                string url = ApiDomain + ApiConfrimOrder;
+                string url = Uri.IsWellFormedUriString(ApiConfrimOrder, UriKind.Absolute) ? ApiConfrimOrder : ApiDomain + ApiConfrimOrder;
                 requestBody = new { id }.ToJson("yyyyMMddHHmmss");
                 string text2 = HttpHelper.PostText(url, requestBody, "POST", GetRequestHeader(requestBody));
                 LogHelper.Customize($"请求地址:{url} ,请求数据:{requestBody},返回数据:{text2}");
@@ -426,7 +426,7 @@ public class IxriLix : Customizer
                 return;
             }
 
-            string text2 = ApiDomain + ApiSaveData;
+            string text2 = Uri.IsWellFormedUriString(ApiSaveData, UriKind.Absolute) ? ApiSaveData : ApiDomain + ApiSaveData;
             DGWeight model = new DGWeight();
             model.FacilityId = FacilityId;
             model.FacilityNumber = DeviceNum;
@@ -521,7 +521,7 @@ public class IxriLix : Customizer
             // now and falls on today. Field17, the serial number that claimed it, must also be
             // empty or '未称重', and the row must not be deleted. Single quotes are doubled because
             // the plate goes straight into the SQL text.
-            string where = "Field5='" + plate.Replace("'", "''") + "' and GETDATE()>=DATEADD(hour,-2,Field14) and datediff(d,Field14," + presetInfos.IsNull + ")=0 and " + presetInfos.IsNull + "(Field17,'未称重')='未称重' and 是否删除 != 1";
+            string where = "Field5='" + plate.Replace("'", "''") + "' and GETDATE()>=DATEADD(hour,-2,Field14) and datediff(d,Field14,GETDATE())=0 and " + presetInfos.IsNull + "(Field17,'未称重')='未称重' and 是否删除 != 1";
             list = presetInfos.GetList(where);
         }
 
@@ -576,6 +576,7 @@ public class IxriLix : Customizer
             // other status is kept.
             sql += ",Field16 = case when(DATEDIFF(day,GETDATE(), FIELD14) = 0) and Field16='未进厂' then '已进厂' else Field16 end";
         }
+        sql += " where Field3=@Field3";
 
         PresetInfo15Entity arg2 = new PresetInfo15Entity
         {
@@ -601,12 +602,11 @@ public class IxriLix : Customizer
         lastExpireTime = DateTime.Now;
         DateTime now = DateTime.Now;
         now = now.AddHours(-OrderExpires);
-        string arg = now.ToString("yyyyMMddHHmmss");
         // Marks appointments still '未进厂' as '预约单过期' once their Field14 is older than the cutoff.
         // The cutoff is OrderExpires hours before now, minus two more hours. With the default 24
         // at 10:00 today, that means slots before 08:00 yesterday.
-        string sql = "update ys_Field_15 set Field16 = '预约单过期' where " + presetInfos.IsNull + "(Field16, '未知') in('未进厂') and Field14 <DATEADD(hour, -2," + arg + ")";
-        presetInfos.Execute(sql);
+        string sql = "update ys_Field_15 set Field16 = '预约单过期' where " + presetInfos.IsNull + "(Field16, '未知') in('未进厂') and Field14 <DATEADD(hour, -2,@0)";
+        presetInfos.Execute(sql, now);
     }
 
     private void IsKouShui(object sender, EventArgs e)
