@@ -271,6 +271,7 @@ namespace Customize.alnefen
                 CarNumber = carNum;
 
                 CreateDateFilter();
+                SearchGrid();
             }
             catch (Exception ex)
             {
@@ -522,6 +523,7 @@ namespace Customize.alnefen
             this.tsmiSelect.Name = "tsmiSelect";
             this.tsmiSelect.Size = new Size(140, 24);
             this.tsmiSelect.Text = "选择运单";
+            this.tsmiSelect.Click += new EventHandler(this.SureSelectClick);
             // 
             // tsSeparator
             // 
