@@ -132,8 +132,8 @@ namespace Customize.alvenor
                         if (orderP > 0 || (!isInSaved && orderP >= 0))
                         {
                             var format = "数量已超过 {0}{2}您的订单已超过{1}%{2}要继续保存吗？";
-                            var msg = string.Format(format, mineSurplus, this.IMain?.BridgeUnit
-                                , orderP);
+                            var msg = string.Format(format, $"{mineSurplus}{this.IMain?.BridgeUnit}", orderP
+                                , Environment.NewLine);
                             // Anything other than Yes, including closing the dialog, cancels the
                             // save.
                             var cancel = FormDialog.Show(IMain as Form, msg, "alvenor - 验证") != DialogResult.Yes;
@@ -162,7 +162,11 @@ namespace Customize.alvenor
                 }
             }
             catch (Exception err)
-            { LogHelper.Error(err.Message); }
+            {
+                LogHelper.Error(err.Message);
+                response.Cancel = true;
+                response.Notify = err.Message;
+            }
 
             return response;
         }
