@@ -132,13 +132,13 @@ namespace Customize.belvitor
                 }
 
                 // The configured maximum is in kilograms. When the bridge reports in grams it is
-                // multiplied by 0.001 before comparing; for example, a setting of 60000 becomes a
-                // limit of 60 in that case.
+                // multiplied by 1000 before comparing; for example, a setting of 60000 becomes a
+                // limit of 60000000 in that case.
                 float maxLimit = opt.MeterWeight;
-                // 标定值为克，地磅值为公斤
+                // 标定值为公斤，地磅值为克
                 if (IMain.BridgeUnit == "g")
                 {
-                    maxLimit = opt.MeterWeight * 0.001f;
+                    maxLimit = opt.MeterWeight * 1000f;
                 }
                 if (nowWeight > maxLimit)
                 {
