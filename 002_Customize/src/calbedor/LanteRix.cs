@@ -395,7 +395,7 @@ namespace Customize.calbedor
                             LogHelper.Customize("[calbedor-HTTP] 上牌场内事件 " + pi.Plate + "不是经济区车辆，禁止通行");
                             return new CustomizePlateResponse
                             {
-                                Cancel = false,
+                                Cancel = true,
                                 Led = $"{pi.Plate}不是经济区车辆，禁止通行",
                                 Voice = $"{pi.Plate}不是经济区车辆，禁止通行",
                                 Notify = $"{pi.Plate}不是经济区车辆，禁止通行"
@@ -407,7 +407,7 @@ namespace Customize.calbedor
                         LogHelper.Customize("[calbedor-HTTP] 上牌场内事件 " + pi.Plate + "接口调用失败，不允许开放道闸");
                         return new CustomizePlateResponse
                         {
-                            Cancel = false,
+                            Cancel = true,
                             Led = $"{pi.Plate}不是经济区车辆，接口异常禁止通行",
                             Voice = $"{pi.Plate}不是经济区车辆，接口异常禁止通行",
                             Notify = $"{pi.Plate}不是经济区车辆，接口异常禁止通行"
