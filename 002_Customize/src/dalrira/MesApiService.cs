@@ -356,7 +356,8 @@ namespace Customize.dalrira
                 // Keys double as column and parameter names, e.g. "memo11 = @memo11 and memo13 =
                 // @memo13".
                 string paramsArr = string.Join(" and ", parameters.Keys.Select(m => m + " = @" + m));
-                string sql2 = $"select * from {BLL.TableName} where {paramsArr} and data_status = 3";
+                string statusSql = QueryCompletedOnly ? "data_status in (3, 4)" : "data_status = 3";
+                string sql2 = $"select * from {BLL.TableName} where {paramsArr} and {statusSql}";
                 var list = BLL.Dapper.Query2<weight_informationEntity>(sql2, parameters);
 
                 if(list != null && list.Count() > 0)
@@ -365,8 +366,8 @@ namespace Customize.dalrira
                     {
                         var info = list.FirstOrDefault();
                         var weightDto = info.ToMesWeight();
-                        // The SQL already limits rows to status 3, so with this flag set a single
-                        // match always takes the error path, still carrying the record.
+                        // With this flag set, a single match that is not at status 4 takes the
+                        // error path, still carrying the record.
                         if (QueryCompletedOnly)
                         {
                             if (info.data_status != "4")
@@ -571,15 +572,15 @@ namespace Customize.dalrira
                 // expired_time the caller set.
                 param.expired_time = DateTime.Now;  // 查当前时间 
 
-                // Compares updated_time, not expired_time, with now, so both branches test the
-                // last update time against the present. 0 or any other value adds no condition.
+                // Compares expired_time with now: 1 keeps expired orders, 2 keeps valid ones.
+                // 0 or any other value adds no condition.
                 switch (param.ExpiredStatus)
                 {
                     case 1:
-                        sqls.Add("updated_time <= @expired_time");
+                        sqls.Add("expired_time <= @expired_time");
                         break;
                     case 2:
-                        sqls.Add("updated_time > @expired_time");
+                        sqls.Add("expired_time > @expired_time");
                         break;
                 }
                 // A negative data_status disables the status filter; the default of 0 filters to
