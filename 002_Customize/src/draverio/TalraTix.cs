@@ -273,7 +273,7 @@ namespace Customize.draverio
 
             // memo37 holds comma-separated bill numbers, and empty parts are dropped, so "A,,B"
             // becomes [A, B].
-            var dd = data.memo37.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x).ToList();
+            var dd = (data.memo37 ?? string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x).ToList();
             var billList = QueryDeliveryNoticeAPI(dd);
             if (billList == null) { return null; }
 
@@ -757,7 +757,7 @@ namespace Customize.draverio
 
                 var request = new WMSModel.ReleaseQueryRequest()
                 {
-                    funcode = "GDQTMS001",
+                    funcode = "GDQTMS002",
                     vehicleid = plan.car_number,
                     waybillno = plan.id,
                     whaddressid = WMSWhaddressId,
