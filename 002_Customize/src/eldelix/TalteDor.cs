@@ -114,11 +114,11 @@ namespace Customize.eldelix
                 {
                     // The first weighing takes the first ticket at position 1 or 3; the second
                     // weighing takes position 2 or 5.
-                    ticket = ret.Data.FirstOrDefault(r => r.Position == 1 || r.Position == 3);
+                    ticket = ret.Data?.FirstOrDefault(r => r.Position == 1 || r.Position == 3);
                 }
                 else
                 {
-                    ticket = ret.Data.FirstOrDefault(r => r.Position == 2 || r.Position == 5);
+                    ticket = ret.Data?.FirstOrDefault(r => r.Position == 2 || r.Position == 5);
                 }
                 LogHelper.Customize($"IsFirstWeigh: {isFirstWeigh}, Data: {ticket?.ToJson("data")}");
                 if (ticket != null)
@@ -167,8 +167,8 @@ namespace Customize.eldelix
                 response.Notify = "卡号格式错误";
                 return response;
             }
-            // The card number is sent to the service in the plate parameter of GetTicketList.
-            var ret = GetTicketList(cardId, isFirstWeigh);
+            // The card number is sent to the service in its card parameter.
+            var ret = GetTicketListByCard(cardId);
             if (ret?.Code == 1)
             {
                 AutoTicket ticket = null;
@@ -301,6 +301,21 @@ namespace Customize.eldelix
                 var strWtno = string.Empty;
                 data = Client.GetWeighTickets(plate, strCardId, strWtno);
                 LogHelper.Customize($"Plate: {plate}, CardId: {strCardId}, Wtno: {strWtno}, Response: {data?.ToJson("data")}");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Customize("获取提货单列表发生异常: " + ex.Message);
+            }
+            return data;
+        }
+
+        private DataAutoTickets GetTicketListByCard(string cardId)
+        {
+            DataAutoTickets data = null;
+            try
+            {
+                data = Client.GetWeighTickets(string.Empty, cardId, string.Empty);
+                LogHelper.Customize($"CardId: {cardId}, Response: {data?.ToJson("data")}");
             }
             catch (Exception ex)
             {
