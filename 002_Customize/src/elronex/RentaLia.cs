@@ -421,9 +421,10 @@ namespace Customize.elronex
             catch (Exception e)
             {
                 LogHelper.Customize("转成宝思利接口数据出现异常：" + e.Message);
+                throw;
             }
 
-            // Returns null when conversion throws, and the error is only logged.
+            // Conversion errors are logged and rethrown, so nothing is uploaded for them.
             return ncWeighData;
         }
 
@@ -515,8 +516,8 @@ namespace Customize.elronex
                 var materialStandardList = (wirEntity.memo6 ?? string.Empty).Split(',');
                 var batchNumberList = (wirEntity.memo7 ?? string.Empty).Split(',');
 
-                // memo9 and memo10 must parse as floats. An empty or non-numeric entry throws, and
-                // the method returns an empty list.
+                // memo9 and memo10 must parse as floats. An empty or non-numeric entry throws; the
+                // exception is passed on to the caller when memo4 holds item lines.
                 var grossWeightList = (wirEntity.memo9 ?? string.Empty).Split(',').Select(float.Parse).ToArray();
                 var tareWeightList = (wirEntity.memo10 ?? string.Empty).Split(',').Select(float.Parse).ToArray();
 
@@ -538,9 +539,10 @@ namespace Customize.elronex
             }
             catch (Exception e)
             {
-                // On error the lines built so far are still returned, so a partial list can be
-                // uploaded.
+                // On error the exception is logged and, when the ticket has item lines, rethrown,
+                // so no partial list is returned.
                 LogHelper.Error("创建nc货" + e.Message + "," + Json.ToJson(wirEntity));
+                if (!string.IsNullOrEmpty(wirEntity?.memo4)) throw;
             }
             return nCWagItem;
         }
