@@ -119,9 +119,8 @@ namespace Weighing.Tests
         [Fact]
         public void PlanCustomizerHoldsATruckWithoutAFullPlanAndFreesThePlanAfterTheSecondPass()
         {
-            // fenteria: a truck with an open weighing needs a plan with consignee, consigner and variety; the
+            // fenteria: a truck without an open weighing needs a plan with consignee, consigner and variety; the
             // full plan's filled fields go into the order, and after the save (in/out mode) the plan is free again.
-            var sn = SaveRecord(r => { r.car_number = "辽A30001"; r.data_status = "unfinished"; });
             var plan = Plan("辽A30001", p => { p.consignee = "乙厂"; p.consigner = "甲矿"; });
             var c = Load("D2ECA0BF-C4EA-4712-AEC7-F840417AE539");
             var held = c.AfterNewPlate(new PlateInfo { Plate = "辽A30001" });
@@ -136,6 +135,7 @@ namespace Weighing.Tests
             Assert.Equal("GH-9", c.OrderInfo["memo6>供货单号"]);
             Assert.False(c.OrderInfo.ContainsKey("memo7>是否返水"));
 
+            var sn = SaveRecord(r => { r.car_number = "辽A30001"; r.data_status = "unfinished"; });
             using (new ServicesTests.KeptOptions())
             {
                 SysOptions.Instance.IsInOut = true;

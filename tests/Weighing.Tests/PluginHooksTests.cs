@@ -70,7 +70,7 @@ namespace Weighing.Tests
         [Fact]
         public void PlanOfThePlugInIsSavedWithTheTicketAndARefusedTruckIsNotWeighed()
         {
-            // fenteria: the second weigh of a truck without a plan is refused (AfterNewPlate's Cancel); with a plan,
+            // fenteria: the first weigh of a truck without a plan is refused (AfterNewPlate's Cancel); with a plan,
             // its consignee, consigner and goods (OrderInfo) and its id are saved with the ticket.
             using (new ServicesTests.KeptOptions())
             {
@@ -79,15 +79,15 @@ namespace Weighing.Tests
                 var plate = "辽B" + DateTime.Now.ToString("HHmmss");
                 using (var main = CustomizeC6Tests.Open(Load("D2ECA0BF-C4EA-4712-AEC7-F840417AE539")))
                 {
-                    Assert.True(Weigh(main, plate, 30000));
-                    var sn = main.LastSerialNumber;
-                    DriveOff(main);
-                    Assert.False(Weigh(main, plate, 12000));
-                    Assert.Equal("unfinished", weight_informationBLL.Instance.GetModelByNo(sn).data_status);
+                    Assert.False(Weigh(main, plate, 30000));
+                    Assert.False(weight_informationBLL.Instance.ExistsIncompletedOrder(plate));
 
                     var plan = CustomizeC4Tests.Plan(plate, p => { p.consignee = "乙厂"; p.consigner = "甲矿"; p.variety = "矿石"; });
                     main.OnPlateTyped(plate);
                     Assert.True(main.Wighing());
+                    var sn = main.LastSerialNumber;
+                    DriveOff(main);
+                    Assert.True(Weigh(main, plate, 12000));
                     var saved = weight_informationBLL.Instance.GetModelByNo(sn);
                     Assert.Equal(new[] { "complete", "乙厂", "甲矿", "矿石", plan.id }, new[] { saved.data_status, saved.consignee, saved.consigner, saved.variety, saved.car_serial });
                 }

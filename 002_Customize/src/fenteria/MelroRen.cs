@@ -31,10 +31,10 @@ namespace Customize.fenteria
 
             string plate = info.Plate;
             //计划单模式，这里进行控制，判断有没有做计划
-            if (weight_informationBLL.ExistsIncompletedOrder(plate))
+            if (!weight_informationBLL.ExistsIncompletedOrder(plate))
             {
-                // Only trucks with an open order need a plan. A truck without one falls through
-                // with Cancel still false and is weighed normally.
+                // Only trucks without an open order (first weighing) need a plan. A truck with one
+                // falls through with Cancel still false and is weighed normally.
                 var validCarPlan = car_planBLL.GetValidCarPlanByPlate(plate);
                 if (validCarPlan == null)
                 {
