@@ -58,6 +58,12 @@ namespace Customize.garlaro
         /// </summary>
         public DateTime _lastFailureResetTime;  // 上次失败重传时间
 
+        /// <summary>
+        /// Whether the last response parsed on this thread was a success.
+        /// </summary>
+        [ThreadStatic]
+        private static bool _lastUploadSuccess;
+
         public override void ReUpload()
         {
             try
@@ -101,12 +107,13 @@ namespace Customize.garlaro
                 bool isUploadFirstAndSecond = model?.tare_weight > 0;
 
                 // 有二次称重，上传两条磅单
+                _lastUploadSuccess = false;
                 UploadWeightInfo(model, false);
 
-                if (isUploadFirstAndSecond)
+                if (isUploadFirstAndSecond && _lastUploadSuccess)
                 {
-                    // Each call writes the upload state for the same serial. The state from this
-                    // second call is the one that remains.
+                    // Each call writes the upload state for the same serial. The second call runs
+                    // only after the first succeeded, so its state is the one that remains.
                     UploadWeightInfo(model, true);
                 }
             }
@@ -160,6 +167,7 @@ namespace Customize.garlaro
             {
                 LogHelper.Customize(sn + " " + weightCaption + " 上传成功 " + resp?.msg);
                 SetZcUploadState(sn, (int)UploadStateEnum.UploadSuccess);
+                _lastUploadSuccess = true;
                 return;
             }
 
