@@ -437,10 +437,10 @@ namespace Customize.lanlarel
             }
             catch (Exception ex)
             {
-                // Any exception is only logged, and the method then returns true.
+                // Any exception is logged, and the method then returns false.
                 LogHelper.CustomizeError("顺德装船智能管理系统异常" + ex.Message);
             }
-            return true;
+            return false;
         }
 
 
