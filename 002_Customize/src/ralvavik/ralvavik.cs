@@ -214,13 +214,13 @@ public class CyneRex : Customizer
                 var hasStatus = dgv.Columns.Contains("data_status");
                 bool notTimeout;
                 var now = DateTime.Now;
-                var hour = now.AddHours(-12).ToString("HH:mm:ss");
+                var hour = now.AddHours(-12);
                 string no;
                 weight_informationEntity info;
                 foreach (DataGridViewRow row in dgv.Rows)
                 {
                     no = row.Cells["weighing_time"].Value?.ToString();
-                    if (string.Compare(no, hour) > 0) // 过磅时间在 12 小时之内
+                    if (DateTime.TryParse(no, out var weighTime) && weighTime > hour) // 过磅时间在 12 小时之内
                     {
                         notTimeout = true;
                         if (hasStatus)
