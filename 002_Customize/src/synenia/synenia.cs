@@ -431,7 +431,7 @@ public class TaltaRio : Customizer
                     {
                         // The picture index is the single character after the last '-' in the file
                         // name. A name with no '-' is dropped.
-                        pictures = pictures.Where(e => e.LastIndexOf('-') >= 0 && e.Substring(e.LastIndexOf('-') + 1, 1).ToInt32() < uploaded);
+                        pictures = pictures.Where(e => e.LastIndexOf('-') >= 0 && e.Substring(e.LastIndexOf('-') + 1, 1).ToInt32() >= uploaded);
                         LogHelper.Customize($"本地共 {pictures?.Count()} 张图片，需要跳过已上传的 {pictures?.Count()} 张");
                     }
                     var count = pictures.Count();
