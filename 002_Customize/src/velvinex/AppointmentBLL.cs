@@ -63,7 +63,6 @@ namespace Customize.velvinex
             if (!string.IsNullOrWhiteSpace(param.plateNo))
             {
                 wheres.Add("plateNo=?plateNo");
-                param.plateNo = string.Concat("'", param.plateNo, "'");
             }
             // A negative visitorStatus turns off the status filter. The field defaults to 0, so a
             // new entity filters on status 0 unless the caller sets it negative.
