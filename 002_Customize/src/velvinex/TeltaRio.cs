@@ -1005,9 +1005,9 @@ namespace Customize.velvinex
                                 plan.icid = item.certificateNo;//这个玩意就是身份证号码 ok
 
 
-                                // Counts the plans built from the pasted list. Each one is rebuilt
+                                // Counts the plans saved from the pasted list. Each one is rebuilt
                                 // on the next loop pass.
-                                savedDataCount++;
+                                savedDataCount += car_planBLL.Instance.SaveCarPlan(plan);
                             }
                             LogHelper.Trace($"本次下载MES[{savedDataCount}]个预约单");
                             return true;
