@@ -127,6 +127,7 @@ namespace Customize.welvovio
                             if (bytes < 1)
                             {
                                 LogHelper.Customize($"用户停止发送：[{client?.RemoteEndPoint}]");
+                                client.Close();
                                 break;
                             }
 
