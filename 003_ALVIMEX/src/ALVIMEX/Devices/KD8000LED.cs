@@ -27,19 +27,28 @@ namespace ALVIMEX.Devices
         {
             try
             {
+                bool allSent = true;
                 foreach (var ip in this.IP.Split(','))
                 {
-                    using (var tcpClient = new TcpClient())
+                    try
                     {
-                        tcpClient.Connect(ip, this.Port);
-
-                        using (NetworkStream stream = tcpClient.GetStream())
+                        using (var tcpClient = new TcpClient())
                         {
-                            stream.Write(data, 0, data.Length);
+                            tcpClient.Connect(ip, this.Port);
+
+                            using (NetworkStream stream = tcpClient.GetStream())
+                            {
+                                stream.Write(data, 0, data.Length);
+                            }
                         }
                     }
+                    catch (Exception ex)
+                    {
+                        LogHelper.Error(ex.Message);
+                        allSent = false;
+                    }
                 }
-                return true;
+                return allSent;
             }
             catch (Exception ex)
             {
@@ -70,16 +79,17 @@ namespace ALVIMEX.Devices
                 }
                 // SendData already loops over every address, so the outer loop repeats the full
                 // set of frames once per address.
+                bool allSent = true;
                 foreach (var ip in this.IP.Split(','))
                 {
                     foreach (var data in reqFrameDatas)
                     {
-                        SendData(data);
+                        if (!SendData(data)) allSent = false;
                     }
                 }
 
 
-                return true;
+                return allSent;
             }
             catch (Exception ex)
             {
