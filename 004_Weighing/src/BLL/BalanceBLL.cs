@@ -201,9 +201,10 @@ namespace Weighing.BLL
                 }
                 dba.Delete<BalanceDataEntity>("where timestamp = @0", timestamp);
                 dba.Delete<BalanceEntity>("where timestamp = @0", timestamp);
-                // Only card rows after this timestamp are unflagged; rows at or before it keep
-                // their flag.
-                dba.Execute("update t_info_card set balance_flag = 0 where balance_flag = 1 and timestamp>@0", timestamp);
+                // Card rows after the previous close and at or before this timestamp are unflagged;
+                // rows covered by earlier closes keep their flag.
+                var prevBalance = dba.FirstOrDefault<BalanceEntity>("select * from t_info_balance where timestamp < @0 order by timestamp desc", timestamp);
+                dba.Execute("update t_info_card set balance_flag = 0 where balance_flag = 1 and timestamp>@0 and timestamp<=@1", prevBalance != null ? prevBalance.timestamp : long.MinValue, timestamp);
                 dba.Commit();
                 return Success("解除封账成功");
 
@@ -247,7 +248,7 @@ namespace Weighing.BLL
                     }
                 }
                 //对锁定的最近一次封账时间后的销售数据重新归集，归集至锁定时间
-                dba.Execute("update t_info_card set balance_flag = 0, timestamp = @0 where balance_flag = 1 and timestamp>@1", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), timestamp);
+                dba.Execute("update t_info_card set balance_flag = 0, timestamp = @0 where balance_flag = 1 and timestamp>@1", Utils.GetTimestamp(DateTime.Now), timestamp);
                 dba.Commit();
                 return Success("解除封账成功");
 
