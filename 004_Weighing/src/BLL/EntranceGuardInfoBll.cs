@@ -49,9 +49,9 @@ namespace Weighing.BLL
                 //查询条件：< 毛重开始时间 最近的或刷卡时间等于毛重开始的时间
                 string sql =
                     "select " + TOP(1) + " * from " + TableName
-                    + " where car_number=@0 and exit_realtime_open<=@1 and entrance_area=?"
+                    + " where car_number=@0 and exit_realtime_open<=@1"
+                    + " order by exit_realtime_open desc"
                     + LIMIT(1);
-                // Only car and begin time are passed as parameters.
                 model = Get(sql, new object[] { car, strBeginTime });
             }
             return model;
