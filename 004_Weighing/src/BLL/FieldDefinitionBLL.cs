@@ -233,12 +233,12 @@ namespace Weighing.BLL
                     table = db.GetDataTable("Select * From " + ExtTable + " Where pound_type='" + extType + "' ");
                     string[] defineTblColumns = table.AsEnumerable().Select(e => e["field2"].ToString()).ToArray();
 
-                    foreach (string deleteColumn in weightTblColumns.Except(defineTblColumns, StringComparer.OrdinalIgnoreCase).ToArray())
+                    foreach (string deleteColumn in defineTblColumns.Except(weightTblColumns, StringComparer.OrdinalIgnoreCase).ToArray())
                     {
                         string sql = "Delete From " + ExtTable + " Where field2='" + deleteColumn + "' And pound_type='" + extType + "'";
                         db.Execute(sql);
                     }
-                    foreach (string addColumn in defineTblColumns.Except(weightTblColumns, StringComparer.OrdinalIgnoreCase).ToArray())
+                    foreach (string addColumn in weightTblColumns.Except(defineTblColumns, StringComparer.OrdinalIgnoreCase).ToArray())
                     {
                         string sql = "Insert into " + ExtTable + " (field2,pound_type) Values('" + addColumn + "','" + extType + "')";
                         db.Execute(sql);
