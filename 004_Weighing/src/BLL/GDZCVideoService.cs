@@ -695,8 +695,8 @@ namespace Weighing.BLL
             System.Text.StringBuilder md = new System.Text.StringBuilder();
             for (int i = 0; i < hash_byte.Length; i++)
             {
-                // Bytes are formatted with "x", not "x2".
-                md.Append(hash_byte[i].ToString("x"));
+                // Bytes are formatted with "x2".
+                md.Append(hash_byte[i].ToString("x2"));
             }
             return (md.ToString());
         }
