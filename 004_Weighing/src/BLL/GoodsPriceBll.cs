@@ -93,9 +93,9 @@ namespace Weighing.BLL
             }
             else//数据库中有该物料信息，执行修改操作
             {
-                // On update the unit-price key is dropped from the goods columns, but
-                // InsertGoodsPrice still reads it from the full dictionary as the tier fallback.
-                Dictionary<string, object> dict = dicts.Where(p => !p.Key.Contains(S.单价)).ToDictionary(p => p.Key, p => p.Value);
+                // On update the tier keys are dropped from the goods columns, since tier prices
+                // go into the price table through InsertGoodsPrice with the full dictionary.
+                Dictionary<string, object> dict = dicts.Where(p => !p.Key.Contains(S.等级)).ToDictionary(p => p.Key, p => p.Value);
                 result = new PresetInfoBLL(PresetType.AllGoods).Update(dict, p => p.ID == id, string.Empty);
                 if (result > 0) result = InsertGoodsPrice(dicts);
             }
