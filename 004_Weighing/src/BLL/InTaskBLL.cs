@@ -61,10 +61,18 @@ group by b.base_pk_outDeliver )", orderCode);
             if (keyValue != "all")
             {
 
-                where = $" where  pk_order_b in ({keyValue})";
+                where = $" where  pk_order_b in ({QuoteKeys(keyValue)})";
             }
           
             return db.Execute($@"delete from agv_intask "+ where);
+        }
+
+        private static string QuoteKeys(string keyValue)
+        {
+            var keys = keyValue.Split(',');
+            for (int i = 0; i < keys.Length; i++)
+                keys[i] = "'" + keys[i].Trim().Trim('\'').Replace("'", "''") + "'";
+            return string.Join(",", keys);
         }
     }
 }
