@@ -37,8 +37,11 @@ namespace Weighing.BLL
                             // two sessions on the same station and lane do not collide on the
                             // broker.
                             client.ClientId = "Elvovia." + sop.DordadorStationId + sop.LaneNum + ".H." + Utils.GetCheckCode(8);
-                            // Handlers are attached again on every reconnect attempt through this
-                            // path, so a reused client may raise each event more than once.
+                            // Handlers are detached before being attached on every reconnect attempt
+                            // through this path, so a reused client raises each event once.
+                            client.Connected -= Client_Connected;
+                            client.Received -= Client_Received;
+                            client.MqttMessage -= Client_MqttMessage;
                             client.Connected += Client_Connected;
                             client.Received += Client_Received;
                             client.MqttMessage += Client_MqttMessage;
