@@ -46,9 +46,9 @@ namespace Weighing.BLL
         }
         public bool[] GetForBug883()
         {
-            var netPort = db.Fetch<NetPortEntity>("where stype = 'IPC'").Where(s => s.Enble).ToList();
-            var comPort = db.Fetch<CommPortEntity>("where stype like 'Barrier%'").Where(s => s.Enble).ToList();
-            // Expects at least two enabled IPC ports and two enabled Barrier ports; with fewer,
+            var netPort = db.Fetch<NetPortEntity>("where stype = 'IPC'").ToList();
+            var comPort = db.Fetch<CommPortEntity>("where stype like 'Barrier%'").ToList();
+            // Expects at least two IPC ports and two Barrier ports; with fewer,
             // indexing throws.
             return new bool[] { netPort[0].Enble, netPort[1].Enble, comPort[0].Enble, comPort[1].Enble };
         }
