@@ -81,8 +81,9 @@ namespace Weighing.BLL
         /// <param name="keyValue"></param>
         public int Delete(string keyValue)
         {
+            if (keyValue == null) return 0;
             string sql = "delete OutTask";
-            // With a null key no where clause is added and every row of OutTask is deleted.
+            // With a null key nothing is deleted.
             if (keyValue != null)
             {
                 sql += " where taskCode='" + keyValue.Replace("'", "''") + "'";
