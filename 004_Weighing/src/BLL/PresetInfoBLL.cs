@@ -201,13 +201,13 @@ namespace Weighing.BLL
             }
 
             // Only delFlag "1" goes on to insert or update. Any other value, including empty,
-            // marks the matching rows with delFlag '1'; a null delFlag throws at the log call
-            // below.
+            // marks the matching rows with delFlag '1'; a null delFlag is logged as empty at
+            // the log call below.
             if (carModel.delFlag != "1")
             {
                 iRetCode = db.Execute($"update {table} set delFlag = '1' where Field1=@0 and tableName = '{keyName}'", carModel.carNumber);
 
-                LogHelper.Debug($"{table}，车牌号：" + carModel.carNumber + ", del flag=" + carModel.delFlag.ToString());
+                LogHelper.Debug($"{table}，车牌号：" + carModel.carNumber + ", del flag=" + carModel.delFlag);
             }
             else
             {
@@ -264,7 +264,7 @@ namespace Weighing.BLL
 
         public int GetMaxId()
         {
-            return db.ExecuteScalar<int>($"select isnull(max(ID),0) from {tableName}");
+            return db.ExecuteScalar<int>($"select {IsNull}(max(ID),0) from {tableName}");
         }
 
         /// <summary>
@@ -582,10 +582,10 @@ namespace Weighing.BLL
             switch (DatabaseHelper.DbType)
             {
                 case DatabaseType.MySql:
-                    sql = "SELECT vehicleno AS Field2, task_address AS Field5 , goods_name AS Field6, place_of_delivery AS Field7 FROM fc_consign_shipping_bill WHERE vehicleno = @0 and order_status = 20 order by shipping_date ,out_date , update_time desc limit 1";
+                    sql = "SELECT vehicleno AS Field2, task_address AS Field5 , goods_name AS Field6, place_of_delivery AS Field7 FROM fc_consign_shipping_bill WHERE vehicleno = @0 and order_status = 20 order by shipping_date desc ,out_date desc , update_time desc limit 1";
                     break;
                 case DatabaseType.SqlServer:
-                    sql = "SELECT TOP 1 vehicleno AS Field2, task_address AS Field5 , goods_name AS Field6, place_of_delivery AS Field7 FROM fc_consign_shipping_bill WHERE vehicleno = @0 and order_status = 20 order by shipping_date ,out_date , update_time desc ";
+                    sql = "SELECT TOP 1 vehicleno AS Field2, task_address AS Field5 , goods_name AS Field6, place_of_delivery AS Field7 FROM fc_consign_shipping_bill WHERE vehicleno = @0 and order_status = 20 order by shipping_date desc ,out_date desc , update_time desc ";
                     break;
             }
             DataTable dt = db.GetDataTable(sql, carNumber);
