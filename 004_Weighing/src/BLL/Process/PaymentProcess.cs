@@ -245,10 +245,11 @@ namespace Weighing.BLL.Process
         public void GetPaymentResult(ModifyCarPlanModel planModel,int qty)
         {
             // count goes up once per client polled, not once per pass, so qty caps the total
-            // number of queries. With no clients the loop never ends.
+            // number of queries. A pass that counts no client still counts once.
             var count = 0;
             while (count < qty)
             {
+                var passStart = count;
                 var curTime = DateTime.Now;
                 if (curTime.AddSeconds(-5) > scanContinueTime)
                 {
@@ -295,6 +296,14 @@ namespace Weighing.BLL.Process
                     }
 
                     //继续等待
+                    count++;
+                    if (count < qty)
+                    {
+                        Thread.Sleep(1000);
+                    }
+                }
+                if (count == passStart)
+                {
                     count++;
                     if (count < qty)
                     {
