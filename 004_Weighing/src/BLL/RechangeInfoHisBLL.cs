@@ -28,10 +28,10 @@ namespace Weighing.BLL
         public decimal GetBalanceByCustNumber(string custNumber)
         {
             decimal currentAmt = 0;
-            // Without an order by, top 1 may return any matching row; zero is returned when none
+            // The newest row by save_date is used; zero is returned when none
             // matches.
-            var sql = "select top 1 * from vw_RechangeInfo_His where CustNumber=@0";
-            if (dbSet.DbType == DatabaseType.SQLite) sql = "select * from vw_RechangeInfo_His where CustNumber=@0 limit 1";
+            var sql = "select top 1 * from vw_RechangeInfo_His where CustNumber=@0 order by save_date desc";
+            if (dbSet.DbType == DatabaseType.SQLite) sql = "select * from vw_RechangeInfo_His where CustNumber=@0 order by save_date desc limit 1";
             var model = Get(sql, custNumber);
             if (model != null)
             {
@@ -59,7 +59,11 @@ namespace Weighing.BLL
             if (dtCust != null && dtCust.Rows.Count > 0)
             {
                 CustNumber = dtCust.Rows[0]["CustNumber"].ToString();
-                DateTime.TryParse(dtCust.Rows[0]["save_date"].ToString(), out backupTime);
+                object saveDate = dtCust.Rows[0]["save_date"];
+                if (saveDate is DateTime)
+                    backupTime = (DateTime)saveDate;
+                else
+                    DateTime.TryParse(saveDate.ToString(), out backupTime);
 
                 // Net of CashValue minus consumption over all rows for this number and name. A
                 // null sum fails to parse and leaves 0.
@@ -77,7 +81,7 @@ namespace Weighing.BLL
             }
 
             // 当前充值金额
-            sql = $"select Sum(case  (CashValue-consumption) when null then 0 else (CashValue-consumption) end) CurrentRecharge from vw_RechangeInfo_His where Save_Date>'{backupTime.ToString("yyyy-MM-dd HH:mm:ss")}' and CustName=@0";
+            sql = $"select Sum(case  (CashValue-consumption) when null then 0 else (CashValue-consumption) end) CurrentRecharge from vw_RechangeInfo_His where Save_Date>'{backupTime.ToString("yyyy-MM-dd HH:mm:ss.fff")}' and CustName=@0";
             LogHelper.Trace($"查询客户{custName}当前充值金额:{sql}");
             dtRecharge = db.GetDataTable(sql, custName);
             if (dtRecharge != null && dtRecharge.Rows.Count > 0)
