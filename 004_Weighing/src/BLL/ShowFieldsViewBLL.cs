@@ -63,9 +63,9 @@ namespace Weighing.BLL
             // "where 0" copies only the columns, so the new table starts empty and the next
             // statement fills it.
             string sql = $@"CREATE TABLE if not exists {tableName} as SELECT * FROM ShowFieldsView where 0";
-            // The insert runs on every call, so calling twice for the same user adds every row
-            // again.
-            sql += $@" ;insert into {tableName} SELECT * FROM ShowFieldsView";
+            // The insert only fills an empty table, so calling twice for the same user keeps the
+            // existing rows as they are.
+            sql += $@" ;insert into {tableName} SELECT * FROM ShowFieldsView where not exists (select 1 from {tableName})";
             return db.Execute(sql);
         }
 
