@@ -33,8 +33,8 @@ namespace Weighing.BLL
             res.Code = ResultCode.Failed;
             try
             {
-                // The deduction step opens and commits its own transaction, so a failure of the
-                // follow-up statement does not undo it.
+                // The deduction step's transaction nests in this one, so a failure of the
+                // follow-up statement undoes it too.
                 var result1 = UpdateDeductionTrans(data);
                 if (result1.Code == ResultCode.Success)
                 {
@@ -43,6 +43,7 @@ namespace Weighing.BLL
                     var result2 = Execute(sqlStr) > 0 ? ResultCode.Success : ResultCode.Failed;
                     res.Code = result2;
                 }
+                if (res.Code == ResultCode.Success) cdb.Commit(); else cdb.Rollback();
             }
             catch (Exception ex)
             {
@@ -68,6 +69,7 @@ namespace Weighing.BLL
                     var result2 = weight_informationBLL.Instance.Save(model, modelId);
                     res.Code = result2 > 0 ? ResultCode.Success : ResultCode.Failed;
                 }
+                if (res.Code == ResultCode.Success) cdb.Commit(); else cdb.Rollback();
             }
             catch (Exception ex)
             {
@@ -91,6 +93,7 @@ namespace Weighing.BLL
                     var result2 = weight_informationBLL.Instance.SaveDict(valDic);
                     res.Code = result2 > 0 ? ResultCode.Success : ResultCode.Failed;
                 }
+                if (res.Code == ResultCode.Success) cdb.Commit(); else cdb.Rollback();
             }
             catch (Exception ex)
             {
@@ -109,10 +112,11 @@ namespace Weighing.BLL
             try
             {
                 // Both statements must change at least one row; if either changes none the result
-                // is Failed, though nothing is rolled back in that case.
+                // is Failed and the deduction statement is rolled back.
                 var result1 = Instance.Execute(updateDeductionSql, custName);
                 var result2 = RechangeInfoHisBLL.Instance.Execute(updateRechangeInfoHisSql, custName);
                 res.Code = result1 > 0 && result2 > 0 ? ResultCode.Success : ResultCode.Failed;
+                if (res.Code == ResultCode.Success) cdb.Commit(); else cdb.Rollback();
             }
             catch (Exception ex)
             {
