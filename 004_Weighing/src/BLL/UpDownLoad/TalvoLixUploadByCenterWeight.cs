@@ -850,6 +850,10 @@ namespace Weighing.BLL.UpDownLoad
                         continue;
                     }
 
+                    if (tokens.Length < 5)
+                    {
+                        continue; //图片命名有误，忽略不处理
+                    }
                     var posNo = tokens[2];
                     var picNo = tokens[3];
                     var picPosNo = tokens[4];
@@ -900,6 +904,10 @@ namespace Weighing.BLL.UpDownLoad
                         List<Sys_UploadEntity> llinfo = new List<Sys_UploadEntity>();
                         for (int i = 0; i < urls.Length; i++)
                         {
+                            if (infos[i] == null)
+                            {
+                                continue;
+                            }
                             var uploadInfo = new Sys_UploadEntity();
                             uploadInfo.Create();
 
@@ -1150,7 +1158,7 @@ namespace Weighing.BLL.UpDownLoad
 
                             en.F_SerialNumber = SN;
                             en.F_Type = "4";
-                            en.F_PicType = dct[portKey];
+                            en.F_PicType = dct.ContainsKey(portKey) ? dct[portKey] : null;
                             en.F_FilePath = videoName;
                             en.F_DownloadUrl = urls[0];
                             Sys_UploadBLL.Instance.Save(en);
