@@ -23,6 +23,8 @@ namespace Weighing.BLL.VIC
         private bool _enableVIC;                                                //是否启用车辆点云仪
         private System.Timers.Timer _connectTimer;                              //通讯定时器
         private Socket _socket = null;
+        private volatile Thread _receiveThread;                                 //当前数据接收线程
+        private int _connecting;                                                //定时器处理进行中标志
 
         /// <summary>
         /// 构造函数
@@ -155,6 +157,10 @@ namespace Weighing.BLL.VIC
         {
             // Runs every second on a thread-pool thread. With _sendTime starting 15 seconds in the
             // past, the first tick after Start connects at once.
+            if (Interlocked.CompareExchange(ref _connecting, 1, 0) != 0)
+            {
+                return;
+            }
             try
             {
                 //如果没有使能“点云仪设备 ”，不执行任何动作（直接退出）
@@ -184,6 +190,10 @@ namespace Weighing.BLL.VIC
             catch (System.Exception ex)
             {
                 LogHelper.Error("定时器超时处理函数，轮循点云仪: " + ex.ToString());
+            }
+            finally
+            {
+                Interlocked.Exchange(ref _connecting, 0);
             }
         }
 
@@ -216,8 +226,9 @@ namespace Weighing.BLL.VIC
                 #region//启动数据接收进程
                 Thread th = new Thread(Receive);
                 // A new receive thread is started on every call, including when the socket was
-                // already connected. Each thread runs until the timer is disabled.
+                // already connected. Each thread runs until the timer is disabled or a newer one replaces it.
                 th.IsBackground = true;
+                _receiveThread = th;
                 th.Start();
                 #endregion//启动数据接收进程
             }
@@ -358,7 +369,7 @@ namespace Weighing.BLL.VIC
         /// </summary>
         protected virtual void Receive()
         {
-            // Loops until the timer is disabled. An exception is logged and followed by a
+            // Loops until the timer is disabled or a newer receive thread replaces this one. An exception is logged and followed by a
             // one-second pause, so a broken socket does not spin.
             while (true)
             {
@@ -366,6 +377,12 @@ namespace Weighing.BLL.VIC
                 {
                     //如果计数已经被禁止
                     if (!_connectTimer.Enabled)
+                    {
+                        break;
+                    }
+
+                    //如果已有新的接收线程，退出
+                    if (Thread.CurrentThread != _receiveThread)
                     {
                         break;
                     }
@@ -384,6 +401,11 @@ namespace Weighing.BLL.VIC
                     {
                         //获取数据套接字中的数据
                         int nRecvLen = _socket.Receive(recvData);
+                        if (nRecvLen == 0)
+                        {
+                            CloseDevice();
+                            continue;
+                        }
 
                         //创建字节缓冲区，对接收到的数据进行处理
                         byte[] buffer = recvData.Take(nRecvLen).ToArray();
@@ -397,7 +419,7 @@ namespace Weighing.BLL.VIC
                         using (NetworkStream networkStream = new NetworkStream(_socket))
                         {
                             // A read of 0 bytes means the peer closed; nothing is dispatched, and
-                            // the loop continues on the same socket.
+                            // the socket is closed so the timer reconnects.
                             int bytesRead = networkStream.Read(recvData, 0, recvData.Length);
                             if (bytesRead > 0)
                             {
@@ -407,6 +429,10 @@ namespace Weighing.BLL.VIC
                                 LogHelper.Trace("接收到的JSON数据：" + receivedJson);
                                 // 触发事件并传递接收到的数据
                                 ReceiveVICInfo(receivedJson);
+                            }
+                            else
+                            {
+                                CloseDevice();
                             }
                         }
                     }
