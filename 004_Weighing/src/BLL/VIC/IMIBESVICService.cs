@@ -88,8 +88,8 @@ namespace Weighing.BLL.VIC
             byte[] buf = new byte[pos2 - pos1 - 1];
             Array.Copy(buffer, pos1 + 1, buf, 0, pos2 - pos1 - 1);
 
-            // Only odd-length payloads are accepted; an even length is logged and dropped.
-            if (buf.Length % 2 == 0)
+            // An empty payload is logged and dropped.
+            if (buf.Length == 0)
             {
                 LogHelper.Trace("数据接收推送处理,格式化后,错误:" + Newtonsoft.Json.JsonConvert.SerializeObject(buffer));
                 Thread.Sleep(1000);
