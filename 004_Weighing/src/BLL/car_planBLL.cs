@@ -1016,7 +1016,10 @@ namespace Weighing.BLL
                 {
                     errLong = i;
                     sql = BuildWeighingSql(carNumber, weighingType, i);
-                    sql += " order by created_time desc";
+                    if (weighingType != WeighingEnum.GetByOrderId)
+                    {
+                        sql += " order by created_time desc";
+                    }
                     LogHelper.Trace($"根据{weighingType}获取计划单信息上经过左/右周转：" + sql);
                     dt = db.GetDataTable(sql, carNumber);
                     if (dt?.Rows.Count != 0)
@@ -1252,7 +1255,7 @@ namespace Weighing.BLL
             string sql = string.Format("where car_number =@0 and " +
                                     "status != 2 and {0}(is_used,0) !=1 and created_time >= '{1}'" +
                                     " and pound_type!='' and pound_type is not null",
-                                    IsNull, DateTime.Now);
+                                    IsNull, DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss"));
             return db.FirstOrDefault<car_planEntity>(sql, plate);
         }
 
