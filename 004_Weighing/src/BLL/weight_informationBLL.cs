@@ -240,12 +240,12 @@ namespace Weighing.BLL
                 "is_cancel =0 and data_status in ('" + weight_statusEnum.complete + "','" + weight_statusEnum.unfinished + "') ";
 
 
-            // Both job states cancel the local ticket with this id before the select below runs,
+            // Both job states cancel the plate's other local tickets before the select below runs,
             // and the select runs afterwards.
             if (job.State == "PLAN_BILL_INSERT")
             {
                 // 改数据为已使用
-                if (db.Execute("update weight_information set is_cancel=1 where id=@0 ", job.JobId) > 0)
+                if (db.Execute("update weight_information set is_cancel=1 where car_number=@0 and id<>@1 ", carNumber, job.JobId) > 0)
                 {
                     LogHelper.Trace(carNumber + "下发当前作业" + job.JobId + "，把本地历史作业改为已作废。");
                 }
@@ -253,7 +253,7 @@ namespace Weighing.BLL
             else if (job.State == "PLAN_BILL_USED")
             {
                 // 删除作业
-                if (db.Execute("update weight_information set is_cancel=1 where id=@0", job.JobId) > 0)
+                if (db.Execute("update weight_information set is_cancel=1 where car_number=@0 and id<>@1", carNumber, job.JobId) > 0)
                 {
                     LogHelper.Trace(carNumber + "下发当前作业" + job.JobId + "，把本地历史作业改为已作废。");
                 }
@@ -348,7 +348,7 @@ namespace Weighing.BLL
                 string maxSerial = string.Empty;
                 if (string.IsNullOrEmpty(serial))
                 {
-                    var sql = $@"select year_serial from {TableName} where TO_YEAR(create_time) = '{dateTime}' order by create_time desc limit 1";
+                    var sql = $@"select year_serial from {TableName} where TO_YEAR(create_time) = '{dateTime:yyyy}' order by create_time desc limit 1";
 
                     maxSerial = db.ExecuteScalar<string>(sql);
                 }
@@ -840,7 +840,7 @@ namespace Weighing.BLL
         {
             // Only lot numbers tared in the last day on completed tickets with a net weight are
             // loaded; filtering by date happens in memory.
-            return db.Query<weight_informationEntity>($"select lot_no from weight_information where is_cancel=0 and lot_no is not null and net_weight>0 and data_status not in ('{weight_statusEnum.unfinished}','{weight_statusEnum.expire}') and tare_weight_time >=now() - interval 1 day order by tare_weight_time desc,lot_no desc").
+            return db.Query<weight_informationEntity>($"select lot_no, memo19 from weight_information where is_cancel=0 and lot_no is not null and net_weight>0 and data_status not in ('{weight_statusEnum.unfinished}','{weight_statusEnum.expire}') and tare_weight_time >=now() - interval 1 day order by tare_weight_time desc,lot_no desc").
                    Where(m => !string.IsNullOrEmpty(m.memo19) && m.memo19.Substring(0, 8) == comparision_date).Select(p => p.lot_no).Max();
         }
 
@@ -891,9 +891,9 @@ namespace Weighing.BLL
                 left = "strleft";
             }
 
-            sql = $"select {left}(lot_no, 8) + RIGHT(lot_no,3) as last_lot_no from weight_information where lot_no LIKE @0";
+            sql = $"select count(*) from weight_information where lot_no LIKE @0";
 
-            // The same text query is read as an int, and any non-zero result means a lot for that
+            // The count is read as an int, and any non-zero result means a lot for that
             // date already exists.
             var count = db.ExecuteScalar<int>(sql, "%" + lot_no_date_part);
             if (count != 0) { return false; }
@@ -1112,7 +1112,7 @@ namespace Weighing.BLL
         public string GetPreCarNumber(string goodsName, DateTime weighingTime)
         {
             string precarnumber = string.Empty;
-            var model = db.FirstOrDefault<weight_informationEntity>("where name=@0 and weighing_time lt @1 order by weighing_time desc limit 1", goodsName, weighingTime);
+            var model = db.FirstOrDefault<weight_informationEntity>("where name=@0 and weighing_time < @1 order by weighing_time desc limit 1", goodsName, weighingTime);
             if (model != null)
             {
                 precarnumber = model.car_number;
@@ -1429,7 +1429,7 @@ namespace Weighing.BLL
             }
             else
             {
-                addStatement = " also select @@IDENTITY newId;";
+                addStatement = string.Empty;
             }
             if (poundType != PoundTypes.None)
             {
@@ -1467,7 +1467,7 @@ namespace Weighing.BLL
             }
             else
             {
-                addStatement = " also select @@IDENTITY newId;";
+                addStatement = string.Empty;
             }
 
             var sql = $"select {top} from weight_information where car_number=@0 and data_status in ('complete','unfinished') " +
@@ -1486,9 +1486,8 @@ namespace Weighing.BLL
         /// <returns></returns>
         public string GetHistoryCarType(string carNumber)
         {
-            // There is no ORDER BY, so which active ticket for the plate is returned depends on
-            // the database.
-            var weightModel = db.FirstOrDefault<weight_informationEntity>($"select * from weight_information where {IsNull}is_cancel=0 and car_number=@0", carNumber);
+            // The newest active ticket for the plate, by create_time, is returned.
+            var weightModel = db.FirstOrDefault<weight_informationEntity>($"select * from weight_information where {IsNull}is_cancel=0 and car_number=@0 order by create_time desc", carNumber);
 
             if (weightModel != null)
             {
@@ -1545,7 +1544,7 @@ namespace Weighing.BLL
             // DM) or '1' (others).
             switch (type)
             {
-                case "次数": sql = new Sql($"select count(id) as num from weight_information"); break;
+                case "次数": sql = new Sql($"select count(id) as num from weight_information where 1=1"); break;
                 case "车毛": sql = new Sql($"select count(id) as num from weight_information where tare_weight is not null"); break;
                 case "车重": sql = new Sql($"select count(id) as num from weight_information where net_weight > 0"); if (dbSet.DbType == DatabaseType.MsSql)
                     {
@@ -2232,7 +2231,7 @@ namespace Weighing.BLL
                     break;
 
                 default:
-                    sql = $@"SELECT DISTINCT TOP {cntLimit} car_number from weight_information where data_status='complete' and LEN(car_number) >= 5 and create_time >= DATEADD(day,-30,GETDATE()) order by create_time desc";
+                    sql = $@"SELECT TOP {cntLimit} car_number from weight_information where data_status='complete' and LEN(car_number) >= 5 and create_time >= DATEADD(day,-30,GETDATE()) group by car_number order by max(create_time) desc";
                     break;
             }
             return db.Query<string>(sql, cntLimit);
