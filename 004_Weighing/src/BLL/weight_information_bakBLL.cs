@@ -83,10 +83,10 @@ namespace Weighing.BLL {
                 // transaction is rolled back and nothing is deleted.
                 if (iResult > 0) {
                     LogHelper.Trace(string.Format("备份 {0} 条记录", (object)iResult));
-                    // The delete uses only the CreateTime suffix. Rows that match the period but
-                    // have an empty OutFactoryTime were never copied, and they are deleted as
-                    // well.
-                    Sql sql = new Sql("DELETE FROM weight_information WHERE ", new object[0]);
+                    // The delete uses the same filter as the read, so only rows that were copied
+                    // are removed.
+                    Sql sql = new Sql("DELETE FROM weight_information WHERE OutFactoryTime IS NOT NULL AND" +
+                    " CreateTime IS NOT NULL AND OutFactoryTime<>'' AND CreateTime<>'' AND ", new object[0]);
                     if (dbSet.DbType == DatabaseType.MySql) {
                         sql.Append("RIGHT(CreateTime,5)=@0", new object[] { strMonth });
                     } else if (dbSet.DbType == DatabaseType.SQLServer) {
@@ -101,9 +101,11 @@ namespace Weighing.BLL {
                     dbTrans.Rollback();
                 }
             } catch (Exception ex) {
-                // An exception is only logged. It is not rethrown, and this handler does not roll
-                // back the transaction.
+                // An exception is logged, the transaction is rolled back and the exception is
+                // rethrown.
                 LogHelper.Error("事物失败", new object[1] { ex });
+                dbTrans.Rollback();
+                throw;
             }
         }
     }
