@@ -72,7 +72,7 @@ namespace Customize
                 if (ts != null && ts.Count() > 0)
                 {
                     ts = ts.Where(x => typeof(Form).IsAssignableFrom(x) && !x.IsAbstract && x.GetConstructor(Type.EmptyTypes) != null);
-                    var t = ts.FirstOrDefault(x => x.BaseType.Name == "Form") ?? ts.FirstOrDefault();
+                    var t = ts.FirstOrDefault(x => x.BaseType?.Name == "Form") ?? ts.FirstOrDefault();
                     if (t != null)
                     {
                         model = Activator.CreateInstance(t) as Form;
