@@ -45,7 +45,7 @@ namespace Weighing
                 case DatabaseType.Sqlserver:
                     // On SQL Server, the existence check only sees a table when the query returns
                     // at least one row; haveTable stays false for an empty result.
-                    sql = "if object_id('[" + DatabaseHelper.DatabaseName + "].[dbo].[weight_information_*tbname*]') is null ";
+                    sql = "select 1 where object_id('[" + DatabaseHelper.DatabaseName + "].[dbo].[" + weight_informationBLL.tablename + "]') is not null";
                     DataTable table = BLL.weight_informationBLL.Instance.GetDataTable(sql);
                     bool haveTable = false;
                     if (table.Rows.Count > 0)
@@ -55,10 +55,9 @@ namespace Weighing
                     string strStructor = string.Empty;
                     if (!haveTable)
                     {
-                        // When no table is found, the bare template still holding the *tbname*
-                        // marker is executed as-is, before any table name is filled in.
-                        strStructor = "SELECT TOP 0 * INTO [*tbname*] FROM weight_information";
-                        BLL.weight_informationBLL.Instance.Execute(strStructor);
+                        // When no table is found, the copy template is prepared with a {0} slot
+                        // for the table name, filled in below.
+                        strStructor = "SELECT TOP 0 * INTO [{0}] FROM weight_information";
                     }
 
 
@@ -66,13 +65,12 @@ namespace Weighing
                     // The primary key clause is appended to the template, so the statements below
                     // carry both the copy and the constraint when the table was missing, and only
                     // the constraint otherwise.
-                    strStructor += " ALTER Table [*tbname*] add CONSTRAINT PK_weight_information_id_*tbname* PRIMARY KEY NONCLUSTERED (id);";
+                    strStructor += " ALTER Table [{0}] add CONSTRAINT PK_weight_information_id_{0} PRIMARY KEY NONCLUSTERED (id);";
                     //备份
                     if (cxe.IsBackupWeighingData)
                     {
-                        // string.Format only replaces {n} placeholders; the template uses
-                        // *tbname*, so the table name passed here does not appear in the executed
-                        // text.
+                        // string.Format fills the {0} placeholders of the template with the
+                        // backup table name.
                         BLL.weight_informationBLL.Instance.Execute(string.Format(strStructor, BackupWeighingDataBLL.tablename));
                     }
                     //当月
@@ -99,7 +97,7 @@ namespace Weighing
                     // tables are copied from its structure.
                     BLL.weight_informationBLL.Instance.Execute(strStructor);
 
-                    strStructor = "SELECT TOP 0 * INTO [*tbname*] FROM weight_information";
+                    strStructor = "SELECT TOP 0 * INTO [{0}] FROM weight_information";
                     //备份
                     if (cxe.IsBackupWeighingData)
                     {
@@ -135,15 +133,21 @@ namespace Weighing
                     {
                         tableName = "CREATE";
                     }
-                    // The view lists yearly tables 2018 through 2022 by name; any of them missing
-                    // makes this statement fail.
-                    string strStructor2 = tableName + " VIEW `all_weight` AS " +
-                        " SELECT * FROM 2018all_weight"
-                        + " UNION SELECT * FROM 2019all_weight"
-                        + " UNION SELECT * FROM 2020all_weight"
-                        + " UNION SELECT * FROM 2021all_weight"
-                        + " UNION SELECT * FROM 2022all_weight";
-                    weight_informationBLL.Instance.Execute(strStructor2);
+                    // The view unions every yearly table named like 2018all_weight that exists in
+                    // the current database.
+                    sql = "select table_name from information_schema.tables where table_schema = database()" +
+                        " and table_name regexp '^[0-9]{4}all_weight$' order by table_name";
+                    DataTable yearTables = weight_informationBLL.Instance.GetDataTable(sql);
+                    string strStructor2 = string.Empty;
+                    if (yearTables != null && yearTables.Rows.Count > 0)
+                    {
+                        strStructor2 = tableName + " VIEW `all_weight` AS ";
+                        for (int i = 0; i < yearTables.Rows.Count; i++)
+                        {
+                            strStructor2 += (i == 0 ? " SELECT * FROM `" : " UNION SELECT * FROM `") + yearTables.Rows[i][0] + "`";
+                        }
+                        weight_informationBLL.Instance.Execute(strStructor2);
+                    }
                     #region 自动拆表
                     string dataTableName = weight_informationBLL.tablename;
                     // With backup enabled, the table-copy step below works on the backup table
@@ -172,7 +176,7 @@ namespace Weighing
                     {
                         tableName = "CREATE";
                     }
-                    strStructor2 = tableName + " VIEW `backupweighingdata_all` AS ";
+                    strStructor2 = tableName + " VIEW `backupweighingdata_all` AS SELECT * FROM " + BackupWeighingDataBLL.tablename;
                     weight_informationBLL.Instance.Execute(strStructor2);
 
                     // This returns one row only when the chosen table holds data; the year value
@@ -205,8 +209,8 @@ namespace Weighing
             try
             {
                 // Tables and views are prepared first, so the field and card steps after it can
-                // read the current table's columns. The MySQL split tables name a site's year tables and
-                // end in views with no query; their failure is logged and the field steps still run.
+                // read the current table's columns. The MySQL split tables end in a view with no
+                // query; its failure is logged and the field steps still run.
                 try { EnsureSplitTables(); } catch (System.Exception ex) { LogHelper.Error("EnsureSplitTables", new object[] { ex }); }
                 LoadFieldRename();
                 CheckWeightinformationField();
