@@ -462,11 +462,11 @@ namespace Weighing
                                 this.DownloadPlanPicture(image.url, fileName, carNumber);
                             });
                         }
+                        num++;
                         if (num >= carPlanImage.data.imageList.Count && num > 0)
                         {
                             BLL.car_planBLL.Instance.Execute("uppicsucessflag", new object[] { carNumber });
                         }
-                        num++;
                     }
                 }
                 else
@@ -620,7 +620,7 @@ namespace Weighing
         {
             if (!string.IsNullOrWhiteSpace(value))
             {
-                if (!value.StartsWith("http://"))
+                if (!value.StartsWith("http://") && !value.StartsWith("https://"))
                 {
                     value = "http://" + value;
                 }
