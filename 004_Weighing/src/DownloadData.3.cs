@@ -127,11 +127,16 @@ namespace Weighing
                 var carPlanBll = new CarPlanBll();
 
                 var cp = SyraLixAuthorizationHepler.RequestAllAsync<CarPlanRequest, CommonResult<CarPlanResponse>>(AppConfig.DownLoadCarPlanJsonUrl, 100, 100, syncTimeStr);
-                // This retries at once and without limit until the request succeeds, so the
-                // calling thread blocks for as long as the platform fails.
-                while (!cp.IsSucceed)
+                // A failed request is retried once after a pause; if it still fails, this pass
+                // ends and a later download tries again.
+                if (!cp.IsSucceed)
                 {
+                    Thread.Sleep(httpRetryTimeCheck);
                     cp = SyraLixAuthorizationHepler.RequestAllAsync<CarPlanRequest, CommonResult<CarPlanResponse>>(AppConfig.DownLoadCarPlanJsonUrl, 100, 100, syncTimeStr);
+                }
+                if (!cp.IsSucceed)
+                {
+                    return;
                 }
                 var value = cp.Response.value;
                 //没有新数据则直接返回不做后续处理
@@ -143,9 +148,6 @@ namespace Weighing
                 // becomes the starting point for the next download.
                 var maxSync_time = value.Max(item => item.sync_time).ToString(DateStringFormate.F4);
 
-                IConfigService configService = DataBaseServicer.GetConfigService();
-                configService.UpdateByCode("DOWNLOAD_CAR_PLAN_TIME", maxSync_time);
-
                 // All plans in the batch are added inside one transaction.
                 carPlanBll.ExecuteTran(() =>
                 {
@@ -154,6 +156,9 @@ namespace Weighing
                         carPlanBll.AddCar_Plan(item.car_plan_code, item.veh_code, item.cust_code, item.driver_code, item.car_plan_status, item.consigner_id, item.consignee_code, item.goods_code, item.sync_time, item.consignee_name, item.goods_name, item.remark, item.company_code);
                     }
                 });
+
+                IConfigService configService = DataBaseServicer.GetConfigService();
+                configService.UpdateByCode("DOWNLOAD_CAR_PLAN_TIME", maxSync_time);
 				Console.WriteLine("车辆计划下载完成--------------------");
             }
             catch (Exception e)
@@ -405,13 +410,14 @@ namespace Weighing
         {
             bool r = false;
             var cp = SyraLixAuthorizationHepler.RequestAllAsync(AppConfig.WeighInformationUrl, dic);
-            // The request is repeated until it succeeds, so this method can only return true. If
-            // an exception is thrown, it reaches the caller uncaught.
-            while (!cp.IsSucceed)
+            // A failed request is retried once after a pause, and the result reports whether it
+            // succeeded. If an exception is thrown, it reaches the caller uncaught.
+            if (!cp.IsSucceed)
             {
+                Thread.Sleep(httpRetryTimeCheck);
                 cp = SyraLixAuthorizationHepler.RequestAllAsync(AppConfig.WeighInformationUrl, dic);
             }
-            r = true;
+            r = cp.IsSucceed;
             return r;
         }
 
