@@ -660,7 +660,7 @@ namespace Weighing
                 string result = this.Post(url, this.Token, sendData, true);
                 // The start time is moved to now and saved even when the acknowledgement returns
                 // an error; only an exception leaves it unchanged.
-                Options.ConsigneeDownlaodStartTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                Options.ConsignerDownlaodStartTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 OptionsHelper.Save(this.Options);
                 LogHelper.Download("返回发货人接口请求结果 上传参数=" + sendData + "; 返回=" + result);
             }
