@@ -150,8 +150,13 @@ namespace Weighing
                         continue;
                     }
 
-                    // A record marked deleted with no local copy is not skipped: it falls through
-                    // and is saved as a new row.
+                    // A record marked deleted with no local copy is not saved; it is receipted
+                    // and skipped.
+                    if (item.isDelete != 0)
+                    {
+                        arrDownSign.downSign.Add(new DownSignModel { id = item.ID, isDownload = 1 });
+                        continue;
+                    }
                     if(presetInfoEntity == null)
                     presetInfoEntity = new PresetInfoEntity();
 
@@ -368,15 +373,15 @@ namespace Weighing
         /// </summary>
         private void ConsigneeCheck()
         {
+            // ddq is a busy flag that keeps runs from overlapping; it is checked before the try
+            // block and set only after the early returns, and the finally block clears it on
+            // every later exit, including the remaining early returns and exceptions.
+            if (ddq)
+            {
+                return;
+            }
             try
             {
-                // ddq is a busy flag that keeps runs from overlapping; it is set only after the
-                // early returns, and the finally block clears it on every exit, including the
-                // early returns and exceptions.
-                if (ddq)
-                {
-                    return;
-                }
 
                 // Returns with nothing done when no deduction rows come back, before any token
                 // request is made.
