@@ -344,6 +344,11 @@ namespace Weighing
                             }
                             else
                             {
+                                if (item.isDelete != 0)
+                                {
+                                    dataList.Add(item);
+                                    continue;
+                                }
                                 entity = new PresetInfoEntity();
                                 entity.Field1 = item.id;
                                 entity.Field2 = item.variety;
@@ -355,8 +360,8 @@ namespace Weighing
                                 entity.Field29 = item.isStockout;
                                 entity.Field30 = item.isNeedUnload;
                             }
-                            // Items flagged for deletion but missing locally skip the delete
-                            // branch and are saved as new rows.
+                            // Items flagged for deletion but missing locally are acknowledged
+                            // without being saved.
                             goodsBll.Save(entity, "Field9", item.id, true);
                             dataList.Add(item);
                         }
@@ -735,7 +740,7 @@ namespace Weighing
                 }
                 // When no ticket exists, the plan is marked as synced and flagged, so it is not
                 // looked up again.
-                Weighing.BLL.car_planBLL.Instance.Execute("update car_plan set Field1=1,isSyncWeighBill=1,weighBillInfo={1} where id={0}", plan.id);
+                Weighing.BLL.car_planBLL.Instance.Execute("update car_plan set Field1=1,isSyncWeighBill=1 where id=@0", plan.id);
             }
             catch (Exception ex)
             {
