@@ -114,8 +114,8 @@ namespace Weighing
         {
             if (!string.IsNullOrWhiteSpace(Options.DordadorURL) && !string.IsNullOrWhiteSpace(ApiGetWeighInfo))
             {
-                // GetToken is called only when a token is already present.
-                if (!string.IsNullOrWhiteSpace(Token))
+                // GetToken is called only when no token is present yet.
+                if (string.IsNullOrWhiteSpace(Token))
                 {
                     GetToken();
                 }
