@@ -36,6 +36,7 @@ namespace Weighing
                 var str = Get(url, CurrentTokenV2(), paras);
                 if (str.IsEmpty())
                 {
+                    dch = false;
                     return;
                 }
                 //反序列化
@@ -47,6 +48,7 @@ namespace Weighing
                     if (result.data == null)
                     {
                         LogHelper.Download($"【单据拉取】无单据");
+                        dch = false;
                         return;
                     }
                     CarPlanDownSignList downSignList = new CarPlanDownSignList();
@@ -207,6 +209,7 @@ namespace Weighing
                 if (CurrentToken().IsEmpty())
                 {
                     LogHelper.Download($"获取Token失败");
+                    dch = false;
                     return;
                 }
 
@@ -454,7 +457,10 @@ namespace Weighing
                 pairs["stationId"] = dak;
                 string str = Post(url, CurrentTokenV2(), pairs, false, false);
                 if (string.IsNullOrEmpty(str))
+                {
+                    dcm = false;
                     return;
+                }
                 PresetInfo12DownLoad result = JsonConvert.DeserializeObject<PresetInfo12DownLoad>(str);
                 if (result.code == 0)
                 {
@@ -462,6 +468,7 @@ namespace Weighing
                     if (result.data.Count == 0)
                     {
                         ddh.Trace("无相机触发过车数据");
+                        dcm = false;
                         return;
                     }
                     PresetInfoEntity model;
