@@ -145,9 +145,8 @@ namespace JalleLix
                     var d = Weighing.Json.ToObject<JsonToObject.Result>(result);
                     if (d != null)
                     {
-                        // Only code 500 counts as a failure here. Any other code, non-zero ones
-                        // included, is reported as success.
-                        if (d.code == 500)
+                        // Zero is the only code that means success.
+                        if (d.code != 0)
                         {
                             return Error(d.msg, null);
                         }
@@ -188,8 +187,11 @@ namespace JalleLix
                     var d = Weighing.Json.ToObject<JsonToObject.Result>(result);
                     if (d != null)
                     {
-                        // The reply code is not checked. Any reply that parses as JSON counts as
-                        // success.
+                        // Zero is the only code that means success.
+                        if (d.code != 0)
+                        {
+                            return Error(d.msg, null);
+                        }
                         return Success("成功", d.data);
                     }
 
