@@ -133,9 +133,6 @@ namespace Weighing
                 // 删除 超过10天的 文件
                 int day = 30;
                 var files = FileHelper.GetFiles(backDir, "*.db", SearchOption.TopDirectoryOnly).ToList();
-                // Keeps only paths whose first '/' is at index 0, so the result depends on the
-                // path form that FileHelper returns.
-                files = files.FindAll(file => file.IndexOf('/') < 1 && file.IndexOf('/') > -1);
                 // Deletion happens only when more than 30 files remain; then every file dated more
                 // than 10 days back is removed.
                 if (files?.Count > day)
@@ -162,7 +159,6 @@ namespace Weighing
 
                 // Same rule for .log files in the backup folder.
                 files = FileHelper.GetFiles(backDir, "*.log", SearchOption.TopDirectoryOnly).ToList();
-                files = files.FindAll(file => file.IndexOf('/') < 1 && file.IndexOf('/') > -1);
                 if (files != null && files.Count > day)
                 {
                     for (int i = 0; i < files.Count; i++)
