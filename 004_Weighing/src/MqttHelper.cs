@@ -26,6 +26,15 @@ namespace Weighing
     {
         private MqttClient mqttClient;
         /// <summary>
+        /// Set by Stop so the disconnected handler does not reconnect a client that was closed on
+        /// purpose.
+        /// </summary>
+        private volatile bool _stopped;
+        /// <summary>
+        /// 1 while the disconnected handler's retry loop runs, so failed attempts start no second loop.
+        /// </summary>
+        private int _retrying;
+        /// <summary>
         /// Lets only one reconnect attempt run at a time across Subscribe, Publish and direct
         /// callers.
         /// </summary>
@@ -188,6 +197,7 @@ namespace Weighing
                 // A new client replaces the old one on each call; calling Start twice leaves the
                 // earlier client without a reference here.
                 mqttClient = clientFactory.CreateMqttClient() as MqttClient;
+                _stopped = false;
 
 
                 #region 事件绑定
@@ -221,6 +231,7 @@ namespace Weighing
             {
                 if (mqttClient != null)
                 {
+                    _stopped = true;
                     await mqttClient.DisconnectAsync();
                     // The field is cleared only after DisconnectAsync succeeds. If the call
                     // throws, the old client stays in place.
@@ -486,10 +497,34 @@ namespace Weighing
         private void MqttClient_Disconnected(MqttClientDisconnectedEventArgs obj)
         {
             OnMessage("mqtt客户端已断开");
-            // The reconnect task is started but not awaited, so any failure it raises is not
-            // reported through OnMessage. After Stop sets mqttClient to null, no reconnect starts
-            // here.
-            mqttClient?.ReconnectAsync();
+            // After Stop, no reconnect starts here. Otherwise one retry loop at a time reconnects
+            // through Reconnect, waiting 10 s after each failed attempt, until the client is
+            // connected or stopped; failures are not reported through OnMessage.
+            if (_stopped || Interlocked.Exchange(ref _retrying, 1) == 1)
+            {
+                return;
+            }
+            Task.Run(async () =>
+            {
+                try
+                {
+                    while (!_stopped && !IsConnected)
+                    {
+                        try
+                        {
+                            await Reconnect();
+                        }
+                        catch (Exception)
+                        {
+                            await Task.Delay(10000);
+                        }
+                    }
+                }
+                finally
+                {
+                    _retrying = 0;
+                }
+            });
         }
 
         /// <summary>
