@@ -55,9 +55,10 @@ namespace Weighing
                 {
                     if (optionsHelper == null)
                     {
-                        optionsHelper = new OptionsHelper<T>();
+                        var helper = new OptionsHelper<T>();
                         //从数据库中读取配置
-                        optionsHelper.ReadOptions();
+                        helper.ReadOptions();
+                        optionsHelper = helper;
                     }
                 }
             }
@@ -162,9 +163,9 @@ namespace Weighing
             var valueType5 = typeof(decimal);
             var valueType6 = typeof(string);
             PropertyInfo[] properties = GetProperties();
-            // Builds an IN list from property names, e.g. ('A','B'); OptionAttribute names are not
-            // included, so renamed keys never match here.
-            var propertyNames = $"('{string.Join("','", properties.Select(c => $"{c.Name}"))}')";
+            // Builds an IN list from option names, e.g. ('A','B'); OptionAttribute names are used
+            // where set.
+            var propertyNames = $"('{string.Join("','", properties.Select(c => $"{GetOptionName(c)}"))}')";
             //读取存在数据库中的配置
             var sysSettings = SystemSettingsBLL.Instance.GetList($" Options in {propertyNames} ");
             foreach (var item in properties)
