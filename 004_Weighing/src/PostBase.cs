@@ -146,6 +146,8 @@ namespace Weighing
                     byte[] headerbytes = encoding.GetBytes(header);
                     stream.Write(headerbytes, 0, headerbytes.Length);
                     stream.Write(file, 0, file.Length);
+                    byte[] lineBreakBytes = encoding.GetBytes("\r\n");
+                    stream.Write(lineBreakBytes, 0, lineBreakBytes.Length);
                     stream.Write(beginboundarybytes, 0, beginboundarybytes.Length);
                     stream.Flush();
                 }
@@ -245,7 +247,7 @@ namespace Weighing
                         sUrlAppend = "{" + stringBuilder.ToString() + "}";
                         if (jsonList == true)
                         {
-                            sUrlAppend = "[" + stringBuilder.ToString() + "]";
+                            sUrlAppend = "[" + sUrlAppend + "]";
                         }
                     }
                     else
@@ -617,11 +619,14 @@ namespace Weighing
                 }
                 httpWebRequest.ContentType = "application/json";
                 byte[] bytes = Encoding.UTF8.GetBytes(jsonData);
-                httpWebRequest.ContentLength = bytes.Length;
-                using (Stream requestStream = httpWebRequest.GetRequestStream())
+                if (isPost == true)
                 {
-                    requestStream.Write(bytes, 0, bytes.Length);
-                    requestStream.Flush();
+                    httpWebRequest.ContentLength = bytes.Length;
+                    using (Stream requestStream = httpWebRequest.GetRequestStream())
+                    {
+                        requestStream.Write(bytes, 0, bytes.Length);
+                        requestStream.Flush();
+                    }
                 }
                 using (HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse())
                 {
@@ -735,10 +740,13 @@ namespace Weighing
                 }
                 httpWebRequest.ContentType = "application/json";
                 byte[] bytes = Encoding.UTF8.GetBytes(jsonData);
-                httpWebRequest.ContentLength = bytes.Length;
-                using (Stream requestStream = httpWebRequest.GetRequestStream())
+                if (isPost == true)
                 {
-                    requestStream.Write(bytes, 0, bytes.Length);
+                    httpWebRequest.ContentLength = bytes.Length;
+                    using (Stream requestStream = httpWebRequest.GetRequestStream())
+                    {
+                        requestStream.Write(bytes, 0, bytes.Length);
+                    }
                 }
                 using (HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse())
                 {
