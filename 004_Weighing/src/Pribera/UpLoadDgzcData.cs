@@ -84,7 +84,7 @@ namespace Weighing.Pribera
                 if (!this._isLoginAgain)
                 {
                     this._loginTimeCount = 0;
-                    this.UploadWatingData();
+                    this.StartgetdgzcDataMethod();
                 }
 
                 if (this._loginTimeCount > 10)
@@ -198,7 +198,14 @@ namespace Weighing.Pribera
         /// </summary>
         private void GetdgzcDataMethod()
         {
-            this.UploadWatingData();
+            try
+            {
+                this.UploadWatingData();
+            }
+            catch (Exception ex)
+            {
+                this.logger.Trace("上传待上传数据出错：" + ex.Message);
+            }
         }
 
         /// <summary>
@@ -268,9 +275,9 @@ namespace Weighing.Pribera
         /// <returns></returns>
         public bool UpLoadData(DataRow dr)
         {
-            var SN = this._localIP + dr["SN"].ToString();
+            var SN = dr["SN"].ToString();
 
-            var captureDate = this._localIP + dr["CaptureDateTime"].ToString();
+            var captureDate = dr["CaptureDateTime"].ToString();
 
             if (dr["CaptureDateTime"] != null)
             {
