@@ -405,7 +405,7 @@ namespace Weighing.Pribera
                     plateColor = EnumHelper.GetEnumModelValue<UpLoadRalvolinDataModel.PlateColor>(plateColor2),
                     plateType = 99,
                     vehicleColor = GetVehicleColor(VehicleColor),
-                    vehicleType = GetVehicleType(goodsName),
+                    vehicleType = GetVehicleType(vehicleType2),
                     isDangerous = 0,
                     axleNum = shaftCount,
                     tyreNums = ((tyreNum != 0) ? tyreNum : (shaftCount * 2)),
