@@ -23,6 +23,7 @@ namespace Weighing.Pribera
         private static object lock3;
         private static int failCount;
         private static int failCount2;
+        private static Dictionary<string, int> failCounts2 = new Dictionary<string, int>();
         private string[] secondCheck;
 
         static UpLoadGdczData()
@@ -281,12 +282,14 @@ namespace Weighing.Pribera
                 {
                     lock (lock3)
                     {
-                        failCount2++;
+                        failCounts2.TryGetValue(sScaleId, out failCount2);
+                        failCounts2[sScaleId] = ++failCount2;
                         if (failCount2 > 3) // 重试次数
                         {
                             string failStr = $"update t_weight_record set EnterTime=null,OutTime=null,Remark='{DateTime.Now:yyyy-MM-dd HH:mm:ss}出场图片或视频达到4次检测超时！'"
                                 + $" WHERE RecordId='{sScaleId}'";
                             weight_informationBLL.Instance.Execute(failStr);
+                            failCounts2.Remove(sScaleId);
                         }
                     }
                     return false;
@@ -294,6 +297,7 @@ namespace Weighing.Pribera
                 lock (lock3)
                 {
                     failCount2 = 0;
+                    failCounts2.Remove(sScaleId);
                 }
                 string failStr1 = $"update t_weight_record set Remark='{DateTime.Now:yyyy-MM-dd HH:mm:ss}出场获取图片视频成功，准备封装数据上报！'"
                     + $" WHERE RecordId='{sScaleId}'";
