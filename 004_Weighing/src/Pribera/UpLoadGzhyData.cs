@@ -46,7 +46,8 @@ namespace Weighing.Pribera
                 if (!_isRunning)
                 {
                     _runCount = 0;
-                    UploadPending();
+                    _isRunning = true;
+                    StartUploadThread();
                 }
                 // Once the counter passes 10 checks, the running flag is cleared so the next check
                 // can start a pass again.
@@ -80,7 +81,18 @@ namespace Weighing.Pribera
 
         private void UploadThreadProc()
         {
-            UploadPending();
+            try
+            {
+                UploadPending();
+            }
+            catch (Exception ex)
+            {
+                _logger.Error(ex.Message);
+            }
+            finally
+            {
+                _isRunning = false;
+            }
         }
 
         public bool GzhyLoginRegisterEx()
