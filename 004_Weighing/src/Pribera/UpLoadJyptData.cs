@@ -153,7 +153,7 @@ namespace Weighing.Pribera
         /// </summary>
         private int m_TimerIndex = 0;
         /// <summary>
-        /// This is a Windows Forms timer, so Tick and the uploads it starts run on the UI thread.
+        /// This is a Windows Forms timer, so Tick runs on the UI thread; the uploads it starts run on a background thread.
         /// </summary>
         private Timer m_tmTimer;
 
@@ -192,7 +192,8 @@ namespace Weighing.Pribera
                 if (!hasTokening)
                 {
                     tokenNum = 0;
-                    ReadParam();
+                    hasTokening = true;
+                    CreateToken();
                 }
                 // After more than ten minute-cycles, hasTokening is cleared, so the scan cannot
                 // stay blocked for longer than that.
@@ -301,7 +302,18 @@ namespace Weighing.Pribera
         /// </summary>
         private void GetTokenThreadDoWork()
         {
-            ReadParam();
+            try
+            {
+                ReadParam();
+            }
+            catch (Exception ex)
+            {
+                logHelper.Error(ex.Message);
+            }
+            finally
+            {
+                hasTokening = false;
+            }
         }
 
 
@@ -1270,12 +1282,7 @@ namespace Weighing.Pribera
                 string msg = string.Empty;
 
                 UpLoadJyptDataModel.UpdateWaybillData printUpdateData = new UpLoadJyptDataModel.UpdateWaybillData();
-                printUpdateData.waybillNoList = new List<string>()
-                {
-                    "W19611911200815000001"
-                };
-                // The result of this status call is ignored and does not affect the upload below.
-                this.UpdateUpLoadStatusByWaybillNo(printUpdateData, out msg);
+                printUpdateData.waybillNoList = new List<string>();
 
                 // The car number column is the one sent as the vehicle plate for the waybill
                 // check.
@@ -1329,6 +1336,10 @@ namespace Weighing.Pribera
                     BLL.weight_informationBLL.Instance.Execute(failSql);
                     return false;
                 }
+
+                printUpdateData.waybillNoList.Add(tWaybill);
+                // The result of this status call is ignored and does not affect the upload below.
+                this.UpdateUpLoadStatusByWaybillNo(printUpdateData, out msg);
 
 
                 uploginfo = new UpLoadJyptDataModel.VehicleDataBean();
