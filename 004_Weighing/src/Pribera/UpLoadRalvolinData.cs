@@ -259,9 +259,9 @@ namespace Weighing.Pribera
             // 车辆实际轮胎数
             int tyreNums = dr["TyreNum"] == DBNull.Value ? 12 : ConvertHelper.GetInt(dr["TyreNum"]);
             // 是否超限（0-否；1-是）
-            int isOverWeight = (LimitWeight > overweight) ? 1 : 0;
+            int isOverWeight = (overweight > 0) ? 1 : 0;
             // 使用Double.ToString()将数字转换为百分比
-            string loadRate = LimitWeight.ToString("p1");
+            string loadRate = (LimitWeight > 0 ? vehicleWeight / LimitWeight : 0).ToString("p1");
             // When XDW reads "kg" (ignoring case and surrounding spaces), the three weights sent
             // are multiplied by 1000, for example 49 becomes 49000. isOverWeight and loadRate are
             // computed above from the unscaled values.
@@ -541,9 +541,9 @@ namespace Weighing.Pribera
             // 车辆实际轮胎数
             int tyreNums = dr["TyreNum"] == DBNull.Value ? 12 : ConvertHelper.GetInt(dr["TyreNum"]);
             // 是否超限（0-否；1-是）
-            int isOverWeight = (LimitWeight > overweight) ? 1 : 0;
+            int isOverWeight = (overweight > 0) ? 1 : 0;
             // 使用Double.ToString()将数字转换为百分比
-            string loadRate = LimitWeight.ToString("p1");
+            string loadRate = (LimitWeight > 0 ? vehicleWeight / LimitWeight : 0).ToString("p1");
             // When XDW reads "kg" (ignoring case and surrounding spaces), the three weights sent
             // are multiplied by 1000, for example 49 becomes 49000. isOverWeight and loadRate are
             // computed above from the unscaled values.
@@ -705,15 +705,15 @@ namespace Weighing.Pribera
                     {
                         gdLogger.Trace(sn + "---广东（A车轮廓仪）接口上传成功 ---");
                         string sql = "UPDATE weight_information "
-                                         + "  SET ec_data_result_data= '视频图片处理中' "
+                                         + "  SET ec_result_data='Y' "
+                                         + "     ,ec_data_result_data= '图片视频获取成功' "
                                          + "     ,ec_result_time='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + @"'"
                                          + " WHERE serial_number='" + SqlEscape(sn) + @"'";
                         if (weight_informationBLL.Instance.Execute(sql, new object[] { }) > 0)
                         {
                             // The ec_sh link from the entry record (sh) to this serial is written
                             // only on a real 200, not on an accepted 500. On this success path the
-                            // status text stays at the in-progress value; the return value reports
-                            // the success.
+                            // status is marked done before the return value reports the success.
                             if (success.rscode != 500)
                             {
                                 sql = @"UPDATE weight_information SET ec_sh='" + SqlEscape(sn) + @"'
