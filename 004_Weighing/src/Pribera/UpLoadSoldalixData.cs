@@ -92,6 +92,7 @@ namespace Weighing.Pribera
                 if (!isNotOutGatRepeatSend)
                 {
                     isUploadFileFail = 0;
+                    isNotOutGatRepeatSend = true;
                     UpLoadNotOutGateData();
                 }
                 // After more than 10 five-minute checks (roughly an hour), the counter and the
@@ -124,7 +125,14 @@ namespace Weighing.Pribera
         }
         private void UploadFailedThread()
         {
-            UploadFailed();
+            try
+            {
+                UploadFailed();
+            }
+            finally
+            {
+                isNotOutGatRepeatSend = false;
+            }
         }
         /// <summary>
         /// Resends records that have both gross and tare times, have not left (carleave = 0) and
