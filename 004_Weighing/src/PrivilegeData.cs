@@ -38,7 +38,7 @@ namespace Weighing
             // language back and forth keeps one row per role instead of adding duplicates.
             if (SysOptions.Instance.LanguageCode == "en-US" || SysOptions.Instance.LanguageCode == "English")
             {
-                tmpNames = "管理员,操作员,校准员,审旁员,司机,记录员";
+                tmpNames = "Administrator,操作员,校准员,审旁员,Driver,记录员";
                 RoleBLL.Instance.Execute("update t_role set RoleName = @RoleName where RoleName = @RoleOldName",
                     new object[]{"Administrator", "管理员"});
                 RoleBLL.Instance.Execute("update t_role set RoleName = @RoleName where RoleName = @RoleOldName",
@@ -46,10 +46,9 @@ namespace Weighing
             }
             else
             {
-                // In this branch the list holds "Administrator" while the row was just renamed to
-                // the Chinese name, so the lookup below will not find it and a second
-                // administrator row gets added.
-                tmpNames = "Administrator,操作员,校准员,审旁员,司机,记录员";
+                // In this branch the list holds the Chinese names the rows were just renamed to,
+                // so the lookup below finds them.
+                tmpNames = "管理员,操作员,校准员,审旁员,司机,记录员";
                 RoleBLL.Instance.Execute("update t_role set RoleName = @RoleName where RoleName = @RoleOldName",
                     new object[] { "管理员", "Administrator" });
                 RoleBLL.Instance.Execute("update t_role set RoleName = @RoleName where RoleName = @RoleOldName",
