@@ -26,9 +26,10 @@ namespace Weighing
         {
             // Input is kilograms and the bands are compared in tonnes, e.g. 12500 kg becomes 12.5.
             weight = weight * 0.001;
-            // When no band matches, or no rules are loaded, the charge is the minimum cost.
+            // When the weight is below the minimum weight, no band matches, or no rules are loaded,
+            // the charge is the minimum cost.
             double amt = minCost;
-            if (RuleArray != null)
+            if (RuleArray != null && weight >= minWeight)
             {
                 foreach (double[] itemRule in RuleArray)
                 {
