@@ -175,7 +175,7 @@ namespace Weighing
                 string url = string.Format("{0}/{1}", DordadorDomain.TrimEnd('/'), ApiLoginV1);
                 // The credentials are sent in the query string only for modes 1 and 2; modes 3 and
                 // the default send them as username and pwd fields.
-                string reqparams = "&& db=odoo&login=" + GetUsername() + "&password=" + GetPassword();
+                string reqparams = "?db=odoo&login=" + GetUsername() + "&password=" + GetPassword();
                 string result;
                 switch (Options.DordadorLoginParamType)
                 {
