@@ -135,8 +135,8 @@ namespace ArcSoft.Pro
         }
 
         /// <summary>
-        /// Set to true only after ASFInitEngine returns OK in InitEngine, and reset to false only
-        /// by ReInitEngine.
+        /// Set to true only after ASFInitEngine returns OK in InitEngine, and reset to false by
+        /// ReInitEngine and Dispose.
         /// </summary>
         public bool IsInitialized { get; protected set; } = false;
 
@@ -628,13 +628,16 @@ namespace ArcSoft.Pro
         {
             try
             {
-                // This neither clears ImageEngineHandle nor resets IsInitialized.
-                ArcSdk.ASFUninitEngine(ImageEngineHandle);
+                // The handle is cleared and IsInitialized reset below, so a later call initializes again.
+                if (ImageEngineHandle != IntPtr.Zero)
+                    ArcSdk.ASFUninitEngine(ImageEngineHandle);
             }
             catch (Exception ex)
             {
                 LogHelper.Error($"卸载引擎失败：" + ex.Message);
             }
+            ImageEngineHandle = IntPtr.Zero;
+            IsInitialized = false;
         }
 
         /// <summary>
