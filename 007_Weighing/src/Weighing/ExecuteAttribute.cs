@@ -41,6 +41,7 @@ namespace Weighing
             catch (Exception e)
             {
                 LogHelper.Error("执行程序异常.{0}", methodName, e);
+                throw;
             }
         }
 
