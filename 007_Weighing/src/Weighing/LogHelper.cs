@@ -58,9 +58,9 @@ namespace Weighing
 
             FileStream fs;
 
-            // With the default overWrite = true, every call truncates the file, so it holds only
-            // the last message. Pass false to append.
-            if (File.Exists(logName) && !overWrite) // 日志已经存在并且是末尾添加记录
+            // With the default overWrite = true, the file is truncated on the first call of a new
+            // day and appended to for the rest of that day. Pass false to always append.
+            if (File.Exists(logName) && (!overWrite || File.GetLastWriteTime(logName).Date == DateTime.Today)) // 日志已经存在并且是末尾添加记录
             {
                 fs = new FileStream(logName, FileMode.Append, FileAccess.Write);
             }
