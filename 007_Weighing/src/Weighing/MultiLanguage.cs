@@ -262,7 +262,12 @@ namespace Weighing
             if (newDic != null && newDic.Count() > 0)
             {
                 var tarFile = this.CustLangFile;
-                var dic = LoadUpdateResxDic(tarFile);
+                var dic = LoadUpdateResxDic(tarFile, true);
+                // A file that cannot be read is left as it is, not overwritten by the new entries.
+                if (dic == null)
+                {
+                    return;
+                }
                 var flag = false;
 
                 foreach (var item in newDic)
@@ -383,10 +388,10 @@ namespace Weighing
         /// </summary>
         /// <param name="resxfile">资源文件</param>
         /// <returns>键值对</returns>
-        static Dictionary<string, string> LoadUpdateResxDic(string resxfile)
+        static Dictionary<string, string> LoadUpdateResxDic(string resxfile, bool nullOnError = false)
         {
-            // Never returns null. A missing file or a read error yields an empty case-insensitive
-            // dictionary.
+            // A missing file yields an empty case-insensitive dictionary, and so does a read
+            // error unless nullOnError is set, which gives null.
             Dictionary<string, string> dic = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             try
             {
@@ -410,6 +415,10 @@ namespace Weighing
             catch (Exception ex)
             {
                 LogHelper.Error(ex.Message);
+                if (nullOnError)
+                {
+                    return null;
+                }
             }
             return dic;
         }
