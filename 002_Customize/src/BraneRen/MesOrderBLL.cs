@@ -100,8 +100,7 @@ namespace Customize.BraneRen
                 if (!string.IsNullOrWhiteSpace(docNum))
                 {
                     var sql = "UPDATE " + TableName + " SET data_status = ? WHERE docNumber = ?";
-                    var item = new MesOrderEntity() { docNumber = docNum, data_status = status };
-                    result = db.ExecuteBySql(sql, item);
+                    result = db.Execute(sql, status, docNum);
                 }
             }
             catch (Exception ex)
