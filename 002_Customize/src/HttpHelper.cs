@@ -128,13 +128,14 @@ namespace Customize
                     {
                         encoding = Encoding.UTF8;
                     }
-                    using (StreamReader reader = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), Encoding.UTF8))
+                    using (StreamReader reader = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), encoding))
                     {
                         result = reader.ReadToEnd();
                     }
                 }
                 catch (Exception ex)
                 {
+                    (ex as WebException)?.Response?.Close();
                     // Only the base URL is logged, not the query string built above.
                     LogHelper.Error("HTTP GET请求失败 [" + url + "]: " + ex.Message);
                 }
