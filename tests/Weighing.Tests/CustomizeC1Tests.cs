@@ -154,7 +154,7 @@ namespace Weighing.Tests
         public void PortalCustomizerLetsAReservedTruckInAndSendsItsGateRecord()
         {
             // MellaVik: a recognised plate with a reservation asks the portal with the reserved plate (Field21); its
-            // answer lets the truck queue with the portal's message and is written to the site's weighing table. The
+            // answer "允许" lets the truck queue and the message is written to the site's weighing table. The
             // re-upload pass sends an allowed gate record with the material and carrier codes and marks it sent.
             weight_informationBLL.Instance.Execute("create table if not exists WQzzZZ_weight_information (field6 text, field16 text, field64 text)");
             weight_informationBLL.Instance.Execute("insert into WQzzZZ_weight_information (field64) values ('豫J40001')");
@@ -163,14 +163,23 @@ namespace Weighing.Tests
             new PresetInfo<PresetInfo3Entity>().Save(new PresetInfo3Entity { Field2 = "煤", Field3 = "M01" }, null);
             new PresetInfo<PresetInfo1Entity>().Save(new PresetInfo1Entity { Field2 = "顺达", Field3 = "V07" }, null);
             var portal = (global::Customize.MellaVik.MellaVik)Load("0DBBEDE8-941A-40AB-9A74-E6913AB172B4");
-            using (var platform = new Platform("{\"code\":200,\"data\":{\"businessId\":5,\"message\":\"请排队\"}}"))
+            using (var platform = new Platform("{\"code\":200,\"data\":{\"businessId\":5,\"message\":\"允许\"}}"))
+            using (CustomizeC6Tests.Open(portal))   // an allowed truck meets the window's auto-weighing check
             {
                 portal.ApiUrl = platform.Root + "/";
                 var response = portal.AfterNewPlate(new PlateInfo { Plate = "豫J40001" });
                 Sent(platform.Next(), "/proc/validProcessMethodUsableStatus/validProcessMethodUsableStatus", "豫J40001挂");
                 Assert.False(response.Cancel);
-                Assert.Equal("豫J40001,可进入磅房等待叫号请排队", response.Led);
-                Assert.Equal(1L, weight_informationBLL.Instance.ExecuteScalar("select count(1) from WQzzZZ_weight_information where field64 = '请排队'"));
+                Assert.Equal("豫J40001,可进入磅房等待叫号", response.Led);
+                Assert.Equal(1L, weight_informationBLL.Instance.ExecuteScalar("select count(1) from WQzzZZ_weight_information where field64 = '允许'"));
+            }
+            // Any other portal message refuses the truck: the gate stays shut and it is told it is outside release time.
+            using (var platform = new Platform("{\"code\":200,\"data\":{\"businessId\":5,\"message\":\"请排队\"}}"))
+            {
+                portal.ApiUrl = platform.Root;
+                var response = portal.AfterNewPlate(new PlateInfo { Plate = "豫J40001" });
+                Assert.True(response.Cancel);
+                Assert.Equal("豫J40001,不在放行时间请排队", response.Led);
             }
             var sn = "EG" + Guid.NewGuid().ToString("N").Substring(0, 10);
             EntranceGuardInfoBLL.Instance.Save(new EntranceGuardInfoEntity { ID = new Random().Next(100000, int.MaxValue), serial_number = sn, in_carnumber = "豫J40001", upload_status = 0, create_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, null);
