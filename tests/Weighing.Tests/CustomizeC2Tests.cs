@@ -242,7 +242,7 @@ namespace Weighing.Tests
                     ai.AfterWeighing(20000);
                     var request = platform.Next();
                     Assert.StartsWith("/cname/api/detectPhoto ", request);
-                    Assert.Contains("\"carPlate\":\"DD-501\"", request);
+                    Assert.Contains("\"taskId\":\"DD-501\"", request);
                     Assert.Equal("DD-501", main.GetFieldText("GarmeRenTaskId"));
                     Assert.Equal("钢渣", main.GetFieldText("GarmeRenPlateNumber"));
                     Assert.Equal("P9", main.GetFieldText("GarmeRenPredictionId"));
