@@ -142,7 +142,8 @@ namespace Customize.SerialPacketAdapter
             // The sum is a decimal and is truncated by the uint cast, so fractions of the target
             // unit are dropped. Example: 1.2345 kg in "g" mode gives 1234.5, sent as 1234. An
             // empty list gives 0.
-            todayNetWeightTotal = (uint)weightList.Sum(v => ConvertByUnit(v));
+            decimal sumToday = weightList.Sum(v => ConvertByUnit(v));
+            todayNetWeightTotal = sumToday <= 0 ? 0u : sumToday >= uint.MaxValue ? uint.MaxValue : (uint)sumToday;
 
         }
         /// <summary>
