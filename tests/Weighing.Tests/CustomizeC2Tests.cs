@@ -153,7 +153,11 @@ namespace Weighing.Tests
                 var upload = (global::Customize.MiveNex.EnergyDeptIoT_Upload)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F101");
                 upload.ApiDomain = platform.Root;
                 upload.ApiSecrect = "sec";
+                // a failed tare (2) is put back (0) by the weighings' reset of the same pass, which the plans' reset runs before
+                var failed = Customize2Tests.SaveRecord(r => { r.car_number = "蒙K80004"; r.uploadZcState = 2; });
+                upload._lastFailureResetTime = DateTime.MinValue;
                 upload.ReUploadAll(); // the pass after the UKey/GPS read: waiting plans (their bills need customer presets), then weighings
+                Assert.Equal(0, State(failed));
                 Assert.NotNull(upload.PostTareInfo(sn) as global::Customize.MiveNex.UploadResponse);
                 var tare = platform.Next();
                 Assert.StartsWith("/api/eeds-industry/interface/sysOrderWeighData/PostTareInfo ", tare);
