@@ -306,6 +306,8 @@ namespace Weighing.Tests
             adapter.SPApt_SerialPort = port;
             adapter.SPApt_BaudRate = "19200";
             adapter.SPApt_Parity = "Even";
+            // today's totals pass the packet's uint range in grams (4,300 t): they are capped, the tick still sends
+            var big = Customize2Tests.SaveRecord(r => { r.unit1 = "kg"; r.net_weight = 4300000; r.create_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); });
             adapter.TimerInterval = 1;
             try
             {
@@ -315,6 +317,7 @@ namespace Weighing.Tests
             }
             finally
             {
+                weight_informationBLL.Instance.Execute("DELETE FROM weight_information WHERE serial_number=@0", big);
                 adapter.TimerInterval = 3600;
             }
         }
