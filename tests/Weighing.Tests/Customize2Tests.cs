@@ -218,6 +218,27 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void GateCustomizerRefusesAPlateThePlatformDoesNotAccept()
+        {
+            // calbedor: with HTTP on, a plate without an open ticket is sent as a weigh event; a reply that does not
+            // accept it keeps the truck off the scale.
+            using (var platform = new Platform("{\"code\":0,\"msg\":\"ok\",\"data\":{\"accepted\":false}}"))
+            {
+                var gate = (global::Customize.calbedor.LanteRix)Load("A1B2C3D4-5E6F-7890-ABCD-EF1234567890");
+                gate.HttpEnable = true;
+                gate.HttpBaseUrl = platform.Root;
+                try
+                {
+                    Assert.True(gate.AfterNewPlate(new PlateInfo { Plate = "闽C20101" }).Cancel);
+                }
+                finally
+                {
+                    gate.HttpEnable = false;
+                }
+            }
+        }
+
+        [Fact]
         public void GateCustomizerSettingsFormSavesTheValidityDatesAsChinaTime()
         {
             // calbedor: the settings form stores the shown validity dates as UTC+8 wall-clock milliseconds, whatever
