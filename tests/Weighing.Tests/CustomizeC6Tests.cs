@@ -284,5 +284,23 @@ namespace Weighing.Tests
                 Assert.Equal(new[] { "insert", "overload" }, nc.Bills.Where(b => b.Value.Contains(sn)).Select(b => b.Key));
             }
         }
+
+        [Fact]
+        public void NcCustomizerDoesNotSendATicketWhoseItemLinesAreIncomplete()
+        {
+            // elronex (RentaLia): a ticket with two materials but one batch number is not sent with its first line
+            // alone, nor marked sent.
+            int port = Customize2Tests.FreePort();
+            using (var nc = new Stubs.Soap.NcBillServiceStandIn($"http://127.0.0.1:{port}/nc/"))
+            {
+                var c = (global::Customize.elronex.RentaLia)Customize2Tests.Load("E8FF8111-C976-41E4-A895-74CDB9640AB8");
+                c.ApiNCWSDL = $"http://127.0.0.1:{port}/nc/service";
+                typeof(global::Customize.elronex.RentaLia).GetMethod("ConvertApiToWebService", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, null);
+                var sn = Customize2Tests.SaveRecord(r => { r.car_number = "粤N60002"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; r.memo4 = "M1,M2"; r.memo6 = "S1,S2"; r.memo7 = "B1"; r.memo9 = "30000,30000"; r.memo10 = "10000,10000"; });
+                c.AfterSaved(sn);
+                Assert.False(weight_informationBLL.Instance.GetModelByNo(sn).is_upload);
+                Assert.DoesNotContain(nc.Bills, b => b.Value.Contains(sn));
+            }
+        }
     }
 }
