@@ -226,10 +226,19 @@ namespace Weighing.Tests
         public void AppointmentCustomizerSavesThePastedAppointmentsAsPlans()
         {
             // velvinex: the settings form's pasted reply of the secure centre (DownloadAppointments) is saved as car
-            // plans, as the timer pass saves its own.
+            // plans, as the timer pass saves its own (whose next download it would delay: its time is put back).
             var invoice = "INV" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var plans = (global::Customize.velvinex.TeltaRio)Load("F1E3D978-DD75-418E-AB06-28C646B490AE");
-            Assert.True(plans.DownloadAppointments("{\"code\":\"0\",\"data\":{\"total\":1,\"pageNo\":1,\"list\":[{\"invoiceId\":\"" + invoice + "\",\"visitorId\":\"V8\",\"visitPurpose\":\"采购\",\"plateNo\":\"浙A50002\",\"visitorStatus\":1}]}}"));
+            var last = typeof(global::Customize.velvinex.TeltaRio).GetField("lastDownloadTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var lastDownload = last.GetValue(plans);
+            try
+            {
+                Assert.True(plans.DownloadAppointments("{\"code\":\"0\",\"data\":{\"total\":1,\"pageNo\":1,\"list\":[{\"invoiceId\":\"" + invoice + "\",\"visitorId\":\"V8\",\"visitPurpose\":\"采购\",\"plateNo\":\"浙A50002\",\"visitorStatus\":1}]}}"));
+            }
+            finally
+            {
+                last.SetValue(plans, lastDownload);
+            }
             Assert.Equal("浙A50002", car_planBLL.Instance.GetPlanById(invoice + "V8")?.car_number);
         }
 
