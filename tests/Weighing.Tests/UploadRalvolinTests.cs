@@ -77,7 +77,7 @@ namespace Weighing.Tests
             Assert.Equal("P44" + sn, (string)exit["checkDataId"]);
             Assert.Equal(1, (int)exit["isOverTime"]);
             Thread.Sleep(500);
-            Assert.Equal("视频图片处理中", weight_informationBLL.Instance.GetModelByNo(sn).ec_data_result_data);
+            Assert.Equal("图片视频获取成功", weight_informationBLL.Instance.GetModelByNo(sn).ec_data_result_data);
         }
 
         /// <summary>
