@@ -81,6 +81,27 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// UpLoadRalvolinData: a truck within its limit (45000 of 49000, no excess) goes out as not
+        /// over the limit, with its load rate the weight over the limit (91.8 %).
+        /// </summary>
+        [Fact]
+        public void RalvolinSendsTruckWithinLimitAsNotOverWithItsLoadRate()
+        {
+            server.Require("weighing", "authorizedId", "request");
+            var sn = StartAndSave("UpLoadRalvolinData", "_C_1.jpg", Jpeg, ".mp4");
+            Assert.NotNull(server.WaitFor("weighing"));
+
+            var row = weight_informationBLL.Instance.GetDataTable("select * from v_UpLoadRalvolinData where serial_number=@0", sn).Rows[0];
+            row["LimitWeight"] = 49000;
+            row["OverWeight"] = 0;
+            ((UpLoadRalvolinData)UploadServices.Uploader).UpLoadDataThread(row);
+            Assert.True(SpinWait.SpinUntil(() => server.Received.FindAll(r => r.Path == "weighing").Count == 2, 5000));
+            var data = Base64Json(server.Received.FindLast(r => r.Path == "weighing").Fields["request"]);
+            Assert.Equal(0, (int)data["isOverWeight"]);
+            Assert.StartsWith("91.8", (string)data["loadRate"]);
+        }
+
+        /// <summary>
         /// UpLoadFszcData (佛山超限超载, on the 程投中心 base): the entry check data built from the
         /// record goes out, and the record found by its order number is marked sent
         /// (upload_ym_status 1).
