@@ -109,6 +109,12 @@ namespace Weighing.Tests
 
                 Assert.True(WaitFor(() => log.Any(l => l != null && l.Contains("发布数据 after restart"))), string.Join("\n", log));
                 Assert.True(mqtt.IsConnected);
+
+                // Without a publish, the client connects again by itself once the broker is back.
+                broker.Stop();
+                Assert.True(WaitFor(() => !mqtt.IsConnected), "the client did not notice the broker going away");
+                broker.Start();
+                Assert.True(WaitFor(() => mqtt.IsConnected, 20000), string.Join("\n", log));
                 mqtt.Stop();
             }
         }
