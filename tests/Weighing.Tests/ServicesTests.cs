@@ -242,6 +242,21 @@ namespace Weighing.Tests
             lang.Import(exported);
             Assert.Equal("导出的文字", lang.Trans("ServicesTests.Key"));
             lang.UpdateCustLang("ServicesTests.Key", "");
+
+            // A custom file that cannot be read (cut off) is left as it is, not replaced by the new entry alone.
+            var file = lang.CustLangFile;
+            var kept = System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : null;
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            System.IO.File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><data name=\"A\"><value>a</value>");
+            try
+            {
+                lang.UpdateCustLang("ServicesTests.Key", "导出的文字");
+                Assert.EndsWith("<value>a</value>", System.IO.File.ReadAllText(file));
+            }
+            finally
+            {
+                if (kept == null) System.IO.File.Delete(file); else System.IO.File.WriteAllText(file, kept);
+            }
         }
     
         [Weighing.Comm.WebApi("svc")]
