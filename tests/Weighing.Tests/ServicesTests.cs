@@ -62,6 +62,11 @@ namespace Weighing.Tests
             System.IO.Directory.CreateDirectory(dir);
             LogHelper.Write("services-test", "line");
             Assert.EndsWith("line", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "services-test.txt")).Trim());
+            // A second message of the same day is added after the first, not written over it.
+            LogHelper.Write("services-test", "next");
+            var lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(dir, "services-test.txt"));
+            Assert.EndsWith("line", lines[lines.Length - 2]);
+            Assert.EndsWith("next", lines[lines.Length - 1]);
         }
     
         [Fact]
