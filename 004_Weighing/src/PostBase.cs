@@ -428,7 +428,7 @@ namespace Weighing
                         sUrlAppend = "{" + stringBuilder.ToString() + "}";
                         if (jsonList == true)
                         {
-                            sUrlAppend = "[" + stringBuilder.ToString() + "]";
+                            sUrlAppend = "[" + sUrlAppend + "]";
                         }
                     }
                     else
