@@ -72,7 +72,7 @@ namespace Weighing.BLL
         {
             // Doubling single quotes keeps a quote inside the code from ending the SQL literal. A
             // null usedmark counts as 0, so the first use stores 1.
-            return db.Execute("update OutTask set usedmark=isnull(usedmark,0)+1 where taskCode='" + taskCode?.Replace("'", "''") + "'");
+            return db.Execute("update OutTask set usedmark=" + IsNull + "(usedmark,0)+1 where taskCode='" + taskCode?.Replace("'", "''") + "'");
         }
 
         /// <summary>
