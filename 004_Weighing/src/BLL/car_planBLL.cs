@@ -511,7 +511,7 @@ namespace Weighing.BLL
                 switch (dbSet.DbType)
                 {
                     case DatabaseType.SqlServer:
-                        var today = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                        var today = DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss");
                         sql += $" and created_time >= '{today}' ";
                         break;
 
@@ -746,7 +746,7 @@ namespace Weighing.BLL
             switch (dbSet.DbType)
             {
                 case DatabaseType.SqlServer:
-                    var today = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    var today = DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss");
                     sql += $" and created_time >= '{today}' ";
                     break;
 
@@ -792,7 +792,7 @@ namespace Weighing.BLL
             switch (dbSet.DbType)
             {
                 case DatabaseType.SqlServer:
-                    var today = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    var today = DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss");
                     sql += $" and created_time >= '{today}' ";
                     break;
 
@@ -894,7 +894,7 @@ namespace Weighing.BLL
                 switch (dbSet.DbType)
                 {
                     case DatabaseType.SqlServer:
-                        var today = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                        var today = DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss");
                         if (opt.IsOverloadReweighing || opt.IsSeparationStation)
                         {
                             sql += $" and created_time>= '{today}'";
@@ -1478,7 +1478,7 @@ namespace Weighing.BLL
             switch (dbSet.DbType)
             {
                 case DatabaseType.SqlServer:
-                    var today = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    var today = DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss");
                     sql += $" and created_time >= '{today}' ";
                     break;
 
