@@ -360,6 +360,10 @@ namespace Weighing.Tests
                 // The key from before the check-in no longer signs: the gateway refuses it.
                 opt.PaymentApiSecret = "key-1";
                 Assert.Equal(PaymentStatusEnum.Failure, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
+
+                // With no client to poll, the result query gives up after its passes instead of spinning.
+                var idle = new Weighing.BLL.Process.PaymentProcess(null);
+                Assert.True(Task.Run(() => idle.GetPaymentResult(new ModifyCarPlanModel(), 2)).Wait(10000));
             }
         }
     
@@ -488,6 +492,7 @@ namespace Weighing.Tests
             Assert.Equal(70m, Convert.ToDecimal(balance.GetDataTable("select amount from t_info_balance_data where cust_code = @0", cust).Rows[0][0]));
             // A later close exists, so an earlier one is refused.
             Assert.Equal(500, balance.Lock(end.AddHours(-1)).Code);
+
         }
     }
 }
