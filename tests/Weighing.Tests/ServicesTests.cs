@@ -493,6 +493,11 @@ namespace Weighing.Tests
             // A later close exists, so an earlier one is refused.
             Assert.Equal(500, balance.Lock(end.AddHours(-1)).Code);
 
+            // By number the balance is the newest row's, though an older one was saved first.
+            var cust2 = "C" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Weighing.BLL.RechangeInfoHisBLL.Instance.Recharge(new Weighing.Entity.RechangeInfoHisEntity { CustName = "客户" + cust2, CustNumber = cust2, RechangeValue = 100, CurrentAmount = 100, CreateTime = DateTime.Now.AddHours(-1) });
+            Weighing.BLL.RechangeInfoHisBLL.Instance.Recharge(new Weighing.Entity.RechangeInfoHisEntity { CustName = "客户" + cust2, CustNumber = cust2, RechangeValue = 50, CurrentAmount = 150, CreateTime = DateTime.Now });
+            Assert.Equal(150m, Weighing.BLL.RechangeInfoHisBLL.Instance.GetBalanceByCustNumber(cust2));
         }
     }
 }
