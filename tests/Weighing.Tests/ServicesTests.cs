@@ -492,6 +492,12 @@ namespace Weighing.Tests
             Assert.Equal(70m, Convert.ToDecimal(balance.GetDataTable("select amount from t_info_balance_data where cust_code = @0", cust).Rows[0][0]));
             // A later close exists, so an earlier one is refused.
             Assert.Equal(500, balance.Lock(end.AddHours(-1)).Code);
+            // Re-collecting after the close keeps the later flagged card's timestamp a number of seconds.
+            var closed = Utils.GetTimestamp(end);
+            balance.Execute("INSERT INTO t_info_card (cust_name, balance_flag, timestamp) VALUES (@0, 1, @1)", "客户B" + cust, closed + 60);
+            Assert.Equal(200, balance.InitData(closed).Code);
+            var stamp = Convert.ToInt64(balance.GetDataTable("select timestamp from t_info_card where cust_name = @0", "客户B" + cust).Rows[0][0]);
+            Assert.InRange(stamp, Utils.GetTimestamp(DateTime.Now.AddMinutes(-1)), Utils.GetTimestamp(DateTime.Now.AddMinutes(1)));
 
             // By number the balance is the newest row's, though an older one was saved first.
             var cust2 = "C" + Guid.NewGuid().ToString("N").Substring(0, 8);
