@@ -168,8 +168,6 @@ namespace Customize.veldaria
                         WiBLL.UpdateZCStatus(wi.serial_number, 3);
                         return;
                     }
-                    // The order may be null. In that case reading plan_number below throws, the
-                    // error is logged, and the status stays unchanged.
                     var order = ViewBLL.GetOrderById(orderId);
                     LogHelper.Customize($"接口请求，订单数据:{order?.ToJson()}");
 
@@ -185,7 +183,7 @@ namespace Customize.veldaria
                         TareDt = wi.tare_weight_time,
                         Netweight = wi.net_weight.Value,
                         DeductNum = wi?.deduction_weight ?? 0,
-                        Plannumber = order.plan_number,
+                        Plannumber = order?.plan_number,
                         InventoryOID = order?.variety_oid,
                         PurchasePlanOID = order?.order_oid
                     };
