@@ -431,6 +431,7 @@ namespace Customize.norrenia
             catch (Exception ex)
             {
                 LogHelper.Error("转换敞开数据异常：" + ex.Message);
+                result = null;
             }
             return result;
         }
