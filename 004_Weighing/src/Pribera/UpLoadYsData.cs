@@ -44,6 +44,7 @@ namespace Weighing.Pribera
                 if (!_flag)
                 {
                     _retryCount = 0;
+                    _flag = true;
                     StartUploadYsData();
                 }
 
@@ -82,7 +83,14 @@ namespace Weighing.Pribera
 
         private void SessionIdThread()
         {
-            SessionIdGet();
+            try
+            {
+                SessionIdGet();
+            }
+            finally
+            {
+                _flag = false;
+            }
         }
 
         private void SessionIdGet()
