@@ -41,7 +41,8 @@ namespace Weighing.BLL.UpDownLoad
                 {
                     // The stall counter restarts each time a load actually begins.
                     PublicUploadDataCommClass.dataTimeOutCount = 0;
-                    LoadDate();
+                    PublicUploadDataCommClass.isDataLoading = true;
+                    new System.Threading.Thread(LoadDateThread) { IsBackground = true }.Start();
                 }
                 // This clears isDataLoading if it has stayed set for more than 10 of the
                 // once-a-minute checks, so a load that never finishes cannot block later loads for
@@ -54,6 +55,22 @@ namespace Weighing.BLL.UpDownLoad
                 PublicUploadDataCommClass.dataTimeOutCount++;
             }
             PublicUploadDataCommClass.count++;
+        }
+
+        void LoadDateThread()
+        {
+            try
+            {
+                LoadDate();
+            }
+            catch (Exception ex)
+            {
+                PublicUploadDataCommClass.logTrace.Error(ex.Message);
+            }
+            finally
+            {
+                PublicUploadDataCommClass.isDataLoading = false;
+            }
         }
 
         void LoadDate()
