@@ -378,7 +378,8 @@ namespace Weighing.Pribera
                 if (!hltw_isrun)
                 {
                     hltw_count = 0;
-                    SignIn();
+                    hltw_isrun = true;
+                    SignInStart();
                 }
                 if (hltw_count > 10)
                 {
@@ -396,7 +397,18 @@ namespace Weighing.Pribera
         /// </summary>
         private void RequesBase()
         {
-            this.SignIn();
+            try
+            {
+                this.SignIn();
+            }
+            catch (Exception ex)
+            {
+                logger_hltw.Error(ex.Message);
+            }
+            finally
+            {
+                hltw_isrun = false;
+            }
         }
         #endregion
 
