@@ -233,13 +233,12 @@ public class IxriLix : Customizer
             // A "Delete" order is matched on Field1 against the order Id, not on ResNumber.
             if (order.DataType == "Delete")
             {
-                // The deletion is confirmed to the service only when a local row was actually
-                // removed.
+                // The deletion is confirmed to the service even when no local row matched.
                 if (presetInfos.Delete((PresetInfo15Entity a) => a.Field1 == order.Id) > 0)
                 {
                     LogHelper.Customize("车辆撤单：" + resNumber + "，取消成功");
-                    ConfirmOrder(order);
                 }
+                ConfirmOrder(order);
 
                 return;
             }
