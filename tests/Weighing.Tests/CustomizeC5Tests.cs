@@ -139,6 +139,24 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void ContainerGateUploadSendsNoHalfBuiltGateDataWhenTheRecordCannotBeConverted()
+        {
+            // norrenia: a finished record without a tare weight cannot be converted; it is not marked uploaded (the
+            // half-built, empty gate data went out and was marked uploaded).
+            var upload = (global::Customize.norrenia.GdDomesticContainer)Load("246F5D39-9696-4672-AE8E-7AC61DD8AB7A");
+            var sn = SaveRecord(r => { r.car_number = "粤E40002"; r.data_status = "complete"; r.memo2 = "6轴"; r.gross_weight = 40000; r.net_weight = 25000; r.weighing_time = TwoMinutesAgo; });
+            using (var platform = new Platform("{\"code\":200}"))
+            {
+                upload.ApiDomain = platform.Root;
+                upload.ApiToken = "tk";
+                upload.GateCode = "G9";
+                upload.UploadLimit = 100;
+                upload.ReUpload();
+                Assert.NotEqual(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+            }
+        }
+
+        [Fact]
         public void SmartRoadUploadSendsTheFinishedRecordWithTheSystemCode()
         {
             // renmerix: after a save a finished record goes to the weigh path with the account, token and the
