@@ -296,6 +296,42 @@ namespace Weighing.Tests
             }
         }
 
+        /// <summary>The third-party view, made if missing (the view's singleton kept out of the test method, as above).</summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static void EmptyThirdPartyView()
+        {
+            global::Customize.veldaria.OrderInfoViewBLL.Instance.Execute("CREATE TABLE IF NOT EXISTS view_order_info (order_id TEXT, order_oid TEXT, plan_number TEXT, variety TEXT, variety_oid TEXT, consignee TEXT, consigner TEXT)");
+        }
+
+        [Fact]
+        public void ErpUploadSendsTheRecordWhoseOrderIsNotInTheThirdPartyView()
+        {
+            // veldaria: a record whose order the view does not hold still goes to the ERP (without plan and oids) and
+            // is marked by its reply (reading the missing order's plan threw, so it was never sent nor marked).
+            using var kept = new ServicesTests.KeptOptions();
+            SysOptions.Instance.OverloadLimitDbType = "SQLite";
+            SysOptions.Instance.OverloadLimitDbName = System.IO.Path.Combine(TestDatabases.Folder, "erp");
+            var upload = (global::Customize.veldaria.GalroLor)Load("0C741A99-17D6-4F39-9529-F30A3D7DBDD5");
+            EmptyThirdPartyView();
+            var sn = SaveRecord(r => { r.car_number = "晋A70002"; r.data_status = "SG"; r.order_serial = "O-NONE"; r.gross_weight = 30000; r.tare_weight = 11000; r.net_weight = 19000; });
+            using (var platform = new Platform("{\"code\":1,\"data\":\"tk\"}"))
+            {
+                upload.ApiDomain = platform.Root;
+                upload.ApiClientId = "cid";
+                try
+                {
+                    upload.ReUpload();
+                    Assert.StartsWith("/api/owinConnect/execute ", Sent(platform, sn));
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                }
+                finally
+                {
+                    // The loaded customizer is one for all cases: its token is dropped so the next case fetches its own.
+                    ((global::Customize.veldaria.Token)typeof(global::Customize.veldaria.GalroLor).GetField("TokenInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(upload)).Code = null;
+                }
+            }
+        }
+
         [Fact]
         public void CardCustomizerBindsTheSwipedCardAtTheFirstWeighingAndReleasesItAtTheSecond()
         {
