@@ -69,22 +69,31 @@ namespace ALVIMEX.Devices
 
                 var bytes = program.GetBytes();
                 var reqData = this.ReqFramePack(bytes);
-                // IP may hold several addresses separated by commas; a failure on any of them
-                // stops the loop and the whole call returns false, leaving later boards unsent.
+                // IP may hold several addresses separated by commas; a failure on one of them is
+                // logged and the later boards are still sent, and the call then returns false.
+                bool allSent = true;
                 foreach (var ip in this.IP.Split(','))
                 {
-                    using (var tcpClient = new TcpClient())
+                    try
                     {
-                        // Each board gets its own short connection on port 10000; the stream is
-                        // closed right after writing and no reply is read.
-                        tcpClient.Connect(ip, 10000);
-                        using (NetworkStream stream = tcpClient.GetStream())
+                        using (var tcpClient = new TcpClient())
                         {
-                            stream.Write(reqData, 0, reqData.Length);
+                            // Each board gets its own short connection on port 10000; the stream is
+                            // closed right after writing and no reply is read.
+                            tcpClient.Connect(ip, 10000);
+                            using (NetworkStream stream = tcpClient.GetStream())
+                            {
+                                stream.Write(reqData, 0, reqData.Length);
+                            }
                         }
                     }
+                    catch (Exception ex)
+                    {
+                        LogHelper.Error(ex.Message);
+                        allSent = false;
+                    }
                 }
-                return true;
+                return allSent;
             }
             catch (Exception ex)
             {
