@@ -175,9 +175,7 @@ namespace Customize.renmerix {
 						SetFieldValue(sn, 1);
 					} else {
 						LogHelper.Customize(sn + " 在磅图片上传失败:" + rs?.msg);
-						// A rejected photo upload writes state 3 to the weighing state, not to the
-						// photo state.
-						SetZcUploadState(sn, 3);
+						SetFieldValue(sn, 3);
 					}
 				} else {
 					SetFieldValue(sn, 2);
