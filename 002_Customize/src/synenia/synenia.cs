@@ -224,9 +224,7 @@ public class TaltaRio : Customizer
                         else
                         {
                             SetUploadState(sn, 3);
-                            // A rejected add is also flagged in UploadResult, the same as an
-                            // accepted one.
-                            SetUploadResult(sn, true);
+                            SetUploadResult(sn, false);
                             LogHelper.Customize($"添加过磅信息失败，更新本地信息 {sn}");
                         }
                     }
