@@ -80,7 +80,6 @@ namespace Weighing
                         b.AllowUserVariables = true;
                         b.SslMode = MySqlConnector.MySqlSslMode.None;
                         b.ConvertZeroDateTime = true;
-                        b.AllowPublicKeyRetrieval = true;
                         return b.ConnectionString;
                     }
                 case DatabaseType.SQLServer:
