@@ -149,6 +149,47 @@ namespace Weighing.Tests
                 device.Stop();
             }
         }
+
+        /// <summary>
+        /// The IMIBES collector turns its text frame (02, "key value" pairs, 03, check byte) into a
+        /// vehicle, whatever the length of the text between 02 and 03 (here an even one). Its
+        /// settings are given through SetSettings, as the settings program does, so that the
+        /// generic collector of the test above keeps its own.
+        /// </summary>
+        [Fact]
+        public void ImibesCollectorDecodesTextFrame()
+        {
+            TestDatabases.Use();
+            var device = new TcpListener(IPAddress.Loopback, 0);
+            device.Start();
+            var service = IMIBESVICService.Instance;
+            Vehicle vehicle = null;
+            var got = new ManualResetEventSlim();
+            EventHandler<Vehicle> handler = (s, v) => { vehicle = v; got.Set(); };
+            service.OnReceiveVehicleInfo += handler;
+            try
+            {
+                Assert.True(service.SetSettings("127.0.0.1", ((IPEndPoint)device.LocalEndpoint).Port, true, "IMIBES", false));
+                service.Start();
+                Assert.True(device.Server.Poll(10000000, SelectMode.SelectRead));
+                using (var client = device.AcceptTcpClient())
+                {
+                    var text = Encoding.ASCII.GetBytes("W 25 H 380");
+                    var frame = new byte[] { 0x02 }.Concat(text).Concat(new byte[] { 0x03, 0x00 }).ToArray();
+                    client.GetStream().Write(frame, 0, frame.Length);
+                    Assert.True(got.Wait(10000));
+                }
+                Assert.Equal(25, vehicle.Width);
+                Assert.Equal(380, vehicle.Height);
+            }
+            finally
+            {
+                service.OnReceiveVehicleInfo -= handler;
+                service.Stop();
+                service.SetSettings("127.0.0.1", 0, false, string.Empty, false);
+                device.Stop();
+            }
+        }
     
         /// <summary>
         /// Cloud platform client (KdYunUpload): it logs in with the configured user and sends the
