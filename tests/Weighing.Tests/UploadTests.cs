@@ -58,6 +58,8 @@ namespace Weighing.Tests
                     Assert.NotNull(stored);
                     Assert.Equal("上传测试客户", stored.Field2);
                     Assert.Equal("250.5", stored.Field10);
+                    // after the acknowledgement the next download starts from now
+                    Assert.True(SpinWait.SpinUntil(() => opt.ConsignerDownlaodStartTime != "2026-01-01 00:00:00", 5000));
                 }
                 finally
                 {
