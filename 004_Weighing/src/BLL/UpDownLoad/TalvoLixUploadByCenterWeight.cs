@@ -738,7 +738,7 @@ namespace Weighing.BLL.UpDownLoad
                 {
                     var fileName = Path.GetFileNameWithoutExtension(videoFile);
                     var tokens = Utils.SplitString(fileName, "_");
-                    var cutType = tokens[2];
+                    var cutType = tokens.Length > 2 ? tokens[2] : string.Empty;
                     var picType = string.Empty;
                     if (videoFile.ToLower().IndexOf("hdvideo") > -1)
                     {
@@ -1110,7 +1110,7 @@ namespace Weighing.BLL.UpDownLoad
                     var videoName = filename + ".mp4";
 
                     var tokens = Utils.SplitString(filename, "_");
-                    var portKey = "称重" + tokens[2];
+                    var portKey = "称重" + (tokens.Length > 2 ? tokens[2] : string.Empty);
                     // productId is sent only when the port is found. Otherwise the request goes
                     // out without it.
                     if (dct.ContainsKey(portKey))
