@@ -571,6 +571,11 @@ namespace Weighing
                             }
                             else
                             {
+                                if (item.isDelete != 0)
+                                {
+                                    dataList.Add(item);
+                                    continue;
+                                }
                                 entity = new PresetInfoEntity();
                                 entity.Field1 = item.id;
                                 entity.Field2 = item.specification;
