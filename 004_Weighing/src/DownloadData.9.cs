@@ -63,8 +63,8 @@ namespace Weighing
                         // server id doubles as the local primary key.
                         if (model != null)
                         {
-                            // The deletion flag is only checked when a local row already exists; a
-                            // deleted row is removed and is not reported back as downloaded.
+                            // A deleted row is removed and is not reported back as downloaded; a
+                            // deleted order with no local row is skipped the same way.
                             if (item.isDeleted != 0)
                             {
                                 //删除单据
@@ -114,6 +114,10 @@ namespace Weighing
                         }
                         else
                         {
+                            if (item.isDeleted != 0)
+                            {
+                                continue;
+                            }
                             // A new order starts with no trips done, so its remaining trips equal
                             // its total trips.
                             model = new order_infoEntity();
