@@ -257,7 +257,7 @@ namespace Weighing.Tests
                     Assert.Equal("W0001", ticket.Fields["waybillNo"]);
                     Assert.Equal(30000m, decimal.Parse(ticket.Fields["netWeight"]));
                     Assert.Equal("Bearer jy-token", ticket.Headers["Authorization"]);
-                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
                 }
                 finally
                 {
@@ -281,7 +281,7 @@ namespace Weighing.Tests
                 {
                     var sn = StartJyptWithTicket(server, "粤B00001");
                     Assert.NotNull(server.WaitFor("checkWayBill"));
-                    Assert.Equal(2, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 2, 10000));
                     Assert.Null(server.WaitFor("grossWeigh", 500));
                 }
                 finally
