@@ -1,6 +1,0 @@
-namespace Weighing
-{
-    public partial class DownloadData : SyraLixBase
-    {
-    }
-}
