@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// The obfuscator's encrypted string table (az.adi(id) in FileService, UpLoadGzhyData,
-/// DownloadData.7, DatabaseVer.2). Its encrypted data and decoder are not part of the tree, and
+/// DownloadData.Prices, DatabaseVer.ColumnUpgrades). Its encrypted data and decoder are not part of the tree, and
 /// the project decodes none of these strings: every lookup fails, so the code that needs one of
 /// them stops at that point (inside its own error handling).
 /// </summary>

@@ -11,7 +11,7 @@ using Weighing.Entity;
 
 namespace Weighing
 {
-    // Types DownloadData.3 and .8/.10 use and the tree lacks: the JSON request helper of the cloud
+    // Types DownloadData.PublicCalls, .CarsAndTokens and .UploadsAndTimer use and the tree lacks: the JSON request helper of the cloud
     // platform, its addresses, the reply shapes, and the small services behind the car-plan,
     // configuration and order-summary calls. Each works against this program's own settings,
     // tables and BLLs.

@@ -12,7 +12,7 @@ namespace Weighing
 {
     /// <summary>
     /// The missing part of DownloadData: the loggers, BLL handles, busy flags, counters and
-    /// endpoint paths that DownloadData.3–.11 use under their obfuscated names, and the members
+    /// endpoint paths that DownloadData's first-commit pieces use under their obfuscated names, and the members
     /// those files call under a second name. The names are declared as they are; none is decoded.
     /// Endpoint paths are plain paths named after the job of the method that uses them (the
     /// original strings sit in the encrypted string table); "{0}{1}" joins get a leading '/',

@@ -286,7 +286,7 @@ namespace MQTTnet.Client.Unsubscribing
 
 namespace MQTTnet.Extensions.ManagedClient
 {
-    // DownLoadData.2.cs imports this namespace but uses nothing from it; the type only keeps it in place.
+    // DownloadData.ForeignCloudSync.cs imports this namespace but uses nothing from it; the type only keeps it in place.
     internal static class NamespaceAnchor
     {
     }
