@@ -1,4 +1,4 @@
-// Stand-in for the ET199 dongle readers: the half of the partial class DogET199 (007/Weighing/ET199.cs) that
+// Stand-in for the ET199 dongle readers: the half of the partial class DogET199 (Weighing/ET199.cs) that
 // is missing from the tree. The readers would open the dongle through ET199_32/64.dll with its PIN and read the
 // licence files; neither the PIN nor the file layout is known, and no key is made up, so they always answer
 // "no dongle": no context, no attributes, no DogInfo. DogVer then takes its "not authorised" path.
