@@ -397,8 +397,7 @@ namespace Customize
                 request.KeepAlive = true;
                 request.ServicePoint.Expect100Continue = false;
                 request.UserAgent = "Eltetec API Http Client";
-                bool flag2 = header != null && header.Any<KeyValuePair<string, string>>();
-                if (flag2)
+                if (header != null && header.Any<KeyValuePair<string, string>>())
                 {
                     foreach (KeyValuePair<string, string> keyValuePair in header)
                     {
@@ -411,8 +410,7 @@ namespace Customize
                 Stream stream = request.GetRequestStream();
                 try
                 {
-                    bool flag3 = contents != null && contents.Count > 0;
-                    if (flag3)
+                    if (contents != null && contents.Count > 0)
                     {
                         foreach (KeyValuePair<string, string> keyValuePair2 in contents)
                         {
@@ -431,8 +429,7 @@ namespace Customize
                         stream.Write(bytes, 0, bytes.Length);
                         list.AddRange(bytes);
                     }
-                    bool flag4 = files != null && files.Count<FormDataFile>() > 0;
-                    if (flag4)
+                    if (files != null && files.Count<FormDataFile>() > 0)
                     {
                         foreach (FormDataFile keyValuePair3 in files)
                         {
@@ -441,8 +438,7 @@ namespace Customize
                             string text = keyValuePair3.ContentType ?? "application/octet-stream";
                             byte[] data = keyValuePair3.Data;
                             // Items with null or empty Data are skipped with no error.
-                            bool flag5 = data != null && data.Length != 0;
-                            if (flag5)
+                            if (data != null && data.Length != 0)
                             {
                                 stream.Write(fileBoundaryBytes, 0, fileBoundaryBytes.Length);
                                 list.AddRange(fileBoundaryBytes);
@@ -504,8 +500,7 @@ namespace Customize
             {
                 // The comparison ignores case, so ".WEBP" maps to ".png" too; any other extension,
                 // null or blank comes back as it was.
-                bool flag2 = ext.ToLower() == ".webp";
-                if (flag2)
+                if (ext.ToLower() == ".webp")
                 {
                     text = ".png";
                 }
@@ -532,8 +527,7 @@ namespace Customize
                 {
                     // A path with no extension gives an empty string here, so it is read as a
                     // plain file.
-                    bool flag2 = Path.GetExtension(filePath).ToLower() == ".webp";
-                    if (flag2)
+                    if (Path.GetExtension(filePath).ToLower() == ".webp")
                     {
                         // WebP files are decoded through KDImage instead of being read raw; the
                         // result is paired with the .png name and image/png type.
@@ -569,8 +563,7 @@ namespace Customize
                     ext = ext.Trim().ToLower();
                     // Only .png, .jpg and .webp are recognised; .jpeg and all other extensions get
                     // application/octet-stream.
-                    bool flag2 = ext == ".png" || ext == ".jpg" || ext == ".webp";
-                    if (flag2)
+                    if (ext == ".png" || ext == ".jpg" || ext == ".webp")
                     {
                         // JPG bytes are passed through unchanged but still labelled image/png.
                         result = "image/png";             // PNG/JPG/WebP 统一返回image/png
