@@ -313,9 +313,9 @@ public class IxriLix : Customizer
                 string id = order.Id;
                 string url = Uri.IsWellFormedUriString(ApiConfrimOrder, UriKind.Absolute) ? ApiConfrimOrder : ApiDomain + ApiConfrimOrder;
                 requestBody = new { id }.ToJson("yyyyMMddHHmmss");
-                string text2 = HttpHelper.PostText(url, requestBody, "POST", GetRequestHeader(requestBody));
-                LogHelper.Customize($"请求地址:{url} ,请求数据:{requestBody},返回数据:{text2}");
-                if (text2.ToObject<Result>()?.Success ?? false)
+                string response = HttpHelper.PostText(url, requestBody, "POST", GetRequestHeader(requestBody));
+                LogHelper.Customize($"请求地址:{url} ,请求数据:{requestBody},返回数据:{response}");
+                if (response.ToObject<Result>()?.Success ?? false)
                 {
                     LogHelper.Customize("进场确认:" + text + "成功");
                 }
@@ -332,16 +332,16 @@ public class IxriLix : Customizer
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         // The same yyyyMMddHHmmss text is used both in the hash and in the AppTime header.
         // Computing it twice could make the two differ.
-        string text = DateTime.Now.ToString("yyyyMMddHHmmss");
-        string text2 = Guid.NewGuid().ToString();
+        string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
+        string nonce = Guid.NewGuid().ToString();
         // The body passed in must be the exact string that is posted. The signature is an MD5 over
         // AppId + timestamp + nonce + body + AppSecret, in that order, sent in lowercase. A fresh
         // GUID nonce and the current time go into every request.
-        string text3 = Weighing.Comm.Md5Helper.GetMD5String(AppId + text + text2 + requestBody + AppSecret);
-        dictionary["AppSign"] = text3.ToLower();
-        dictionary["AppTime"] = text;
+        string sign = Weighing.Comm.Md5Helper.GetMD5String(AppId + timestamp + nonce + requestBody + AppSecret);
+        dictionary["AppSign"] = sign.ToLower();
+        dictionary["AppTime"] = timestamp;
         dictionary["AppId"] = AppId;
-        dictionary["AppNonce"] = text2;
+        dictionary["AppNonce"] = nonce;
         return dictionary;
     }
 
@@ -425,7 +425,7 @@ public class IxriLix : Customizer
                 return;
             }
 
-            string text2 = Uri.IsWellFormedUriString(ApiSaveData, UriKind.Absolute) ? ApiSaveData : ApiDomain + ApiSaveData;
+            string url = Uri.IsWellFormedUriString(ApiSaveData, UriKind.Absolute) ? ApiSaveData : ApiDomain + ApiSaveData;
             DGWeight model = new DGWeight();
             model.FacilityId = FacilityId;
             model.FacilityNumber = DeviceNum;
@@ -469,14 +469,14 @@ public class IxriLix : Customizer
             }
 
             string requestBody = model.ToJson("SnakeLower");
-            string text4 = HttpHelper.PostText(text2, requestBody, "POST", GetRequestHeader(requestBody));
+            string response = HttpHelper.PostText(url, requestBody, "POST", GetRequestHeader(requestBody));
 
-            LogHelper.Customize("请求地址:" + text2 + " ,请求数据:" + requestBody + ",返回数据:" + text4);
+            LogHelper.Customize("请求地址:" + url + " ,请求数据:" + requestBody + ",返回数据:" + response);
             // Upload states: 1 accepted, 3 answered but not successful, 2 empty response. If an
             // exception is thrown, the state is left as it was.
-            if (!string.IsNullOrWhiteSpace(text4))
+            if (!string.IsNullOrWhiteSpace(response))
             {
-                if (text4.ToObject<Result>()?.Success ?? false)
+                if (response.ToObject<Result>()?.Success ?? false)
                 {
                     SetZcUploadState(serialNumber, 1);
                     LogHelper.Customize(serialNumber + "德高进销存数据上传成功");
