@@ -223,8 +223,8 @@ namespace Customize.FenlaVia
         /// <returns>密钥，失败返回空字符串</returns>
         public string GetKeyByAuthCode(string authCode)
         {
-            string text=ProdApiUrl + AuthCodeToKeyApi;
-            string text2=string.Empty;
+            string url=ProdApiUrl + AuthCodeToKeyApi;
+            string requestJson=string.Empty;
             string responseJson=string.Empty;
             try
             {
@@ -236,11 +236,11 @@ namespace Customize.FenlaVia
                 };
 
                 // 序列化请求
-                text2 = Json.ToJson(request, "");
+                requestJson = Json.ToJson(request, "");
 
                 // 发送POST请求
-                responseJson = HttpHelper.PostText(text, text2, "application/json");
-                LogHelper.Customize("[GetKey] 请求URL: " + text);
+                responseJson = HttpHelper.PostText(url, requestJson, "application/json");
+                LogHelper.Customize("[GetKey] 请求URL: " + url);
                 if (!string.IsNullOrEmpty(responseJson))
                 {
                     var getKeyResponse = Json.ToObject<GetKeyResponse>(responseJson);
@@ -271,8 +271,8 @@ namespace Customize.FenlaVia
         /// <returns>LoginResponse with access_token if successful</returns>
         public LoginResponse LoginWithKey(string key)
         {
-            string text=ProdApiUrl + LoginApi;
-            string text2=string.Empty;
+            string url=ProdApiUrl + LoginApi;
+            string requestJson=string.Empty;
             string responseJson=string.Empty;
             try
             {
@@ -289,12 +289,12 @@ namespace Customize.FenlaVia
                 Dictionary<string, string> headers = new Dictionary<string, string> { { "key", key } };
 
                 // Serialize request
-                text2 = Json.ToJson(request, "");
+                requestJson = Json.ToJson(request, "");
 
                 // Send POST request
-                responseJson = HttpHelper.PostText(text, text2, "application/json", headers);
+                responseJson = HttpHelper.PostText(url, requestJson, "application/json", headers);
                 // Header values are masked as *** so the key does not appear in the log.
-                LogHelper.Customize("[LoginWithKey] URL: " + text + ", Headers: " + string.Join(", ", headers.Select((KeyValuePair<string, string> h) => h.Key + "=***")));
+                LogHelper.Customize("[LoginWithKey] URL: " + url + ", Headers: " + string.Join(", ", headers.Select((KeyValuePair<string, string> h) => h.Key + "=***")));
                 if (!string.IsNullOrEmpty(responseJson))
                 {
                     var loginResponse = Json.ToObject<LoginResponse>(responseJson);
