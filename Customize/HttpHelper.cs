@@ -315,7 +315,7 @@ namespace Customize
                         {
                             // 处理.webp格式：先解码为字节，再转为png格式
                             string fileName = Path.GetFileNameWithoutExtension(keyValuePair2.Value);
-                            string text2 = Path.GetExtension(keyValuePair2.Value);
+                            string extension = Path.GetExtension(keyValuePair2.Value);
                             // The MIME type is taken from the original extension, so .webp is sent
                             // as image/png to match the bytes produced by LoadFileBytes.
                             string str = GetContentType(Path.GetExtension(keyValuePair2.Value)) ?? "application/octet-stream";
@@ -325,17 +325,17 @@ namespace Customize
                             if (array != null && array.Length != 0)
                             {
                                 stream.Write(requestFileBoundary, 0, requestFileBoundary.Length);
-                                string text3 = string.Concat(new string[]
+                                string partHeader = string.Concat(new string[]
                                 {
                                     contentType,
                                     "; name=\"",
                                     keyValuePair2.Key,
                                     "\"; filename=\"",
                                     fileName,
-                                    ConvertContentType(text2),
+                                    ConvertContentType(extension),
                                     "\"\r\n"
                                 }) + "Content-Type: " + str + "\r\n\r\n";
-                                byte[] bytes2 = encoding.GetBytes(text3);
+                                byte[] bytes2 = encoding.GetBytes(partHeader);
                                 stream.Write(bytes2, 0, bytes2.Length);
                                 stream.Write(array, 0, array.Length);
                                 // Each file part ends with CRLF before the next boundary, as
