@@ -32,7 +32,7 @@ namespace Weighing
                 }
                 // A trailing slash on the base address is trimmed so the joined URL never holds a
                 // double slash between host and path.
-                string url = string.Format("{0}/{1}", dah.TrimEnd(new char[] { '/' }), dan);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd(new char[] { '/' }), dan);
                 Dictionary<string, object> dictionary = new Dictionary<string, object>();
                 dictionary.Add("accessKey", dak);
                 dictionary.Add("type", type);
@@ -190,7 +190,7 @@ namespace Weighing
                     // again.
                     if (item2 == null)
                     {
-                        var name = dae.GetCustomerName(item.consigneeId);
+                        var name = consigneeBll.GetCustomerName(item.consigneeId);
                         // When the consignee is unknown locally, the item is neither stored nor
                         // acknowledged, so the cloud can send it again on a later download.
                         if (name.IsEmpty())
@@ -284,7 +284,7 @@ namespace Weighing
                     {
                         GetToken();
                     }
-                    var url = string.Format("{0}/{1}", dah.TrimEnd(new char[] { '/' }), "material/download");
+                    var url = string.Format("{0}/{1}", platformUrl.TrimEnd(new char[] { '/' }), "material/download");
                     Dictionary<string, object> dictionary = new Dictionary<string, object>();
                     dictionary["accessKey"] = dak;
                     dictionary["authorizeKey"] = AuthorizeKey;
@@ -308,7 +308,7 @@ namespace Weighing
                     {
                         if (!result.data.Any())
                         {
-                            ddh.Trace("此磅下没有关联商品");
+                            errorLogger.Trace("此磅下没有关联商品");
                             dcr = false;
                             return;
                         }
@@ -376,13 +376,13 @@ namespace Weighing
                     else
                     {
                         GetToken();
-                        ddh.Trace("下载最新的客户数据发生异常，异常信息：" + result.msg);
+                        errorLogger.Trace("下载最新的客户数据发生异常，异常信息：" + result.msg);
                     }
                 }
                 catch (Exception ex)
                 {
                     GetToken();
-                    ddh.Trace("下载商品数据发生异常，异常信息：" + ex.Message);
+                    errorLogger.Trace("下载商品数据发生异常，异常信息：" + ex.Message);
                 }
             }
             catch (Exception ex)
@@ -407,7 +407,7 @@ namespace Weighing
             dcg = true;
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd(new char[] { '/' }), dao);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd(new char[] { '/' }), dao);
                 Dictionary<string, object> dictionary = new Dictionary<string, object>();
                 dictionary["authorizeKey"] = AuthorizeKey;
                 var text = Post(url, this.AccessToken(), dictionary, false, false);
@@ -422,7 +422,7 @@ namespace Weighing
                     // data.data.list, and that exception is caught and traced.
                     if (data.data == null)
                     {
-                        ddh.Trace("二维码数据集为空");
+                        errorLogger.Trace("二维码数据集为空");
                     }
                     PresetInfoBLL presetInfoBLL = new Weighing.BLL.PresetInfoBLL(PresetType.QrCode);
                     foreach (var item in data.data.list)
@@ -439,12 +439,12 @@ namespace Weighing
                 }
                 else
                 {
-                    ddh.Trace("下载最新的客户数据发生异常，异常信息：" + data?.msg);
+                    errorLogger.Trace("下载最新的客户数据发生异常，异常信息：" + data?.msg);
                 }
             }
             catch (Exception ex)
             {
-                ddh.Trace("下载最新的客户数据发生异常，异常信息：" + ex.Message);
+                errorLogger.Trace("下载最新的客户数据发生异常，异常信息：" + ex.Message);
             }
             dcg = false;
         }
@@ -478,7 +478,7 @@ namespace Weighing
                 // Otherwise a single request with "0" is made.
                 if (Options.DownloadRechargeRecordSingle)
                 {
-                    foreach (var item in dae.GetList())
+                    foreach (var item in consigneeBll.GetList())
                     {
                         var text2 = item.Field9;
                         if (string.IsNullOrEmpty(text2))
@@ -521,7 +521,7 @@ namespace Weighing
                 dcs = true;
                 try
                 {
-                    string url = string.Format("{0}/{1}", dah.TrimEnd(new char[] { '/' }), dbp);
+                    string url = string.Format("{0}/{1}", platformUrl.TrimEnd(new char[] { '/' }), dbp);
                     Dictionary<string, object> dictionary = new Dictionary<string, object>();
                     dictionary["accessKey"] = dak;
                     dictionary["authorizeKey"] = AuthorizeKey;
@@ -543,7 +543,7 @@ namespace Weighing
                     {
                         if (!result.data.Any())
                         {
-                            ddh.Trace("此磅下没有关联规格");
+                            errorLogger.Trace("此磅下没有关联规格");
                             dcs = false;
                             return;
                         }
@@ -551,9 +551,9 @@ namespace Weighing
 
                         foreach (var item in result.data)
                         {
-                            // ddn is looked up by Field1 = cloud id and saved keyed on Field9, the
+                            // specificationBll is looked up by Field1 = cloud id and saved keyed on Field9, the
                             // same pattern as goods.
-                            var entity = ddn.GetModel("Field1", item.id);
+                            var entity = specificationBll.GetModel("Field1", item.id);
                             if (entity != null)
                             {
                                 if (item.isDelete != 0)
@@ -561,7 +561,7 @@ namespace Weighing
                                     //备份删除的数据
                                     PresetInfoLogBLL.Instance.Write(entity, PresetType.Specification);
                                     //删除物理数据
-                                    ddn.Delete(m => m.Field1 == item.id);
+                                    specificationBll.Delete(m => m.Field1 == item.id);
                                     dataList.Add(item);
                                     continue;
                                 }
@@ -582,7 +582,7 @@ namespace Weighing
                                 entity.Field9 = item.id;
                                 entity.Field10 = item.updateTime;
                             }
-                            ddn.Save(entity, "Field9", item.id, true);
+                            specificationBll.Save(entity, "Field9", item.id, true);
                             dataList.Add(item);
                         }
                         ConsigneeSpecDataListUpdateContent(dataList);
@@ -595,18 +595,18 @@ namespace Weighing
                     else
                     {
                         GetToken();
-                        ddh.Error("列表车辆规格发生异常，异常信息：" + result.msg);
+                        errorLogger.Error("列表车辆规格发生异常，异常信息：" + result.msg);
                     }
                 }
                 catch (Exception ex)
                 {
                     GetToken();
-                    ddh.Error("列表车辆规格发生异常，异常信息：" + ex.Message);
+                    errorLogger.Error("列表车辆规格发生异常，异常信息：" + ex.Message);
                 }
             }
             catch (Exception ex)
             {
-                ddh.Error("列表车辆规格发生异常，异常信息：" + ex.Message);
+                errorLogger.Error("列表车辆规格发生异常，异常信息：" + ex.Message);
             }
             finally
             {
@@ -648,14 +648,14 @@ namespace Weighing
                     {
                         GetToken();
                     }
-                    string url = string.Format("{0}/{1}", dah.TrimEnd(new char[] { '/' }), "sign/download");
+                    string url = string.Format("{0}/{1}", platformUrl.TrimEnd(new char[] { '/' }), "sign/download");
 
                     Dictionary<string, object> dictionary = new Dictionary<string, object>();
                     dictionary["accessKey"] = dak;
                     dictionary["authorizeKey"] = AuthorizeKey;
                     // signIDLast is the local sync version, which lets the cloud return only
                     // bookings newer than that.
-                    dictionary["signIDLast"] = dad.GetSyncVersion();
+                    dictionary["signIDLast"] = consignerBll.GetSyncVersion();
                     LogHelper.Trace("下载车辆信息，" + Json.ToJson(MaskKeys(dictionary), "yyyy-MM-dd HH:mm:ss"));
                     var json = Get(url, this.AccessToken(), dictionary);
                     if (json.IsEmpty())
@@ -677,7 +677,7 @@ namespace Weighing
                             // Bookings are saved from the highest signID down.
                             foreach (var item in result.data.list.OrderByDescending(m => m.signID))
                             {
-                                dad.SaveCarInfo(item);
+                                consignerBll.SaveCarInfo(item);
                             }
                             dcp = false;
                         }
@@ -685,13 +685,13 @@ namespace Weighing
                     else
                     {
                         GetToken();
-                        ddh.Trace("获取车辆信息发生异常，异常信息：" + result.msg);
+                        errorLogger.Trace("获取车辆信息发生异常，异常信息：" + result.msg);
                     }
                 }
                 catch (Exception ex)
                 {
                     GetToken();
-                    ddh.Trace("获取车辆信息发生异常，异常信息：" + ex.Message);
+                    errorLogger.Trace("获取车辆信息发生异常，异常信息：" + ex.Message);
                 }
             }
             catch (Exception ex)

@@ -53,7 +53,7 @@ namespace Weighing
                 // string.
                 if (string.IsNullOrEmpty(stationId))
                     stationId = Options.DordadorStationId;
-                var url = dah + "/api/ipc/uploadCarCallNumber";
+                var url = platformUrl + "/api/ipc/uploadCarCallNumber";
                 //获取上传数据
                 Dictionary<string, object> d = new Dictionary<string, object>();
                 d["orderSerialNumber"] = num;
@@ -153,7 +153,7 @@ namespace Weighing
                     throw new Exception("téíà");
                 }
                 //请求URL
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), dam);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dam);
                 //获取上传数据
                 Dictionary<string, object> d = new Dictionary<string, object>();
                 d["authorizeKey"] = dak;
@@ -215,12 +215,12 @@ namespace Weighing
                         // An empty msg array makes the [0] index throw, and the catch turns that
                         // into false. A missing status field gives null.
                         string state = result["result"]["msg"][0]?["status"]?.ToString();
-                        // dag keeps the last status seen, so only changes are logged rather than
+                        // lastVehicleStatus keeps the last status seen, so only changes are logged rather than
                         // every poll.
-                        if (state != dag)
+                        if (state != lastVehicleStatus)
                         {
                             LogHelper.Trace("监听平台下发的车辆状态" + state);
-                            dag = state;
+                            lastVehicleStatus = state;
                         }
                         if (state == "KEpJeT")
                             return true;
@@ -246,7 +246,7 @@ namespace Weighing
             dcu = true;
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), dbu);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dbu);
                 Dictionary<string, object> d = new Dictionary<string, object>();
                 d["authorizeKey"] = AuthorizeKey;
                 string content = Post(url, Token, d, false, false);
@@ -259,7 +259,7 @@ namespace Weighing
                 {
                     if (downLoad.data == null)
                     {
-                        ddh.Trace("检测是否超载及下发的超载标准 没有数据获取");
+                        errorLogger.Trace("检测是否超载及下发的超载标准 没有数据获取");
                         return;
                     }
                     // Only a value of exactly 1 turns on the overload standard; any other number
@@ -272,13 +272,13 @@ namespace Weighing
                     // A non-zero code or an exception is treated as a possible token problem, so a
                     // new token is fetched before the next attempt.
                     GetToken();
-                    ddh.Trace("检测是否超载及下发的超载标准 失败:" + downLoad.msg);
+                    errorLogger.Trace("检测是否超载及下发的超载标准 失败:" + downLoad.msg);
                 }
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("检测是否超载及下发的超载标准 失败:" + ex.Message);
+                errorLogger.Trace("检测是否超载及下发的超载标准 失败:" + ex.Message);
             }
             dcu = false;
         }
@@ -301,19 +301,19 @@ namespace Weighing
 
         #region SignedDate 自动签到
         /// <summary>
-        /// Runs once per tick of the shared counter ddk, which wraps to 0 at 360000 so the modulo
+        /// Runs once per tick of the shared counter tickCount, which wraps to 0 at 360000 so the modulo
         /// schedule keeps working. Heartbeat fires every 300 ticks, QR codes every 60, and the rest
         /// every 20.
         /// </summary>
         private void SignedDate()
         {
-            if (ddk >= 360000)
-                ddk = 0;
-            if (ddk % 300 == 0 && dce[DownloadType.Heartbeat])
+            if (tickCount >= 360000)
+                tickCount = 0;
+            if (tickCount % 300 == 0 && downloadSwitches[DownloadType.Heartbeat])
             {
                 Heartbeat();
             }
-            if ((ddk % 60 == 0) && dce[DownloadType.QrCode])
+            if ((tickCount % 60 == 0) && downloadSwitches[DownloadType.QrCode])
             {
                 //下载视频二维码信息
                 if (!dcg)
@@ -339,9 +339,9 @@ namespace Weighing
             // progress, it is skipped while set, and it is forced clear after 10 skipped slots.
             // The order, summary, price, car number, recharge, goods and spec downloads have no
             // flag and run on every 20-tick slot.
-            if ((ddk % 20 == 0))
+            if ((tickCount % 20 == 0))
             {
-                if (dce[DownloadType.Order])
+                if (downloadSwitches[DownloadType.Order])
                 {
                     if (!dch)
                     {
@@ -355,7 +355,7 @@ namespace Weighing
                     }
                     dcx++;
                 }
-                if (dce[DownloadType.CarPlan])
+                if (downloadSwitches[DownloadType.CarPlan])
                 {
                     if (!dci)
                     {
@@ -369,7 +369,7 @@ namespace Weighing
                     }
                     dcy++;
                 }
-                if (dce[DownloadType.Consigner])
+                if (downloadSwitches[DownloadType.Consigner])
                 {
                     if (!dcj)
                     {
@@ -383,7 +383,7 @@ namespace Weighing
                     }
                     dcz++;
                 }
-                if (dce[DownloadType.Consignee])
+                if (downloadSwitches[DownloadType.Consignee])
                 {
                     if (!dck)
                     {
@@ -397,7 +397,7 @@ namespace Weighing
                     }
                     dda++;
                 }
-                if (dce[DownloadType.ConsigneeDeduction])
+                if (downloadSwitches[DownloadType.ConsigneeDeduction])
                 {
                     if (!dcl)
                     {
@@ -411,7 +411,7 @@ namespace Weighing
                     }
                     ddb++;
                 }
-                if (dce[DownloadType.PlateResult])
+                if (downloadSwitches[DownloadType.PlateResult])
                 {
                     if (!dcm)
                     {
@@ -425,35 +425,35 @@ namespace Weighing
                     }
                     ddc++;
                 }
-                if (dce[DownloadType.OrderSummary])
+                if (downloadSwitches[DownloadType.OrderSummary])
                 {
                     DownLoadOrderSummary();
                 }
-                if (dce[DownloadType.CustomerGoodsPrice])
+                if (downloadSwitches[DownloadType.CustomerGoodsPrice])
                 {
                     DownLoadCustomerGoodsPrice();
                 }
-                if (dce[DownloadType.ConsignerPrice])
+                if (downloadSwitches[DownloadType.ConsignerPrice])
                 {
                     DownLoadConsignerPrice();
                 }
-                if (dce[DownloadType.CarNumbers])
+                if (downloadSwitches[DownloadType.CarNumbers])
                 {
                     DownLoadCarNumbers();
                 }
-                if (dce[DownloadType.RechargeRecord])
+                if (downloadSwitches[DownloadType.RechargeRecord])
                 {
                     DownLoadRechargeRecord();
                 }
-                if (dce[DownloadType.Goods])
+                if (downloadSwitches[DownloadType.Goods])
                 {
                     DownLoadGoods();
                 }
-                if (dce[DownloadType.Spec])
+                if (downloadSwitches[DownloadType.Spec])
                 {
                     DownLoadSpec();
                 }
-                if (dce[DownloadType.OrderCarNum])
+                if (downloadSwitches[DownloadType.OrderCarNum])
                 {
                     if (!dct)
                     {
@@ -467,7 +467,7 @@ namespace Weighing
                     }
                     ddd++;
                 }
-                if (dce[DownloadType.IsOverload])
+                if (downloadSwitches[DownloadType.IsOverload])
                 {
                     if (!dcu)
                     {
@@ -481,7 +481,7 @@ namespace Weighing
                     }
                     dde++;
                 }
-                if (dce[DownloadType.DriverFace])
+                if (downloadSwitches[DownloadType.DriverFace])
                 {
                     if (!dcv)
                     {
@@ -545,7 +545,7 @@ namespace Weighing
                 //获取上次时间
                 string last = SyncVersionBLL.Instance.Get(p => p.TableName == "OrderCarDetail")?.LastVersion ?? "OK";
                 //请求URL
-                var url = string.Format("{0}/{1}", dah.TrimEnd('/'), dbt);
+                var url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dbt);
                 //获取上传数据
                 Dictionary<string, object> d = new Dictionary<string, object>();
                 d["authorizeKey"] = AuthorizeKey;
@@ -560,7 +560,7 @@ namespace Weighing
                 {
                     if (downLoad.data == null)
                     {
-                        ddh.Trace("下载订单车牌号信息 没有数据获取");
+                        errorLogger.Trace("下载订单车牌号信息 没有数据获取");
                         return;
                     }
                     // Upsert by Ocid. An existing row gets its fields overwritten, including
@@ -622,13 +622,13 @@ namespace Weighing
                 else
                 {
                     GetToken();
-                    ddh.Trace("下载订单物料失败:" + downLoad.msg);
+                    errorLogger.Trace("下载订单物料失败:" + downLoad.msg);
                 }
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("下载订单物料失败:" + ex.Message);
+                errorLogger.Trace("下载订单物料失败:" + ex.Message);
             }
             dct = false;
         }

@@ -26,7 +26,7 @@ namespace Weighing
             dch = true;
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), daq);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), daq);
                 var paras = new Dictionary<string, object>
                 {
                     ["authorizeKey"] = AuthorizeKey
@@ -181,7 +181,7 @@ namespace Weighing
                     // A non-zero code is treated like an expired token and a new token is
                     // requested.
                     GetToken();
-                    ddh.Trace("同步单据获取失败 原因:" + result.msg);
+                    errorLogger.Trace("同步单据获取失败 原因:" + result.msg);
                 }
             }
             catch (Exception ex)
@@ -189,7 +189,7 @@ namespace Weighing
                 // Any exception, including a parse failure or an id that will not convert, also
                 // requests a new token.
                 GetToken();
-                ddh.Trace("同步单据获取失败 原因:" + ex.Message);
+                errorLogger.Trace("同步单据获取失败 原因:" + ex.Message);
             }
             dch = false;
         }
@@ -202,7 +202,7 @@ namespace Weighing
             dch = true;
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), dar);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dar);
 
                 var paras = new Dictionary<string, object>();
                 paras["stationId"] = dak;
@@ -233,7 +233,7 @@ namespace Weighing
                 {
                     if (result.result == null)
                     {
-                        ddh.Trace("【磅单列表】无单据");
+                        errorLogger.Trace("【磅单列表】无单据");
                         dch = false;
                         return;
                     }
@@ -336,13 +336,13 @@ namespace Weighing
                 else
                 {
                     GetToken();
-                    ddh.Trace("【磅单列表】获取失败 原因:" + result.message);
+                    errorLogger.Trace("【磅单列表】获取失败 原因:" + result.message);
                 }
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("【磅单列表】获取失败 原因:" + ex.Message);
+                errorLogger.Trace("【磅单列表】获取失败 原因:" + ex.Message);
             }
             dch = false;
         }
@@ -365,14 +365,14 @@ namespace Weighing
                     urlpost = das;
                     authorize = CurrentTokenV2();
                 }
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), urlpost);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), urlpost);
                 // The response is only logged; a failed upload is not retried.
                 var result = Post(url, authorize, jsonstr, true);
                 LogHelper.Download($"{url}" + "【下载状态上传】返回值:"+ result);
             }
             catch (Exception ex)
             {
-                ddh.Trace("【下载状态上传】" + ex.Message);
+                errorLogger.Trace("【下载状态上传】" + ex.Message);
             }
         }
 
@@ -393,14 +393,14 @@ namespace Weighing
                 // isUsed is sent as the string "true", not as a boolean.
                 var model = new UseModel() { authorizeKey = AuthorizeKey, id = id, isUsed = "true" };
                 string jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(model);
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), dau);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dau);
                 this.Post(url, CurrentTokenV2(), jsonStr, true);
             }
             catch (Exception ex)
             {
                 // On failure the token is refreshed but the used status is not sent again.
                 GetToken();
-                ddh.Trace("票单使用回传状态失败: " + ex.Message);
+                errorLogger.Trace("票单使用回传状态失败: " + ex.Message);
             }
         }
 
@@ -411,7 +411,7 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), daz);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), daz);
                 var paras = new Dictionary<string, object>
                 {
                     ["stationId"] = dak
@@ -429,22 +429,22 @@ namespace Weighing
                     {
                         return result.data[0];
                     }
-                    // ddh is switched to the EXCEPTION logger here, and that change lasts for all
+                    // errorLogger is switched to the EXCEPTION logger here, and that change lasts for all
                     // later traces on this instance.
-                    ddh = NLog.LogManager.GetLogger("EXCEPTION");
-                    ddh.Trace("无称重预置信息");
+                    errorLogger = NLog.LogManager.GetLogger("EXCEPTION");
+                    errorLogger.Trace("无称重预置信息");
                 }
                 else
                 {
                     GetToken();
-                    ddh = NLog.LogManager.GetLogger("EXCEPTION");
-                    ddh.Trace("下载称重单据失败，原因:" + result.msg);
+                    errorLogger = NLog.LogManager.GetLogger("EXCEPTION");
+                    errorLogger.Trace("下载称重单据失败，原因:" + result.msg);
                 }
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("下载称重单据抛出异常，原因:" + ex.Message);
+                errorLogger.Trace("下载称重单据抛出异常，原因:" + ex.Message);
             }
             return null;
         }
@@ -456,7 +456,7 @@ namespace Weighing
             dcm = true;
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), dbn);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dbn);
                 var pairs = new Dictionary<string, object>();
                 pairs["stationId"] = dak;
                 string str = Post(url, CurrentTokenV2(), pairs, false, false);
@@ -471,7 +471,7 @@ namespace Weighing
                     // An empty list ends the pull without sending any report back.
                     if (result.data.Count == 0)
                     {
-                        ddh.Trace("无相机触发过车数据");
+                        errorLogger.Trace("无相机触发过车数据");
                         dcm = false;
                         return;
                     }
@@ -516,13 +516,13 @@ namespace Weighing
                 else
                 {
                     GetToken();
-                    ddh.Trace("获取称重预置信息代理方法执行失败，原因:" + result.msg);
+                    errorLogger.Trace("获取称重预置信息代理方法执行失败，原因:" + result.msg);
                 }
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("获取称重预置信息代理方法执行失败，原因:" + ex.Message);
+                errorLogger.Trace("获取称重预置信息代理方法执行失败，原因:" + ex.Message);
             }
             dcm = false;
         }
@@ -531,7 +531,7 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), dbo);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dbo);
                 // Each item is acknowledged in its own post; an exception stops the loop, so later
                 // items in the list are not acknowledged.
                 foreach (DownSignModel item in downSignList.downSign)
@@ -547,7 +547,7 @@ namespace Weighing
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("设置相机预置信息“已接收过”失败，原因:" + ex.Message);
+                errorLogger.Trace("设置相机预置信息“已接收过”失败，原因:" + ex.Message);
             }
         }
 
@@ -567,7 +567,7 @@ namespace Weighing
             try
             {
 
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), dbb);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dbb);
                 var pairs = new Dictionary<string, object>
                 {
                     ["id"] = id,
@@ -579,19 +579,19 @@ namespace Weighing
                 ReturnMsg result = JsonConvert.DeserializeObject<ReturnMsg>(str);
                 if (result.code == 0)
                 {
-                    // Success is written to ddg, while failures go to ddh.
-                    ddg.Trace("机准允许过车信息上传成功");
+                    // Success is written to downloadLogger, while failures go to errorLogger.
+                    downloadLogger.Trace("机准允许过车信息上传成功");
                 }
                 else
                 {
                     GetToken();
-                    ddh.Trace("机准允许过车信息上传失败，原因:" + result.msg);
+                    errorLogger.Trace("机准允许过车信息上传失败，原因:" + result.msg);
                 }
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("机准允许过车信息上传失败，原因:" + ex.Message);
+                errorLogger.Trace("机准允许过车信息上传失败，原因:" + ex.Message);
             }
         }
 
@@ -600,7 +600,7 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), dap);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), dap);
                 // The same payload shape as UseOderInfo is posted to the authorize key endpoint,
                 // with isUsed fixed to "true".
                 var model = new UseModel() { authorizeKey = AuthorizeKey, id = id, isUsed = "true" };
@@ -610,7 +610,7 @@ namespace Weighing
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("授权码回传状态失败: " + ex.Message);
+                errorLogger.Trace("授权码回传状态失败: " + ex.Message);
             }
         }
     }

@@ -32,7 +32,7 @@ namespace Weighing
                         GetToken();
                     }
 
-                    string url = string.Format(az.adi(-715250393), dah.TrimEnd('/'), az.adi(-715246675));
+                    string url = string.Format(az.adi(-715250393), platformUrl.TrimEnd('/'), az.adi(-715246675));
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param[az.adi(-715139363)] = dak;
                     string rsult = Post(url, ddv(), param, false, false);
@@ -52,7 +52,7 @@ namespace Weighing
                         // rows change.
                         if (requst.data.list.Any() == false)
                         {
-                            ddh.Trace(az.adi(-715246693));
+                            errorLogger.Trace(az.adi(-715246693));
                             return;
                         }
 
@@ -75,8 +75,8 @@ namespace Weighing
                                 // Names come from the local consigner and variety tables. If
                                 // either lookup misses, the row is still saved with an empty name
                                 // and an inspection value of 0.
-                                var consigner = dae.Get(m => m.Field1 == ticket.consignerId);
-                                var consignerPrice = daf.Get(m => m.ID == ticket.varietyId.ToInt32());
+                                var consigner = consigneeBll.Get(m => m.Field1 == ticket.consignerId);
+                                var consignerPrice = goodsBll.Get(m => m.ID == ticket.varietyId.ToInt32());
 
                                 string consignerName = string.Empty;
                                 string consignerPriceName = string.Empty;
@@ -120,7 +120,7 @@ namespace Weighing
                         // Any non-zero code is treated as a possible expired session, so a new
                         // token is fetched before the message is logged.
                         GetToken();
-                        ddh.Trace(az.adi(-715245785) + requst.msg);
+                        errorLogger.Trace(az.adi(-715245785) + requst.msg);
                     }
                 }
                 catch (Exception e)
@@ -128,7 +128,7 @@ namespace Weighing
                     // Any failure inside the request or the loop also renews the token, so the
                     // next scheduled run starts with a fresh one.
                     GetToken();
-                    ddh.Trace(az.adi(-715245796) + e.Message);
+                    errorLogger.Trace(az.adi(-715245796) + e.Message);
                 }
             }
             catch (Exception e)
@@ -185,7 +185,7 @@ namespace Weighing
                         GetToken();
                     }
 
-                    string url = string.Format(az.adi(-715250393), dah.TrimEnd('/'), dbv);
+                    string url = string.Format(az.adi(-715250393), platformUrl.TrimEnd('/'), dbv);
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param[az.adi(-715139363)] = dak;
                     // This request also carries AuthorizeKey, unlike the consigner download above.
@@ -196,13 +196,13 @@ namespace Weighing
                         return;
                     }
 
-                    ddg.Trace(az.adi(-715246845) + rsult);
+                    downloadLogger.Trace(az.adi(-715246845) + rsult);
                     var requst = Json.ToObject<CustGoodsPriceResult>(rsult);
                     if (requst.code == 0)
                     {
                         if (!requst.data.list.Any())
                         {
-                            ddh.Trace(az.adi(-715246874));
+                            errorLogger.Trace(az.adi(-715246874));
                             return;
                         }
 
@@ -224,7 +224,7 @@ namespace Weighing
 
                             // The consignee is looked up by one key first, then by a second key if
                             // the first misses. Only the consignee lookup has this second try.
-                            var consigner = dae.GetModel(az.adi(-715141544), ticket.consigneeId);
+                            var consigner = consigneeBll.GetModel(az.adi(-715141544), ticket.consigneeId);
                             if (consigner != null)
                             {
                                 consigneeName = consigner.Field2;
@@ -232,14 +232,14 @@ namespace Weighing
                             else
                             {
                                 LogHelper.Debug(az.adi(-715246883) + ticket.consigneeId + az.adi(-715246932), Array.Empty<object>());
-                                consigner = dae.GetModel(az.adi(-715130823), ticket.consigneeId);
+                                consigner = consigneeBll.GetModel(az.adi(-715130823), ticket.consigneeId);
                                 if (consigner != null)
                                 {
                                     consigneeName = consigner.Field2;
                                 }
                             }
 
-                            var consignerPrice = daf.GetModel(az.adi(-715141544), ticket.varietyId);
+                            var consignerPrice = goodsBll.GetModel(az.adi(-715141544), ticket.varietyId);
                             if (consignerPrice != null)
                             {
                                 consigneePriceName = consignerPrice.Field2;
@@ -319,13 +319,13 @@ namespace Weighing
                     else
                     {
                         GetToken();
-                        ddh.Trace(az.adi(-715247062) + requst.msg);
+                        errorLogger.Trace(az.adi(-715247062) + requst.msg);
                     }
                 }
                 catch (Exception e)
                 {
                     GetToken();
-                    ddh.Trace(az.adi(-715247089) + e.Message);
+                    errorLogger.Trace(az.adi(-715247089) + e.Message);
                 }
             }
             catch (Exception e)
@@ -352,7 +352,7 @@ namespace Weighing
                 try
                 {
                     // Unlike dha, this method does not check for a missing token before posting.
-                    string url = string.Format(az.adi(-715250393), dah.TrimEnd('/'), dbw);
+                    string url = string.Format(az.adi(-715250393), platformUrl.TrimEnd('/'), dbw);
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param[az.adi(-715139363)] = dak;
                     // GetSyncVersion is read before the request, so rows saved during this run do
@@ -364,13 +364,13 @@ namespace Weighing
                         return;
                     }
 
-                    ddg.Trace(az.adi(-715246845) + rsult);
+                    downloadLogger.Trace(az.adi(-715246845) + rsult);
                     var requst = Json.ToObject<CustGoodsPriceResult>(rsult);
                     if (requst.code == 0)
                     {
                         if (!requst.data.list.Any())
                         {
-                            ddh.Trace(az.adi(-715246874));
+                            errorLogger.Trace(az.adi(-715246874));
                             return;
                         }
 
@@ -388,13 +388,13 @@ namespace Weighing
                             var consigneePriceName = string.Empty;
                             decimal varietyInspection = 0;
 
-                            var consigner = dae.GetModel(az.adi(-715141544), ticket.consigneeId);
+                            var consigner = consigneeBll.GetModel(az.adi(-715141544), ticket.consigneeId);
                             if (consigner != null)
                             {
                                 consigneeName = consigner.Field2;
                             }
 
-                            var consignerPrice = daf.GetModel(az.adi(-715141544), ticket.varietyId);
+                            var consignerPrice = goodsBll.GetModel(az.adi(-715141544), ticket.varietyId);
                             if (consignerPrice != null)
                             {
                                 consigneePriceName = consignerPrice.Field2;
@@ -441,13 +441,13 @@ namespace Weighing
                     else
                     {
                         GetToken();
-                        ddh.Trace(az.adi(-715247062) + requst.msg);
+                        errorLogger.Trace(az.adi(-715247062) + requst.msg);
                     }
                 }
                 catch (Exception e)
                 {
                     GetToken();
-                    ddh.Trace(az.adi(-715247089) + e.Message);
+                    errorLogger.Trace(az.adi(-715247089) + e.Message);
                 }
             }
             catch (Exception e)
@@ -494,11 +494,11 @@ namespace Weighing
             {
                 if (ddv().IsEmpty())
                 {
-                    ddh.Trace(az.adi(-715244180));
+                    errorLogger.Trace(az.adi(-715244180));
                     GetToken();
                 }
 
-                var url = string.Format(az.adi(-715250393), dah.TrimEnd('/'), dbk);
+                var url = string.Format(az.adi(-715250393), platformUrl.TrimEnd('/'), dbk);
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param[az.adi(-715137977)] = pageIndex;
                 param[az.adi(-715139363)] = dak;
@@ -512,7 +512,7 @@ namespace Weighing
                 LogHelper.Debug(az.adi(-715244197) + url + az.adi(-715244232) + Json.ToJson(logParam, az.adi(-715159029)) + az.adi(-715244235) + rsult, Array.Empty<object>());
                 if (string.IsNullOrEmpty(rsult))
                 {
-                    ddh.Trace(az.adi(-715244282) + rsult);
+                    errorLogger.Trace(az.adi(-715244282) + rsult);
                     return;
                 }
 
@@ -522,7 +522,7 @@ namespace Weighing
                 if (requst.code != 0)
                 {
                     GetToken();
-                    ddh.Trace(az.adi(-715244313) + rsult);
+                    errorLogger.Trace(az.adi(-715244313) + rsult);
                     return;
                 }
 
@@ -540,7 +540,7 @@ namespace Weighing
                 // This method has no busy flag, so a failure only renews the token and logs the
                 // error.
                 GetToken();
-                ddh.Trace(az.adi(-715244424) + e.ToString());
+                errorLogger.Trace(az.adi(-715244424) + e.ToString());
             }
 
         }
@@ -554,13 +554,13 @@ namespace Weighing
         {
             try
             {
-                var url = string.Format(az.adi(-715250393), dah.TrimEnd('/'), dcc);
+                var url = string.Format(az.adi(-715250393), platformUrl.TrimEnd('/'), dcc);
                 String rsult = this.Post(url, this.ddv(), param, true);
                 LogHelper.Download(url + az.adi(-715243586) + rsult, Array.Empty<object>());
             }
             catch (Exception e)
             {
-                ddh.Trace(az.adi(-715243623) + e.Message);
+                errorLogger.Trace(az.adi(-715243623) + e.Message);
             }
 
         }

@@ -105,7 +105,7 @@ namespace Weighing
             // than Options.BrivenexSeconds have passed since its last accepted upload, e.g. with
             // 60 seconds an alarm at 10:00:30 after one at 10:00:00 returns false. AntiWaterLevel
             // alarms skip this check and are always sent.
-            if (alarmTypeEnum != AlarmTypeEnum.AntiWaterLevel && this.ddr.TryGetValue(wiNo, out DateTime preDate) && preDate.AddSeconds(Options.BrivenexSeconds) > DateTime.Now)
+            if (alarmTypeEnum != AlarmTypeEnum.AntiWaterLevel && this.lastAlarmUploadTimes.TryGetValue(wiNo, out DateTime preDate) && preDate.AddSeconds(Options.BrivenexSeconds) > DateTime.Now)
             {
                 return false;
             }
@@ -126,7 +126,7 @@ namespace Weighing
                 {
                     this.GetToken();
                 }
-                string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.dbf);
+                string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.dbf);
                 string result = string.Empty;
                 // With photos the alarm goes through the multipart PostBase.Post; without photos a
                 // plain form post is used. A null list counts as no photos.
@@ -148,14 +148,14 @@ namespace Weighing
                 {
                     // The throttle timestamp is recorded only after the platform answers code "0",
                     // so failed or rejected uploads do not block a retry of the same wiNo.
-                    ddr[wiNo] = DateTime.Now;
+                    lastAlarmUploadTimes[wiNo] = DateTime.Now;
 
-                    ddg.Trace("上传预警信息成功" + wiNo);
+                    downloadLogger.Trace("上传预警信息成功" + wiNo);
                     return true;
                 }
                 else if (result2 == "200")
                 {
-                    ddg.Trace("此车的逸物订单不存在，单号：" + result);
+                    downloadLogger.Trace("此车的逸物订单不存在，单号：" + result);
                     return true;
                 }
                 else
@@ -164,13 +164,13 @@ namespace Weighing
                     // fetched before the next call; the alarm itself is not retried here and false
                     // is returned.
                     this.GetToken();
-                    ddh.Trace("【calvavo】返回异常: " + objController["msg"]?.ToString());
+                    errorLogger.Trace("【calvavo】返回异常: " + objController["msg"]?.ToString());
                 }
             }
             catch (Exception ex)
             {
                 this.GetToken();
-                ddh.Trace("【calvavo】返回异常: " + ex.Message);
+                errorLogger.Trace("【calvavo】返回异常: " + ex.Message);
             }
 
             return false;
@@ -181,7 +181,7 @@ namespace Weighing
         {
             // Same per-wiNo throttle as UploadAlarmData, but this variant never sends photos and
             // gives the caller no result.
-            if (alarmTypeEnum != AlarmTypeEnum.AntiWaterLevel && this.ddr.TryGetValue(wiNo, out DateTime preDate) && preDate.AddSeconds(Options.BrivenexSeconds) > DateTime.Now)
+            if (alarmTypeEnum != AlarmTypeEnum.AntiWaterLevel && this.lastAlarmUploadTimes.TryGetValue(wiNo, out DateTime preDate) && preDate.AddSeconds(Options.BrivenexSeconds) > DateTime.Now)
             {
                 return;
             }
@@ -196,7 +196,7 @@ namespace Weighing
 
             try
             {
-                string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.dbf);
+                string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.dbf);
                 string result = this.Post(url, this.Token, dicParams, false);
                 if (string.IsNullOrEmpty(result))
                 {
@@ -205,7 +205,7 @@ namespace Weighing
                 var objController = JObject.Parse(result);
                 if (objController["code"]?.ToString() == "0")
                 {
-                    ddr[wiNo] = DateTime.Now;
+                    lastAlarmUploadTimes[wiNo] = DateTime.Now;
                     LogHelper.Trace("上传预警信息成功" + wiNo);
                 }
                 else
@@ -279,19 +279,19 @@ namespace Weighing
             dci = true;
             try
             {
-                string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.CarPlanUrl);
+                string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.CarPlanUrl);
                 LogHelper.Trace($@"在请求车次计划接口 {url}");
                 Dictionary<string, object> dicParams = new Dictionary<string, object>();
                 dicParams["authorizeKey"] = this.AuthorizeKey;
                 this.CheckTokenV1();
-                ddg.Trace("请求车次计划参数 " + url);
+                downloadLogger.Trace("请求车次计划参数 " + url);
                 string result = this.Post(url, this.Token, dicParams, false);
                 if (result.IsEmpty())
                 {
                     LogHelper.Trace("下载车次计划接口返回空");
                     return;
                 }
-                ddg.Trace("请求车次计划结果 " + url + "; 返回：" + result);
+                downloadLogger.Trace("请求车次计划结果 " + url + "; 返回：" + result);
                 CarPlanDownLoad carPlan = result.ToObject<CarPlanDownLoad>();
                 // A null result from ToObject also lands in the else branch, since carPlan?.code
                 // is then null and not 0.
@@ -299,7 +299,7 @@ namespace Weighing
                 {
                     if (carPlan.data == null)
                     {
-                        ddh.Trace("没有车次计划");
+                        errorLogger.Trace("没有车次计划");
                         return;
                     }
                     if (Options.SaveDebugLog)
@@ -320,13 +320,13 @@ namespace Weighing
                 }
                 else
                 {
-                    ddh.Trace("【calvavo】 返回车次计划下载异常 msg=" + carPlan?.msg);
+                    errorLogger.Trace("【calvavo】 返回车次计划下载异常 msg=" + carPlan?.msg);
                 }
                 return;
             }
             catch (Exception ex)
             {
-                ddh.Trace("【calvavo】 返回异常: " + ex.Message);
+                errorLogger.Trace("【calvavo】 返回异常: " + ex.Message);
                 return;
             }
             finally
@@ -339,13 +339,13 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.dax);
+                string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.dax);
                 string result = this.Post(url, this.Token, sendData, true);
                 LogHelper.Download("请求车次单单据=" + sendData + "; 返回=" + result);
             }
             catch (Exception ex)
             {
-                ddh.Trace("【calvavo】 返回异常: " + ex.Message);
+                errorLogger.Trace("【calvavo】 返回异常: " + ex.Message);
             }
         }
 
@@ -369,7 +369,7 @@ namespace Weighing
                 dicParams["status"] = isFinish ? "1" : "0";
                 dicParams["type"] = type;
                 LogHelper.Trace("上传车次计划状态 sid=" + sid + "; 类型=" + type);
-                string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.day);
+                string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.day);
                 string result = this.Post(url, this.Token, dicParams, false);
                 LogHelper.Trace("上传车次计划状态 sid=" + sid + "; 返回=" + result);
                 if (!result.IsEmpty())
@@ -399,7 +399,7 @@ namespace Weighing
             }
             catch (Exception ex)
             {
-                ddh.Trace("【calvavo】 上传车次计划状态异常: " + ex.Message);
+                errorLogger.Trace("【calvavo】 上传车次计划状态异常: " + ex.Message);
             }
         }
 
@@ -454,7 +454,7 @@ namespace Weighing
                     }
                     // The customer is looked up by name in the preset table; records for customers
                     // not found there are skipped.
-                    var dtmp = dae.Get(it => it.Field2 == item.CustName);
+                    var dtmp = consigneeBll.Get(it => it.Field2 == item.CustName);
                     if (dtmp == null)
                     {
                         LogHelper.Trace("减款金额记录查看是否有客户名信息，客户名：" + item.CustName + "  ID：" + ID);
@@ -479,7 +479,7 @@ namespace Weighing
                     };
                     try
                     {
-                        string dtUrl = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.dbm);
+                        string dtUrl = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.dbm);
                         // This post carries no token; the customer id goes in authorizeKey
                         // instead.
                         string response = this.Post(dtUrl, null, dicParams, false, false);
@@ -492,24 +492,24 @@ namespace Weighing
                         var m = JObject.Parse(response);
                         if (m["code"].ToString() == "0")
                         {
-                            ddg.Trace("客户ID：" + custId + "　此充值款上传成功");
+                            downloadLogger.Trace("客户ID：" + custId + "　此充值款上传成功");
                             // The uploaded flag is matched on both serial number and upload id, so
                             // a row whose F_HisId was not persisted is not marked.
                             if (T_ConsigneeDeductionRecordBLL.Instance.Execute("update T_ConsigneeDeductionRecord set IsUploaded=1 where SerialNumber=@0 and F_HisId=@1", new object[] { moneyFlow, ID }) == 0)
                             {
-                                ddh.Error(string.Format("更新T_ConsigneeDeductionRecord上传成功状态失败，流水号：{0}，充值款：{1}", moneyFlow, changeAmount));
+                                errorLogger.Error(string.Format("更新T_ConsigneeDeductionRecord上传成功状态失败，流水号：{0}，充值款：{1}", moneyFlow, changeAmount));
                             }
                         }
                         else
                         {
                             this.GetToken();
-                            ddh.Trace("客户ID：" + custId + "减款金额记录返回异常: " + m["msg"]?.ToString());
+                            errorLogger.Trace("客户ID：" + custId + "减款金额记录返回异常: " + m["msg"]?.ToString());
                         }
                     }
                     catch (Exception ex)
                     {
                         this.GetToken();
-                        ddh.Trace("客户ID：" + custId + "减款金额记录返回异常: " + ex.Message);
+                        errorLogger.Trace("客户ID：" + custId + "减款金额记录返回异常: " + ex.Message);
                     }
                 }
             }
@@ -531,7 +531,7 @@ namespace Weighing
             dck = true;
             try
             {
-                string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.dbi);
+                string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.dbi);
                 Dictionary<string, object> dicParams = new Dictionary<string, object>();
                 dicParams["authorizeKey"] = this.AuthorizeKey;
                 dicParams["stationId"] = dak;
@@ -556,7 +556,7 @@ namespace Weighing
                     {
                         if (info.data.Count == 0)
                         {
-                            ddh.Trace("【Preset】暂无发货人信息返回");
+                            errorLogger.Trace("【Preset】暂无发货人信息返回");
                             dck = false;
                             return;
                         }
@@ -567,7 +567,7 @@ namespace Weighing
                             // Field9, otherwise a new row is inserted with Field1 set to the
                             // platform id.
                             bool isNew = true;
-                            var signItem = dae.Get(it => it.Field2 == item.consignee);
+                            var signItem = consigneeBll.Get(it => it.Field2 == item.consignee);
                             if (signItem == null)
                             {
                                 signItem = new Entity.PresetInfo2Entity();
@@ -582,7 +582,7 @@ namespace Weighing
                             // acknowledges the record, even when no local row was deleted.
                             if (item.isDelete != 0)
                             {
-                                int icount = dae.Delete(it => it.Field9 == item.ID.ToString());
+                                int icount = consigneeBll.Delete(it => it.Field9 == item.ID.ToString());
                                 downSignList.downSign.Add(new DownSignModel { id = item.ID, isDownload = 1 });
                                 if (icount > 0)
                                 {
@@ -602,11 +602,11 @@ namespace Weighing
                                 int i = 0;
                                 if (isNew)
                                 {
-                                    i = dae.Insert(signItem, true);
+                                    i = consigneeBll.Insert(signItem, true);
                                 }
                                 else
                                 {
-                                    i = dae.Save(signItem, "Field9", signItem.Field9);
+                                    i = consigneeBll.Save(signItem, "Field9", signItem.Field9);
                                 }
                                 if (i > 0)
                                 {
@@ -639,13 +639,13 @@ namespace Weighing
                 else
                 {
                     this.GetToken();
-                    ddh.Trace("【Preset】" + info.msg);
+                    errorLogger.Trace("【Preset】" + info.msg);
                 }
             }
             catch (Exception ex)
             {
                 this.GetToken();
-                ddh.Trace("【Preset】" + ex.Message);
+                errorLogger.Trace("【Preset】" + ex.Message);
             }
 
             dck = false;
@@ -656,7 +656,7 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.dbj);
+                string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.dbj);
                 string result = this.Post(url, this.Token, sendData, true);
                 // The start time is moved to now and saved even when the acknowledgement returns
                 // an error; only an exception leaves it unchanged.
@@ -667,7 +667,7 @@ namespace Weighing
             catch (Exception ex)
             {
                 this.GetToken();
-                ddh.Trace("【Preset】" + ex.Message);
+                errorLogger.Trace("【Preset】" + ex.Message);
             }
         }
     }

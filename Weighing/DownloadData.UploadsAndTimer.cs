@@ -181,9 +181,9 @@ namespace Weighing
         {
             // The flag for this key is stored first, so the count below includes it; the timer is
             // started only if at least one key is set and the timer is not already running.
-            dce[key] = status;
-            var cn = dce.Values.Where(d => d == true).Count();
-            if (!dcf.Enabled && cn > 0)
+            downloadSwitches[key] = status;
+            var cn = downloadSwitches.Values.Where(d => d == true).Count();
+            if (!scheduleTimer.Enabled && cn > 0)
             {
                 Start();
             }
@@ -191,12 +191,12 @@ namespace Weighing
         [ExecutionPoint]
         private void RunTimer()
         {
-            dcf.Enabled = true;
+            scheduleTimer.Enabled = true;
         }
         [ExecutionPoint]
         private void StopTimer()
         {
-            dcf.Enabled = false;
+            scheduleTimer.Enabled = false;
         }
         [ExecutionPoint]
         private void Timer_Tick(object sender, EventArgs e)
@@ -211,9 +211,9 @@ namespace Weighing
             }
             finally
             {
-                // ddk is incremented in finally, so it counts every tick, including ticks where
+                // tickCount is incremented in finally, so it counts every tick, including ticks where
                 // the upload threw.
-                ddk++;
+                tickCount++;
             }
         }
         [ExecutionPoint]
@@ -246,7 +246,7 @@ namespace Weighing
             List<KeyValuePair<long, int>> salesSecuritySnList = security.Select(d => new KeyValuePair<long, int>(Convert.ToInt64(d.id), d.security)).ToList();
             // The path already starts with '/', so the URL has a double slash after the trimmed
             // base, e.g. "host" + "/" + "/api/client/...".
-            string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), "/api/client/batchUpdateCarData/");
+            string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), "/api/client/batchUpdateCarData/");
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic["stationId"] = this.dak;
             dic["Auth"] = AuthorizeKey;
@@ -259,7 +259,7 @@ namespace Weighing
         {
             if (security == null || security.Count < 1) return;
             var salesSecuritySnList = security.Select(d => new KeyValuePair<int, int>(Convert.ToInt32(d.id), d.securityCheck));
-            string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), this.dbq);
+            string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.dbq);
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic["stationId"] = this.dak;
             dic["Auth"] = AuthorizeKey;
@@ -352,7 +352,7 @@ namespace Weighing
                             // Field20 set to "ok" marks the ticket as uploaded; it is only set on
                             // code 0 or on the retry message.
                             c.Field20 = "ok";
-                            dds.Save(c, c.ID);
+                            vehiclePresets.Save(c, c.ID);
                         }
                         else
                         {
@@ -363,7 +363,7 @@ namespace Weighing
                     else
                     {
                         c.Field20 = "ok";
-                        dds.Save(c, c.ID);
+                        vehiclePresets.Save(c, c.ID);
                     }
                 }
             }
@@ -377,7 +377,7 @@ namespace Weighing
         [ExecutionPoint]
         private void UploadDataTickOld()
         {
-            var client = dds.GetList("field20!='' or field20=null");
+            var client = vehiclePresets.GetList("field20!='' or field20=null");
             foreach (var c in client)
             {
                 UploadCarInfo(c);
@@ -391,16 +391,16 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}/{1}", this.dah.TrimEnd('/'), Options.DordadorApiUploadWeight);
+                string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), Options.DordadorApiUploadWeight);
                 var result = Newtonsoft.Json.JsonConvert.DeserializeObject<ReturnMsg>(Post(url, this.GetCurrentToken(), dic, true, false));
                 if (result?.code == 0)
                 {
-                    ddg.Trace("地磅自动检索后：上传车牌模糊图片给云平台成功");
+                    downloadLogger.Trace("地磅自动检索后：上传车牌模糊图片给云平台成功");
                     return true;
                 }
                 else
                 {
-                    ddh.Trace("地磅自动检索后：上传车牌模糊图片给云平台失败: " + result.msg);
+                    errorLogger.Trace("地磅自动检索后：上传车牌模糊图片给云平台失败: " + result.msg);
                     return false;
                 }
             }
@@ -408,7 +408,7 @@ namespace Weighing
             {
                 // Any exception requests a new token, so the next upload uses a fresh one.
                 GetToken();
-                ddh.Trace("地磅自动检索后：上传车牌模糊图片给云平台失败: " + ex.Message);
+                errorLogger.Trace("地磅自动检索后：上传车牌模糊图片给云平台失败: " + ex.Message);
                 return false;
             }
         }
@@ -466,7 +466,7 @@ namespace Weighing
             // inserted as they are, without JSON escaping.
             string param = $@"{{'Variety':'{dto.variety}','StationId':'{dto.stationId}',
 'OrderType':'{dto.type.ToString()}','Amount':'{dto.amount}'{removeCarNumberList}}}";
-            string url = this.dah?.TrimEnd('/') + "/api/client/updateOrder";
+            string url = this.platformUrl?.TrimEnd('/') + "/api/client/updateOrder";
             string json = PostData(url, param, GetCurrentToken());
             JObject jo = JObject.Parse(json);
             LogHelper.Trace($"推送订单{param}结果:{json}");

@@ -31,7 +31,7 @@ namespace Weighing
             try
             {
 
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbx);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbx);
                 string result = Post(url, Token, arrCarProvide, true);
                 LogHelper.Download($"车辆出货上传:{arrCarProvide},返回={result}");
             }
@@ -39,7 +39,7 @@ namespace Weighing
             {
                 // Any exception, network failure included, triggers a fresh token request.
                 GetToken();
-                ddh.Trace($"车辆出货上传失败-{err.Message}");
+                errorLogger.Trace($"车辆出货上传失败-{err.Message}");
             }
 
         }
@@ -53,7 +53,7 @@ namespace Weighing
             try
             {
 
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbl);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbl);
                 foreach (ConsigneeTransRecordModel item in arrPresetInfo)
                 {
                     // Every record is flagged as downloaded before it is sent, and the flag stays
@@ -76,13 +76,13 @@ namespace Weighing
                 if (returnData.code != 0)
                 {
                     GetToken();
-                    ddh.Trace($"发货运单上传运单失败-{returnData.msg}");
+                    errorLogger.Trace($"发货运单上传运单失败-{returnData.msg}");
                 }
             }
             catch (Exception err)
             {
                 GetToken();
-                ddh.Trace($"发货运单上传运单失败-{err.Message}");
+                errorLogger.Trace($"发货运单上传运单失败-{err.Message}");
             }
 
         }
@@ -97,7 +97,7 @@ namespace Weighing
             dcj = true;
             try
             {
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbg);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbg);
 
                 Dictionary<string, object> arrSubmitData = new Dictionary<string, object>();
                 arrSubmitData["authorizeKey"] = AuthorizeKey;
@@ -117,7 +117,7 @@ namespace Weighing
                 if (consignerModel.code != 0)
                 {
                     GetToken();
-                    ddh.Trace($"下载云平台发货方失败,{consignerModel.msg}");
+                    errorLogger.Trace($"下载云平台发货方失败,{consignerModel.msg}");
                     dcj = false;
                     return;
                 }
@@ -128,7 +128,7 @@ namespace Weighing
                 }
                 if (consignerModel.data.Count == 0)
                 {
-                    ddh.Trace($"下载云平台发货方无数据");
+                    errorLogger.Trace($"下载云平台发货方无数据");
                     dcj = false;
                     return;
                 }
@@ -140,12 +140,12 @@ namespace Weighing
                     // Local rows are matched on Field1 holding the cloud ID; a record marked
                     // deleted is logged and removed locally and still receipted, so the server
                     // stops sending it.
-                    PresetInfoEntity presetInfoEntity = dad.Get(it => it.Field1 == item.ID.ToString());
+                    PresetInfoEntity presetInfoEntity = consignerBll.Get(it => it.Field1 == item.ID.ToString());
                     if (presetInfoEntity != null && item.isDelete != 0)
                     {
                         PresetInfoLogBLL.Instance.Write(presetInfoEntity, PresetType.发货方);
                         //删除
-                        dad.Delete(it => it.Field1 == item.ID.ToString());
+                        consignerBll.Delete(it => it.Field1 == item.ID.ToString());
                         arrDownSign.downSign.Add(new DownSignModel { id = item.ID, isDownload = 1 });
                         continue;
                     }
@@ -170,7 +170,7 @@ namespace Weighing
 
                     // Save is keyed on Field9, which holds the same ID as Field1; only rows whose
                     // save reports affected rows get a receipt.
-                    var saveResult = dad.Save(presetInfoEntity, "Field9", presetInfoEntity.Field9);
+                    var saveResult = consignerBll.Save(presetInfoEntity, "Field9", presetInfoEntity.Field9);
                     if (saveResult > 0)
                     {
                         arrDownSign.downSign.Add(new DownSignModel { id = item.ID, isDownload = 1 });
@@ -190,7 +190,7 @@ namespace Weighing
                     // the list do not reach it.
                     Thread dd = new Thread(() =>
                     {
-                        string urlSign = string.Format("{0}{1}", dah.TrimEnd('/'), consignerSignUrl);
+                        string urlSign = string.Format("{0}{1}", platformUrl.TrimEnd('/'), consignerSignUrl);
                         LogHelper.Download($"发货方下载回执:{strdownSign}");
                         string resultSign = Post(urlSign, Token, strdownSign, true);
                         LogHelper.Download($"发货方下载回执返回:{resultSign}");
@@ -205,7 +205,7 @@ namespace Weighing
             catch (Exception err)
             {
                 GetToken();
-                ddh.Trace($"下载云平台发货方失败,{err.Message}");
+                errorLogger.Trace($"下载云平台发货方失败,{err.Message}");
             }
 
 
@@ -220,7 +220,7 @@ namespace Weighing
             try
             {
 
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbh);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbh);
                 string result = Post(url, Token, arrCarPlan, true);
                 // The shipper download start time is moved to now and saved after every carrier
                 // plan post that does not throw, whatever the server replied.
@@ -231,7 +231,7 @@ namespace Weighing
             catch (Exception err)
             {
                 GetToken();
-                ddh.Trace($"配载信息上传失败-{err.Message}");
+                errorLogger.Trace($"配载信息上传失败-{err.Message}");
 
             }
         }
@@ -258,9 +258,9 @@ namespace Weighing
             try
             {
 
-                // Trim removes '/' from both ends of dah here, while the other URLs only trim the
+                // Trim removes '/' from both ends of platformUrl here, while the other URLs only trim the
                 // end.
-                string url = dah.Trim('/') + dav;
+                string url = platformUrl.Trim('/') + dav;
 
                 // Plan registration uses the V1 token, which is checked before the request is
                 // built.
@@ -413,7 +413,7 @@ namespace Weighing
 
                     // The customer is looked up by name in Field2; a customer with no local
                     // account is skipped and logged.
-                    PresetInfoEntity pmodel = dae.Get(it => it.Field2 == item.CustName);
+                    PresetInfoEntity pmodel = consigneeBll.Get(it => it.Field2 == item.CustName);
                     if (pmodel == null)
                     {
                         LogHelper.Trace($"抵扣单流水号:{item.CustName},此客户没有开户!");
@@ -437,7 +437,7 @@ namespace Weighing
                     };
                     try
                     {
-                        string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbr);
+                        string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbr);
 
                         string result = Post(url, Token, submitParams, false, false);
                         // An empty reply returns from the whole method, so later deductions in the
@@ -449,7 +449,7 @@ namespace Weighing
                         // unlike the other replies here that test code against 0.
                         if (jsonObject["code"].ToString() == "200")
                         {
-                            ddg.Trace($"下载抵扣单成功,修改扣抵本地库");
+                            downloadLogger.Trace($"下载抵扣单成功,修改扣抵本地库");
                             // The serial number and history id are spliced into the SQL with
                             // single quotes doubled, so a quote inside either value cannot end the
                             // string literal. Only rows still at DeductionStatus 1 are moved to
@@ -458,20 +458,20 @@ namespace Weighing
                             string sql = $"update T_ConsigneeDeductionRecord set download =3 where DeductionStatus = 1 and  SerialNumber = '{serialNumber?.Replace("'", "''")}' and  F_HisId ='{item.F_HisId?.Replace("'", "''")}'";
                             if (T_ConsigneeDeductionRecordBLL.Instance.Execute(sql) == 0)
                             {
-                                ddh.Error($"扣抵本地库修改失败，下次上磅时会重复，SerialNumber:{serialNumber}, changeAmount:{changeAmount}");
+                                errorLogger.Error($"扣抵本地库修改失败，下次上磅时会重复，SerialNumber:{serialNumber}, changeAmount:{changeAmount}");
                             };
 
                         }
                         else
                         {
                             GetToken();
-                            ddh.Trace($"下载抵扣单失败，扣抵修改服务器失败，{jsonObject["msg"]}");
+                            errorLogger.Trace($"下载抵扣单失败，扣抵修改服务器失败，{jsonObject["msg"]}");
                         }
                     }
                     catch (Exception err)
                     {
                         GetToken();
-                        ddh.Trace($"下载抵扣单失败，扣抵修改服务器失败，{err.Message}");
+                        errorLogger.Trace($"下载抵扣单失败，扣抵修改服务器失败，{err.Message}");
                     }
                     
 
@@ -513,7 +513,7 @@ namespace Weighing
             try
             {
 
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dba);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dba);
                 Dictionary<string, object> arrSubmitData = new Dictionary<string, object>();
                 arrSubmitData["stationId"] = dak;
                 arrSubmitData["changeAmount"] = changeAmount;
@@ -527,18 +527,18 @@ namespace Weighing
                 // upload is not retried.
                 if (returnMsg.code == 0)
                 {
-                    ddg.Trace($"上传装卸信息至云平台成功");
+                    downloadLogger.Trace($"上传装卸信息至云平台成功");
                 }
                 else
                 {
                     GetToken();
-                    ddh.Trace($"上传装卸信息至云平台失败，{returnMsg.msg}");
+                    errorLogger.Trace($"上传装卸信息至云平台失败，{returnMsg.msg}");
                 }
             }
             catch (Exception err)
             {
                 GetToken();
-                ddh.Trace($"上传装卸信息至云平台失败，{err.Message}");
+                errorLogger.Trace($"上传装卸信息至云平台失败，{err.Message}");
             }
 
         }

@@ -26,7 +26,7 @@ namespace Weighing
             {
                 // The trailing slash is trimmed from the base address so joining it with the path
                 // does not give a double slash.
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbd);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbd);
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param.Add("authorizeKey", AuthorizeKey);
                 param.Add("token", dak);
@@ -41,7 +41,7 @@ namespace Weighing
                     // sent in that case.
                     if (mr1.data.Count == 0)
                     {
-                        ddh.Trace("没有返回数据");
+                        errorLogger.Trace("没有返回数据");
                         return;
                     }
                     LogHelper.Debug("data返回：{0}" + Json.ToJson(mr1, Json.Options.Indented), new object[] { });
@@ -193,13 +193,13 @@ namespace Weighing
                     // Any non-zero code or exception is followed by a fresh token fetch, so the
                     // next pass uses a new token whatever the cause of the failure.
                     GetToken();
-                    ddh.Trace("获取本地磅单失败：" + mr1.msg);
+                    errorLogger.Trace("获取本地磅单失败：" + mr1.msg);
                 }
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("获取本地磅单失败：" + ex.Message);
+                errorLogger.Trace("获取本地磅单失败：" + ex.Message);
             }
         }
 
@@ -211,13 +211,13 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbe);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbe);
                 this.Post(url, ddv(), content, true);
             }
             catch (Exception exception)
             {
                 GetToken();
-                ddh.Trace("回传磅单信息失败：" + exception.Message);
+                errorLogger.Trace("回传磅单信息失败：" + exception.Message);
             }
         }
 
@@ -229,7 +229,7 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbc);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbc);
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param.Add("carNum", serialNumber);
                 param.Add("grossWeightTime", grossWeightTime);
@@ -242,16 +242,16 @@ namespace Weighing
                 // here.
                 if (mr1?.code == 0)
                 {
-                    ddg.Trace("毛重图片上传成功");
+                    downloadLogger.Trace("毛重图片上传成功");
                 }
                 else
                 {
-                    ddh.Trace("毛重图片上传失败:" + mr1.msg);
+                    errorLogger.Trace("毛重图片上传失败:" + mr1.msg);
                 }
             }
             catch (Exception exception)
             {
-                ddh.Trace("毛重图片上传失败:" + exception.Message);
+                errorLogger.Trace("毛重图片上传失败:" + exception.Message);
             }
         }
 
@@ -327,7 +327,7 @@ namespace Weighing
 
             // The customer is looked up by name; with no match the top-up is only logged and stays
             // untransferred.
-            var data = dae.Get(x => x.Field2 == H.CustName);
+            var data = consigneeBll.Get(x => x.Field2 == H.CustName);
             if (data == null)
             {
                 LogHelper.Trace(H.CustName + "不存在，预置信息额度不更新");
@@ -350,7 +350,7 @@ namespace Weighing
 
             try
             {
-                string url = string.Format("{0}{1}", dah.TrimEnd('/'), dbs);
+                string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), dbs);
                 var jsonData = this.Post(url, ddv(), param, false, false);
                 if (string.IsNullOrEmpty(jsonData)) return;
                 var jsonResult = Newtonsoft.Json.Linq.JObject.Parse(jsonData);
@@ -359,18 +359,18 @@ namespace Weighing
                     // The history row is flagged as transferred only on code "0", so a failed
                     // upload is left to be sent again.
                     RechangeInfoHisBLL.Instance.Execute("uptreansfalg", H.F_HisId);
-                    ddg.Trace("预置额度更新成功");
+                    downloadLogger.Trace("预置额度更新成功");
                 }
                 else
                 {
                     GetToken();
-                    ddh.Trace("预置额度更新失败：" + jsonResult["msg"]?.ToString());
+                    errorLogger.Trace("预置额度更新失败：" + jsonResult["msg"]?.ToString());
                 }
             }
             catch (Exception exception)
             {
                 GetToken();
-                ddh.Trace("预置额度更新失败：" + exception.Message);
+                errorLogger.Trace("预置额度更新失败：" + exception.Message);
             }
         }
 
@@ -409,7 +409,7 @@ namespace Weighing
         [ExecutionPoint]
         private void DownloadCarPictures(string carNumber)
         {
-            string url = string.Format("{0}{1}", this.dah.TrimEnd('/'), this.ddl);
+            string url = string.Format("{0}{1}", this.platformUrl.TrimEnd('/'), this.ddl);
             var param = new Dictionary<string, object>
             {
                { "carNum", carNumber }
@@ -483,7 +483,7 @@ namespace Weighing
         [ExecutionPoint]
         private void DownloadPlanCarPictures(string PlanID, string carNumber)
         {
-            string url = string.Format("{0}{1}", dah.TrimEnd('/'), ddl);
+            string url = string.Format("{0}{1}", platformUrl.TrimEnd('/'), ddl);
             Dictionary<string, object> param = new Dictionary<string, object>();
             param.Add("carNum", carNumber);
             CheckTokenV1();
@@ -493,7 +493,7 @@ namespace Weighing
                 LogHelper.Error("预置车辆照片下载失败！RequestUrl： {0}", new object[] { url });
                 return;
             }
-            ddg.Trace("预置车辆照片下载接口returnData： " + content);
+            downloadLogger.Trace("预置车辆照片下载接口returnData： " + content);
             if (content.Contains("invalid token"))
             {
                 ddv(string.Empty);
@@ -575,7 +575,7 @@ namespace Weighing
         [ExecutionPoint]
         private string GetNextSyncTime()
         {
-            return dcd;
+            return nextSyncTime;
         }
 
         /// <summary>
@@ -584,7 +584,7 @@ namespace Weighing
         [ExecutionPoint]
         private void SetNextSyncTime(string value)
         {
-            this.dcd = value;
+            this.nextSyncTime = value;
         }
 
         /// <summary>
@@ -609,7 +609,7 @@ namespace Weighing
         [ExecutionPoint]
         private string GetServiceUrl()
         {
-            return this.daw;
+            return this.serviceUrl;
         }
 
         /// <summary>
@@ -624,7 +624,7 @@ namespace Weighing
                 {
                     value = "http://" + value;
                 }
-                this.daw = value;
+                this.serviceUrl = value;
             }
         }
 
@@ -636,17 +636,17 @@ namespace Weighing
         {
             // Double-checked lock: the outer test avoids locking once the instance exists, the
             // inner one stops two threads that both saw null from each creating one.
-            if (ddi == null)
+            if (singleton == null)
             {
-                lock (ddj)
+                lock (singletonLock)
                 {
-                    if (ddi == null)
+                    if (singleton == null)
                     {
-                        ddi = new DownloadData();
+                        singleton = new DownloadData();
                     }
                 }
             }
-            return ddi;
+            return singleton;
         }
 
         #region V1

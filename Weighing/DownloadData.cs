@@ -348,7 +348,7 @@ namespace Weighing
         {
             // Only clears isContinueed; heartbeatTimer is not touched here.
             this.isContinueed = false;
-            dcf?.Stop();
+            scheduleTimer?.Stop();
         }
 
         #endregion

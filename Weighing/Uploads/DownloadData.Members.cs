@@ -22,53 +22,53 @@ namespace Weighing
     {
         #region loggers and handles
         /// <summary>成功信息</summary>
-        private readonly Logger ddg = LogManager.GetLogger("Download");
+        private readonly Logger downloadLogger = LogManager.GetLogger("Download");
         /// <summary>失败信息</summary>
-        private Logger ddh = LogManager.GetLogger("Error");
+        private Logger errorLogger = LogManager.GetLogger("Error");
 
         /// <summary>发货方（PresetInfo1）</summary>
-        private readonly PresetInfoBLL dad = new PresetInfoBLL(PresetType.发货方);
+        private readonly PresetInfoBLL consignerBll = new PresetInfoBLL(PresetType.发货方);
         /// <summary>收货方/客户（PresetInfo2）</summary>
-        private readonly PresetInfoBLL dae = new PresetInfoBLL(PresetType.Consignee);
+        private readonly PresetInfoBLL consigneeBll = new PresetInfoBLL(PresetType.Consignee);
         /// <summary>物料（PresetInfo3）</summary>
-        private readonly PresetInfoBLL daf = new PresetInfoBLL(PresetType.Goods);
+        private readonly PresetInfoBLL goodsBll = new PresetInfoBLL(PresetType.Goods);
         /// <summary>规格（PresetInfo4）</summary>
-        private readonly PresetInfoBLL ddn = new PresetInfoBLL(PresetType.Specification);
+        private readonly PresetInfoBLL specificationBll = new PresetInfoBLL(PresetType.Specification);
         /// <summary>车辆识别上传（PresetInfo10，Field20 = 上传标记）</summary>
-        private readonly PresetInfo<PresetInfo10Entity> dds = new PresetInfo<PresetInfo10Entity>();
+        private readonly PresetInfo<PresetInfo10Entity> vehiclePresets = new PresetInfo<PresetInfo10Entity>();
 
         /// <summary>单例与锁</summary>
-        private static DownloadData ddi;
-        private static readonly object ddj = new object();
+        private static DownloadData singleton;
+        private static readonly object singletonLock = new object();
         #endregion
 
         #region settings read at start
         /// <summary>平台地址</summary>
-        private string dah = string.Empty;
+        private string platformUrl = string.Empty;
         /// <summary>站点编号</summary>
         private string dak = string.Empty;
         /// <summary>授权码（编码后）</summary>
         private string ddm;
         /// <summary>服务地址</summary>
-        private string daw;
+        private string serviceUrl;
         /// <summary>下一次预置同步时间</summary>
-        private string dcd;
+        private string nextSyncTime;
         /// <summary>平台下发的上一次车辆状态</summary>
-        private string dag;
+        private string lastVehicleStatus;
         #endregion
 
         #region schedule: switches, timer, busy flags, stall counters
         /// <summary>每种下载是否开启</summary>
-        private readonly Dictionary<DownloadType, bool> dce = Enum.GetValues(typeof(DownloadType)).Cast<DownloadType>().ToDictionary(t => t, t => false);
+        private readonly Dictionary<DownloadType, bool> downloadSwitches = Enum.GetValues(typeof(DownloadType)).Cast<DownloadType>().ToDictionary(t => t, t => false);
         /// <summary>调度定时器（每秒一拍）</summary>
-        private System.Timers.Timer dcf;
+        private System.Timers.Timer scheduleTimer;
         /// <summary>拍数</summary>
-        private int ddk;
+        private int tickCount;
         private bool dcg, dch, dci, dcj, dck, dcl, dcm, dcn, dco, dcp, dcq, dcr, dcs, dct, dcu, dcv;
         private int dcw, dcx, dcy, dcz, dda, ddb, ddc, ddd, dde, ddf;
         private bool ddo, ddp, ddq, ddt;
         /// <summary>每个流水号最近一次预警上传时间</summary>
-        private readonly Dictionary<string, DateTime> ddr = new Dictionary<string, DateTime>();
+        private readonly Dictionary<string, DateTime> lastAlarmUploadTimes = new Dictionary<string, DateTime>();
         /// <summary>两个下载步骤之间的等待（毫秒）</summary>
         private int httpRetryTimeCheck = 1000;
         #endregion
@@ -163,28 +163,28 @@ namespace Weighing
         /// </summary>
         private void StartSchedule()
         {
-            dah = Options.DordadorURL ?? string.Empty;
+            platformUrl = Options.DordadorURL ?? string.Empty;
             dak = Options.DordadorStationId ?? string.Empty;
             SetServiceUrl(Options.DordadorURL);
-            dce[DownloadType.Heartbeat] = Options.IsCloudHeartEnabled;
-            dce[DownloadType.QrCode] = Options.DownloadQRCode;
-            dce[DownloadType.Order] = Options.DownLoadOrder;
-            dce[DownloadType.CarPlan] = Options.DownloadCarPlan;
-            dce[DownloadType.Consigner] = Options.DownloadConsigner;
-            dce[DownloadType.Consignee] = Options.DownloadConsignee;
-            dce[DownloadType.ConsigneeDeduction] = Options.DownloadConsigneeDeduction;
-            dce[DownloadType.CustomerGoodsPrice] = Options.DownloadCustomerGoodsPrice;
-            dce[DownloadType.ConsignerPrice] = Options.DownloadConsignerPrice;
-            dce[DownloadType.CarNumbers] = Options.DownloadCarNumbers;
-            dce[DownloadType.RechargeRecord] = Options.DownloadRechargeRecord;
-            dce[DownloadType.Goods] = Options.DownloadGoods;
-            dce[DownloadType.DriverFace] = Options.DownloadDriverInfo;
-            if (dcf == null)
+            downloadSwitches[DownloadType.Heartbeat] = Options.IsCloudHeartEnabled;
+            downloadSwitches[DownloadType.QrCode] = Options.DownloadQRCode;
+            downloadSwitches[DownloadType.Order] = Options.DownLoadOrder;
+            downloadSwitches[DownloadType.CarPlan] = Options.DownloadCarPlan;
+            downloadSwitches[DownloadType.Consigner] = Options.DownloadConsigner;
+            downloadSwitches[DownloadType.Consignee] = Options.DownloadConsignee;
+            downloadSwitches[DownloadType.ConsigneeDeduction] = Options.DownloadConsigneeDeduction;
+            downloadSwitches[DownloadType.CustomerGoodsPrice] = Options.DownloadCustomerGoodsPrice;
+            downloadSwitches[DownloadType.ConsignerPrice] = Options.DownloadConsignerPrice;
+            downloadSwitches[DownloadType.CarNumbers] = Options.DownloadCarNumbers;
+            downloadSwitches[DownloadType.RechargeRecord] = Options.DownloadRechargeRecord;
+            downloadSwitches[DownloadType.Goods] = Options.DownloadGoods;
+            downloadSwitches[DownloadType.DriverFace] = Options.DownloadDriverInfo;
+            if (scheduleTimer == null)
             {
-                dcf = new System.Timers.Timer(1000) { AutoReset = true };
-                dcf.Elapsed += (s, e) => Timer_Tick(s, e);
+                scheduleTimer = new System.Timers.Timer(1000) { AutoReset = true };
+                scheduleTimer.Elapsed += (s, e) => Timer_Tick(s, e);
             }
-            ddk = 0;
+            tickCount = 0;
             RunTimer();
         }
         #endregion
@@ -263,7 +263,7 @@ namespace Weighing
                 }
                 catch (Exception ex)
                 {
-                    ddh.Trace("报警上传异常: " + ex.Message);
+                    errorLogger.Trace("报警上传异常: " + ex.Message);
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(5));
             }
@@ -284,7 +284,7 @@ namespace Weighing
         {
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), ConsigneeTransRecordUrl);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), ConsigneeTransRecordUrl);
                 var dic = new Dictionary<string, object>
                 {
                     ["authorizeKey"] = AuthorizeKey,
@@ -302,13 +302,13 @@ namespace Weighing
                 else if (data?.code != 0)
                 {
                     GetToken();
-                    ddh.Trace("下载客户充值记录失败:" + data?.msg);
+                    errorLogger.Trace("下载客户充值记录失败:" + data?.msg);
                 }
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("下载客户充值记录失败:" + ex.Message);
+                errorLogger.Trace("下载客户充值记录失败:" + ex.Message);
             }
         }
 
@@ -322,13 +322,13 @@ namespace Weighing
                 {
                     sign.downSign.Add(new DownSignModel { id = item.id.ToInt32(), isDownload = 1 });
                 }
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), ConsigneeTransRecordSignUrl);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), ConsigneeTransRecordSignUrl);
                 string result = Post(url, Token, JsonConvert.SerializeObject(sign), true);
                 LogHelper.Download("客户充值回执返回=" + result);
             }
             catch (Exception ex)
             {
-                ddh.Trace("客户充值回执失败:" + ex.Message);
+                errorLogger.Trace("客户充值回执失败:" + ex.Message);
             }
         }
 
@@ -338,7 +338,7 @@ namespace Weighing
             dcv = true;
             try
             {
-                string url = string.Format("{0}/{1}", dah.TrimEnd('/'), DriverUrl);
+                string url = string.Format("{0}/{1}", platformUrl.TrimEnd('/'), DriverUrl);
                 var dic = new Dictionary<string, object> { ["authorizeKey"] = AuthorizeKey, ["stationId"] = dak };
                 string result = Post(url, Token, dic, false, false);
                 if (result.IsEmpty()) return;
@@ -346,7 +346,7 @@ namespace Weighing
                 if (down?.code != 0)
                 {
                     GetToken();
-                    ddh.Trace("下载司机信息失败:" + down?.msg);
+                    errorLogger.Trace("下载司机信息失败:" + down?.msg);
                     return;
                 }
                 var bll = new PresetInfoBLL(PresetType.通知司机);
@@ -362,12 +362,12 @@ namespace Weighing
                     entity.Field10 = d.updateTime;
                     bll.Save(entity, "Field9", entity.Field9, true);
                 }
-                ddg.Trace($"下载司机信息{down.data?.Count ?? 0}条");
+                downloadLogger.Trace($"下载司机信息{down.data?.Count ?? 0}条");
             }
             catch (Exception ex)
             {
                 GetToken();
-                ddh.Trace("下载司机信息失败:" + ex.Message);
+                errorLogger.Trace("下载司机信息失败:" + ex.Message);
             }
             finally
             {
