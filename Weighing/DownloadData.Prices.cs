@@ -156,7 +156,7 @@ namespace Weighing
                     return;
                 }
 
-                new Thread(dfh) { IsBackground = true }.Start();
+                new Thread(ConsignerPriceThread) { IsBackground = true }.Start();
             }
             catch (Exception e)
             {
@@ -474,7 +474,7 @@ namespace Weighing
                     return;
                 }
 
-                new Thread(dfg) { IsBackground = true }.Start();
+                new Thread(ConsigneePriceThread) { IsBackground = true }.Start();
             }
             catch (Exception e)
             {

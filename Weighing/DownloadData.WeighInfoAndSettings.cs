@@ -261,7 +261,7 @@ namespace Weighing
         [ExecutionPoint]
         private void StartAlarmUpload()
         {//报警视频和录像上传线程
-            new Thread(this.dey)
+            new Thread(this.AlarmUploadLoop)
             { IsBackground = true }.Start();
         }
 

@@ -222,9 +222,9 @@ namespace Weighing
         private void dgw() => DownloadCarNumber();
         private void dhp() => UpdateServerCheckStatus();
         /// <summary>发货方价格下载线程（两个下载线程的 catch 查隐藏字符串表，查不到时抛出：在此记下，不让后台线程结束程序）</summary>
-        private void dfh() => Logged(dgy);
+        private void ConsignerPriceThread() => Logged(dgy);
         /// <summary>收货方价格下载线程</summary>
-        private void dfg() => Logged(dha);
+        private void ConsigneePriceThread() => Logged(dha);
         private static void Logged(Action pass) { try { pass(); } catch (Exception e) { LogHelper.Error(e); } }
         private void ddw(DownSignList signList) => SetPresetInfoUpdate(signList);
         private void ddw(OrderSummaryDto dto) => up_order_summary(dto);
@@ -250,7 +250,7 @@ namespace Weighing
 
         #region small bodies the callers imply
         /// <summary>报警视频和截图上传线程：逐条上传未上传的预警记录</summary>
-        private void dey()
+        private void AlarmUploadLoop()
         {
             while (true)
             {
