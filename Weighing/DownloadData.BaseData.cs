@@ -48,39 +48,39 @@ namespace Weighing
                     data.GrossWeight = data.GrossWeight.Replace("kg", string.Empty).Trim();
                     data.TareWeight = data.TareWeight.Replace("kg", string.Empty).Trim();
                     data.NetWeight = data.NetWeight.Replace("kg", string.Empty).Trim();
-                    double value;
+                    double gross;
                     // A value that still fails to parse is sent as 0, because TryParse leaves the
                     // out value at 0; no error is raised.
-                    double.TryParse(data.GrossWeight, out value);
-                    double value2;
-                    double.TryParse(data.TareWeight, out value2);
-                    double value3;
-                    double.TryParse(data.NetWeight, out value3);
+                    double.TryParse(data.GrossWeight, out gross);
+                    double tare;
+                    double.TryParse(data.TareWeight, out tare);
+                    double net;
+                    double.TryParse(data.NetWeight, out net);
                     // A DecimalPlace that is missing or not numeric becomes 0, which leaves the
                     // weights unscaled.
-                    int num = Utils.StrToInt(data.DecimalPlace, 0);
+                    int decimalPlaces = Utils.StrToInt(data.DecimalPlace, 0);
                     if (Options.IsWriteAlarmLog)
                     {
                         LogHelper.Debug("gross:{0},tare:{1},net:{2}", data.GrossWeight, data.TareWeight, data.NetWeight);
                     }
                     // The readings come as integer counts, and DecimalPlace says how far to shift
-                    // the point. With num = 2, the factor is 0.01, so 12345 becomes 123.45.
-                    if (num > 0)
+                    // the point. With decimalPlaces = 2, the factor is 0.01, so 12345 becomes 123.45.
+                    if (decimalPlaces > 0)
                     {
-                        double num2 = 1.0 / Math.Pow(10.0, num);
-                        value *= num2;
-                        value2 *= num2;
-                        value3 *= num2;
+                        double factor = 1.0 / Math.Pow(10.0, decimalPlaces);
+                        gross *= factor;
+                        tare *= factor;
+                        net *= factor;
                     }
                     if (Options.IsWriteAlarmLog)
                     {
-                        LogHelper.Debug("gross:{0},tare:{1},net:{2}", value, value2, value3);
+                        LogHelper.Debug("gross:{0},tare:{1},net:{2}", gross, tare, net);
                     }
                     // Weights are sent as strings from double.ToString(), which uses the current
                     // culture, so the decimal separator follows the machine's locale.
-                    dictionary.Add("grossWeight", value.ToString());
-                    dictionary.Add("tareWeight", value2.ToString());
-                    dictionary.Add("netWeight", value3.ToString());
+                    dictionary.Add("grossWeight", gross.ToString());
+                    dictionary.Add("tareWeight", tare.ToString());
+                    dictionary.Add("netWeight", net.ToString());
                     dictionary.Add("decimalPlace", data.DecimalPlace);
                     dictionary.Add("sensorNumber", data.SensorNumber);
                     dictionary.Add("sensorStatus", data.SensorStatus);

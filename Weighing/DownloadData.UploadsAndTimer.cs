@@ -240,10 +240,10 @@ namespace Weighing
             }
         }
         [ExecutionPoint]
-        private void UploadGoods(List<CloudGoodsModel> security)
+        private void UploadGoods(List<CloudGoodsModel> goods)
         {
-            if (security == null || security.Count < 1) return;
-            List<KeyValuePair<long, int>> salesSecuritySnList = security.Select(d => new KeyValuePair<long, int>(Convert.ToInt64(d.id), d.security)).ToList();
+            if (goods == null || goods.Count < 1) return;
+            List<KeyValuePair<long, int>> salesSecuritySnList = goods.Select(d => new KeyValuePair<long, int>(Convert.ToInt64(d.id), d.security)).ToList();
             // The path already starts with '/', so the URL has a double slash after the trimmed
             // base, e.g. "host" + "/" + "/api/client/...".
             string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), "/api/client/batchUpdateCarData/");
@@ -255,10 +255,10 @@ namespace Weighing
             Post(url, this.GetCurrentToken(), JsonConvert.SerializeObject(dic), true);
         }
         [ExecutionPoint]
-        private void UploadSpecs(List<CloudSpecModel> security)
+        private void UploadSpecs(List<CloudSpecModel> specs)
         {
-            if (security == null || security.Count < 1) return;
-            var salesSecuritySnList = security.Select(d => new KeyValuePair<int, int>(Convert.ToInt32(d.id), d.securityCheck));
+            if (specs == null || specs.Count < 1) return;
+            var salesSecuritySnList = specs.Select(d => new KeyValuePair<int, int>(Convert.ToInt32(d.id), d.securityCheck));
             string url = string.Format("{0}/{1}", this.platformUrl.TrimEnd('/'), this.dbq);
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic["stationId"] = this.dak;

@@ -319,7 +319,7 @@ namespace Weighing
         /// 上传预置额度充值信息
         /// </summary>
         [ExecutionPoint]
-        private void UploadRecharge(RechangeInfoHisEntity H)
+        private void UploadRecharge(RechangeInfoHisEntity recharge)
         {
             // An empty token is refreshed before the request, so the first top-up after start-up
             // does not go out unauthenticated.
@@ -327,10 +327,10 @@ namespace Weighing
 
             // The customer is looked up by name; with no match the top-up is only logged and stays
             // untransferred.
-            var data = consigneeBll.Get(x => x.Field2 == H.CustName);
+            var data = consigneeBll.Get(x => x.Field2 == recharge.CustName);
             if (data == null)
             {
-                LogHelper.Trace(H.CustName + "不存在，预置信息额度不更新");
+                LogHelper.Trace(recharge.CustName + "不存在，预置信息额度不更新");
                 return;
             }
 
@@ -341,11 +341,11 @@ namespace Weighing
             var param = new Dictionary<string, object>()
             {
                 { "carNum",  F_CellPhone},
-                { "reChargeAmount", H.RechangeValue},
+                { "reChargeAmount", recharge.RechangeValue},
                 { "presetType", 0 },
-                { "idStr", H.F_HisId},
-                { "updatedAmount", (H.CurrentAmount - H.RechangeValue)},
-                { "memo1", H.Memo2},
+                { "idStr", recharge.F_HisId},
+                { "updatedAmount", (recharge.CurrentAmount - recharge.RechangeValue)},
+                { "memo1", recharge.Memo2},
             };
 
             try
@@ -358,7 +358,7 @@ namespace Weighing
                 {
                     // The history row is flagged as transferred only on code "0", so a failed
                     // upload is left to be sent again.
-                    RechangeInfoHisBLL.Instance.Execute("uptreansfalg", H.F_HisId);
+                    RechangeInfoHisBLL.Instance.Execute("uptreansfalg", recharge.F_HisId);
                     downloadLogger.Trace("预置额度更新成功");
                 }
                 else
