@@ -14,16 +14,16 @@ namespace Weighing.Tests
     /// Customizers of abc, albevex, alnefen, alvenor and belbetix loaded by key from Plugins/Customize.dll and driven through
     /// the host's hooks against local stand-ins.
     /// </summary>
-    public class CustomizeC3Tests
+    public class AbcToBelbetixCustomizerTests
     {
-        public CustomizeC3Tests()
+        public AbcToBelbetixCustomizerTests()
         {
             TestDatabases.Use();
         }
 
         /// <summary>A completed record that the re-upload passes (newest id first) take before the others.</summary>
         static string CompletedRecord(Action<weight_informationEntity> fill) =>
-            Customize2Tests.SaveRecord(r => { r.id = "zz" + r.id; r.data_status = weight_statusEnum.complete; fill(r); });
+            LowerCaseFolderCustomizerTests.SaveRecord(r => { r.id = "zz" + r.id; r.data_status = weight_statusEnum.complete; fill(r); });
 
         static string DateDir(string root, string sn) =>
             Directory.CreateDirectory(Path.Combine(root, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8))).FullName;
@@ -71,13 +71,13 @@ namespace Weighing.Tests
             }
             WithMainWindow(main =>
             {
-                using (var platform = new Customize2Tests.Platform("{\"data\":{\"status\":0,\"data\":{\"checkWeigh\":\"1\",\"reserveNumber\":\"R-9\"}}}"))
+                using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"data\":{\"status\":0,\"data\":{\"checkWeigh\":\"1\",\"reserveNumber\":\"R-9\"}}}"))
                 {
-                    var scale = (global::Customize.abc.RalroRoBigScale)Customize2Tests.Load("0A654B73-AA0F-4F7E-B639-13F0DAA64C10");
+                    var scale = (global::Customize.abc.RalroRoBigScale)LowerCaseFolderCustomizerTests.Load("0A654B73-AA0F-4F7E-B639-13F0DAA64C10");
                     scale.ApiDomain = platform.Root;
                     scale.ApiWeighbridgeNumber = "DB1";
                     var response = scale.BeforeTheProcess(new PlateInfo { Plate = "浙A90001" });
-                    Customize2Tests.Sent(platform.Next(), "/scanCardNo", "\"plateNumber\":\"浙A90001\"", "\"weighbridgeNumber\":\"DB1\"");
+                    LowerCaseFolderCustomizerTests.Sent(platform.Next(), "/scanCardNo", "\"plateNumber\":\"浙A90001\"", "\"weighbridgeNumber\":\"DB1\"");
                     Assert.False(response.Cancel);
                     Assert.Equal("R-9", main.GetFieldText("预约单号"));
                 }
@@ -91,7 +91,7 @@ namespace Weighing.Tests
             // number is refused.
             WithMainWindow(main =>
             {
-                var orders = (global::Customize.alvenor.GongDianJu)Customize2Tests.Load("D4569DC0-38BD-4B4E-819F-D63CE08FDB6D");
+                var orders = (global::Customize.alvenor.GongDianJu)LowerCaseFolderCustomizerTests.Load("D4569DC0-38BD-4B4E-819F-D63CE08FDB6D");
                 try
                 {
                     using (var form = orders.SettingForm)
@@ -118,10 +118,10 @@ namespace Weighing.Tests
         {
             // albevex: the settings form saves the platform and account; the upload (no host hook calls it) logs in,
             // then posts the record's plate, gross weight and axles ("6G" gives 6) there.
-            var sn = Customize2Tests.SaveRecord(r => { r.car_number = "粤S10001"; r.gross_weight = 42000; r.memo4 = "6G"; });
-            using (var platform = new Customize2Tests.Platform("{\"code\":0,\"message\":\"ok\"}"))
+            var sn = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = "粤S10001"; r.gross_weight = 42000; r.memo4 = "6G"; });
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"code\":0,\"message\":\"ok\"}"))
             {
-                var port = (global::Customize.albevex.TelraRo)Customize2Tests.Load("6F4F3E5E-7874-4857-AE17-5FAF1AEC4117");
+                var port = (global::Customize.albevex.TelraRo)LowerCaseFolderCustomizerTests.Load("6F4F3E5E-7874-4857-AE17-5FAF1AEC4117");
                 using (var form = port.SettingForm)
                 {
                     form.Show();
@@ -136,7 +136,7 @@ namespace Weighing.Tests
                 Assert.Equal(platform.Root, saved.ApiDomain);
                 Assert.Equal(0, port.GetDataUpload(weight_informationBLL.Instance.GetModelByNo(sn)).code);
                 Assert.Equal("/login {\"userName\":\"u1\",\"passWord\":\"p1\"}", platform.Next());
-                Customize2Tests.Sent(platform.Next(), "/weight", "\"carNum\":\"粤S10001\"", "\"carWeight\":42000", "\"axle\":6", "\"code\":\"CC1\"");
+                LowerCaseFolderCustomizerTests.Sent(platform.Next(), "/weight", "\"carNum\":\"粤S10001\"", "\"carWeight\":42000", "\"axle\":6", "\"code\":\"CC1\"");
             }
         }
 
@@ -150,9 +150,9 @@ namespace Weighing.Tests
             SysOptions.Instance.VideoPath = Path.Combine(TestDatabases.Folder, "c3videos");
             DateDir(SysOptions.Instance.PicturePath, sn);
             File.WriteAllBytes(Path.Combine(DateDir(SysOptions.Instance.VideoPath, sn), sn + "_1.mp4"), new byte[64]);
-            using (var platform = new Customize2Tests.Platform("{\"res\":\"0\",\"ret\":\"0\",\"url\":\"http://p/v.mp4\"}"))
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"res\":\"0\",\"ret\":\"0\",\"url\":\"http://p/v.mp4\"}"))
             {
-                var upload = (global::Customize.belbetix.BrileTiaZC)Customize2Tests.Load("0A45A371-3DE5-11F1-8B01-D017C2D38ADF");
+                var upload = (global::Customize.belbetix.BrileTiaZC)LowerCaseFolderCustomizerTests.Load("0A45A371-3DE5-11F1-8B01-D017C2D38ADF");
                 upload.LZZCUrl = platform.Root + "/";
                 upload.LZZCUploadEnable = true;
                 try
@@ -163,8 +163,8 @@ namespace Weighing.Tests
                 {
                     upload.LZZCUploadEnable = false;
                 }
-                Customize2Tests.Sent(platform.Next(), "/api/upload", sn + "_1.mp4");
-                Customize2Tests.Sent(platform.Next(), "/api/zcdb", "\"checkId\":\"" + sn + "\"", "\"axleSum\":6", "\"carimage\":\"http://p/1.jpg\"", "\"vehiclevidio\":\"http://p/v.mp4\"");
+                LowerCaseFolderCustomizerTests.Sent(platform.Next(), "/api/upload", sn + "_1.mp4");
+                LowerCaseFolderCustomizerTests.Sent(platform.Next(), "/api/zcdb", "\"checkId\":\"" + sn + "\"", "\"axleSum\":6", "\"carimage\":\"http://p/1.jpg\"", "\"vehiclevidio\":\"http://p/v.mp4\"");
                 var saved = weight_informationBLL.Instance.GetModelByNo(sn);
                 Assert.Equal(1, saved.uploadZcState);
                 Assert.Equal("http://p/v.mp4", saved.memo40);
@@ -180,9 +180,9 @@ namespace Weighing.Tests
             var order = "PO" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var ini = new IniFile(GlobalVar.IniPath);
             var oldPort = ini.Read("Config", "WebApiPort");
-            var port = Customize2Tests.FreePort();
+            var port = LowerCaseFolderCustomizerTests.FreePort();
             ini.Write("Config", "WebApiPort", port);
-            var wms = (global::Customize.alnefen.JalreZo)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F300");
+            var wms = (global::Customize.alnefen.JalreZo)LowerCaseFolderCustomizerTests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F300");
             try
             {
                 ApiHelper.Instance.Start();
@@ -207,7 +207,7 @@ namespace Weighing.Tests
             Assert.Null(wms.AfterSaved(sn));
             Assert.Equal(1, global::Customize.alnefen.DeliveryBLL.Instance.GetOrderById(order + "+M1").data_status);
 
-            using (var platform = new Customize2Tests.Platform("{\"accessToken\":\"tok\",\"code\":200}"))
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"accessToken\":\"tok\",\"code\":200}"))
             {
                 using (var form = wms.SettingForm)
                 {
@@ -218,10 +218,10 @@ namespace Weighing.Tests
                 }
                 wms.Token = null;
                 wms.ReUpload();
-                Customize2Tests.Sent(platform.Next(), "/wms-yeah-web/third-party/getToken");
+                LowerCaseFolderCustomizerTests.Sent(platform.Next(), "/wms-yeah-web/third-party/getToken");
                 string sent;   // other tests' completed records (ids "zz…" too) may be sent before this one
                 while ((sent = platform.Next()) != null && !sent.Contains(sn)) { }
-                Customize2Tests.Sent(sent, "/wms-yeah-web/third-party/backUploadTicketDetail", "\"serialNumber\":\"S1" + sn + "\"", "\"orderNumber\":\"" + order + "\"");
+                LowerCaseFolderCustomizerTests.Sent(sent, "/wms-yeah-web/third-party/backUploadTicketDetail", "\"serialNumber\":\"S1" + sn + "\"", "\"orderNumber\":\"" + order + "\"");
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
             }
         }

@@ -6,7 +6,7 @@ using Customize;
 using Weighing.BLL;
 using Weighing.Entity;
 using Xunit;
-using static Weighing.Tests.Customize2Tests;
+using static Weighing.Tests.LowerCaseFolderCustomizerTests;
 
 namespace Weighing.Tests
 {
@@ -14,9 +14,9 @@ namespace Weighing.Tests
     /// Customizers of the capitalised plug-in folders (and velvinex), loaded by key from Plugins/Customize.dll and
     /// driven through the host's hooks against local stand-ins.
     /// </summary>
-    public class CustomizeC1Tests
+    public class CapitalisedFolderCustomizerTests
     {
-        public CustomizeC1Tests()
+        public CapitalisedFolderCustomizerTests()
         {
             TestDatabases.Use();
         }
@@ -136,7 +136,7 @@ namespace Weighing.Tests
                 new PresetInfo<PresetInfo10Entity>().Save(new PresetInfo10Entity { Field1 = "C3001", Field2 = "豫A30001" }, null);
                 var card = (global::Customize.HeNanIxleVel.HeNanIxleVel)Load("A02B90AB-A173-45A9-80D7-218AB6F70E53");
                 card.IxleVelUrl = platform.Root + "/signal";
-                using (var main = CustomizeC6Tests.Open(card))
+                using (var main = HostMemberCustomizerTests.Open(card))
                 {
                     // the plate typed in the main window is the vehicle on the scale; an accepted card goes into the form
                     main.OnPlateTyped("豫A30001");
@@ -164,7 +164,7 @@ namespace Weighing.Tests
             new PresetInfo<PresetInfo1Entity>().Save(new PresetInfo1Entity { Field2 = "顺达", Field3 = "V07" }, null);
             var portal = (global::Customize.MellaVik.MellaVik)Load("0DBBEDE8-941A-40AB-9A74-E6913AB172B4");
             using (var platform = new Platform("{\"code\":200,\"data\":{\"businessId\":5,\"message\":\"允许\"}}"))
-            using (CustomizeC6Tests.Open(portal))   // an allowed truck meets the window's auto-weighing check
+            using (HostMemberCustomizerTests.Open(portal))   // an allowed truck meets the window's auto-weighing check
             {
                 portal.ApiUrl = platform.Root + "/";
                 var response = portal.AfterNewPlate(new PlateInfo { Plate = "豫J40001" });

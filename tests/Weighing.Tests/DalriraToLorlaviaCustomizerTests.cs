@@ -7,7 +7,7 @@ using Customize;
 using Weighing.BLL;
 using Weighing.Entity;
 using Xunit;
-using static Weighing.Tests.Customize2Tests;
+using static Weighing.Tests.LowerCaseFolderCustomizerTests;
 
 namespace Weighing.Tests
 {
@@ -15,9 +15,9 @@ namespace Weighing.Tests
     /// Customizers of dalrira, draverio, elrolix, evlalor, fenteria, jaldaro and lorlavia, loaded by key from
     /// Plugins/Customize.dll and driven through the host's hooks against local stand-ins.
     /// </summary>
-    public class CustomizeC4Tests
+    public class DalriraToLorlaviaCustomizerTests
     {
-        public CustomizeC4Tests()
+        public DalriraToLorlaviaCustomizerTests()
         {
             TestDatabases.Use();
         }

@@ -120,7 +120,7 @@ namespace Weighing.Tests
                 WeighbridgeSettingBLL.Instance.Save(new WeighbridgeSettingEntity { ID = 917, Name = "1号磅", WeighbridgeNum = 1, CameraIp = "127.0.0.1", Enable = true }, 917);
                 try
                 {
-                    CustomizeC2Tests.WithMainWindow(null, (main, post) =>
+                    RootFolderCustomizerTests.WithMainWindow(null, (main, post) =>
                     {
                         var plate = Plate("粤N");
                         string sn = null;

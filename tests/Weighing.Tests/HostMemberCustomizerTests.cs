@@ -11,9 +11,9 @@ namespace Weighing.Tests
     /// Customizers that needed host members (car file, tare file, device id), loaded by key and driven through the
     /// main window's hooks; their platforms are local stand-ins.
     /// </summary>
-    public class CustomizeC6Tests
+    public class HostMemberCustomizerTests
     {
-        public CustomizeC6Tests()
+        public HostMemberCustomizerTests()
         {
             TestDatabases.Use();
         }
@@ -63,7 +63,7 @@ namespace Weighing.Tests
             // weighing; blank values leave the fields alone, an unknown card is reported.
             var card = "C6" + Guid.NewGuid().ToString("N").Substring(0, 8);
             CarFileBLL.Instance.Save(new CarFileModel { CarNumber = "粤C60001", CardId = card, Supplier = "甲厂", Customer = "乙司", Goods = "碎石", Specs = " " });
-            var c = Customize2Tests.Load("5833EEBD-4413-4287-AFA0-0A6A3371B9E6");
+            var c = LowerCaseFolderCustomizerTests.Load("5833EEBD-4413-4287-AFA0-0A6A3371B9E6");
             using (var main = Open(c))
             {
                 main.SetFieldText(MainForm.FieldCarNumber, "粤C60001");
@@ -84,10 +84,10 @@ namespace Weighing.Tests
             // corrects the plate.
             var plate = "粤E" + DateTime.Now.ToString("HHmmss");
             using (new ServicesTests.KeptOptions())
-            using (var platform = new Customize2Tests.Platform("{\"code\":200,\"msg\":\"ok\"}"))
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"code\":200,\"msg\":\"ok\"}"))
             {
                 SysOptions.Instance.StableToSave = false; // the weighing the button starts takes the reading as it is
-                var v = (global::Customize.zenvovel.VelleLia)Customize2Tests.Load("D0278DFD-477D-4F68-ABEB-C1EDF10E1912");
+                var v = (global::Customize.zenvovel.VelleLia)LowerCaseFolderCustomizerTests.Load("D0278DFD-477D-4F68-ABEB-C1EDF10E1912");
                 v.ApiDomain = platform.Root;
                 v.SaveBangEnable = true;
                 using (var main = Open(v))
@@ -103,7 +103,7 @@ namespace Weighing.Tests
                     Assert.Equal(15000m, tare.Tare);
                     Assert.Equal("-1", tare.vehicleid);
 
-                    var sn = Customize2Tests.SaveRecord(r => { r.car_number = plate; r.data_status = "complete"; r.vin_number = "V77"; r.gross_weight = 40000; r.tare_weight = 15000; });
+                    var sn = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = plate; r.data_status = "complete"; r.vin_number = "V77"; r.gross_weight = 40000; r.tare_weight = 15000; });
                     Assert.Null(v.AfterSaved(sn));
                     var bang = platform.Next();
                     Assert.StartsWith("/Shortran/weight/log.do ", bang);
@@ -127,9 +127,9 @@ namespace Weighing.Tests
             new IniFile(GlobalVar.IniPath).Write("Config", "IMEI", "860000000000042");
             var card = "D" + DateTime.Now.ToString("HHmmssfff");
             var job = "{\"Stat\":\"200\",\"Job\":{\"DriverUId\":\"" + card + "\",\"TractorId\":\"青A50001\",\"JobId\":\"J42\",\"GoodsName\":\"柴油\"}}";
-            using (var platform = new Customize2Tests.Platform(job))
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform(job))
             {
-                var p = (global::Customize.belvitor.PelneTec)Customize2Tests.Load("48C79D6F-0F2B-451E-B527-54D79BB1A6BE");
+                var p = (global::Customize.belvitor.PelneTec)LowerCaseFolderCustomizerTests.Load("48C79D6F-0F2B-451E-B527-54D79BB1A6BE");
                 p.ApiUrl = platform.Root + "/";
                 using (var main = Open(p))
                 {
@@ -141,7 +141,7 @@ namespace Weighing.Tests
                     Assert.Equal("柴油", main.GetFieldText("DGoodsName"));
                     Assert.Equal("J42", main.Job.JobId);
 
-                    var sn = Customize2Tests.SaveRecord(r => { r.car_number = "青A50001"; r.memo16 = "J42"; r.first_weight_value = 30000; });
+                    var sn = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = "青A50001"; r.memo16 = "J42"; r.first_weight_value = 30000; });
                     p.AfterSaved(sn);
                     var weight = platform.Next();
                     Assert.StartsWith("/crswgt ", weight);
@@ -159,9 +159,9 @@ namespace Weighing.Tests
             var plate = "鲁C" + DateTime.Now.ToString("HHmmss");
             var waybill = "WB-C6-" + DateTime.Now.ToString("HHmmssfff");
             using (OwnLane())
-            using (var tms = new Customize2Tests.Platform("{\"Response\":{\"return\":{\"returnFlag\":\"1\",\"ReleaseFlag\":\"1\",\"waybillNo\":\"" + waybill + "\",\"netWeight\":\"20\"}}}"))
+            using (var tms = new LowerCaseFolderCustomizerTests.Platform("{\"Response\":{\"return\":{\"returnFlag\":\"1\",\"ReleaseFlag\":\"1\",\"waybillNo\":\"" + waybill + "\",\"netWeight\":\"20\"}}}"))
             {
-                var c = (global::Customize.draverio.TalraTix)Customize2Tests.Load("C12F3E53-3868-11F1-8B01-D017C2D38ADF");
+                var c = (global::Customize.draverio.TalraTix)LowerCaseFolderCustomizerTests.Load("C12F3E53-3868-11F1-8B01-D017C2D38ADF");
                 c.TMSServerUrl = tms.Root + "/api";
                 using (var main = Open(c))
                 {
@@ -184,9 +184,9 @@ namespace Weighing.Tests
             // 莞香二维码 (EvnoNix): the QR window a weighing opened is closed when the truck leaves (Reset); each paid
             // truck after it closes that window again in BeforeSaving and its ticket is saved.
             using (OwnLane())
-            using (var pay = new Customize2Tests.Platform("{\"code\":0,\"data\":{\"payUrl\":\"" + Guid.NewGuid().ToString("N") + "\",\"isScan\":1,\"payStatus\":1}}"))
+            using (var pay = new LowerCaseFolderCustomizerTests.Platform("{\"code\":0,\"data\":{\"payUrl\":\"" + Guid.NewGuid().ToString("N") + "\",\"isScan\":1,\"payStatus\":1}}"))
             {
-                var c = (global::Customize.莞香二维码.EvnoNix)Customize2Tests.Load("11F926D3-6865-4FDD-AFEB-AD8975D5927E");
+                var c = (global::Customize.莞香二维码.EvnoNix)LowerCaseFolderCustomizerTests.Load("11F926D3-6865-4FDD-AFEB-AD8975D5927E");
                 c.OrderUrl = pay.Root + "/order";
                 c.PayUrl = pay.Root + "/pay";
                 c.PushWeightInfoUrl = pay.Root + "/push";
@@ -218,15 +218,15 @@ namespace Weighing.Tests
             var plate = "粤R" + DateTime.Now.ToString("HHmmss");
             new PresetInfo<PresetInfo10Entity>().Save(new PresetInfo10Entity { Field1 = card, Field2 = plate, Field9 = "N-C6", Field16 = "J-C6" }, null);
             using (OwnLane())
-            using (var platform = new Customize2Tests.Platform("{\"code\":200}"))
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"code\":200}"))
             {
-                var c = (global::Customize.RalveLor.RalveLor)Customize2Tests.Load("80B9D915-7C9B-4751-985C-0DDD13F823C8");
+                var c = (global::Customize.RalveLor.RalveLor)LowerCaseFolderCustomizerTests.Load("80B9D915-7C9B-4751-985C-0DDD13F823C8");
                 c.WeightUrl = platform.Root + "/weight";
                 using (var main = Open(c))
                 {
                     main.OnCardReceived(card);
                     var sn = Pass(main, 30000);
-                    Customize2Tests.Sent(platform.Next(), "/weight", "\"jobId\":\"J-C6\"", "\"nodeId\":\"N-C6\"");
+                    LowerCaseFolderCustomizerTests.Sent(platform.Next(), "/weight", "\"jobId\":\"J-C6\"", "\"nodeId\":\"N-C6\"");
                     Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
                 }
             }
@@ -238,11 +238,11 @@ namespace Weighing.Tests
             // velvinex (TeltaRio): with appointments required, a plate matches its purchase plan, whose id the ticket
             // keeps; the ticket completed at the second pass is reported to MES as the plan's arrival.
             var plate = "浙C" + DateTime.Now.ToString("HHmmss");
-            var plan = CustomizeC4Tests.Plan(plate, p => { p.pound_type = "2"; p.status = "审核通过"; p.memo14 = "30"; p.memo15 = "是"; p.memo18 = "01-矿石"; p.memo19 = "G-甲公司"; });
+            var plan = DalriraToLorlaviaCustomizerTests.Plan(plate, p => { p.pound_type = "2"; p.status = "审核通过"; p.memo14 = "30"; p.memo15 = "是"; p.memo18 = "01-矿石"; p.memo19 = "G-甲公司"; });
             using (OwnLane())
-            using (var mes = new Customize2Tests.Platform("{\"code\":200,\"message\":\"ok\"}"))
+            using (var mes = new LowerCaseFolderCustomizerTests.Platform("{\"code\":200,\"message\":\"ok\"}"))
             {
-                var c = (global::Customize.velvinex.TeltaRio)Customize2Tests.Load("F1E3D978-DD75-418E-AB06-28C646B490AE");
+                var c = (global::Customize.velvinex.TeltaRio)LowerCaseFolderCustomizerTests.Load("F1E3D978-DD75-418E-AB06-28C646B490AE");
                 c.ApiMesUrl = mes.Root;
                 c.IsAppointmentVeryfy = true;
                 try
@@ -254,7 +254,7 @@ namespace Weighing.Tests
                         main.SetFieldText(MainForm.FieldCarNumber, plate);
                         Assert.Equal(sn, Pass(main, 10000));
                         Assert.Equal(plan.id, weight_informationBLL.Instance.GetModelByNo(sn).car_serial);
-                        Customize2Tests.Sent(mes.Next(), "/api/TransferRegister/AdmissionList", "\"supplierName\":\"甲公司\"", "\"quantity\":\"30\"", "\"vehicleNo\":\"" + plate + "\"");
+                        LowerCaseFolderCustomizerTests.Sent(mes.Next(), "/api/TransferRegister/AdmissionList", "\"supplierName\":\"甲公司\"", "\"quantity\":\"30\"", "\"vehicleNo\":\"" + plate + "\"");
                         Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState2);
                     }
                 }
@@ -270,14 +270,14 @@ namespace Weighing.Tests
         {
             // elronex (RentaLia): a completed ticket goes to the NC bill service as an insert and is marked sent; sent
             // again (the re-upload), it goes as an overload of that bill.
-            int port = Customize2Tests.FreePort();
+            int port = LowerCaseFolderCustomizerTests.FreePort();
             using (var nc = new Stubs.Soap.NcBillServiceStandIn($"http://127.0.0.1:{port}/nc/"))
             {
-                var c = (global::Customize.elronex.RentaLia)Customize2Tests.Load("E8FF8111-C976-41E4-A895-74CDB9640AB8");
+                var c = (global::Customize.elronex.RentaLia)LowerCaseFolderCustomizerTests.Load("E8FF8111-C976-41E4-A895-74CDB9640AB8");
                 c.ApiNCWSDL = $"http://127.0.0.1:{port}/nc/service";
                 // the client is built from the address in the constructor, as at a start with the address set
                 typeof(global::Customize.elronex.RentaLia).GetMethod("ConvertApiToWebService", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, null);
-                var sn = Customize2Tests.SaveRecord(r => { r.car_number = "粤N60001"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
+                var sn = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = "粤N60001"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
                 c.AfterSaved(sn);
                 Assert.True(weight_informationBLL.Instance.GetModelByNo(sn).is_upload);
                 c.AfterSaved(sn);
@@ -290,13 +290,13 @@ namespace Weighing.Tests
         {
             // elronex (RentaLia): a ticket with two materials but one batch number is not sent with its first line
             // alone, nor marked sent.
-            int port = Customize2Tests.FreePort();
+            int port = LowerCaseFolderCustomizerTests.FreePort();
             using (var nc = new Stubs.Soap.NcBillServiceStandIn($"http://127.0.0.1:{port}/nc/"))
             {
-                var c = (global::Customize.elronex.RentaLia)Customize2Tests.Load("E8FF8111-C976-41E4-A895-74CDB9640AB8");
+                var c = (global::Customize.elronex.RentaLia)LowerCaseFolderCustomizerTests.Load("E8FF8111-C976-41E4-A895-74CDB9640AB8");
                 c.ApiNCWSDL = $"http://127.0.0.1:{port}/nc/service";
                 typeof(global::Customize.elronex.RentaLia).GetMethod("ConvertApiToWebService", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, null);
-                var sn = Customize2Tests.SaveRecord(r => { r.car_number = "粤N60002"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; r.memo4 = "M1,M2"; r.memo6 = "S1,S2"; r.memo7 = "B1"; r.memo9 = "30000,30000"; r.memo10 = "10000,10000"; });
+                var sn = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = "粤N60002"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; r.memo4 = "M1,M2"; r.memo6 = "S1,S2"; r.memo7 = "B1"; r.memo9 = "30000,30000"; r.memo10 = "10000,10000"; });
                 c.AfterSaved(sn);
                 Assert.False(weight_informationBLL.Instance.GetModelByNo(sn).is_upload);
                 Assert.DoesNotContain(nc.Bills, b => b.Value.Contains(sn));

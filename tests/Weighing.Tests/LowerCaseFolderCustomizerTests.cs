@@ -19,9 +19,9 @@ namespace Weighing.Tests
     /// Customizers of the lower-case plug-in folders, loaded by key from Plugins/Customize.dll the way the program
     /// loads them and driven through the host's hooks. Their outside services are local stand-ins.
     /// </summary>
-    public class Customize2Tests
+    public class LowerCaseFolderCustomizerTests
     {
-        public Customize2Tests()
+        public LowerCaseFolderCustomizerTests()
         {
             TestDatabases.Use();
         }

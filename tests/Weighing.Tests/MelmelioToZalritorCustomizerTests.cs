@@ -7,7 +7,7 @@ using Stubs.Devices;
 using Weighing.BLL;
 using Weighing.Entity;
 using Xunit;
-using static Weighing.Tests.Customize2Tests;
+using static Weighing.Tests.LowerCaseFolderCustomizerTests;
 
 namespace Weighing.Tests
 {
@@ -15,9 +15,9 @@ namespace Weighing.Tests
     /// Customizers of the lower-case plug-in folders (melmelio … zalritor) and the root ZhiHuiGongDi, loaded by key
     /// from Plugins/Customize.dll and driven through the host's hooks against local stand-ins.
     /// </summary>
-    public class CustomizeC5Tests
+    public class MelmelioToZalritorCustomizerTests
     {
-        public CustomizeC5Tests()
+        public MelmelioToZalritorCustomizerTests()
         {
             TestDatabases.Use();
         }

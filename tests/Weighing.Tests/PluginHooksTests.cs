@@ -4,13 +4,13 @@ using Customize;
 using Weighing.BLL;
 using Weighing.Entity;
 using Xunit;
-using static Weighing.Tests.Customize2Tests;
+using static Weighing.Tests.LowerCaseFolderCustomizerTests;
 
 namespace Weighing.Tests
 {
     /// <summary>
     /// What the main window hands the plug-in's customizer during a weighing and what it takes back: trucks weighed
-    /// twice through the program's window (CustomizeC6Tests.Open) with the customizer loaded by key.
+    /// twice through the program's window (HostMemberCustomizerTests.Open) with the customizer loaded by key.
     /// </summary>
     public class PluginHooksTests
     {
@@ -55,7 +55,7 @@ namespace Weighing.Tests
                 iot.ApiDomain = platform.Root + "/";
                 iot.ApiAppId = "app";
                 iot.ApiSecrect = "secret";
-                using (var main = CustomizeC6Tests.Open(iot))
+                using (var main = HostMemberCustomizerTests.Open(iot))
                 {
                     var plate = "豫S" + DateTime.Now.ToString("HHmmss");
                     Assert.True(Weigh(main, plate, 25000));
@@ -77,12 +77,12 @@ namespace Weighing.Tests
                 Weighbridge();
                 SysOptions.Instance.IsInOut = true;
                 var plate = "辽B" + DateTime.Now.ToString("HHmmss");
-                using (var main = CustomizeC6Tests.Open(Load("D2ECA0BF-C4EA-4712-AEC7-F840417AE539")))
+                using (var main = HostMemberCustomizerTests.Open(Load("D2ECA0BF-C4EA-4712-AEC7-F840417AE539")))
                 {
                     Assert.False(Weigh(main, plate, 30000));
                     Assert.False(weight_informationBLL.Instance.ExistsIncompletedOrder(plate));
 
-                    var plan = CustomizeC4Tests.Plan(plate, p => { p.consignee = "乙厂"; p.consigner = "甲矿"; p.variety = "矿石"; });
+                    var plan = DalriraToLorlaviaCustomizerTests.Plan(plate, p => { p.consignee = "乙厂"; p.consigner = "甲矿"; p.variety = "矿石"; });
                     main.OnPlateTyped(plate);
                     Assert.True(main.Wighing());
                     var sn = main.LastSerialNumber;
@@ -105,7 +105,7 @@ namespace Weighing.Tests
                 Weighbridge();
                 var push = (global::Customize.GarviTra.GarviTra)Load("3D556720-30C2-43D0-92AD-2B5B896A902A");
                 push.ProdApiUrl = platform.Root;
-                using (var main = CustomizeC6Tests.Open(push))
+                using (var main = HostMemberCustomizerTests.Open(push))
                 {
                     var plate = "粤E" + DateTime.Now.ToString("HHmmss");
                     Assert.True(Weigh(main, plate, 28000));
@@ -132,7 +132,7 @@ namespace Weighing.Tests
             using (new ServicesTests.KeptOptions())
             {
                 Weighbridge();
-                using (var main = CustomizeC6Tests.Open(Load("0B133DC7-7CFD-423C-B800-6B7E2CE6D418")))
+                using (var main = HostMemberCustomizerTests.Open(Load("0B133DC7-7CFD-423C-B800-6B7E2CE6D418")))
                 {
                     main.SetFieldText("free_weights_type", "0");
                     main.OnCardReceived(card);
@@ -154,7 +154,7 @@ namespace Weighing.Tests
             using (new ServicesTests.KeptOptions())
             {
                 Weighbridge();
-                using (var main = CustomizeC6Tests.Open(Load("5833EEBD-4413-4287-AFA0-0A6A3371B9E6")))
+                using (var main = HostMemberCustomizerTests.Open(Load("5833EEBD-4413-4287-AFA0-0A6A3371B9E6")))
                 {
                     main.OnCardReceived("99999999");
                     main.SetFieldText(MainForm.FieldCarNumber, plate);
@@ -178,7 +178,7 @@ namespace Weighing.Tests
                 Weighbridge();
                 var c = (global::Customize.draverio.TalraTix)Load("C12F3E53-3868-11F1-8B01-D017C2D38ADF");
                 c.TMSServerUrl = refusing.Root + "/api";
-                using (var main = CustomizeC6Tests.Open(c))
+                using (var main = HostMemberCustomizerTests.Open(c))
                 {
                     Assert.False(Weigh(main, "鲁A" + DateTime.Now.ToString("HHmmss"), 30000));
                     main.ManualSaving();
@@ -211,7 +211,7 @@ namespace Weighing.Tests
                 opt.PaymentApiSN = "T300";
                 opt.PaymentApiSecret = "key-3";
                 var plate = "浙B" + DateTime.Now.ToString("HHmmss");
-                using (var main = CustomizeC6Tests.Open(Load("26D6E271-4BB3-4A6B-8D0A-0431D0CA9DEC")))
+                using (var main = HostMemberCustomizerTests.Open(Load("26D6E271-4BB3-4A6B-8D0A-0431D0CA9DEC")))
                 {
                     Assert.True(Weigh(main, plate, 9000));
                     var sn = main.LastSerialNumber;
@@ -257,7 +257,7 @@ namespace Weighing.Tests
                 ai.ServerAddress = server.Root;
                 ai.LaneNumber = "CM101";
                 ai.EnableAIDetection = true;
-                using (var main = CustomizeC6Tests.Open(ai))
+                using (var main = HostMemberCustomizerTests.Open(ai))
                 {
                     main.SetFieldText("OrderCode", "DD-601");
                     Assert.True(Weigh(main, "冀E" + DateTime.Now.ToString("HHmmss"), 32000));

@@ -16,16 +16,16 @@ namespace Weighing.Tests
     /// SerialPacketAdapter, GarmeRenAIShiBieHuoWu and the underscore folders), loaded by key and driven through
     /// the host's hooks against local stand-ins.
     /// </summary>
-    public class CustomizeC2Tests
+    public class RootFolderCustomizerTests
     {
-        public CustomizeC2Tests()
+        public RootFolderCustomizerTests()
         {
             TestDatabases.Use();
         }
 
         /// <summary>A record still waiting for upload, listed first by the re-upload query (newest id first).</summary>
         static string Waiting(Action<weight_informationEntity> fill) =>
-            Customize2Tests.SaveRecord(r => { r.id = "zz" + Guid.NewGuid().ToString("N"); fill(r); });
+            LowerCaseFolderCustomizerTests.SaveRecord(r => { r.id = "zz" + Guid.NewGuid().ToString("N"); fill(r); });
 
         static int State(string sn) => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState;
 
@@ -37,7 +37,7 @@ namespace Weighing.Tests
         {
             var ini = new IniFile(GlobalVar.IniPath);
             var oldPort = ini.Read("Config", "WebApiPort");
-            var port = Customize2Tests.FreePort();
+            var port = LowerCaseFolderCustomizerTests.FreePort();
             ini.Write("Config", "WebApiPort", port);
             var main = new MainForm(customizer);
             try
@@ -61,9 +61,9 @@ namespace Weighing.Tests
             // RalroRo: a re-upload pass signs in, then pushes each complete waiting ticket with the token;
             // the platform's IsError false marks it uploaded.
             var sn = Waiting(r => { r.car_number = "粤E70001"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; r.memo2 = "顺运物流"; });
-            using (var platform = new Customize2Tests.Platform("{\"IsError\":false,\"Data\":{\"Token\":\"T1\",\"Expired\":\"2099-01-01T00:00:00\"}}"))
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"IsError\":false,\"Data\":{\"Token\":\"T1\",\"Expired\":\"2099-01-01T00:00:00\"}}"))
             {
-                var upload = (global::Customize.RalroRo.RalroRo)Customize2Tests.Load("0A654B73-AA0F-4F7E-B639-13F0DAA64C39");
+                var upload = (global::Customize.RalroRo.RalroRo)LowerCaseFolderCustomizerTests.Load("0A654B73-AA0F-4F7E-B639-13F0DAA64C39");
                 upload.ApiDomain = platform.Root;
                 upload.ApiGetToken = "/token";
                 upload.ApiPushWeighBill = "/bill";
@@ -98,7 +98,7 @@ namespace Weighing.Tests
                 }
                 var sn = Waiting(r => { r.data_status = "normal"; r.variety = "石灰石"; r.gross_weight = 30000; r.tare_weight = 12000; r.net_weight = 18000; });
                 var deleted = Waiting(r => { r.data_status = "delete"; r.net_weight = 5000; });
-                var belt = (global::Customize.MIMETORBeltScale.MIMETORBeltScale)Customize2Tests.Load("F55BE808-AAA2-11F1-8091-D017C2D38ADF");
+                var belt = (global::Customize.MIMETORBeltScale.MIMETORBeltScale)LowerCaseFolderCustomizerTests.Load("F55BE808-AAA2-11F1-8091-D017C2D38ADF");
                 belt.MimetorEnable = true;
                 belt.MimetorDbIp = "127.0.0.1";
                 belt.MimetorDbPort = server.Port;
@@ -132,9 +132,9 @@ namespace Weighing.Tests
             // MiveNex: the download pass asks the platform for the five preset lists with the access code and stores every
             // row, once however many passes run; the upload pass reads the waiting plans and weighings without failing,
             // and posts a weighing's tare with its plan's QR code, marking the record uploaded.
-            using (var platform = new Customize2Tests.Platform("{\"ok\":true,\"result\":[{\"Code\":\"MZ7\",\"Name\":\"动力煤\",\"ID\":\"K7\"},{\"Code\":\"MZ8\",\"Name\":\"焦煤\",\"ID\":\"K8\"}]}"))
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"ok\":true,\"result\":[{\"Code\":\"MZ7\",\"Name\":\"动力煤\",\"ID\":\"K7\"},{\"Code\":\"MZ8\",\"Name\":\"焦煤\",\"ID\":\"K8\"}]}"))
             {
-                var download = (global::Customize.MiveNex.EnergyDeptIoT_Download)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F100");
+                var download = (global::Customize.MiveNex.EnergyDeptIoT_Download)LowerCaseFolderCustomizerTests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F100");
                 download.ApiDomain = platform.Root;
                 download.ApiSecrect = "sec";
                 download.ReUpload();
@@ -149,12 +149,12 @@ namespace Weighing.Tests
 
                 var planId = "PL" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 car_planBLL.Instance.Save(new car_planEntity { KeyId = planId, id = planId, car_number = "蒙K80001", memo17 = "QR-80001" }, planId);
-                var sn = Customize2Tests.SaveRecord(r => { r.car_number = "蒙K80001"; r.car_serial = planId; r.tare_weight = 15000; });
-                var upload = (global::Customize.MiveNex.EnergyDeptIoT_Upload)Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F101");
+                var sn = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = "蒙K80001"; r.car_serial = planId; r.tare_weight = 15000; });
+                var upload = (global::Customize.MiveNex.EnergyDeptIoT_Upload)LowerCaseFolderCustomizerTests.Load("B4C61DAB-74B0-4FD6-A980-3BBE3377F101");
                 upload.ApiDomain = platform.Root;
                 upload.ApiSecrect = "sec";
                 // a failed tare (2) is put back (0) by the weighings' reset of the same pass, which the plans' reset runs before
-                var failed = Customize2Tests.SaveRecord(r => { r.car_number = "蒙K80004"; r.uploadZcState = 2; });
+                var failed = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = "蒙K80004"; r.uploadZcState = 2; });
                 upload._lastFailureResetTime = DateTime.MinValue;
                 upload.ReUploadAll(); // the pass after the UKey/GPS read: waiting plans (their bills need customer presets), then weighings
                 Assert.Equal(0, State(failed));
@@ -177,7 +177,7 @@ namespace Weighing.Tests
             var old = opt.NumberOfEntries;
             try
             {
-                WithMainWindow(Customize2Tests.Load("B4C61DAB-74B0-4FD6-A980-3BBE33771234"), (main, post) =>
+                WithMainWindow(LowerCaseFolderCustomizerTests.Load("B4C61DAB-74B0-4FD6-A980-3BBE33771234"), (main, post) =>
                 {
                     Assert.Contains("\"status\":\"ok\"", post("/api/sys/setCarAmountLimited", "{\"AmountLimited\":-3}"));
                     Assert.Equal(3, opt.NumberOfEntries);
@@ -195,13 +195,13 @@ namespace Weighing.Tests
         {
             // DeviceControlAPI: its control route switches the main window's traffic light; a new plate goes to the
             // platform, whose "不允许过磅" cancels the weighing.
-            var api = (global::Customize.外设控制服务.DeviceControlAPI)Customize2Tests.Load("F09014EF-95BF-11EF-9EEA-A41A3A396E43");
+            var api = (global::Customize.外设控制服务.DeviceControlAPI)LowerCaseFolderCustomizerTests.Load("F09014EF-95BF-11EF-9EEA-A41A3A396E43");
             WithMainWindow(api, (main, post) =>
             {
                 Assert.Contains("\"Code\":200", post("/api/device/control", "{\"Key\":\"open-traffic-light\",\"Val\":true}"));
                 Assert.True(main.Itrafficlightopen1);
             });
-            using (var platform = new Customize2Tests.Platform("{\"code\":200,\"openGate\":\"不允许过磅\"}"))
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"code\":200,\"openGate\":\"不允许过磅\"}"))
             {
                 api.DeviceUploadApiDomain = platform.Root;
                 api.DeviceUploadAppId = "app1";
@@ -217,7 +217,7 @@ namespace Weighing.Tests
         public void SmallScaleCustomizerFillsAnEmptyPlateWithTheDefault()
         {
             // Dalbera (美的小地磅): a weighing with an empty plate field takes the default plate; a typed plate stays.
-            var scale = Customize2Tests.Load("31250F97-2D72-44E8-9090-5C2C9560B749");
+            var scale = LowerCaseFolderCustomizerTests.Load("31250F97-2D72-44E8-9090-5C2C9560B749");
             WithMainWindow(scale, (main, post) =>
             {
                 main.SetFieldText(MainForm.FieldCarNumber, "");
@@ -234,8 +234,8 @@ namespace Weighing.Tests
         {
             // GarmeRenAIShiBie: after a weighing the order code and lane go to the AI server; its cargo type and
             // prediction id fill the order fields.
-            var ai = (global::Customize.GarmeRenAIShiBieHuoWu.GarmeRenAIShiBie)Customize2Tests.Load("945E3D17-DBDE-458A-B673-E5B60ACE1040");
-            using (var platform = new Customize2Tests.Platform("{\"code\":\"200\",\"data\":{\"type\":\"钢渣\",\"predictionId\":\"P9\"}}"))
+            var ai = (global::Customize.GarmeRenAIShiBieHuoWu.GarmeRenAIShiBie)LowerCaseFolderCustomizerTests.Load("945E3D17-DBDE-458A-B673-E5B60ACE1040");
+            using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"code\":\"200\",\"data\":{\"type\":\"钢渣\",\"predictionId\":\"P9\"}}"))
             {
                 ai.ServerAddress = platform.Root;
                 ai.LaneNumber = "CM101";
@@ -271,9 +271,9 @@ namespace Weighing.Tests
             File.WriteAllBytes(Path.Combine(day, sn + "_1.mp4"), new byte[] { 0, 0, 0, 24, 102, 116, 121, 112 });
             try
             {
-                using (var platform = new Customize2Tests.Platform("{\"ret\":1}"))
+                using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"ret\":1}"))
                 {
-                    var upload = (global::Customize.QuavaVan.QuavaVan)Customize2Tests.Load("23B2828C-99BF-4B94-87EF-70776CA9847B");
+                    var upload = (global::Customize.QuavaVan.QuavaVan)LowerCaseFolderCustomizerTests.Load("23B2828C-99BF-4B94-87EF-70776CA9847B");
                     upload.ApiDomain = platform.Root;
                     upload.sid = "S01";
                     upload.siteName = "示例站";
@@ -302,12 +302,12 @@ namespace Weighing.Tests
             // SerialPacketAdapter: the timer sends the day's and the running net totals on the serial port set in its
             // settings; the first tick applies the saved port and line settings before opening it.
             var port = Path.Combine(TestDatabases.Folder, "no-such-port");
-            var adapter = (global::Customize.SerialPacketAdapter.SerialPacketAdapter)Customize2Tests.Load("508C6CAF-E8DA-44BD-A3E4-315D53CC911F");
+            var adapter = (global::Customize.SerialPacketAdapter.SerialPacketAdapter)LowerCaseFolderCustomizerTests.Load("508C6CAF-E8DA-44BD-A3E4-315D53CC911F");
             adapter.SPApt_SerialPort = port;
             adapter.SPApt_BaudRate = "19200";
             adapter.SPApt_Parity = "Even";
             // today's totals pass the packet's uint range in grams (4,300 t): they are capped, the tick still sends
-            var big = Customize2Tests.SaveRecord(r => { r.unit1 = "kg"; r.net_weight = 4300000; r.create_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); });
+            var big = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.unit1 = "kg"; r.net_weight = 4300000; r.create_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); });
             adapter.TimerInterval = 1;
             try
             {

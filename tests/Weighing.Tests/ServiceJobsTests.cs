@@ -53,7 +53,7 @@ namespace Weighing.Tests
                 {
                     WeighbridgeSettingBLL.Instance.Save(new WeighbridgeSettingEntity { Name = "API-1", WeighbridgeNum = 1 });
                 }
-                CustomizeC2Tests.WithMainWindow(null, (main, post) =>
+                RootFolderCustomizerTests.WithMainWindow(null, (main, post) =>
                 {
                     var plate = "粤S" + DateTime.Now.ToString("HHmmss");
                     Stand(main, 31000);
@@ -76,7 +76,7 @@ namespace Weighing.Tests
         {
             var ini = new IniFile(GlobalVar.IniPath);
             var oldPort = ini.Read("Config", "WebApiPort");
-            var port = Customize2Tests.FreePort();
+            var port = LowerCaseFolderCustomizerTests.FreePort();
             ini.Write("Config", "WebApiPort", port);
             try
             {
@@ -138,7 +138,7 @@ namespace Weighing.Tests
                     }
                     MainWindowTests.LogIn();
                     SysOptions.Instance.MainFormTitle = string.Empty;
-                    CustomizeC2Tests.WithMainWindow(null, (main, post) => Assert.Equal("Truck scale  [op] (试用版)", main.Text));
+                    RootFolderCustomizerTests.WithMainWindow(null, (main, post) => Assert.Equal("Truck scale  [op] (试用版)", main.Text));
                 }
                 finally
                 {
@@ -153,10 +153,10 @@ namespace Weighing.Tests
         public void TwoParameterRoutesAnswerFromSavedRows()
         {
             var plate = "粤T" + DateTime.Now.ToString("HHmmss");
-            var sn = Customize2Tests.SaveRecord(r => { r.car_number = plate; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; r.data_status = "complete"; });
+            var sn = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = plate; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; r.data_status = "complete"; });
             var planId = "P" + Guid.NewGuid().ToString("N").Substring(0, 10);
             car_planBLL.Instance.Save(new car_planEntity { KeyId = planId, id = planId, car_number = plate, memo10 = sn, memo2 = "碎石", status = "9" }, planId);
-            CustomizeC2Tests.WithMainWindow(null, (main, post) =>
+            RootFolderCustomizerTests.WithMainWindow(null, (main, post) =>
             {
                 Assert.Contains(sn, post("/weight_information/GetCarNum", "{\"carNumber\":\"" + plate + "\"}"));
                 Assert.Contains("20000", post("/weight_information/GetLoadingData", "{\"serialNumber\":\"" + sn + "\",\"carNumber\":\"" + plate + "\"}"));
@@ -189,7 +189,7 @@ namespace Weighing.Tests
                 opt.MqttUserName = "";
                 opt.DordadorStationId = "S16";
                 opt.LaneNum = "7";
-                CustomizeC2Tests.WithMainWindow(null, (main, post) =>
+                RootFolderCustomizerTests.WithMainWindow(null, (main, post) =>
                 {
                     var plate = "粤Q" + DateTime.Now.ToString("HHmmss");
                     main.SetFieldText(MainForm.FieldCarNumber, plate);
@@ -239,7 +239,7 @@ namespace Weighing.Tests
                 EventHandler<ChangePaperBLL.PaperAlarmEventArgs> onAlarm = (s, e) => alarms.Add(e);
                 try
                 {
-                    CustomizeC2Tests.WithMainWindow(null, (main, post) =>
+                    RootFolderCustomizerTests.WithMainWindow(null, (main, post) =>
                     {
                         // Added after the window's own handler, so it runs after it.
                         paper.PaperAlarm += onAlarm;
