@@ -3857,6 +3857,27 @@ namespace Weighing
 		[OptionAttribute("PaymentApiRoot")]
 		public string PaymentApiRoot { get => _PaymentApiRoot; set => _PaymentApiRoot = value; }
 
+		private string _PaymentActivateEndpoint = "123456";
+		/// <summary>
+		/// Identity sent with the activation request (WoSaiPayUtil.Activate).
+		/// </summary>
+		[OptionAttribute("PaymentActivateEndpoint")]
+		public string PaymentActivateEndpoint { get => _PaymentActivateEndpoint; set => _PaymentActivateEndpoint = value; }
+
+		private string _PaymentActivateKey = "123456";
+		/// <summary>
+		/// Key that signs the activation request (WoSaiPayUtil.Activate).
+		/// </summary>
+		[OptionAttribute("PaymentActivateKey")]
+		public string PaymentActivateKey { get => _PaymentActivateKey; set => _PaymentActivateKey = value; }
+
+		private string _PaymentAccessId = "9f3e52d061774767b872ceb7a241e4a5";
+		/// <summary>
+		/// access_id sent in the activation request (WoSaiPayUtil.Activate).
+		/// </summary>
+		[OptionAttribute("PaymentAccessId")]
+		public string PaymentAccessId { get => _PaymentAccessId; set => _PaymentAccessId = value; }
+
 
 		private string _Sessionid = string.Empty;
 		/// <summary>

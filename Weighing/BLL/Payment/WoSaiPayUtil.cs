@@ -11,9 +11,9 @@ namespace Weighing.BLL.Payment
     /// </summary>
     public static class WoSaiPayUtil
     {
-        private static string endpoint = "123456";
-        private static string key = "123456";
-        private static string AccessId = "9f3e52d061774767b872ceb7a241e4a5";
+        private static string endpoint => SysOptions.Instance.PaymentActivateEndpoint;
+        private static string key => SysOptions.Instance.PaymentActivateKey;
+        private static string AccessId => SysOptions.Instance.PaymentAccessId;
         private static string root => SysOptions.Instance.PaymentApiRoot;
         private static string activateUrl => root + "api/Activate";
         private static string checkInUrl => root + "api/CheckIn";
@@ -44,7 +44,7 @@ namespace Weighing.BLL.Payment
             // the body, so property order, added empty fields and formatting must not change
             // between signing and posting.
             string sign = Md5(param.ToString() + key);
-            // Activation is signed with the fixed key and identified by endpoint; later calls use
+            // Activation is signed with the key from settings and identified by endpoint; later calls use
             // the terminal's own key and serial instead.
             var str= PayHttpHelper.HttpPost(activateUrl, param.ToString(), sign, endpoint);
             LogHelper.Debug("WoSaiPayUtil|Activate:" + str);
