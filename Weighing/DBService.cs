@@ -577,7 +577,7 @@ namespace Weighing
                 var list = db.GetColumns(tableOrView, dbSet.DbName);
                 if(dbSet.DbType == DatabaseType.SQLServer)
                 {
-                    return list.AsEnumerable().Where(r => r.Field<string>("is_identity") != "0").Select(r => r.Field<string>("COLUMN_NAME")).ToArray();
+                    return list.AsEnumerable().Where(r => r.Field<string>("is_identity") == "0").Select(r => r.Field<string>("COLUMN_NAME")).ToArray();
                 }
                 else if (dbSet.DbType== DatabaseType.MySQL)
                 {
