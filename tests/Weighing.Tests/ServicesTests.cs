@@ -361,6 +361,10 @@ namespace Weighing.Tests
                 opt.PaymentApiSecret = "key-1";
                 Assert.Equal(PaymentStatusEnum.Failure, Weighing.BLL.WeightPaymentBLL.Instance.QueryPaymentStatus(clientSn));
 
+                // A call the gateway answers with a non-success status (404 here) gives the gateway's own reply.
+                var refund = Weighing.BLL.Payment.WoSaiPayUtil.Refund(gateway.GetTerminalKey("T100"), "T100", string.Empty, clientSn, "R1", "InterfaceMan", "1");
+                Assert.Equal("FAIL", refund["err_code"]?.ToString());
+
                 // With no client to poll, the result query gives up after its passes instead of spinning.
                 var idle = new Weighing.BLL.Process.PaymentProcess(null);
                 Assert.True(Task.Run(() => idle.GetPaymentResult(new ModifyCarPlanModel(), 2)).Wait(10000));

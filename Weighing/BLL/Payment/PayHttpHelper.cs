@@ -41,10 +41,11 @@ namespace Weighing.BLL.Payment
             catch (Exception ex)
             {
                 LogHelper.Error("发送请求失败：" + ex.ToString());
-                // On failure the exception message is returned as though it were the response
-                // body, so callers must not assume the result is valid JSON.
-                responseContent = ex.Message;
-                return responseContent;
+                // A non-success status still carries the gateway's reply, which is read below as
+                // the body; a failure with no reply (network) reaches the caller.
+                response = (ex as System.Net.WebException)?.Response as System.Net.HttpWebResponse;
+                if (response == null)
+                    throw;
             }
             using (StreamReader streamReader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
             {

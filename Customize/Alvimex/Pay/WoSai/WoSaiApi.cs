@@ -379,10 +379,11 @@ namespace Alvimex.Pay.WoSai
             catch (Exception ex)
             {
                 LogHelper.Error(bi.ady(-284367385) + ex.ToString());
-                // On failure the exception message is returned in place of a response body.
-                // Callers that parse it as JSON will then throw on JObject.Parse, or get a default
-                // object from Json.ToObject, instead of a clean error.
-                return ex.Message;
+                // A non-success status still carries the server's reply, which is read below as
+                // the body; a failure with no reply (network) reaches the caller.
+                httpWebResponse = (ex as WebException)?.Response as HttpWebResponse;
+                if (httpWebResponse == null)
+                    throw;
             }
             // The response object itself is not disposed. Only the reader, and through it the
             // response stream, is closed.
