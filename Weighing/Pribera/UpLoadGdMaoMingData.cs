@@ -65,7 +65,7 @@ namespace Weighing.Pribera
         {
             new Thread(() =>
             {
-                if (UpLoadVehicleData(dr))
+                if (!UpLoadVehicleData(dr))
                 {
                     UploadText(ConvertHelper.GetString(dr["SN"]));
                 }
@@ -264,7 +264,7 @@ namespace Weighing.Pribera
         {
             new Thread(() =>
             {
-                if (UpLoadOutVehicleData(dr))
+                if (!UpLoadOutVehicleData(dr))
                 {
                     UploadOut(ConvertHelper.GetString(dr["SN"]));
                 }
