@@ -179,12 +179,13 @@ namespace Weighing.Pribera
                 {
                     logResult.Trace($"known_plate1{DataID}\n请求Url：{UploadUrl}\n请求体数据：{requestJsonString}\n图片数量：{imageCount}\n视频数量：{videoCount}");
                 }
+                string authorizeId = AuthorizeId;
                 if (Options.CzAuthorizeIdEnCode)
                 {
                     // 进行编码
-                    AuthorizeId = HttpUtility.UrlEncode(AuthorizeId, Encoding.UTF8);
+                    authorizeId = HttpUtility.UrlEncode(AuthorizeId, Encoding.UTF8);
                 }
-                string result = PostHeaders(UploadUrl, new Dictionary<string, string> { ["X-IMID-Authorize"] = AuthorizeId }, postData, false, false, postWeighData_timeout);
+                string result = PostHeaders(UploadUrl, new Dictionary<string, string> { ["X-IMID-Authorize"] = authorizeId }, postData, false, false, postWeighData_timeout);
                 if (isWriteRequestDetailsLog)
                 {
                     logResult.Trace($"known_plate2{DataID}\n请求Url：{UploadUrl}\n请求结果：{result}");
@@ -395,13 +396,14 @@ namespace Weighing.Pribera
                 {
                     logResult.Trace($"准备上传Data：{DataID}；udp：{UpLoadOutVehicleDataUrl}；data:{requestJsonString}；{imageCount}；{videoCount}");
                 }
+                string authorizeId = AuthorizeId;
                 if (Options.CzAuthorizeIdEnCode)
                 {
                     // 进行编码
-                    AuthorizeId = HttpUtility.UrlEncode(AuthorizeId, Encoding.UTF8);
+                    authorizeId = HttpUtility.UrlEncode(AuthorizeId, Encoding.UTF8);
                 }
                 //覆车牌和本次过磅监测
-                string outResult = PostHeaders(UpLoadOutVehicleDataUrl, new Dictionary<string, string> { ["X-IMID-Authorize"] = AuthorizeId }, postData, false, false, 2);
+                string outResult = PostHeaders(UpLoadOutVehicleDataUrl, new Dictionary<string, string> { ["X-IMID-Authorize"] = authorizeId }, postData, false, false, 2);
                 if (isWriteRequestDetailsLog)
                 {
                     logResult.Trace($"请求Url：{UpLoadOutVehicleDataUrl}\n请求结果：{outResult}");

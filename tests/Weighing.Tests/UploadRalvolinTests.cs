@@ -186,6 +186,30 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// UpLoadRalvolinData_SZ with CzAuthorizeIdEnCode: every upload carries the authorization
+        /// code URL-encoded once, the second as the first.
+        /// </summary>
+        [Fact]
+        public void ShenzhenEncodesAuthorizationOncePerUpload()
+        {
+            server.Require("weighing", "inforContent");
+            opt.ZCAuthorizeId = "AUTH 1";
+            opt.CzAuthorizeIdEnCode = true;
+            try
+            {
+                var sn = StartAndSave("UpLoadRalvolinData_SZ", "-F1.jpg", PackedPicture(), ".avi");
+                Assert.NotNull(server.WaitFor("weighing"));
+                UploadServices.Saved(sn, true);
+                Assert.True(SpinWait.SpinUntil(() => server.Received.FindAll(r => r.Path == "weighing").Count == 2, 5000));
+                Assert.All(server.Received.FindAll(r => r.Path == "weighing"), r => Assert.Equal("AUTH+1", r.Headers["X-IMID-Authorize"]));
+            }
+            finally
+            {
+                opt.CzAuthorizeIdEnCode = false;
+            }
+        }
+
+        /// <summary>
         /// UpLoadRalvolinData_JY: the entry data built from the record goes out under the cx-auth
         /// key and signature (MD5 of the secret and the timestamp); the ticket is marked uploaded
         /// (uploadZcState 1) and, having no net weight yet, stamped for collection (ZCUploadTime).
