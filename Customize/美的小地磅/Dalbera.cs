@@ -33,14 +33,14 @@ namespace Customize.美的小地磅
         
         /// <summary>
         /// Before each weighing, fills the plate field with the configured default only when the
-        /// field is empty. An entered plate is never overwritten. Errors are logged and weighing
-        /// continues, because null is returned.
+        /// default-plate option is on and the field is empty. An entered plate is never
+        /// overwritten. Errors are logged and weighing continues, because null is returned.
         /// </summary>
         public override CustomizeResponse BeforeWeighing(WeighEventArgs e)
         {
             try
             {
-                if (string.IsNullOrEmpty(IMain.GetFieldText("car_number"))) 
+                if (opt.IsSetDefaultCarNumber && string.IsNullOrEmpty(IMain.GetFieldText("car_number"))) 
                 {
                     IMain.SetFieldText("car_number", this.opt.DefaultCarNumber);
                 }

@@ -216,16 +216,28 @@ namespace Weighing.Tests
         [Fact]
         public void SmallScaleCustomizerFillsAnEmptyPlateWithTheDefault()
         {
-            // Dalbera (美的小地磅): a weighing with an empty plate field takes the default plate; a typed plate stays.
+            // Dalbera (美的小地磅): with the default-plate option on, a weighing with an empty plate field takes the
+            // default plate; a typed plate stays. With the option off, the empty field stays empty.
             var scale = LowerCaseFolderCustomizerTests.Load("31250F97-2D72-44E8-9090-5C2C9560B749");
             WithMainWindow(scale, (main, post) =>
             {
+                try
+                {
+                    SysOptions.Instance.IsSetDefaultCarNumber = true;
+                    main.SetFieldText(MainForm.FieldCarNumber, "");
+                    main.Wighing();
+                    Assert.Equal(SysOptions.Instance.DefaultCarNumber, main.GetFieldText(MainForm.FieldCarNumber));
+                    main.SetFieldText(MainForm.FieldCarNumber, "粤A55555");
+                    scale.BeforeWeighing(new WeighEventArgs { IsFirst = true });
+                    Assert.Equal("粤A55555", main.GetFieldText(MainForm.FieldCarNumber));
+                }
+                finally
+                {
+                    SysOptions.Instance.IsSetDefaultCarNumber = false;
+                }
                 main.SetFieldText(MainForm.FieldCarNumber, "");
-                main.Wighing();
-                Assert.Equal(SysOptions.Instance.DefaultCarNumber, main.GetFieldText(MainForm.FieldCarNumber));
-                main.SetFieldText(MainForm.FieldCarNumber, "粤A55555");
                 scale.BeforeWeighing(new WeighEventArgs { IsFirst = true });
-                Assert.Equal("粤A55555", main.GetFieldText(MainForm.FieldCarNumber));
+                Assert.Equal("", main.GetFieldText(MainForm.FieldCarNumber));
             });
         }
 
