@@ -195,11 +195,11 @@ namespace Customize.alvenor
                         , weight_information.consignee, weight_information.variety);
                     if (test != null)
                     {
-                        // A remainder of zero or less marks the order as finished, status 3.
+                        // A remainder of zero or less marks the order as finished, status 2.
                         if (test.surplus_quantity <= 0) //完成数量大于等于订单数量
                         {
                             //更新完成状态
-                            if (OrderBLL.Instance.SetStatus(test.KeyId, 3) > 0)
+                            if (OrderBLL.Instance.SetStatus(test.KeyId, 2) > 0)
                             {
                                 LogHelper.Customize("订单号" + order_serial + " " + weight_information.consignee
                                     + " " + weight_information.variety + " 已完成");
@@ -208,9 +208,9 @@ namespace Customize.alvenor
                         else
                         {
                             //还原完成状态 
-                            if (test.status != 0)
+                            if (test.status != 1)
                             {
-                                OrderBLL.Instance.SetStatus(test.KeyId, 0);
+                                OrderBLL.Instance.SetStatus(test.KeyId, 1);
                             }
                         }
                     }
