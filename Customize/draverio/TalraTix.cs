@@ -288,8 +288,10 @@ namespace Customize.draverio
             {
 
                 // DataTable.Clone copies the schema without the rows, so each bill starts with an
-                // empty table.
+                // empty table. Its key constraints are dropped: all six rows are imported from the
+                // same template row, so they share its serial number.
                 var weightInformation = weightInformationDt.Clone();
+                weightInformation.Constraints.Clear();
 
                 var count = item.billentry.Count;
 

@@ -108,6 +108,30 @@ namespace Weighing.Tests
             }
         }
 
+        [Fact]
+        public void TmsCustomizerPrintsSixRowsForEachErpBill()
+        {
+            // draverio: with ERP on, printing a ticket queries its bills; each bill prints six rows from the ticket,
+            // the first with its entry's unit price (memo11).
+            var sn = SaveRecord(r => { r.car_number = "鲁B10002"; r.memo37 = "FH9"; });
+            using (var erp = new Platform("{\"status\":true,\"errorCode\":\"0\",\"data\":{\"rows\":[{\"billno\":\"FH9\",\"billentry\":[{\"qty\":5,\"fjd_fentryselfs0254\":20,\"priceandtax\":3.5,\"auxpty\":{\"id\":\"A1\"}}]}]}}"))
+            {
+                var c = (global::Customize.draverio.TalraTix)Load("C12F3E53-3868-11F1-8B01-D017C2D38ADF");
+                c.ERPQueryApi = erp.Root + "/erp";
+                c.ERPEnable = true;
+                try
+                {
+                    var rows = Assert.Single(c.BeforePrint(sn).printLists).dt.Rows;
+                    Assert.Equal(6, rows.Count);
+                    Assert.Equal("3.5", rows[0]["memo11"].ToString());
+                }
+                finally
+                {
+                    c.ERPEnable = false;
+                }
+            }
+        }
+
         internal static car_planEntity Plan(string plate, Action<car_planEntity> fill)
         {
             var plan = new car_planEntity { id = "P" + Guid.NewGuid().ToString("N").Substring(0, 10), car_number = plate, pound_type = "1", status = "1", created_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
