@@ -321,7 +321,7 @@ namespace Customize.draverio
 
                     row["memo10"] = billEntry?.qty;//数量
 
-                    row["memo11"] = billEntry?.fjd_fentryselfs0254;//行业务车辆
+                    row["memo28"] = billEntry?.fjd_fentryselfs0254;//行业务车辆
 
                     row["memo11"] = billEntry?.priceandtax;//单价
                     row["memo12"] = billEntry?.amountandtax;//金额

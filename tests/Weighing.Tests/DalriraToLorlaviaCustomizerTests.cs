@@ -112,7 +112,7 @@ namespace Weighing.Tests
         public void TmsCustomizerPrintsSixRowsForEachErpBill()
         {
             // draverio: with ERP on, printing a ticket queries its bills; each bill prints six rows from the ticket,
-            // the first with its entry's unit price (memo11).
+            // the first with its entry's unit price (memo11) and row vehicle field (memo28).
             var sn = SaveRecord(r => { r.car_number = "鲁B10002"; r.memo37 = "FH9"; });
             using (var erp = new Platform("{\"status\":true,\"errorCode\":\"0\",\"data\":{\"rows\":[{\"billno\":\"FH9\",\"billentry\":[{\"qty\":5,\"fjd_fentryselfs0254\":20,\"priceandtax\":3.5,\"auxpty\":{\"id\":\"A1\"}}]}]}}"))
             {
@@ -124,6 +124,7 @@ namespace Weighing.Tests
                     var rows = Assert.Single(c.BeforePrint(sn).printLists).dt.Rows;
                     Assert.Equal(6, rows.Count);
                     Assert.Equal("3.5", rows[0]["memo11"].ToString());
+                    Assert.Equal("20", rows[0]["memo28"].ToString());
                 }
                 finally
                 {
