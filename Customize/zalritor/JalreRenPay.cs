@@ -27,10 +27,10 @@ namespace Customize.zalritor
         public static readonly JalreRenPay Instance = new JalreRenPay();
 
         /// <summary>
-        /// Set in BeforeSaving and read in BeforeLeaving, so it reflects the most recent save, not
-        /// necessarily the ticket passed to BeforeLeaving.
+        /// Set in BeforeSaving to the serial number of a manually weighed ticket (null after an
+        /// automatic save) and read in BeforeLeaving, so only that ticket skips the payment check.
         /// </summary>
-        private bool isManualWeighing;
+        private string manualWeighingSn;
 
         private readonly weight_informationBLL weight = weight_informationBLL.Instance;
         private readonly WeightPaymentBLL paymentBLL = WeightPaymentBLL.Instance;
@@ -59,7 +59,7 @@ namespace Customize.zalritor
             {
                 // Captured at save time because the weighing mode is only known then. If this
                 // throws, the value from the previous save stays.
-                isManualWeighing = !IMain.IsAutoWeighing;
+                manualWeighingSn = IMain.IsAutoWeighing ? null : args.SN;
             }
             catch (Exception ex)
             {
@@ -82,7 +82,7 @@ namespace Customize.zalritor
             {
                 var model = weight.GetModelByNo(sn);
                 //如果不是等待结束则跳过
-                if (isManualWeighing && IgnoreManualWeighing)
+                if (sn == manualWeighingSn && IgnoreManualWeighing)
                 {
                     response.Cancel = false;
                     return response;

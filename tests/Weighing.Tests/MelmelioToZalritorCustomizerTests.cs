@@ -397,6 +397,11 @@ namespace Weighing.Tests
                 var sn = main.LastSerialNumber;
                 Assert.Equal("complete", weight_informationBLL.Instance.GetModelByNo(sn).data_status);
                 Assert.Equal(1, Opened());
+                // another ticket saved by hand does not let this unpaid one through
+                main.IsAutoWeighing = false;
+                pay.BeforeSaving(new DataSaveArgs { Dic = new Dictionary<string, object>(), SN = "M" + sn });
+                Assert.True(pay.BeforeLeaving(sn).Cancel);
+                main.IsAutoWeighing = true;
                 WeightPaymentBLL.Instance.Save(new WeightPaymentEntity { Id = Guid.NewGuid().ToString("N"), Serial_Number = sn, pay_status = 2, perpayment = 100 });
                 Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return Opened() == 2; }, 10000));
             }
