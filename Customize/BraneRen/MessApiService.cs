@@ -200,7 +200,7 @@ namespace Customize.BraneRen
                         weightInfo.weighing_time = model.weighing_time;
                         // This value comes from row 0 of the separate DataTable query, which is
                         // sorted by car_number like the list that supplied the other fields.
-                        weightInfo.net_weight = dataTable.Rows[0]["gross"] /*净重*/.ToDecimal();
+                        weightInfo.net_weight = dataTable.Rows[0]["net_weight"] /*净重*/.ToDecimal();
                         weightInfo.first_weighing_time = model.first_weighing_time;
                         weightInfo.second_weighing_time = model.second_weighing_time;
                         weightInfo.docNumber = model.memo11;
