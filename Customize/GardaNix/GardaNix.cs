@@ -336,6 +336,7 @@ namespace Customize.GardaNix
                                 else
                                 {
                                     img_count_Succ++;
+                                    break;
                                 }
                                 count++;
                             }

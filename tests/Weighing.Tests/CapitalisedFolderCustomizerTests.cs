@@ -107,6 +107,12 @@ namespace Weighing.Tests
             // GardaNix: the re-upload pass sends a pending record to the LF platform (axles without 轴, weights in
             // tonnes, plate type code); code 200 marks it uploaded.
             var sn = SaveRecord(r => { r.id = "~" + r.id; r.car_number = "粤G10001"; r.memo1 = "临时牌"; r.memo2 = "6轴"; r.memo3 = "49000"; r.gross_weight = 55000; });
+            // its one capture picture (a picture path naming 抓拍) is sent once
+            var pictures = SysOptions.Instance.PicturePath;
+            SysOptions.Instance.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "抓拍");
+            var folder = System.IO.Path.Combine(SysOptions.Instance.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, sn + ".jpg"), new byte[] { 1, 2, 3 });
             using (var platform = new Platform("{\"Code\":200,\"Data\":[{\"illegalCode\":\"IL1\"}]}"))
             {
                 var upload = (global::Customize.GardaNix.GardaNix)Load("51C47C90-FA5B-4115-A79E-2C4A6C3765F0");
@@ -114,8 +120,10 @@ namespace Weighing.Tests
                 upload.Token = "tok";
                 upload.ReuploadEnable = false;
                 upload.ReUpload();
+                SysOptions.Instance.PicturePath = pictures;
                 Sent(NextFor(platform, "粤G10001"), "/api/illegalData/saveIllegalData", "\"plateType\":\"07\"", "\"carAxleCount\":\"6\"", "\"carryWeight\":\"49\"", "\"nowWeight\":\"55\"");
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                Assert.Single(platform.Requests.ToArray(), r => r.StartsWith("/api/picData/savePicData "));
             }
         }
 
