@@ -103,10 +103,10 @@ namespace Customize
                         foreach (var kvp in dic)
                         {
                             if (num > 0) sb.Append('&');
-                            // Keys and values are appended as written, with no URL encoding, so a
-                            // value holding '&', '=' or spaces changes the query. Example: {a=1,
-                            // b=2} gives "url?a=1&b=2".
-                            sb.AppendFormat("{0}={1}", kvp.Key, kvp.Value);
+                            // Keys are appended as written and values URL-encoded (UTF-8), so a
+                            // value holding '&', '=' or spaces stays one value. Example: {a=1,
+                            // b=x y} gives "url?a=1&b=x%20y".
+                            sb.AppendFormat("{0}={1}", kvp.Key, Uri.EscapeDataString(Convert.ToString(kvp.Value)));
                             num++;
                         }
                     }

@@ -286,5 +286,21 @@ namespace Weighing.Tests
                 Assert.Equal("O-1", c.OrderInfo["OrderId"]);
             }
         }
+
+        [Fact]
+        public void PluginGetSendsEachQueryValueWhole()
+        {
+            // the plug-in's HttpHelper.Get with a query dictionary (as EvnoNix asks): a value holding '&', '=', a space or
+            // Chinese reaches the server as it was given
+            using (var server = new Stubs.Platform.PlatformServer())
+            {
+                server.Start();
+                Assert.NotNull(HttpHelper.Get(server.BaseUrl + "q", new System.Collections.Generic.Dictionary<string, object> { ["poundId"] = "粤H 1&b=2", ["n"] = 3 }));
+                var got = server.WaitFor("q");
+                Assert.Equal("粤H 1&b=2", got.Fields["poundId"]);
+                Assert.False(got.Fields.ContainsKey("b"));
+                Assert.Equal("3", got.Fields["n"]);
+            }
+        }
     }
 }
