@@ -43,6 +43,14 @@ namespace Customize.MellaVik
             {
                 return message;
             }
+
+            /// <summary>
+            /// 处理方式Id
+            /// </summary>
+            public string GetProcessMethodId()
+            {
+                return processMethodId;
+            }
         }
     }
 }

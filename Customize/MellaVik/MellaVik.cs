@@ -365,10 +365,9 @@ namespace Customize.MellaVik
                                     var result = Json.ToObject<AllowPassMessage>(message);
                                     if (result != null)
                                     {
-                                        // Overwrites the plate field (field64) of unfinished
-                                        // weighings with the portal message. After this, the same
-                                        // plate no longer matches these rows.
-                                        string sql = $"Update WQzzZZ_weight_information set field64 = '{EscapeSql(result.GetMessage())}' where field64 = '{EscapeSql(carNumber)}' and field6 is null";
+                                        // Stores the portal's process method id in field16 of the
+                                        // plate's unfinished weighings, as CreateApproval does.
+                                        string sql = $"Update WQzzZZ_weight_information set field16 = '{EscapeSql(result.GetProcessMethodId())}' where field64 = '{EscapeSql(carNumber)}' and field6 is null";
                                         weight_informationBLL.Instance.Execute(sql);
                                         return Success("发送过磅信息成功", message);
                                     }

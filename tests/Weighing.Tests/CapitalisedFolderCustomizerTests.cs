@@ -162,8 +162,9 @@ namespace Weighing.Tests
         public void PortalCustomizerLetsAReservedTruckInAndSendsItsGateRecord()
         {
             // MellaVik: a recognised plate with a reservation asks the portal with the reserved plate (Field21); its
-            // answer "允许" lets the truck queue and the message is written to the site's weighing table. The
-            // re-upload pass sends an allowed gate record with the material and carrier codes and marks it sent.
+            // answer "允许" lets the truck queue and its process method id is written to the plate's unfinished weighing.
+            // The re-upload pass sends an allowed gate record with the material and carrier codes, marks it sent and
+            // updates the same weighing.
             weight_informationBLL.Instance.Execute("create table if not exists WQzzZZ_weight_information (field6 text, field16 text, field64 text)");
             weight_informationBLL.Instance.Execute("insert into WQzzZZ_weight_information (field64) values ('豫J40001')");
             var reservations = new PresetInfo<PresetInfo10Entity>();
@@ -171,7 +172,7 @@ namespace Weighing.Tests
             new PresetInfo<PresetInfo3Entity>().Save(new PresetInfo3Entity { Field2 = "煤", Field3 = "M01" }, null);
             new PresetInfo<PresetInfo1Entity>().Save(new PresetInfo1Entity { Field2 = "顺达", Field3 = "V07" }, null);
             var portal = (global::Customize.MellaVik.MellaVik)Load("0DBBEDE8-941A-40AB-9A74-E6913AB172B4");
-            using (var platform = new Platform("{\"code\":200,\"data\":{\"businessId\":5,\"message\":\"允许\"}}"))
+            using (var platform = new Platform("{\"code\":200,\"data\":{\"businessId\":5,\"processMethodId\":\"PM5\",\"message\":\"允许\"}}"))
             using (HostMemberCustomizerTests.Open(portal))   // an allowed truck meets the window's auto-weighing check
             {
                 portal.ApiUrl = platform.Root + "/";
@@ -179,7 +180,7 @@ namespace Weighing.Tests
                 Sent(platform.Next(), "/proc/validProcessMethodUsableStatus/validProcessMethodUsableStatus", "豫J40001挂");
                 Assert.False(response.Cancel);
                 Assert.Equal("豫J40001,可进入磅房等待叫号", response.Led);
-                Assert.Equal(1L, weight_informationBLL.Instance.ExecuteScalar("select count(1) from WQzzZZ_weight_information where field64 = '允许'"));
+                Assert.Equal(1L, weight_informationBLL.Instance.ExecuteScalar("select count(1) from WQzzZZ_weight_information where field64 = '豫J40001' and field16 = 'PM5'"));
             }
             // Any other portal message refuses the truck: the gate stays shut and it is told it is outside release time.
             using (var platform = new Platform("{\"code\":200,\"data\":{\"businessId\":5,\"message\":\"请排队\"}}"))
@@ -197,6 +198,7 @@ namespace Weighing.Tests
                 portal.ReUpload();
                 Sent(NextFor(platform, sn), "/proc/addApprovalNote/addApprovalNote", "\"prodCode\":\"M01\"", "\"vendorCode\":\"V07\"", "\"licensePlate\":\"豫J40001\"");
                 Assert.Equal(1, EntranceGuardInfoBLL.Instance.Get(e => e.serial_number == sn).upload_status);
+                Assert.Equal(1L, weight_informationBLL.Instance.ExecuteScalar("select count(1) from WQzzZZ_weight_information where field64 = '豫J40001' and field16 = 'PM9'"));
             }
         }
 
