@@ -94,9 +94,9 @@ namespace Customize.MelsaVia
             var tx = _registry.FindByTriggerId(evt.TriggerId) ?? _registry.FindByTagId(evt.TagId);
             if (tx != null && tx.WeightFlag == 2)
             {
-                // Creates the release state if it is missing but does not complete its Completion,
-                // so a waiter here is released only by Release.
-                GetReleaseState(tx.OrderNum, tx.WeightFlag);
+                // Completes the release state (creating it if missing), so a waiter on this
+                // second weighing is released, as by Release.
+                GetReleaseState(tx.OrderNum, tx.WeightFlag).Completion.TrySetResult(true);
                 LogHelper.Customize("相机事件已匹配第二次称重释放条件，已通知称重放行 orderNum=" + tx.OrderNum);
             }
 

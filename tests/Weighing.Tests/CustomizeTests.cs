@@ -242,6 +242,29 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void CameraEventReleasesTheWaitingSecondWeighing()
+        {
+            // MelsaVia: a camera event matched to a second weighing's trigger releases the thread waiting for it.
+            var melsa = global::Customize.MelsaVia.MelsaVia.Instance;
+            var storageDir = melsa.StorageDir;
+            melsa.StorageDir = TestDatabases.Folder;
+            try
+            {
+                var registry = new global::Customize.MelsaVia.TransactionRegistry();
+                var events = new global::Customize.MelsaVia.EventProcessingService(new global::Customize.MelsaVia.EventParser(), registry, new global::Customize.MelsaVia.StorageService(), null);
+                var service = new global::Customize.MelsaVia.WeighbridgeService(null, events, registry);
+                registry.RegisterTrigger(registry.GetOrCreate(new global::Customize.MelsaVia.TriggerRequest { OrderNum = "O-7", WeightFlag = 2 }), 7, null, 1);
+                var waiter = Task.Run(() => service.WaitForRelease("O-7", 2, 5000));
+                service.HandleEventCallback("{\"triggerId\":7,\"notificationType\":1}");
+                Assert.True(waiter.Result);
+            }
+            finally
+            {
+                melsa.StorageDir = storageDir;
+            }
+        }
+
+        [Fact]
         public void SupplyChainCustomizerPostsTheSecondPassOfTheSavedRecord()
         {
             // RalveLor: AfterSaved (host) posts the gate event built from the saved record; the reply marks it uploaded.
