@@ -80,8 +80,12 @@ namespace Customize.MiveNex
                         tcs.TrySetResult(e.Data);
                     };
                     ws.Send("influent");
-                    // There is no timeout, so if the service never replies, this await never
-                    // finishes and the socket stays open.
+                    // Gives up after the same 5000 ms window as GetUkeyData1 when the service
+                    // closes the connection or never replies; finally then closes the socket.
+                    if (await Task.WhenAny(tcs.Task, Task.Delay(5000)) != tcs.Task)
+                    {
+                        throw new TimeoutException("UKEY服务未应答");
+                    }
                     return await tcs.Task;
                 }
                 catch (Exception ex)
@@ -121,6 +125,10 @@ namespace Customize.MiveNex
                         tcs.TrySetResult(e.Data);
                     };
                     ws.Send("influent");
+                    if (await Task.WhenAny(tcs.Task, Task.Delay(5000)) != tcs.Task)
+                    {
+                        throw new TimeoutException("GPS服务未应答");
+                    }
                     return await tcs.Task;
                 }
                 catch (Exception ex)
