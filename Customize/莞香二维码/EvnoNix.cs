@@ -247,13 +247,14 @@ namespace Customize.莞香二维码
         private void RefreshQR(string orderId)
         {
             // The dialog runs on a background task so BeforeWeighing is not blocked; ShowDialog
-            // runs its own message loop there. If a QR window already exists it is closed rather
-            // than replaced.
+            // runs its own message loop there. If a QR window already exists it is closed and
+            // forgotten rather than replaced.
             Task.Run(() =>
             {
                 if (QRCode != null)
                 {
                     QRCode.CloseForm();
+                    QRCode = null;
                 }
                 else
                 {
@@ -298,6 +299,7 @@ namespace Customize.莞香二维码
             if (QRCode != null)
             {
                 QRCode.CloseForm();
+                QRCode = null;
             }
             Weighing.LogHelper.Customize("已经清空orderId");
             OrderInfo = new System.Collections.Concurrent.ConcurrentDictionary<string, object>();

@@ -285,6 +285,26 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void QrCodeCustomizerShowsTheQrCodeOfTheNextOrder()
+        {
+            // _____ (EvnoNix): after the host's reset, BeforeWeighing shows the next order's QR code in a new window.
+            var c = Assert.IsType<global::Customize.莞香二维码.EvnoNix>(InPluginFolder(() => Customizer.LoadCustomizer("11F926D3-6865-4FDD-AFEB-AD8975D5927E")));
+            var window = typeof(global::Customize.莞香二维码.EvnoNix).GetField("QRCode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            object shown = null;
+            foreach (var order in new[] { "1", "2" })
+                using (var platform = new Platform("{\"code\":0,\"data\":{\"payUrl\":\"http://pay/" + order + Guid.NewGuid().ToString("N") + "\"}}"))
+                {
+                    c.OrderUrl = platform.Root + "order";
+                    c.PayUrl = platform.Root + "pay";
+                    c.Reset();
+                    c.BeforeWeighing(null);
+                    Assert.True(SpinWait.SpinUntil(() => window.GetValue(c) is System.Windows.Forms.Form f && f != shown && f.Focused, 10000));   // shown in full, so a close reaches it
+                    shown = window.GetValue(c);
+                }
+            c.Reset();
+        }
+
+        [Fact]
         public void QrCodeCustomizerPushesTheWeightBeforeSavingAndLetsThePaidTicketThrough()
         {
             // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, BeforeSaving pushes the weight and asks for payment.
