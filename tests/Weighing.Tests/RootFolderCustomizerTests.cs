@@ -169,37 +169,24 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void EnergyDeptUkeyReadFailsWhenTheServiceClosesTheConnection()
+        public void EnergyDeptUkeyReadFailsWhenTheServiceNeverReplies()
         {
             // MiveNex: the UKey read that starts the upload pass fails, instead of waiting for ever, when the local UKey
-            // service (port 8080) takes the request and closes the connection without a reply.
-            var ukey = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 8080);
+            // service (port 8080) takes the request and never replies.
+            var ukey = new WebSocketSharp.Server.WebSocketServer("ws://127.0.0.1:8080");
+            ukey.AddWebSocketService<SilentService>("/influent-api/websocket/getEvidence");
             ukey.Start();
             try
             {
-                ukey.AcceptTcpClientAsync().ContinueWith(t =>
-                {
-                    using (var client = t.Result)
-                    {
-                        var stream = client.GetStream();
-                        var reader = new StreamReader(stream);
-                        string line, key = null;
-                        while (!string.IsNullOrEmpty(line = reader.ReadLine()))
-                            if (line.StartsWith("Sec-WebSocket-Key:")) key = line.Substring(18).Trim();
-                        var accept = Convert.ToBase64String(System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
-                        var answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + accept + "\r\n\r\n");
-                        stream.Write(answer, 0, answer.Length);
-                        stream.Read(new byte[256], 0, 256);   // the request
-                    }
-                });
-                var read = global::Customize.MiveNex.SocketHelper.GetUkeyDataAsync();
-                Assert.Throws<AggregateException>(() => read.Wait(15000));
+                Assert.Throws<AggregateException>(() => global::Customize.MiveNex.SocketHelper.GetUkeyDataAsync().Wait(15000));
             }
             finally
             {
                 ukey.Stop();
             }
         }
+
+        class SilentService : WebSocketSharp.Server.WebSocketBehavior { }
 
         [Fact]
         public void SiteApiSetsTheAllowedNumberOfWeighings()
