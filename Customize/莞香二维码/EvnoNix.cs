@@ -145,7 +145,7 @@ namespace Customize.莞香二维码
                 return res;
             }
             // Weighing data is pushed once per poundId, and pushed again for the same id after the
-            // service rejected the previous push.
+            // previous push failed or the service rejected it.
             if (lastOrderId != currentPoundId || !pushStatus)
             {
                 lastOrderId = currentPoundId;
@@ -165,6 +165,7 @@ namespace Customize.莞香二维码
                 Weighing.LogHelper.Customize("推送数据[url=" + url + "][data=" + Weighing.Json.ToJson(jdata) + "],result：" + json);
                 if (string.IsNullOrEmpty(json))
                 {
+                    pushStatus = false;
                     res.Cancel = true;
                     res.Notify = "推送过磅信息失败，请检查网络！";
                     res.Voice = "推送过磅信息失败，请检查网络！";

@@ -307,19 +307,24 @@ namespace Weighing.Tests
         [Fact]
         public void QrCodeCustomizerPushesTheWeightBeforeSavingAndLetsThePaidTicketThrough()
         {
-            // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, BeforeSaving pushes the weight and asks for payment.
+            // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, BeforeSaving pushes the weight and asks for payment;
+            // a push the network lost is made again at the next save.
             var c = Assert.IsType<global::Customize.莞香二维码.EvnoNix>(InPluginFolder(() => Customizer.LoadCustomizer("11F926D3-6865-4FDD-AFEB-AD8975D5927E")));
+            string down;
+            using (var gone = new Platform("")) down = gone.Root;
             using (var platform = new Platform("{\"code\":0,\"data\":{\"isScan\":1,\"payStatus\":1,\"poundOrderId\":\"O-1\",\"carNumber\":\"粤H10001\"}}"))
             {
                 c.OrderUrl = platform.Root + "order";
                 c.PayUrl = platform.Root + "pay";
-                c.PushWeightInfoUrl = platform.Root + "push";
+                c.PushWeightInfoUrl = down + "push";
                 c.Reset();
                 Assert.False(c.BeforeWeighing(null).Cancel);
                 Assert.StartsWith("/order ", platform.Requests.Next());
                 Assert.StartsWith("/pay ", platform.Requests.Next());
 
                 var args = new DataSaveArgs { Dic = new System.Collections.Generic.Dictionary<string, object> { ["gross_weight"] = 12345.6m, ["car_number"] = "粤H10001", ["serial_number"] = "A7" } };
+                Assert.Equal("推送过磅信息失败，请检查网络！", c.BeforeSaving(args).Notify);
+                c.PushWeightInfoUrl = platform.Root + "push";
                 var r = c.BeforeSaving(args);
                 var push = platform.Requests.Next();
                 Assert.StartsWith("/push poundId=" + global::Customize.莞香二维码.EvnoNix.currentPoundId + "&carNumber=粤H10001&authCode=A7&", push);
