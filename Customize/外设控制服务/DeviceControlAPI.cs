@@ -516,7 +516,7 @@ namespace Customize.外设控制服务
                                     type = "场区反面图片";
                                     val = KDImage.DecodeToBase64(fileName);
                                 }
-                                else
+                                else if (fileNameSplit.Length >= 5)
                                 {
                                     var way = fileNameSplit[2];
                                     var num = fileNameSplit[3];

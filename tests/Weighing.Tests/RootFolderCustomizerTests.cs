@@ -234,6 +234,31 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void DeviceApiSendsThePicturesOfARecord()
+        {
+            // DeviceControlAPI: its picture route sends the pictures saved for the record the serial number names; a
+            // serial number holding a supplier code such as GY_01 names files of two underscore parts.
+            var api = (global::Customize.外设控制服务.DeviceControlAPI)LowerCaseFolderCustomizerTests.Load("F09014EF-95BF-11EF-9EEA-A41A3A396E43");
+            var sn = "202403151GY_01" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            LowerCaseFolderCustomizerTests.SaveRecord(r => r.serial_number = sn);
+            var pictures = SysOptions.Instance.PicturePath;
+            SysOptions.Instance.PicturePath = Path.Combine(TestDatabases.Folder, "devicepictures") + "/";
+            try
+            {
+                var folder = Path.Combine(SysOptions.Instance.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
+                Directory.CreateDirectory(folder);
+                File.WriteAllBytes(Path.Combine(folder, sn + "0.jpg"), new byte[] { 1, 2, 3 });
+                var result = api.GetPicture("{\"SerialNumber\":\"" + sn + "\"}");
+                Assert.Equal(200, result.Code);
+                Assert.Single(((global::Customize.外设控制服务.DeviceControlAPI.GetFileResponse)result.Data).Files);
+            }
+            finally
+            {
+                SysOptions.Instance.PicturePath = pictures;
+            }
+        }
+
+        [Fact]
         public void SmallScaleCustomizerFillsAnEmptyPlateWithTheDefault()
         {
             // Dalbera (美的小地磅): with the default-plate option on, a weighing with an empty plate field takes the
