@@ -136,7 +136,7 @@ namespace Customize.莞香二维码
                 return res;
             }
             // 车牌检测
-            if (Weighing.BaseTypeExt.ToDouble(CheckDic(args.Dic, "weighing_time")) < 0)
+            if (string.IsNullOrWhiteSpace(CheckDic(args.Dic, "car_number")))
             {
                 res.Cancel = true;
                 res.Notify = "车牌号码不能为空";

@@ -307,8 +307,8 @@ namespace Weighing.Tests
         [Fact]
         public void QrCodeCustomizerPushesTheWeightBeforeSavingAndLetsThePaidTicketThrough()
         {
-            // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, BeforeSaving pushes the weight and asks for payment;
-            // a push the network lost is made again at the next save.
+            // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, BeforeSaving refuses an empty plate, pushes the
+            // weight and asks for payment; a push the network lost is made again at the next save.
             var c = Assert.IsType<global::Customize.莞香二维码.EvnoNix>(InPluginFolder(() => Customizer.LoadCustomizer("11F926D3-6865-4FDD-AFEB-AD8975D5927E")));
             string down;
             using (var gone = new Platform("")) down = gone.Root;
@@ -323,6 +323,8 @@ namespace Weighing.Tests
                 Assert.StartsWith("/pay ", platform.Requests.Next());
 
                 var args = new DataSaveArgs { Dic = new System.Collections.Generic.Dictionary<string, object> { ["gross_weight"] = 12345.6m, ["car_number"] = "粤H10001", ["serial_number"] = "A7" } };
+                var noPlate = new DataSaveArgs { Dic = new System.Collections.Generic.Dictionary<string, object> { ["gross_weight"] = 12345.6m, ["car_number"] = "", ["serial_number"] = "A7" } };
+                Assert.Equal("车牌号码不能为空", c.BeforeSaving(noPlate).Notify);
                 Assert.Equal("推送过磅信息失败，请检查网络！", c.BeforeSaving(args).Notify);
                 c.PushWeightInfoUrl = platform.Root + "push";
                 var r = c.BeforeSaving(args);
