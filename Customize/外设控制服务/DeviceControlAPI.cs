@@ -680,7 +680,7 @@ namespace Customize.外设控制服务
                     var fileVal2 = string.Empty;
                     var remarkRealName = fileRealName + ".mp4";
                     var fileNameSplit = Utils.SplitString(fileRealName, "_");
-                    var portIdKey = "Way-" + fileNameSplit[2];
+                    var portIdKey = fileNameSplit.Length > 2 ? "Way-" + fileNameSplit[2] : string.Empty;
                         if (portnums.ContainsKey(portIdKey)) fileVal2 = portnums[portIdKey];
                     f.FileBase64 = fileVal;
                     f.FileName = remarkRealName;

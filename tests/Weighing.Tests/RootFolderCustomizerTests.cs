@@ -259,6 +259,31 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void DeviceApiSendsTheVideosOfARecord()
+        {
+            // DeviceControlAPI: its video route sends the videos saved for the record the serial number names, also one
+            // named by the serial number and a single suffix.
+            var api = (global::Customize.外设控制服务.DeviceControlAPI)LowerCaseFolderCustomizerTests.Load("F09014EF-95BF-11EF-9EEA-A41A3A396E43");
+            var sn = "202403151" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            LowerCaseFolderCustomizerTests.SaveRecord(r => r.serial_number = sn);
+            var videos = SysOptions.Instance.VideoPath;
+            SysOptions.Instance.VideoPath = Path.Combine(TestDatabases.Folder, "devicevideos") + "/";
+            try
+            {
+                var folder = Path.Combine(SysOptions.Instance.VideoPath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
+                Directory.CreateDirectory(folder);
+                File.WriteAllBytes(Path.Combine(folder, sn + "_1.mp4"), new byte[] { 1, 2, 3 });
+                var result = api.GetVideo("{\"SerialNumber\":\"" + sn + "\"}");
+                Assert.Equal(200, result.Code);
+                Assert.Equal(sn + "_1.mp4", Assert.Single(((global::Customize.外设控制服务.DeviceControlAPI.GetFileResponse)result.Data).Files).FileName);
+            }
+            finally
+            {
+                SysOptions.Instance.VideoPath = videos;
+            }
+        }
+
+        [Fact]
         public void SmallScaleCustomizerFillsAnEmptyPlateWithTheDefault()
         {
             // Dalbera (美的小地磅): with the default-plate option on, a weighing with an empty plate field takes the
