@@ -184,6 +184,8 @@ namespace Customize.GardaNix
                     }
                     else
                     {
+                        // No item, so no code for this record: the previous record's code is cleared.
+                        apiIllegalCode = string.Empty;
                         LogHelper.Customize("非现抓拍数据上传记录,流水号:" + wi.serial_number + "有数据，但是非法楼种编码不再此次返回记录");
                     }
 

@@ -110,20 +110,34 @@ namespace Weighing.Tests
             // its one capture picture (a picture path naming 抓拍) is sent once
             var pictures = SysOptions.Instance.PicturePath;
             SysOptions.Instance.PicturePath = System.IO.Path.Combine(TestDatabases.Folder, "抓拍");
-            var folder = System.IO.Path.Combine(SysOptions.Instance.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
-            System.IO.Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, sn + ".jpg"), new byte[] { 1, 2, 3 });
+            Action<string> capture = s =>
+            {
+                var folder = System.IO.Path.Combine(SysOptions.Instance.PicturePath, s.Substring(0, 4), s.Substring(0, 6), s.Substring(0, 8));
+                System.IO.Directory.CreateDirectory(folder);
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, s + ".jpg"), new byte[] { 1, 2, 3 });
+            };
+            capture(sn);
+            var upload = (global::Customize.GardaNix.GardaNix)Load("51C47C90-FA5B-4115-A79E-2C4A6C3765F0");
             using (var platform = new Platform("{\"Code\":200,\"Data\":[{\"illegalCode\":\"IL1\"}]}"))
             {
-                var upload = (global::Customize.GardaNix.GardaNix)Load("51C47C90-FA5B-4115-A79E-2C4A6C3765F0");
                 upload.ApiDomain = platform.Root;
                 upload.Token = "tok";
                 upload.ReuploadEnable = false;
                 upload.ReUpload();
-                SysOptions.Instance.PicturePath = pictures;
                 Sent(NextFor(platform, "粤G10001"), "/api/illegalData/saveIllegalData", "\"plateType\":\"07\"", "\"carAxleCount\":\"6\"", "\"carryWeight\":\"49\"", "\"nowWeight\":\"55\"");
                 Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
                 Assert.Single(platform.Requests.ToArray(), r => r.StartsWith("/api/picData/savePicData "));
+            }
+            // a reply of code 200 without items gives the next record no code, so its picture does not carry the
+            // code of the record before
+            var next = SaveRecord(r => { r.car_number = "粤G10002"; r.gross_weight = 30000; });
+            capture(next);
+            using (var platform = new Platform("{\"Code\":200,\"Data\":[]}"))
+            {
+                upload.ApiDomain = platform.Root;
+                upload.UploadOverloadData(next);
+                SysOptions.Instance.PicturePath = pictures;
+                Assert.DoesNotContain("IL1", Assert.Single(platform.Requests.ToArray(), r => r.StartsWith("/api/picData/savePicData ")));
             }
         }
 
