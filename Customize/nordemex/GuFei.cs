@@ -35,8 +35,8 @@ namespace Customize.nordemex
         public string WeighbridgeId { get; set; }
 
         /// <summary>
-        /// Static and set by BeforeSaving, then read by AfterCardReceived, so the card handler sees
-        /// the type from the most recent save, not from the card's own truck.
+        /// Static and set by BeforeSaving; AfterCardReceived reads the type of the card's own truck
+        /// from the main window instead.
         /// </summary>
         private static string fweightype;
 
@@ -175,7 +175,6 @@ namespace Customize.nordemex
             }
             else
             {
-                // Clearing the shared type makes a following card read report "未知物质".
                 fweightype = string.Empty;
                 result.Cancel = true;
                 result.Notify = "称重类型加载错误";
@@ -363,8 +362,8 @@ namespace Customize.nordemex
             {
                 CurrentCarInfo.RemoteCardNumber = cardId;
                 string type = preset.Field2;
-                // Shadows the static field with a local copy of the same value.
-                string fweightype = GuFei.fweightype;
+                // The type chosen in the main window for the truck on the scale, not the last save's.
+                string fweightype = IMain?.GetFieldText(x => x.free_weights_type);
                 if (fweightype == "0")
                 {
                     OrderInfo["type"] = "异常车辆";

@@ -126,19 +126,25 @@ namespace Weighing.Tests
         public void CardAndFieldsOfTheSolidWasteTruckAreSavedWhenWeighedWithF2()
         {
             // nordemex GuFei: the card's preset (memo38/memo37 in OrderInfo) and the chosen solid-waste type let the
-            // first weigh through; type, preset and card are saved with the ticket.
+            // first weigh through; type, preset and card are saved with the ticket. The next truck's card takes that
+            // truck's type, not the saved one's.
             var card = "GF" + DateTime.Now.ToString("HHmmssfff");
             new PresetInfo<PresetInfo10Entity>().Save(new PresetInfo10Entity { Field1 = card, Field2 = "危废", Field16 = "预报38", Field17 = "预报37" }, null);
             using (new ServicesTests.KeptOptions())
             {
                 Weighbridge();
-                using (var main = HostMemberCustomizerTests.Open(Load("0B133DC7-7CFD-423C-B800-6B7E2CE6D418")))
+                var solidWaste = Load("0B133DC7-7CFD-423C-B800-6B7E2CE6D418");
+                using (var main = HostMemberCustomizerTests.Open(solidWaste))
                 {
                     main.SetFieldText("free_weights_type", "0");
                     main.OnCardReceived(card);
                     Assert.True(Weigh(main, "粤S" + DateTime.Now.ToString("HHmmss"), 21000));
                     var saved = weight_informationBLL.Instance.GetModelByNo(main.LastSerialNumber);
                     Assert.Equal(new[] { "0", "预报38", "预报37", card }, new[] { saved.free_weights_type, saved.memo38, saved.memo37, saved.card_id });
+                    DriveOff(main);
+                    main.SetFieldText("free_weights_type", "1");
+                    main.OnCardReceived(card);
+                    Assert.Equal("灼烧物过磅", solidWaste.OrderInfo["type"]);
                 }
             }
         }
