@@ -66,6 +66,7 @@ namespace Customize.albevex
             // The list always holds exactly one container entry, built with default values.
             model.containerInfos = new List<ContainerInfo>();
             model.containerInfos.Add(GetContainerInfo());
+            model.containerCount = model.containerInfos.Count;
 
             model.Time = wi.weighing_time.ToDateTime();
 
