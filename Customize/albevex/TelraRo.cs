@@ -70,8 +70,8 @@ namespace Customize.albevex
 
             model.Time = wi.weighing_time.ToDateTime();
 
-            // "null" is passed through to the ToJson helper.
-            var json = model.ToJson("null");
+            // Time goes out in the program's date format, e.g. 2024-01-04 08:36:26.
+            var json = model.ToJson();
             var result = HttpHelper.PostText(url, json);
             // The reply is read as a code and message pair and logged before it is returned.
             var model1 = result.DeserializeTwoObject<Result>();

@@ -117,7 +117,8 @@ namespace Weighing.Tests
         public void PortCustomizerSettingsFormSavesThePlatformItsUploadReaches()
         {
             // albevex: the settings form saves the platform and account; the upload (no host hook calls it) logs in,
-            // then posts the record's plate, gross weight and axles ("6G" gives 6) there, with as many containers as it lists.
+            // then posts the record's plate, gross weight, axles ("6G" gives 6) and weighing time there, with as many
+            // containers as it lists.
             var sn = LowerCaseFolderCustomizerTests.SaveRecord(r => { r.car_number = "粤S10001"; r.gross_weight = 42000; r.memo4 = "6G"; });
             using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"code\":0,\"message\":\"ok\"}"))
             {
@@ -134,9 +135,10 @@ namespace Weighing.Tests
                 var saved = new PortSettings();
                 saved.Load();
                 Assert.Equal(platform.Root, saved.ApiDomain);
-                Assert.Equal(0, port.GetDataUpload(weight_informationBLL.Instance.GetModelByNo(sn)).code);
+                var record = weight_informationBLL.Instance.GetModelByNo(sn);
+                Assert.Equal(0, port.GetDataUpload(record).code);
                 Assert.Equal("/login {\"userName\":\"u1\",\"passWord\":\"p1\"}", platform.Next());
-                LowerCaseFolderCustomizerTests.Sent(platform.Next(), "/weight", "\"carNum\":\"粤S10001\"", "\"carWeight\":42000", "\"axle\":6", "\"code\":\"CC1\"", "\"containerCount\":1,\"containerInfos\":[{");
+                LowerCaseFolderCustomizerTests.Sent(platform.Next(), "/weight", "\"carNum\":\"粤S10001\"", "\"carWeight\":42000", "\"axle\":6", "\"code\":\"CC1\"", "\"containerCount\":1,\"containerInfos\":[{", "\"Time\":\"" + record.weighing_time + "\"");
             }
         }
 
