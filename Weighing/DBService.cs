@@ -646,9 +646,11 @@ namespace Weighing
         /// </summary>
         /// <param name="keyValue">主键</param>
         /// <param name="entity">实体对象</param>
+        /// <param name="trans">A transaction opened by the caller on the same database, which the write then joins.</param>
         /// <returns></returns>
-        public int Save(T entity, object keyValue = null)
+        public int Save(T entity, object keyValue = null, DbContext trans = null)
         {
+            var db = trans ?? this.db;
             if (!keyValue.IsEmpty())
             {
                 var data = GetModel(PrimaryKey, keyValue, string.Empty);

@@ -66,7 +66,7 @@ namespace Weighing.BLL
                 {
                     // The ticket save runs only after the deduction succeeded, and must return a
                     // positive count for overall success.
-                    var result2 = weight_informationBLL.Instance.Save(model, modelId);
+                    var result2 = weight_informationBLL.Instance.Save(model, modelId, cdb);
                     res.Code = result2 > 0 ? ResultCode.Success : ResultCode.Failed;
                 }
                 if (res.Code == ResultCode.Success) cdb.Commit(); else cdb.Rollback();
@@ -90,7 +90,7 @@ namespace Weighing.BLL
                 var result1 = UpdateDeductionTrans(data);
                 if (result1.Code == ResultCode.Success)
                 {
-                    var result2 = weight_informationBLL.Instance.SaveDict(valDic);
+                    var result2 = weight_informationBLL.Instance.SaveDict(valDic, cdb);
                     res.Code = result2 > 0 ? ResultCode.Success : ResultCode.Failed;
                 }
                 if (res.Code == ResultCode.Success) cdb.Commit(); else cdb.Rollback();
@@ -112,9 +112,9 @@ namespace Weighing.BLL
             try
             {
                 // Both statements must change at least one row; if either changes none the result
-                // is Failed and the deduction statement is rolled back.
+                // is Failed and both statements are rolled back.
                 var result1 = Instance.Execute(updateDeductionSql, custName);
-                var result2 = RechangeInfoHisBLL.Instance.Execute(updateRechangeInfoHisSql, custName);
+                var result2 = cdb.Execute(updateRechangeInfoHisSql, custName);
                 res.Code = result1 > 0 && result2 > 0 ? ResultCode.Success : ResultCode.Failed;
                 if (res.Code == ResultCode.Success) cdb.Commit(); else cdb.Rollback();
             }

@@ -200,8 +200,9 @@ namespace Weighing.BLL
         /// 插入
         /// </summary>
         /// <param name="dic"></param>
+        /// <param name="trans">A transaction opened by the caller on the same database, which the insert then joins.</param>
         /// <returns></returns>
-        public int SaveDict(Dictionary<string, object> dic)
+        public int SaveDict(Dictionary<string, object> dic, DbContext trans = null)
         {
 
             #region 序列号处理
@@ -218,7 +219,7 @@ namespace Weighing.BLL
             }
 
             #endregion
-            return db.Insert(dic, TableOrView, "serial_number", false, true);
+            return (trans ?? db).Insert(dic, TableOrView, "serial_number", false, true);
         }
 
         #endregion

@@ -509,5 +509,29 @@ namespace Weighing.Tests
             Weighing.BLL.RechangeInfoHisBLL.Instance.Recharge(new Weighing.Entity.RechangeInfoHisEntity { CustName = "客户" + cust2, CustNumber = cust2, RechangeValue = 50, CurrentAmount = 150, CreateTime = DateTime.Now });
             Assert.Equal(150m, Weighing.BLL.RechangeInfoHisBLL.Instance.GetBalanceByCustNumber(cust2));
         }
+
+        [Fact]
+        public void DeductionTransactionWritesTheTicketAndTheRechargeRowInItself()
+        {
+            // The deduction's transaction holds the database's write lock, so a ticket or recharge
+            // row written on another connection waited for it and failed.
+            TestDatabases.Use();
+            var deductions = Weighing.BLL.T_ConsigneeDeductionRecordBLL.Instance;
+            var sn = "DT" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var deduction = new Weighing.Entity.CustDeductionModel { CustName = "客户" + sn, OldCustName = "客户" + sn, SerialNumber = sn };
+            var ticket = new Weighing.Entity.weight_informationEntity { serial_number = sn, car_number = "粤D" + sn.Substring(sn.Length - 5), data_status = "complete", weighing_time = "2024-08-15 10:20:30" };
+            Assert.Equal(ResultCode.Success, deductions.UpdateDeductionTransWithModel(deduction, ticket, sn).Code);
+            Assert.NotNull(Weighing.BLL.weight_informationBLL.Instance.GetModelByNo(sn));
+
+            var sn2 = sn + "2";
+            Assert.Equal(ResultCode.Success, deductions.UpdateDeductionTransWithDic(deduction, new System.Collections.Generic.Dictionary<string, object> { { "serial_number", sn2 }, { "car_number", ticket.car_number } }).Code);
+            Assert.NotNull(Weighing.BLL.weight_informationBLL.Instance.GetModelByNo(sn2));
+
+            deductions.CreateDeduction(sn, new Weighing.Entity.CustInfoModel { CustName = deduction.CustName, CustCode = sn }, 100, -10, "扣款", "admin");
+            Weighing.BLL.RechangeInfoHisBLL.Instance.Recharge(new Weighing.Entity.RechangeInfoHisEntity { CustName = deduction.CustName, CustNumber = sn, RechangeValue = 100, CurrentAmount = 100, CreateTime = DateTime.Now });
+            Assert.Equal(ResultCode.Success, deductions.UpdateDeductionTransWith2Sql(deduction.CustName,
+                "UPDATE T_ConsigneeDeductionRecord SET Description = '扣款已核对' WHERE CustName = @0", "UPDATE RechangeInfoHis SET CurrentAmount = 90 WHERE CustName = @0").Code);
+            Assert.Equal(90m, Weighing.BLL.RechangeInfoHisBLL.Instance.GetBalanceByCustNumber(sn));
+        }
     }
 }
