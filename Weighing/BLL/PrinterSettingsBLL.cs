@@ -9,7 +9,7 @@ namespace Weighing.BLL
     public class PrinterSettingsBLL
     {
         private PrinterSettings _printerSettings;
-        private SysOptions options;
+        private SysOptions options = SysOptions.Instance;
         public static readonly PrinterSettingsBLL Instance;
         static PrinterSettingsBLL()
         {

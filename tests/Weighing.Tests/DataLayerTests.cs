@@ -298,5 +298,19 @@ namespace Weighing.Tests
             Assert.True(SystemSettingsBLL.Instance.Import(json) > 0);
             Assert.Equal("before", SystemSettingsBLL.Instance.GetByOption("SignCode").Value);
         }
+
+        [Fact]
+        public void PrinterSettingsAreSavedToTheOptionsAndReadBack()
+        {
+            var printers = PrinterSettingsBLL.Instance;
+            printers.UpdateSettings(new PrinterSettings { WeighingRoomPrinter = "磅房打印机", Direction1Rpt = "出厂单.frx", EnabledMode = MorePrinterMode.Direction });
+            Assert.Equal("磅房打印机", SystemSettingsBLL.Instance.GetByOption("WeighingRoomPrinterName").Value);
+            var back = printers.GetSettings();
+            Assert.Equal("磅房打印机", back.WeighingRoomPrinter);
+            Assert.Equal("出厂单.frx", back.Direction1Rpt);
+            Assert.Equal(MorePrinterMode.Direction, back.EnabledMode);
+            // the other tests print with no printer set
+            printers.UpdateSettings(new PrinterSettings());
+        }
     }
 }
