@@ -1062,9 +1062,9 @@ namespace Weighing
             Sql sql = new Sql($"SELECT {columns} FROM {tableName}");
             if (sqlWhere.Length > 0)
             {
-                // Here the WHERE keyword is added by this method. The first condition still begins
-                // with its Logic word.
-                sql.Append(" WHERE " + sqlWhere, args.ToArray());
+                // Here the WHERE keyword is added by this method. "1=1" lets the first condition
+                // begin with its Logic word, as in " and (…)".
+                sql.Append(" WHERE 1=1" + sqlWhere, args.ToArray());
             }
             if (sqlOrder.Length > 0)
             {

@@ -238,6 +238,23 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void QueryConditionsGiveSqlTheDatabaseRuns()
+        {
+            TestDatabases.Use();
+            var bll = weight_informationBLL.Instance;
+            string sn = "Q" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            bll.Save(new weight_informationEntity { serial_number = sn, car_number = "粤Q" + sn.Substring(sn.Length - 5), data_status = "complete", weighing_time = "2024-08-15 10:20:30" });
+
+            // The field-list search writes the WHERE keyword itself, before conditions that each
+            // begin with their logic word.
+            var search = typeof(DBService<weight_informationEntity>).GetMethod("SearchSql", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
+                null, new[] { typeof(ICollection<string>), typeof(List<Where>), typeof(List<OrderBy>) }, null);
+            var sql = (Sql)search.Invoke(bll, new object[] { new List<string> { "serial_number", "car_number" }, new List<Where> { new Where { Field = "serial_number", Value = sn } }, null });
+            var row = Assert.Single(bll.GetDataTable(sql.SQL, sql.Arguments).Rows.Cast<System.Data.DataRow>());
+            Assert.Equal(sn, row["serial_number"]);
+        }
+
+        [Fact]
         public void CustomizerConstructorLoadsItsSavedOptions()
         {
             using (var first = new OptionsTestCustomizer())
