@@ -1151,8 +1151,8 @@ namespace Weighing
                     break;
                 case OperatorEnum.Between:
                     // A string "from,to" splits into two placeholders, n and n+1, and adds two
-                    // arguments. A string without exactly one split into two parts throws. A
-                    // non-string value keeps the single placeholder path.
+                    // arguments. A string without exactly one split into two parts throws, and so
+                    // does a non-string value.
                     if (where.Value is string)//between特殊处理  between 2018-07-01 12:00:00, 2018-07-27 12:15:00
                     {
                         var valstr = where.Value.ToString();
@@ -1171,6 +1171,7 @@ namespace Weighing
                         }
                         else throw new Exception("操作值格式错误,无法拼接sql");
                     }
+                    else throw new Exception("操作值格式错误,无法拼接sql");
                     break;
                 case OperatorEnum.In:
                 case OperatorEnum.NotIn:

@@ -252,6 +252,15 @@ namespace Weighing.Tests
             var sql = (Sql)search.Invoke(bll, new object[] { new List<string> { "serial_number", "car_number" }, new List<Where> { new Where { Field = "serial_number", Value = sn } }, null });
             var row = Assert.Single(bll.GetDataTable(sql.SQL, sql.Arguments).Rows.Cast<System.Data.DataRow>());
             Assert.Equal(sn, row["serial_number"]);
+
+            // A Between range is the text "from,to"; a date read from the query JSON is no range
+            // and is refused before any SQL is run.
+            var page = new Pagination { sidx = "serial_number", queryJson = Json.ToJson(new List<Where> {
+                new Where { Field = "weighing_time", Operator = OperatorEnum.Between, Value = "2024-08-15 00:00:00,2024-08-15 23:59:59" },
+                new Where { Field = "serial_number", Value = sn } }) };
+            Assert.Equal(1, ((Pagination)bll.GetPageList(page)).records);
+            page.queryJson = "[{\"Field\":\"weighing_time\",\"Operator\":" + (int)OperatorEnum.Between + ",\"Value\":\"2024-08-15T00:00:00\"}]";
+            Assert.Equal("操作值格式错误,无法拼接sql", Assert.ThrowsAny<Exception>(() => bll.GetPageList(page)).Message);
         }
 
         [Fact]
