@@ -65,18 +65,17 @@ namespace Weighing.BLL
         {
             var success = false;
             // With repeatNum 3 the prompt fires on the calls where repeatTime is 0, 3, 6 and so
-            // on, because repeatTime only grows when the prompt is shown. A repeatNum of 0 prompts
-            // on every call.
+            // on, because repeatTime counts every call. A repeatNum of 0 prompts on every call.
             if (repeatNum == 0 || repeatTime % repeatNum == 0)
             {
                 mDialog.ShowMsg(" 请选择或扫描物料 ");
                 mDialog.LedSpeak(" 请选择或扫描物料 ");
                 mDialog.LedDisplay("请选择或扫描物料");
-                lock (this)
-                {
-                    repeatTime++;
-                }
                 success = true;
+            }
+            lock (this)
+            {
+                repeatTime++;
             }
             return success;
         }

@@ -216,6 +216,16 @@ namespace Weighing.Tests
         }
 
         [Fact]
+        public void GoodsPromptRepeatsEveryRepeatNumberOfCalls()
+        {
+            var main = new MainRecorder();
+            var goods = new GoodsSelectBLL(main.Main);
+            var prompted = Enumerable.Range(0, 7).Select(_ => goods.NotifyToSelect(3)).ToArray();
+            Assert.Equal(new[] { true, false, false, true, false, false, true }, prompted);
+            Assert.Equal(3, main.Calls.Count(c => c == "LedDisplay(请选择或扫描物料,,,,0)"));
+        }
+
+        [Fact]
         public void PicturesOfATicketAreFoundInItsDateFolders()
         {
             var root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pics" + Guid.NewGuid().ToString("N"));
