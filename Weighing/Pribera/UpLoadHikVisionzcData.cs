@@ -236,7 +236,7 @@ namespace Weighing.Pribera
                         j = str.ToJObject();
                         if (j["success"].ToString() == "true")
                         {
-                            authentication = j["pauload"]["Cookie"].ToString();
+                            authentication = j["payload"]["Cookie"].ToString();
                         }
                     }
                 }
