@@ -115,7 +115,7 @@ namespace Weighing.Pribera
             string md1 = Md5Helper.Md5(appKey + ":" + nonce + ":" + appSecretKey);
             string md2 = Md5Helper.Md5("GET" + ":" + authUri);
             string md3 = Md5Helper.Md5(md1 + ":" + AppRealm + ":" + md2);
-            return "nonce=\"" + appKey + "\",algorithm=\"" + nonce + "\",username=\"" + AppRealm + "\",uri=\"" + authUri + "\",response=\"" + md3 + "\"";
+            return "username=\"" + appKey + "\",nonce=\"" + nonce + "\",realm=\"" + AppRealm + "\",uri=\"" + authUri + "\",response=\"" + md3 + "\"";
         }
         /// <summary>
         /// 心跳

@@ -121,10 +121,11 @@ namespace Weighing.Tests
         }
 
         /// <summary>
-        /// Shaanxi (Hikvision) uploader: started, it signs in with the terminal number and keeps
-        /// alive with the cookie the platform hands out; the finished ticket goes out as the
-        /// multipart vehicle record (recognition result built from the ticket, plus its stored
-        /// pictures); the platform's success marks it uploaded (uploadZcState 1).
+        /// Shaanxi (Hikvision) uploader: started, it signs in with the terminal number (its token
+        /// names the app key as username and the realm as realm) and keeps alive with the cookie
+        /// the platform hands out; the finished ticket goes out as the multipart vehicle record
+        /// (recognition result built from the ticket, plus its stored pictures); the platform's
+        /// success marks it uploaded (uploadZcState 1).
         /// </summary>
         [Fact]
         public void HikVisionUploaderSendsTicketWithPicturesAndMarksIt()
@@ -144,6 +145,8 @@ namespace Weighing.Tests
                 opt.HikVisionGetVehiclePicPostDataUrl = server.BaseUrl + "hik/vehiclePic";
                 opt.HikVisionImgBaseDir = dir;
                 opt.HikVisionCountryCode = "610100";
+                opt.HikVisionAppKey = "AK-61";
+                opt.HikVisionAppRealm = "R-61";
                 opt.CzUploadPlatform = "UpLoadHikVisionzcData";
                 var ticket = SaveTicket("陕A30003", r => { r.memo1 = "蓝色"; r.memo2 = "2轴"; });
                 var sn = ticket.serial_number;
@@ -154,6 +157,9 @@ namespace Weighing.Tests
                     UploadServices.Start();
                     Assert.Equal("T-61", server.WaitFor("hik/auth").Fields["terminalNo"]);
                     Assert.Equal("HIK-C1", server.WaitFor("hik/alive").Headers["Cookie"]);
+                    var token = server.Received.First(r => r.Path == "hik/auth" && r.Headers.ContainsKey("Authorization")).Headers["Authorization"];
+                    Assert.Contains("username=\"AK-61\"", token);
+                    Assert.Contains("realm=\"R-61\"", token);
                     UploadServices.Saved(sn, false);
 
                     var sent = server.WaitFor("hik/vehiclePic");
