@@ -1357,7 +1357,7 @@ namespace Weighing.Pribera
 
                 uploginfo.Entity.poundType = dr[CommonLabel.UploadTaskJsonPoundType].ToString(); //磅单类型 过皮或者过毛
                 uploginfo.Entity.consigner = dr[CommonLabel.UploadTask_consigner].ToString();
-                uploginfo.Entity.consignee = dr[CommonLabel.UploadTask_consigner].ToString();
+                uploginfo.Entity.consignee = dr[CommonLabel.UploadTask_consignee].ToString();
                 uploginfo.Entity.variety = dr[CommonLabel.UploadTask_Variety].ToString();
                 uploginfo.Entity.specification = dr[CommonLabel.UploadTask_Specification].ToString();
                 decimal muString = 0;

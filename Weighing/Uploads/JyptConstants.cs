@@ -57,6 +57,7 @@ namespace Weighing.Pribera
         public const string Label_CarNumber = "car_number";
         public const string UploadTaskJsonPoundType = "pound_type";
         public const string UploadTask_consigner = "consigner";
+        public const string UploadTask_consignee = "consignee";
         public const string UploadTask_Variety = "variety";
         public const string UploadTask_Specification = "specification";
         public const string UploadTask_GrossWeight = "gross_weight";

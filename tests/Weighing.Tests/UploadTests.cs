@@ -256,6 +256,8 @@ namespace Weighing.Tests
                     Assert.Equal(sn, ticket.Fields["serialNumber"]);
                     Assert.Equal("W0001", ticket.Fields["waybillNo"]);
                     Assert.Equal(30000m, decimal.Parse(ticket.Fields["netWeight"]));
+                    Assert.Equal("发货甲", ticket.Fields["consigner"]);
+                    Assert.Equal("收货乙", ticket.Fields["consignee"]);
                     Assert.Equal("Bearer jy-token", ticket.Headers["Authorization"]);
                     Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 10000));
                 }
@@ -310,6 +312,7 @@ namespace Weighing.Tests
             weight_informationBLL.Instance.SaveDict(new System.Collections.Generic.Dictionary<string, object>
             {
                 ["serial_number"] = sn, ["car_number"] = plate, ["variety"] = "河砂", ["gross_weight"] = 45000m, ["tare_weight"] = 15000m,
+                ["consigner"] = "发货甲", ["consignee"] = "收货乙",
                 ["net_weight"] = 30000m, ["weighing_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["data_status"] = "complete"
             });
             UploadServices.Saved(sn, false);
