@@ -318,7 +318,7 @@ namespace Weighing.Tests
                     Assert.Contains("\"weight\":46000.0", sent.Fields["requestParameter"]);
                     Assert.Contains("\"axle\":3", sent.Fields["requestParameter"]);
                     Assert.Contains("\"trackNo\":2", sent.Fields["requestParameter"]);
-                    Assert.Contains("/p/1.jpg", sent.Fields["requestParameter"]);
+                    Assert.Contains("\"pic1\":\"/p/1.jpg\"", sent.Fields["requestParameter"]);
                     Assert.Equal("1", Eventually("1", () => weight_informationBLL.Instance.GetModelByNo(sn).UploadState));
                 }
                 finally

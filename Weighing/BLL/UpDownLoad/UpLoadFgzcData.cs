@@ -154,7 +154,7 @@ namespace Weighing.BLL.UpDownLoad
                     param.axle = Convert.ToInt32(axleCountString.Replace("轴", string.Empty));
                 }
                 param.axleSplace = 0;
-                // The pictures fill pic1 to pic4 in the order their uploads answered. Any beyond
+                // The returned paths fill pic1 to pic4 in the order their uploads succeeded. Any beyond
                 // the fourth are not sent.
                 if (pictureUrls.Count > 0)
                 {
@@ -339,6 +339,7 @@ namespace Weighing.BLL.UpDownLoad
                     UpLoadDgzcDataModel.FileModel newFileModel = new UpLoadDgzcDataModel.FileModel();
                     newFileModel.FileName = name;
                     newFileModel.FilePath = retrnFileModel.path.ToString();
+                    pictureUrls.Add(newFileModel.FilePath);
                     // The indexer replaces any earlier entry of the same type instead of adding a
                     // duplicate.
                     fileList.Files[fileType] = newFileModel;
@@ -370,9 +371,6 @@ namespace Weighing.BLL.UpDownLoad
             {
                 strReturn = this.Post(PublicUploadDataCommClass.pictureUrl, fileByte, dicUploadPara);
                 lastResponse = strReturn;
-                // Every reply that arrives without an exception is kept as a picture entry,
-                // whether or not it reports success.
-                pictureUrls.Add(strReturn);
                 PublicUploadDataCommClass.logTrace.Trace("返回的值是：" + strReturn);
 
             }
