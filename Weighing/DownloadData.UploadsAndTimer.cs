@@ -133,11 +133,12 @@ namespace Weighing
         [ExecutionPoint]
         private void RechargeUploadRealTime()
         {
+            // The ddo flag is only set after records are found, so a run that finds nothing
+            // never blocks the next run. It is checked before the try block, so a call that finds
+            // a run in progress leaves that run's flag set.
+            if (this.ddo) return;
             try
             {
-                // The ddo flag is only set after records are found, so a run that finds nothing
-                // never blocks the next run.
-                if (this.ddo) return;
                 if (GetCurrentToken().IsEmpty())
                 {
                     GetToken();

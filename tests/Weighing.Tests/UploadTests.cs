@@ -71,6 +71,29 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// Cloud passes with a busy flag: a pass called while an earlier run is still going stays
+        /// out and leaves that run's flag set, so the call after it stays out too (the recharge
+        /// upload would otherwise send the same records twice).
+        /// </summary>
+        [Fact]
+        public void DownloadDataPassCalledDuringARunLeavesItsBusyFlag()
+        {
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var data = DownloadData.Instance;
+            var recharging = typeof(DownloadData).GetField("ddo", flags);
+            recharging.SetValue(data, true); // a recharge upload run is sending its records
+            try
+            {
+                typeof(DownloadData).GetMethod("RechargeUploadRealTime", flags).Invoke(data, null);
+                Assert.True((bool)recharging.GetValue(data));
+            }
+            finally
+            {
+                recharging.SetValue(data, false);
+            }
+        }
+
+        /// <summary>
         /// 程投中心 uploaders: the class CzUploadPlatform names is created and started; its timer
         /// sends the heartbeat (authorization code and the Base64 request with the station's index
         /// code) to the address the settings give.
