@@ -77,11 +77,12 @@ namespace Weighing
         [ExecutionPoint]
         private void UpdateServerCheckStatus()
         {
+            // The ddt flag keeps a second run from starting while one is still in progress; it is
+            // checked before the try block, so that call leaves it set, and the finally block
+            // clears it after the run, even after an exception.
+            if (ddt) return;
             try
             {
-                // The ddt flag keeps a second run from starting while one is still in progress;
-                // the finally block always clears it, even after an exception.
-                if (ddt) return;
                 ddt = true;
                 var serials = new List<string>();
                 if (Options.FirstWeighCheckNeeded)

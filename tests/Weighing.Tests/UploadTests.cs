@@ -73,7 +73,8 @@ namespace Weighing.Tests
         /// <summary>
         /// Cloud passes with a busy flag: a pass called while an earlier run is still going stays
         /// out and leaves that run's flag set, so the call after it stays out too (the recharge
-        /// upload would otherwise send the same records twice).
+        /// upload would otherwise send the same records twice, the weigh-info status pass run
+        /// twice at once).
         /// </summary>
         [Fact]
         public void DownloadDataPassCalledDuringARunLeavesItsBusyFlag()
@@ -81,15 +82,20 @@ namespace Weighing.Tests
             var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
             var data = DownloadData.Instance;
             var recharging = typeof(DownloadData).GetField("ddo", flags);
+            var checking = typeof(DownloadData).GetField("ddt", flags);
             recharging.SetValue(data, true); // a recharge upload run is sending its records
+            checking.SetValue(data, true); // a weigh-info status run (started each tick) is querying the cloud
             try
             {
                 typeof(DownloadData).GetMethod("RechargeUploadRealTime", flags).Invoke(data, null);
                 Assert.True((bool)recharging.GetValue(data));
+                typeof(DownloadData).GetMethod("UpdateServerCheckStatus", flags).Invoke(data, null);
+                Assert.True((bool)checking.GetValue(data));
             }
             finally
             {
                 recharging.SetValue(data, false);
+                checking.SetValue(data, false);
             }
         }
 
