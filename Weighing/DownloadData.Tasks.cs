@@ -406,14 +406,15 @@ namespace Weighing
         [ExecutionPoint]
         void DownRecord()
         {
+            // ddp guards against overlapping runs; a call that arrives while a previous run is
+            // still looping returns without doing anything, before the try block, so the flag
+            // stays set.
+            if (ddp)
+            {
+                return;
+            }
             try
             {
-                // ddp guards against overlapping runs; a call that arrives while a previous run is
-                // still looping returns without doing anything.
-                if (ddp)
-                {
-                    return;
-                }
                 var dtCust = T_ConsigneeDeductionRecordBLL.Instance.GetCustAmountList(string.Empty);
                 if (dtCust.Count < 1)
                 {

@@ -73,8 +73,8 @@ namespace Weighing.Tests
         /// <summary>
         /// Cloud passes with a busy flag: a pass called while an earlier run is still going stays
         /// out and leaves that run's flag set, so the call after it stays out too (the recharge
-        /// upload would otherwise send the same records twice, the weigh-info status pass run
-        /// twice at once).
+        /// and deduction uploads would otherwise send the same records twice, the weigh-info
+        /// status pass run twice at once).
         /// </summary>
         [Fact]
         public void DownloadDataPassCalledDuringARunLeavesItsBusyFlag()
@@ -85,17 +85,22 @@ namespace Weighing.Tests
             var checking = typeof(DownloadData).GetField("ddt", flags);
             recharging.SetValue(data, true); // a recharge upload run is sending its records
             checking.SetValue(data, true); // a weigh-info status run (started each tick) is querying the cloud
+            var deducting = typeof(DownloadData).GetField("ddp", flags);
+            deducting.SetValue(data, true); // a deduction record upload run is sending its records
             try
             {
                 typeof(DownloadData).GetMethod("RechargeUploadRealTime", flags).Invoke(data, null);
                 Assert.True((bool)recharging.GetValue(data));
                 typeof(DownloadData).GetMethod("UpdateServerCheckStatus", flags).Invoke(data, null);
                 Assert.True((bool)checking.GetValue(data));
+                typeof(DownloadData).GetMethod("DownRecord", flags).Invoke(data, null);
+                Assert.True((bool)deducting.GetValue(data));
             }
             finally
             {
                 recharging.SetValue(data, false);
                 checking.SetValue(data, false);
+                deducting.SetValue(data, false);
             }
         }
 
