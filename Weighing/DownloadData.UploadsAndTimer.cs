@@ -284,20 +284,20 @@ namespace Weighing
                     dic["flag_id"] = status;
                     var info = weight_informationBLL.Instance.GetWeightInformationBySerialNumber(c.serialNumber);
                     // The cloud deduction weight is converted to the local record's unit: local kg
-                    // with cloud t divides by 1000, local t with cloud kg multiplies by 1000, e.g.
-                    // 2000 becomes 2 or 2 becomes 2000. A value that fails to parse becomes 0.
+                    // with cloud t multiplies by 1000, local t with cloud kg divides by 1000, e.g.
+                    // 2 becomes 2000 or 2000 becomes 2. A value that fails to parse becomes 0.
                     if (info.unit1.ToLower() == "kg" && c.unit1.ToLower() == "t")
                     {
                         float real;
                         float.TryParse(c.deductionWeight.ToString(), out real);
-                        dic["real_weight2"] = real / 1000f;
+                        dic["real_weight2"] = real * 1000f;
                     }
 
                     else if (info.unit1.ToLower() == "t" && c.unit1.ToLower() == "kg")
                     {
                         float real;
                         float.TryParse(c.deductionWeight.ToString(), out real);
-                        dic["real_weight2"] = real * 1000f;
+                        dic["real_weight2"] = real / 1000f;
                     }
                     else
                         dic["real_weight2"] = c.deductionWeight;
