@@ -271,7 +271,7 @@ namespace Weighing.Pribera
             string sqlDataID = DataID.Replace("'", "''");
 
             DateTime arrivalTime = ConvertHelper.GetDateTime(dr["OutWeightDate"]);//出场时间
-            ConvertHelper.GetString(dr["OutWeighingCode"]);
+            string OutWeighingCode = ConvertHelper.GetString(dr["OutWeighingCode"]);//出场车牌号码
             string validWeightDataID = ConvertHelper.GetString(dr["CheckDataID"]);//可用过磅数据ID
             string sqlValidWeightDataID = validWeightDataID?.Replace("'", "''");
             var validCheckTime = ConvertHelper.GetDateTime(dr["WeighingDate"]); //可用过磅数据时间
@@ -351,7 +351,7 @@ namespace Weighing.Pribera
                     dataId = $"{dataId}{DataID}",
                     checkId = checkId,
                     indexCode = indexCode, //非 ※
-                    outPlateNo = WeighingCode,
+                    outPlateNo = !string.IsNullOrEmpty(OutWeighingCode) ? OutWeighingCode : WeighingCode,
                     isOverTime = isOverTime,
                     costTime = costTime,
                     outTime = arrivalTime.ToString("yyyy/MM/dd HH:mm:ss"),//出场时间

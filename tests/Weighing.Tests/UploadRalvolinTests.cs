@@ -186,6 +186,25 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// UpLoadRalvolinData_SZ: an exit row whose plate was read otherwise at the exit
+        /// (OutWeighingCode) goes out with that plate as the exit plate, beside the entry's plate.
+        /// </summary>
+        [Fact]
+        public void ShenzhenSendsPlateReadAtExit()
+        {
+            server.Require("weighing", "inforContent");
+            var sn = StartAndSave("UpLoadRalvolinData_SZ", "-F1.jpg", PackedPicture(), ".avi");
+            Assert.NotNull(server.WaitFor("weighing"));
+
+            var row = weight_informationBLL.Instance.GetDataTable("select * from v_UpLoadRalvolinData_SZ where serial_number=@0", sn).Rows[0];
+            row["OutWeighingCode"] = "粤A54321";
+            ((UpLoadRalvolinData_SZ)UploadServices.Uploader).UpLoadOutVehicleDataThread(row);
+            var exit = Base64Json(server.WaitFor("outVehicle").Fields["inforContent"]);
+            Assert.Equal("粤A54321", (string)exit["outPlateNo"]);
+            Assert.Equal("粤A12345", (string)exit["plateNo"]);
+        }
+
+        /// <summary>
         /// UpLoadRalvolinData_SZ with CzAuthorizeIdEnCode: every upload carries the authorization
         /// code URL-encoded once, the second as the first.
         /// </summary>
