@@ -47,8 +47,8 @@ namespace Weighing.Pribera
         static object lockObj = new object();
         static object lockObj2 = new object();
 
-        static int Num = 0;
-        static int Num2 = 0;
+        static Dictionary<string, int> Num = new Dictionary<string, int>();
+        static Dictionary<string, int> Num2 = new Dictionary<string, int>();
 
         private int Flag;
 
@@ -151,8 +151,8 @@ namespace Weighing.Pribera
                 {
                     lock (lockObj)
                     {
-                        Num++;
-                        if (Num > 3)
+                        Num[SN] = Num.TryGetValue(SN, out int count) ? count + 1 : 1;
+                        if (Num[SN] > 3)
                         {
                             string sql = "update weight_information set IsDataUpload=5,updatetime='" + DateTime.Now.ToString("yyyyMMddHHmmss") + "',IsUpDataYfys=2 where SN='" + SN + "'";
                             weight_informationBLL.Instance.Execute(sql);
@@ -164,7 +164,7 @@ namespace Weighing.Pribera
                 {
                     lock (lockObj)
                     {
-                        Num = 0;
+                        Num.Remove(SN);
                     }
                     string sql = "update weight_information set IsDataUpload=1,updatetime='" + DateTime.Now.ToString("yyyyMMddHHmmss") + "',IsUpDataYfys=2 where SN='" + SN + "'";
                     weight_informationBLL.Instance.Execute(sql);
@@ -329,8 +329,8 @@ namespace Weighing.Pribera
                 {
                     lock (lockObj2)
                     {
-                        Num2++;
-                        if (Num2 > 3)
+                        Num2[SN] = Num2.TryGetValue(SN, out int count) ? count + 1 : 1;
+                        if (Num2[SN] > 3)
                         {
                             string sql = "update weight_information set updatetime='" + DateTime.Now.ToString("yyyyMMddHHmmss") + "',IsOutDataUpload=5,OutUploadOkTime='" + DateTime.Now.ToString("yyyyMMddHHmmss") + "' where SN='" + SN + "'";
                             weight_informationBLL.Instance.Execute(sql);
@@ -342,7 +342,7 @@ namespace Weighing.Pribera
                 {
                     lock (lockObj2)
                     {
-                        Num2 = 0;
+                        Num2.Remove(SN);
                     }
                     string sql = "update weight_information set updatetime='" + DateTime.Now.ToString("yyyyMMddHHmmss") + "',IsOutDataUpload=1 where SN='" + SN + "'";
                     weight_informationBLL.Instance.Execute(sql);
