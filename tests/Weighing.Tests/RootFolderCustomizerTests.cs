@@ -234,51 +234,36 @@ namespace Weighing.Tests
         }
 
         [Fact]
-        public void DeviceApiSendsThePicturesOfARecord()
+        public void DeviceApiSendsThePicturesAndVideosOfARecord()
         {
-            // DeviceControlAPI: its picture route sends the pictures saved for the record the serial number names; a
-            // serial number holding a supplier code such as GY_01 names files of two underscore parts.
+            // DeviceControlAPI: its picture and video routes send the files saved for the record the serial number
+            // names; a serial number holding a supplier code such as GY_01 names pictures of two underscore parts,
+            // and a video may be named by a plain serial number and a single suffix.
             var api = (global::Customize.外设控制服务.DeviceControlAPI)LowerCaseFolderCustomizerTests.Load("F09014EF-95BF-11EF-9EEA-A41A3A396E43");
-            var sn = "202403151GY_01" + Guid.NewGuid().ToString("N").Substring(0, 6);
-            LowerCaseFolderCustomizerTests.SaveRecord(r => r.serial_number = sn);
-            var pictures = SysOptions.Instance.PicturePath;
+            var pictureSn = "202403151GY_01" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var videoSn = "202403151" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string pictures = SysOptions.Instance.PicturePath, videos = SysOptions.Instance.VideoPath;
             SysOptions.Instance.PicturePath = Path.Combine(TestDatabases.Folder, "devicepictures") + "/";
+            SysOptions.Instance.VideoPath = Path.Combine(TestDatabases.Folder, "devicevideos") + "/";
             try
             {
-                var folder = Path.Combine(SysOptions.Instance.PicturePath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
-                Directory.CreateDirectory(folder);
-                File.WriteAllBytes(Path.Combine(folder, sn + "0.jpg"), new byte[] { 1, 2, 3 });
-                var result = api.GetPicture("{\"SerialNumber\":\"" + sn + "\"}");
+                foreach (var (root, sn, file) in new[] { (SysOptions.Instance.PicturePath, pictureSn, pictureSn + "0.jpg"), (SysOptions.Instance.VideoPath, videoSn, videoSn + "_1.mp4") })
+                {
+                    LowerCaseFolderCustomizerTests.SaveRecord(r => r.serial_number = sn);
+                    var folder = Path.Combine(root, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
+                    Directory.CreateDirectory(folder);
+                    File.WriteAllBytes(Path.Combine(folder, file), new byte[] { 1, 2, 3 });
+                }
+                var result = api.GetPicture("{\"SerialNumber\":\"" + pictureSn + "\"}");
                 Assert.Equal(200, result.Code);
                 Assert.Single(((global::Customize.外设控制服务.DeviceControlAPI.GetFileResponse)result.Data).Files);
+                result = api.GetVideo("{\"SerialNumber\":\"" + videoSn + "\"}");
+                Assert.Equal(200, result.Code);
+                Assert.Equal(videoSn + "_1.mp4", Assert.Single(((global::Customize.外设控制服务.DeviceControlAPI.GetFileResponse)result.Data).Files).FileName);
             }
             finally
             {
                 SysOptions.Instance.PicturePath = pictures;
-            }
-        }
-
-        [Fact]
-        public void DeviceApiSendsTheVideosOfARecord()
-        {
-            // DeviceControlAPI: its video route sends the videos saved for the record the serial number names, also one
-            // named by the serial number and a single suffix.
-            var api = (global::Customize.外设控制服务.DeviceControlAPI)LowerCaseFolderCustomizerTests.Load("F09014EF-95BF-11EF-9EEA-A41A3A396E43");
-            var sn = "202403151" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            LowerCaseFolderCustomizerTests.SaveRecord(r => r.serial_number = sn);
-            var videos = SysOptions.Instance.VideoPath;
-            SysOptions.Instance.VideoPath = Path.Combine(TestDatabases.Folder, "devicevideos") + "/";
-            try
-            {
-                var folder = Path.Combine(SysOptions.Instance.VideoPath, sn.Substring(0, 4), sn.Substring(0, 6), sn.Substring(0, 8));
-                Directory.CreateDirectory(folder);
-                File.WriteAllBytes(Path.Combine(folder, sn + "_1.mp4"), new byte[] { 1, 2, 3 });
-                var result = api.GetVideo("{\"SerialNumber\":\"" + sn + "\"}");
-                Assert.Equal(200, result.Code);
-                Assert.Equal(sn + "_1.mp4", Assert.Single(((global::Customize.外设控制服务.DeviceControlAPI.GetFileResponse)result.Data).Files).FileName);
-            }
-            finally
-            {
                 SysOptions.Instance.VideoPath = videos;
             }
         }
