@@ -334,8 +334,8 @@ namespace Weighing
                 this.db.SyncStruct(table, backTable);//备份表 表结构对齐
             }
             // The insert into the backup table and the month delete share one transaction. The
-            // delete is committed only when at least one row was inserted. Otherwise the
-            // transaction is rolled back.
+            // delete is committed only when at least one row was inserted. Otherwise, or when
+            // either throws, the transaction is rolled back; an exception reaches the caller.
             var db = this.db.BeginTrans();
             try
             {
@@ -371,6 +371,8 @@ namespace Weighing
             catch (Exception ex)
             {
                 LogHelper.Error("数据归档异常：", ex);
+                db.Rollback();
+                throw;
             }
         }
         /// <summary>
