@@ -460,9 +460,8 @@ namespace Weighing
             string removeCarNumberList = string.Empty;
             if (dto.carNumberList != null && dto.carNumberList.Any())
             {
-                // Each car number is appended after a leading comma, so the list follows Amount
-                // directly inside the same braces.
-                removeCarNumberList = "," + string.Join(",", dto.carNumberList);
+                // The car numbers go out as a quoted array under their own key after Amount.
+                removeCarNumberList = ",'CarNumberList':['" + string.Join("','", dto.carNumberList) + "']";
             }
             // The body is built by string interpolation with single quotes, so field values are
             // inserted as they are, without JSON escaping.

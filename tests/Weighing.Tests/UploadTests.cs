@@ -105,6 +105,37 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// Order summary push: the waiting trucks' car numbers go out under their own key, so the
+        /// body the platform gets is well-formed JSON.
+        /// </summary>
+        [Fact]
+        public void OrderSummarySendsCarNumbersUnderTheirKey()
+        {
+            using (var server = new PlatformServer())
+            {
+                server.Start();
+                server.Answer("api/client/updateOrder", "{\"code\":\"SUCCESS\"}");
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                var opt = SysOptions.Instance;
+                opt.DordadorIsFixedToken = true;
+                opt.DordadorFixedTokenString = PlatformServer.Token;
+                typeof(DownloadData).GetField("platformUrl", flags).SetValue(DownloadData.Instance, server.BaseUrl);
+                var dto = new OrderSummaryDto { variety = "煤", stationId = "ST01", type = 1, amount = 2, carNumberList = new[] { "粤A1", "粤B2" } };
+                try
+                {
+                    typeof(DownloadData).GetMethod("up_order_summary", flags).Invoke(DownloadData.Instance, new object[] { dto });
+                    var body = Newtonsoft.Json.Linq.JObject.Parse(server.WaitFor("api/client/updateOrder").Body);
+                    Assert.Equal(new[] { "粤A1", "粤B2" }, body["CarNumberList"].Select(c => (string)c));
+                }
+                finally
+                {
+                    opt.DordadorIsFixedToken = false;
+                    typeof(DownloadData).GetField("platformUrl", flags).SetValue(DownloadData.Instance, string.Empty);
+                }
+            }
+        }
+
+        /// <summary>
         /// 程投中心 uploaders: the class CzUploadPlatform names is created and started; its timer
         /// sends the heartbeat (authorization code and the Base64 request with the station's index
         /// code) to the address the settings give.
