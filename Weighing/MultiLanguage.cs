@@ -75,9 +75,9 @@ namespace Weighing
         /// <returns></returns>
         public IEnumerable<KeyValuePair<string, string>> GetLangList()
         {
-            for (int i = -2; i > -18; i--)
+            foreach (string file in Directory.GetFiles(LangDir, "*.resx"))
             {
-                System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(i);
+                System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(Path.GetFileNameWithoutExtension(file));
                 yield return new KeyValuePair<string, string>(culture.Name, culture.DisplayName);
                 for (int j = 1; j < 9; j++)
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -85,6 +86,13 @@ namespace Weighing.Tests
             // Each start rebuilds its own rows: the next one adds none.
             Weighing.BLL.Sys_MenuBLL.Instance.InitMenu();
             Assert.Equal(rows.Count, Weighing.BLL.Sys_MenuBLL.Instance.GetList().Count);
+        }
+
+        [Fact]
+        public void LanguageListNamesTheSystemLanguageFiles()
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            Assert.Contains("zh-CN", MultiLanguage.Instance.GetLangList().Select(l => l.Key));
         }
     }
 }
