@@ -259,6 +259,50 @@ namespace Weighing.Tests
         }
     
         /// <summary>
+        /// The IMIBES collector in JSON mode hands on a message longer than one read, with its
+        /// Chinese text intact, as one message.
+        /// </summary>
+        [Fact]
+        public void ImibesCollectorJoinsJsonMessageAcrossReads()
+        {
+            TestDatabases.Use();
+            var device = new TcpListener(IPAddress.Loopback, 0);
+            device.Start();
+            var service = IMIBESVICService.Instance;
+            string message = null;
+            var got = new ManualResetEventSlim();
+            EventHandler<string> handler = (s, m) => { message = m; got.Set(); };
+            service.OriginalVehicleInfoReceive += handler;
+            EventHandler<Vehicle> listener = (s, v) => { }; // the raw message is raised only while vehicles are listened for
+            service.OnReceiveVehicleInfo += listener;
+            var sendTime = typeof(AbstractVICService).GetField("_sendTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            try
+            {
+                Assert.True(service.SetSettings("127.0.0.1", ((IPEndPoint)device.LocalEndpoint).Port, true, "IMIBES", true));
+                sendTime.SetValue(service, DateTime.Now.AddSeconds(-15)); // connect on the first tick, as after a start
+                service.Start();
+                Assert.True(device.Server.Poll(10000000, SelectMode.SelectRead));
+                var json = "{\"cmd\":\"vehicleResult\",\"plate\":\"粤A12345\",\"note\":\"" + new string('x', 1200) + "\",\"length\":300}";
+                using (var client = device.AcceptTcpClient())
+                {
+                    var bytes = Encoding.UTF8.GetBytes(json);
+                    client.GetStream().Write(bytes, 0, bytes.Length);
+                    Assert.True(got.Wait(5000));
+                }
+                Assert.Equal(json, message);
+            }
+            finally
+            {
+                service.OriginalVehicleInfoReceive -= handler;
+                service.OnReceiveVehicleInfo -= listener;
+                service.Stop();
+                sendTime.SetValue(service, DateTime.Now.AddSeconds(-15));
+                service.SetSettings("127.0.0.1", 0, false, string.Empty, false);
+                device.Stop();
+            }
+        }
+
+        /// <summary>
         /// Cloud platform client (KdYunUpload): it logs in with the configured user and sends the
         /// unloading notice for a ticket with the station and serial number, under the token the
         /// login gave.

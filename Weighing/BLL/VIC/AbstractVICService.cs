@@ -371,6 +371,10 @@ namespace Weighing.BLL.VIC
         {
             // Loops until the timer is disabled or a newer receive thread replaces this one. An exception is logged and followed by a
             // one-second pause, so a broken socket does not spin.
+            // JSON text is decoded as UTF-8 and held until its message is complete; each receive
+            // thread (one per connection) keeps its own.
+            Decoder jsonDecoder = Encoding.UTF8.GetDecoder();
+            StringBuilder pendingJson = new StringBuilder();
             while (true)
             {
                 try
@@ -394,8 +398,8 @@ namespace Weighing.BLL.VIC
                         continue;
                     }
                                         
-                    // Each Receive or Read returns at most 1024 bytes. A message split across
-                    // reads reaches the parser in separate pieces.
+                    // Each Receive or Read returns at most 1024 bytes. A binary frame split
+                    // across reads reaches the parser in separate pieces; JSON is joined first.
                     byte[] recvData = new byte[1024];
                     if (!_sysOptions.ReceptJson)
                     {
@@ -424,11 +428,15 @@ namespace Weighing.BLL.VIC
                             if (bytesRead > 0)
                             {
                                 // 将字节数组转换为字符串
-                                string receivedJson = Encoding.ASCII.GetString(recvData, 0, bytesRead);
-
-                                LogHelper.Trace("接收到的JSON数据：" + receivedJson);
-                                // 触发事件并传递接收到的数据
-                                ReceiveVICInfo(receivedJson);
+                                char[] chars = new char[Encoding.UTF8.GetMaxCharCount(bytesRead)];
+                                pendingJson.Append(chars, 0, jsonDecoder.GetChars(recvData, 0, bytesRead, chars, 0));
+                                string receivedJson;
+                                while ((receivedJson = TakeJson(pendingJson)) != null)
+                                {
+                                    LogHelper.Trace("接收到的JSON数据：" + receivedJson);
+                                    // 触发事件并传递接收到的数据
+                                    ReceiveVICInfo(receivedJson);
+                                }
                             }
                             else
                             {
@@ -445,6 +453,33 @@ namespace Weighing.BLL.VIC
                 }
                 
             }
+        }
+
+        /// <summary>
+        /// 取出已接收文本开头的第一个完整JSON对象，尚不完整时返回null
+        /// </summary>
+        private static string TakeJson(StringBuilder pending)
+        {
+            int depth = 0, start = 0;
+            bool quoted = false;
+            for (int i = 0; i < pending.Length; i++)
+            {
+                char c = pending[i];
+                if (quoted)
+                {
+                    if (c == '\\') i++;
+                    else if (c == '"') quoted = false;
+                }
+                else if (c == '"') quoted = true;
+                else if (c == '{' && depth++ == 0) start = i;
+                else if (c == '}' && depth > 0 && --depth == 0)
+                {
+                    string json = pending.ToString(start, i - start + 1);
+                    pending.Remove(0, i + 1);
+                    return json;
+                }
+            }
+            return null;
         }
 
         /// <summary>
