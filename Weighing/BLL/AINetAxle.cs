@@ -135,7 +135,7 @@ namespace Weighing.BLL
                     {
                         AxleEventArgs args = new AxleEventArgs();
                         args.AxleNum = axleNum;
-                        args.Direction = dir+1;
+                        args.Direction = dir;
                         OnReceiveAxleNum(this, args);
                     }
                 }

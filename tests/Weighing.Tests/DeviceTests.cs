@@ -170,7 +170,7 @@ namespace Weighing.Tests
                     axleStandIn.SendAxle(6, 1);
                     Assert.True(got.Wait(5000));
                     Assert.Equal(6, args.AxleNum);
-                    Assert.Equal(2, args.Direction);
+                    Assert.Equal(1, args.Direction); // as the device sends it (0 or 1)
                     Assert.Equal(6, axle.LastAxleNum);
                 }
             }
