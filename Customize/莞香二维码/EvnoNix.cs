@@ -279,7 +279,8 @@ namespace Customize.莞香二维码
             {
                 var jdata = new Dictionary<string, object> { };
                 // A new poundId is created only when none is current, from the timestamp with its
-                // first three digits dropped; later calls return null until Reset.
+                // first three digits dropped; later calls return null until Reset. An id the
+                // service gave no order for is dropped, so the next call requests a new one.
                 currentPoundId = Weighing.Utils.GetTimestamp(true).ToString().Substring(3);
                 jdata.Add("poundId", currentPoundId);
                 result = HttpHelper.Get(url, jdata);
@@ -288,6 +289,10 @@ namespace Customize.莞香二维码
                 if (od != null)
                 {
                     qrUrl = od.payUrl;
+                }
+                else
+                {
+                    currentPoundId = string.Empty;
                 }
             }
             return qrUrl;

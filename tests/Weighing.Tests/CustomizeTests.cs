@@ -307,17 +307,21 @@ namespace Weighing.Tests
         [Fact]
         public void QrCodeCustomizerPushesTheWeightBeforeSavingAndLetsThePaidTicketThrough()
         {
-            // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, BeforeSaving refuses an empty plate, pushes the
-            // weight and asks for payment; a push the network lost is made again at the next save.
+            // _____ (EvnoNix): BeforeWeighing (host) opens the pound order, again at the next weighing when the order
+            // service gave none; BeforeSaving refuses an empty plate, pushes the weight and asks for payment; a push the
+            // network lost is made again at the next save.
             var c = Assert.IsType<global::Customize.莞香二维码.EvnoNix>(InPluginFolder(() => Customizer.LoadCustomizer("11F926D3-6865-4FDD-AFEB-AD8975D5927E")));
             string down;
             using (var gone = new Platform("")) down = gone.Root;
             using (var platform = new Platform("{\"code\":0,\"data\":{\"isScan\":1,\"payStatus\":1,\"poundOrderId\":\"O-1\",\"carNumber\":\"粤H10001\"}}"))
             {
-                c.OrderUrl = platform.Root + "order";
+                c.OrderUrl = down + "order";
                 c.PayUrl = platform.Root + "pay";
                 c.PushWeightInfoUrl = down + "push";
                 c.Reset();
+                c.BeforeWeighing(null);
+                Assert.StartsWith("/pay ", platform.Requests.Next());
+                c.OrderUrl = platform.Root + "order";
                 Assert.False(c.BeforeWeighing(null).Cancel);
                 Assert.StartsWith("/order ", platform.Requests.Next());
                 Assert.StartsWith("/pay ", platform.Requests.Next());
