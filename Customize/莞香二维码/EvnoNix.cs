@@ -373,8 +373,9 @@ namespace Customize.莞香二维码
                     if (i > 0)
                         str.Append('&');
 
-                    // Keys and values are joined as given, without URL encoding.
-                    str.AppendFormat("{0}={1}", item.Key, item.Value);
+                    // Keys are joined as written and values URL-encoded (UTF-8), so a plate in
+                    // Chinese or a value holding '&' or '=' reaches the server as one value.
+                    str.AppendFormat("{0}={1}", item.Key, Uri.EscapeDataString(Convert.ToString(item.Value)));
 
                     i++;
                 }

@@ -333,7 +333,7 @@ namespace Weighing.Tests
                 c.PushWeightInfoUrl = platform.Root + "push";
                 var r = c.BeforeSaving(args);
                 var push = platform.Requests.Next();
-                Assert.StartsWith("/push poundId=" + global::Customize.莞香二维码.EvnoNix.currentPoundId + "&carNumber=粤H10001&authCode=A7&", push);
+                Assert.StartsWith("/push poundId=" + global::Customize.莞香二维码.EvnoNix.currentPoundId + "&carNumber=%E7%B2%A4H10001&authCode=A7&", push);   // form-encoded
                 Assert.EndsWith("&amount=1234600", push);
                 Assert.StartsWith("/pay ", platform.Requests.Next());
                 Assert.False(r.Cancel);
