@@ -41,15 +41,16 @@ namespace Customize.draverio
 
         #region Customizer接口实现
         /// <summary>
-        /// Runs after a record is stored. The TMS upload comes first and swallows its own errors,
-        /// so the plan update below still runs when the upload fails.
+        /// Runs after a record is stored. The TMS upload, made only while TMSEnable is on, comes
+        /// first and swallows its own errors, so the plan update below still runs when the upload
+        /// fails.
         /// </summary>
         public override SavedResponse AfterSaved(string sn)
         {
             SavedResponse response = new SavedResponse();
 
             //向TMS发送称重数据
-            TmsUploadWeightAPI(sn);
+            if (TMSEnable) TmsUploadWeightAPI(sn);
 
             var re = weight.GetModelByNo(sn);
             if (re?.car_serial != null)

@@ -82,8 +82,8 @@ namespace Weighing.Tests
         [Fact]
         public void TmsCustomizerTakesThePlanAtTheGateAndUploadsTheSavedWeight()
         {
-            // draverio: a plate the TMS releases gets a local plan from its waybill; the saved record of that plan
-            // goes to the TMS weight API and its reply marks it uploaded.
+            // draverio: a plate the TMS releases gets a local plan from its waybill; with TMS on, the saved record of that
+            // plan goes to the TMS weight API and its reply marks it uploaded; with TMS off it is not sent.
             using (var tms = new Platform("{\"Response\":{\"return\":{\"returnFlag\":\"1\",\"ReleaseFlag\":\"1\",\"waybillNo\":\"WB-C4-1\",\"orderNos\":\"FH1,FH2\",\"netWeight\":\"20\",\"consignee\":\"甲厂\"}}}"))
             {
                 var c = (global::Customize.draverio.TalraTix)Load("C12F3E53-3868-11F1-8B01-D017C2D38ADF");
@@ -100,11 +100,21 @@ namespace Weighing.Tests
 
                 var sn = SaveRecord(r => { r.car_number = "鲁B10001"; r.car_serial = "WB-C4-1"; r.data_status = "complete"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
                 c.AfterSaved(sn);
-                var upload = tms.Next();
-                Assert.StartsWith("/api/voucher/query/lanvaniaWZWebAPI ", upload);
-                Assert.Contains("\"waybillNo\":\"WB-C4-1\"", upload);
-                Assert.Contains("\"weightNote\":\"" + sn + "\"", upload);
-                Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                Assert.Empty(tms.Requests);
+                c.TMSEnable = true;
+                try
+                {
+                    c.AfterSaved(sn);
+                    var upload = tms.Next();
+                    Assert.StartsWith("/api/voucher/query/lanvaniaWZWebAPI ", upload);
+                    Assert.Contains("\"waybillNo\":\"WB-C4-1\"", upload);
+                    Assert.Contains("\"weightNote\":\"" + sn + "\"", upload);
+                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                }
+                finally
+                {
+                    c.TMSEnable = false;
+                }
             }
         }
 

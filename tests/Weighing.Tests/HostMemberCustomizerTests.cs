@@ -155,7 +155,7 @@ namespace Weighing.Tests
         public void TmsQrCodeGivesTheTicketThePlanItIsUploadedWith()
         {
             // draverio (TalraTix): a plate QR code the TMS releases puts its waybill plan into the weighing; the ticket
-            // completed at the second pass goes to the TMS weight API under that waybill and is marked uploaded.
+            // completed at the second pass goes (TMS on) to the TMS weight API under that waybill and is marked uploaded.
             var plate = "鲁C" + DateTime.Now.ToString("HHmmss");
             var waybill = "WB-C6-" + DateTime.Now.ToString("HHmmssfff");
             using (OwnLane())
@@ -163,17 +163,25 @@ namespace Weighing.Tests
             {
                 var c = (global::Customize.draverio.TalraTix)LowerCaseFolderCustomizerTests.Load("C12F3E53-3868-11F1-8B01-D017C2D38ADF");
                 c.TMSServerUrl = tms.Root + "/api";
-                using (var main = Open(c))
+                c.TMSEnable = true;
+                try
                 {
-                    main.OnQRCodeReceived(plate);
-                    var sn = Pass(main, 30000);
-                    main.OnQRCodeReceived(plate);
-                    Assert.Equal(sn, Pass(main, 10000));
-                    string upload;
-                    while ((upload = tms.Next()) != null && !upload.StartsWith("/api/voucher/query/lanvaniaWZWebAPI ")) { }
-                    Assert.Contains("\"waybillNo\":\"" + waybill + "\"", upload);
-                    Assert.Contains("\"weightNote\":\"" + sn + "\"", upload);
-                    Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                    using (var main = Open(c))
+                    {
+                        main.OnQRCodeReceived(plate);
+                        var sn = Pass(main, 30000);
+                        main.OnQRCodeReceived(plate);
+                        Assert.Equal(sn, Pass(main, 10000));
+                        string upload;
+                        while ((upload = tms.Next()) != null && !upload.StartsWith("/api/voucher/query/lanvaniaWZWebAPI ")) { }
+                        Assert.Contains("\"waybillNo\":\"" + waybill + "\"", upload);
+                        Assert.Contains("\"weightNote\":\"" + sn + "\"", upload);
+                        Assert.Equal(1, weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState);
+                    }
+                }
+                finally
+                {
+                    c.TMSEnable = false;
                 }
             }
         }
