@@ -115,9 +115,9 @@ namespace Customize.alnefen
             IEnumerable<DeliveryEntity> list = null;
             try
             {
-                // orderDate is compared for exact equality, so beginTime must carry the same time
-                // part as the stored value, not just the same day.
-                string sql = $"SELECT * FROM {TableName} WHERE licensePlate=@licensePlate AND orderDate=@orderDate AND data_status=@data_status";
+                // Orders dated at or after beginTime match, so DateTime.Today finds an order whose
+                // stored date carries a time of day.
+                string sql = $"SELECT * FROM {TableName} WHERE licensePlate=@licensePlate AND orderDate>=@orderDate AND data_status=@data_status";
                 DeliveryEntity entity = new DeliveryEntity() { licensePlate = plate, orderDate = beginTime, data_status = 0 };
                 list = db.Query2<DeliveryEntity>(sql, entity);
             }

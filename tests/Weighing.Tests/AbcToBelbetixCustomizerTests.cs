@@ -176,9 +176,9 @@ namespace Weighing.Tests
         [Fact]
         public void WarehouseCustomizerTakesDeliveriesAndUploadsTheCompletedWeighing()
         {
-            // alnefen: the WMS posts a delivery to the local API; a completed weighing of its order marks it used,
-            // and the re-upload pass sends the weighing with a fresh token to the WMS set in the settings form;
-            // code 200 marks it uploaded.
+            // alnefen: the WMS posts a delivery to the local API, which its plate matches from the day's start; a
+            // completed weighing of its order marks it used, and the re-upload pass sends the weighing with a fresh
+            // token to the WMS set in the settings form; code 200 marks it uploaded.
             var order = "PO" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var ini = new IniFile(GlobalVar.IniPath);
             var oldPort = ini.Read("Config", "WebApiPort");
@@ -204,6 +204,7 @@ namespace Weighing.Tests
                 ini.Write("Config", "WebApiPort", oldPort);
             }
             Assert.Equal(0, global::Customize.alnefen.DeliveryBLL.Instance.GetOrderById(order + "+M1").data_status);
+            Assert.Contains(global::Customize.alnefen.DeliveryBLL.Instance.MatchDelivery("鲁B80001", DateTime.Today), d => d.id == order + "+M1");   // ordered now, matched from today
 
             var sn = CompletedRecord(r => { r.car_number = "鲁B80001"; r.order_serial = order; r.memo11 = "M1"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
             Assert.Null(wms.AfterSaved(sn));
