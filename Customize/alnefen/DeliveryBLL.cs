@@ -146,11 +146,11 @@ namespace Customize.alnefen
                 // next cover exactly that day.
                 wheres.Add($"deliveryDate>=@BeginTime");
                 wheres.Add($"deliveryDate<@EndTime");
-                // The test reads data_status while the value bound is ExpiredStatus. data_status
-                // defaults to 0, so this filter is added unless it is set negative.
+                // data_status (-1 all, 0 unused, 1 used) filters the use status, a null status read
+                // as 0. It defaults to 0, so this filter is added unless it is set negative.
                 if (param.data_status >= 0)
                 {
-                    wheres.Add($"data_status{IsNull}=@ExpiredStatus");
+                    wheres.Add($"{IsNull}(data_status,0)=@data_status");
                 }
                 string where = string.Join(" AND ", wheres);
                 // whereParam is appended as raw SQL text after the built conditions.

@@ -209,6 +209,8 @@ namespace Weighing.Tests
             var sn = CompletedRecord(r => { r.car_number = "鲁B80001"; r.order_serial = order; r.memo11 = "M1"; r.gross_weight = 30000; r.tare_weight = 10000; r.net_weight = 20000; });
             Assert.Null(wms.AfterSaved(sn));
             Assert.Equal(1, global::Customize.alnefen.DeliveryBLL.Instance.GetOrderById(order + "+M1").data_status);
+            var used = new global::Customize.alnefen.DeliveryQueryParam { BeginTime = DateTime.Today, EndTime = DateTime.Today.AddDays(1), data_status = 1 };
+            Assert.Contains(global::Customize.alnefen.DeliveryBLL.Instance.Search(used, null), d => d.id == order + "+M1");   // the form's search of the day's used deliveries
 
             using (var platform = new LowerCaseFolderCustomizerTests.Platform("{\"accessToken\":\"tok\",\"code\":200}"))
             {
