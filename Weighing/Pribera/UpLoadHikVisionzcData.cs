@@ -164,9 +164,9 @@ namespace Weighing.Pribera
             return data.ToJson("camelCase");
         }
         /// <summary>
-        /// 认证
+        /// 认证（失败时再试三次；之后由心跳再次认证）
         /// </summary>
-        public void PostAuth()
+        public void PostAuth(int retry = 0)
         {
             try
             {
@@ -246,7 +246,7 @@ namespace Weighing.Pribera
                 LogHelper.Error("收发送心跳数据发生错误：{@ex}", ex);
                 System.Threading.Thread.Sleep(500);
                 logTrace.Trace("重新发送认证");
-                PostAuth();
+                if (retry < 3) PostAuth(retry + 1);
             }
         }
         /// <summary>

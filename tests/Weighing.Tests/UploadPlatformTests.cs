@@ -125,7 +125,8 @@ namespace Weighing.Tests
         /// names the app key as username and the realm as realm) and keeps alive with the cookie
         /// the platform hands out; the finished ticket goes out as the multipart vehicle record
         /// (recognition result built from the ticket, plus its stored pictures); the platform's
-        /// success marks it uploaded (uploadZcState 1).
+        /// success marks it uploaded (uploadZcState 1). A sign-in the platform keeps answering with
+        /// bad data ends after its retries (the keep-alive signs in again).
         /// </summary>
         [Fact]
         public void HikVisionUploaderSendsTicketWithPicturesAndMarksIt()
@@ -167,6 +168,11 @@ namespace Weighing.Tests
                     Assert.Contains("\"enterX\":\"610100\"", sent.Fields["vehicleInfo"]);
                     Assert.Contains("\"weight\":46.0", sent.Fields["vehicleInfo"]);
                     Assert.Equal("1", Eventually("1", () => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState));
+
+                    server.Answer("hik/auth", "no json");
+                    var signIn = new System.Threading.Thread(() => Weighing.Pribera.UpLoadHikVisionzcData.Instance.PostAuth()) { IsBackground = true };
+                    signIn.Start();
+                    Assert.True(signIn.Join(15000));
                 }
                 finally
                 {
