@@ -665,8 +665,7 @@ namespace Weighing.BLL
             platformInfo.Trace("定义接口文档1：postUrl:" + postUrl + ";localFileName:" + localFileName);
             byte[] fileData = StaticClass.FileToByte(localFileName);
 
-            // A null read aborts before hashing. The post result is only logged, so the MD5 is
-            // returned even if the upload was rejected.
+            // A null read aborts before hashing; a failed post (empty result) returns no MD5.
             if (fileData == null)
             {
                 platformInfo.Trace("读取文件为空：" + localFileName);
@@ -679,7 +678,7 @@ namespace Weighing.BLL
             postData.Add("fileName", Path.GetFileName(localFileName));
             string postResult = Post(postUrl, fileData, postData);
             platformInfo.Trace("定义接口文档2：postUrl:" + postUrl + ";postData:" + JsonConvert.SerializeObject(postData)+";postResult:"+ postResult);
-            return fileMD5;
+            return string.IsNullOrEmpty(postResult) ? string.Empty : fileMD5;
         }
 
 

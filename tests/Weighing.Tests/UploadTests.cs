@@ -441,7 +441,8 @@ namespace Weighing.Tests
         /// Video evidence (GDZCVideoService), started by the program's start with GDZCVideoEnabled: it logs in to the
         /// recorder and to the video platform over TCP with the point, card and auth id in a CRC16 frame, takes the token
         /// from the platform's framed reply, lists the recorder's files of the asked time span, and for a file request
-        /// downloads the recording, uploads it with its MD5 and answers with that MD5. When the platform closes the link,
+        /// downloads the recording, uploads it with its MD5 and answers with that MD5; an upload that fails is answered
+        /// as failed, without an MD5. When the platform closes the link,
         /// the service stops reading it and its timer logs in again on a new link.
         /// </summary>
         [Fact]
@@ -489,6 +490,9 @@ namespace Weighing.Tests
                         Assert.Contains("recorded frames", upload.Body);
                         Assert.Equal("TK01", upload.Fields["taskID"]);
                         Assert.Equal("ABF30000" + entry + upload.Fields["fileMD5"] + "TK01", answer);
+                        server.Dispose();
+                        WriteVideoFrame(stream, "ABF3" + entry + "P01-2.mp4");
+                        Assert.Equal("ABF30001" + entry + "TK01", ReadVideoFrame(stream));
                     }
                     var again = peer.AcceptTcpClientAsync();
                     Assert.True(again.Wait(15000));
