@@ -455,7 +455,7 @@ namespace Weighing.Pribera
                 target.vehicle.plateColor = new VehicleInfo { value = plateColor, confidence = 100 };  //车牌颜色
                 target.vehicle.vehicleType = new VehicleInfo { value = "1", confidence = 100 };
                 VehicleWeight vehicleWeight = new VehicleWeight();
-                vehicleWeight.axleNum = (((MemoModel)weighentity)?.memo2.Replace("轴", string.Empty)).StrToInt(2); //车辆轴数
+                vehicleWeight.axleNum = (((MemoModel)weighentity)?.memo2?.Replace("轴", string.Empty)).StrToInt(2); //车辆轴数
                 vehicleWeight.overWeight = ((MemoModel)weighentity).memo4.StrToInt(0) * 0.001;//超载重量
                 vehicleWeight.weight = weighentity.gross_weight.ToDouble() * 0.001;
                 vehicleWeight.limitWeight = ((MemoModel)weighentity).memo3.StrToInt(0) * 0.001;
@@ -481,6 +481,7 @@ namespace Weighing.Pribera
             catch (Exception ex)
             {
                 LogHelper.Pribera($"生成称重数据发生异常{ex.Message}");
+                throw;
             }
             return model;
         }

@@ -125,8 +125,9 @@ namespace Weighing.Tests
         /// names the app key as username and the realm as realm) and keeps alive with the cookie
         /// the platform hands out; the finished ticket goes out as the multipart vehicle record
         /// (recognition result built from the ticket, plus its stored pictures); the platform's
-        /// success marks it uploaded (uploadZcState 1). A sign-in the platform keeps answering with
-        /// bad data ends after its retries (the keep-alive signs in again).
+        /// success marks it uploaded (uploadZcState 1); a ticket without axle count (memo2) goes out
+        /// with 2 axles. A sign-in the platform keeps answering with bad data ends after its retries
+        /// (the keep-alive signs in again).
         /// </summary>
         [Fact]
         public void HikVisionUploaderSendsTicketWithPicturesAndMarksIt()
@@ -168,6 +169,12 @@ namespace Weighing.Tests
                     Assert.Contains("\"enterX\":\"610100\"", sent.Fields["vehicleInfo"]);
                     Assert.Contains("\"weight\":46.0", sent.Fields["vehicleInfo"]);
                     Assert.Equal("1", Eventually("1", () => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState));
+
+                    var bare = SaveTicket("陕A30004").serial_number;
+                    StoreFile(dir, bare, bare + "_1.json", GZipUtils.Compress(picture));
+                    UploadServices.Saved(bare, false);
+                    Assert.Equal("1", Eventually("1", () => weight_informationBLL.Instance.GetModelByNo(bare).uploadZcState));
+                    Assert.Contains("\"axleNum\":2", server.Received.Last(r => r.Path == "hik/vehiclePic").Fields["vehicleInfo"]);
 
                     server.Answer("hik/auth", "no json");
                     var signIn = new System.Threading.Thread(() => Weighing.Pribera.UpLoadHikVisionzcData.Instance.PostAuth()) { IsBackground = true };
