@@ -234,7 +234,7 @@ namespace Weighing.Pribera
                         str = responseAuth.Content.ReadAsStringAsync().Result;
                         LogHelper.Debug("海康威视数据上传平台认证结果：{@str}", str);
                         j = str.ToJObject();
-                        if (j["success"].ToString() == "true")
+                        if (string.Equals(j["success"].ToString(), "true", StringComparison.OrdinalIgnoreCase)) // a JSON true reads "True"
                         {
                             authentication = j["payload"]["Cookie"].ToString();
                         }
