@@ -324,7 +324,7 @@ namespace Weighing.Pribera
                     string result = sr.ReadToEnd();
                     LogHelper.Debug("海康威视数据上传平台返回发送车辆图片数据返回：{@result}", result);
                     JObject jj = result.ToJObject();
-                    if (jj["success"].ToString() == "true")
+                    if (string.Equals(jj["success"].ToString(), "true", StringComparison.OrdinalIgnoreCase)) // a JSON true reads "True"
                     {
                         if (jj["errCode"].ToString() == "0")
                         {

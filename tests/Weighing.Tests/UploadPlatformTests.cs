@@ -136,7 +136,7 @@ namespace Weighing.Tests
             using (var server = new PlatformServer())
             {
                 server.Start();
-                server.Answer("hik/vehiclePic", "{\"success\":\"true\",\"errCode\":\"0\"}");
+                server.Answer("hik/vehiclePic", "{\"success\":true,\"errCode\":\"0\"}");
                 server.Answer("hik/auth", "{\"success\":true,\"payload\":{\"Cookie\":\"HIK-C1\"}}");
                 server.Answer("hik/alive", "{\"errCode\":\"0\"}");
                 var dir = System.IO.Path.Combine(TestDatabases.Folder, "hikimg") + "/";
