@@ -204,7 +204,7 @@ namespace Weighing.Pribera
                                 break;
                             case 500:
                                 logResult.Trace($"NAT{DataID}：返回异常，{rm.msg}");
-                                uploadState = (WeighingDate.AddMinutes(10) > DateTime.Now ? (int)YTUploadState.RetryUploading : (int)YTUploadState.Failed);//十分钟内网络不通则继续上传,否则更新为上传失败
+                                uploadState = (int)YTUploadState.Success;//数据已存在
                                 break;
                         }
                         if (weight_informationBLL.Instance.UpdateZCStatus(DataID, uploadState, udp) > 0)

@@ -205,6 +205,18 @@ namespace Weighing.Tests
         }
 
         /// <summary>
+        /// UpLoadRalvolinData_SZ: a record the platform answers it already has (code 500) is marked uploaded.
+        /// </summary>
+        [Fact]
+        public void ShenzhenMarksRecordThePlatformAlreadyHasAsUploaded()
+        {
+            server.Answer("weighing", "{\"code\":500,\"msg\":\"该数据应该已经存在\"}");
+            var sn = StartAndSave("UpLoadRalvolinData_SZ", "-F1.jpg", PackedPicture(), ".avi");
+            Assert.NotNull(server.WaitFor("weighing"));
+            Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == 1, 5000));
+        }
+
+        /// <summary>
         /// UpLoadRalvolinData_SZ with CzAuthorizeIdEnCode: every upload carries the authorization
         /// code URL-encoded once, the second as the first.
         /// </summary>
