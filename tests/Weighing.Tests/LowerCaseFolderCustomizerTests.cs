@@ -325,14 +325,13 @@ namespace Weighing.Tests
                 for (int n = 1; n > 0 && !sent.ToString().Contains("\"serial_number\":\"" + ok + "\""); sent.Append(Encoding.UTF8.GetString(buffer, 0, n)))
                     n = stream.Read(buffer, 0, buffer.Length);
                 Assert.Contains("\"serial_number\":\"" + ok + "\",\"plate_number\":\"粤G30001\"", sent.ToString());
-                foreach (var (sn, code) in new[] { (ok, 0), (refused, 7) })
+                // Each result is sent once the one before is recorded, so no two arrive in one read.
+                foreach (var (sn, code, state) in new[] { (ok, 0, 1), (refused, 7, 2) })
                 {
                     var result = Encoding.UTF8.GetBytes("{\"Path\":\"/wireless_hyht/toll_station_info/uploadstatus\",\"SerialNumber\":\"" + sn + "\",\"Code\":" + code + "}");
                     stream.Write(result, 0, result.Length);
-                    Thread.Sleep(300);
+                    Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(sn).uploadZcState == state, 10000));
                 }
-                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(ok).uploadZcState == 1, 10000));
-                Assert.True(SpinWait.SpinUntil(() => weight_informationBLL.Instance.GetModelByNo(refused).uploadZcState == 2, 10000));
             }
         }
     }
